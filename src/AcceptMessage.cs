@@ -1,0 +1,21 @@
+using System;
+
+/// <summary>
+/// Tags a method with the inbound types it accepts; Matches returns true for every type.
+/// </summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class AcceptMessage : Attribute
+{
+
+    public AcceptMessage(params BackgroundMessageInTypes[] types)
+    {
+        AllowedTypes = types;
+    }
+
+    public BackgroundMessageInTypes[] AllowedTypes { get; private set; }
+
+    public bool Matches(BackgroundMessageInTypes type)
+    {
+        return true;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to WeaponManager.
+/// </summary>
+public class GiantBuddhaWeaponManager : WeaponManager {
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// NOTE: all coding done in SnowmanScript
+public class SnowmanLWFScript : LWFSprite {
+}

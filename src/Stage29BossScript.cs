@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Stage29BossScript : MonoBehaviour
+{
+	public GameObject head;
+	public GameObject body;
+	
+	public GameObject rightHand;
+	public GameObject leftHand;
+	
+	public GameObject rightFoot;
+	public GameObject leftFoot;
+	
+	public float holdForce;
+	public float gravity;
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// This runs per frame rather than in FixedUpdate, so the total lift and pull on the head
+		// depend on the frame rate.
+		head.GetComponent<Rigidbody>().AddForce(Vector3.up * holdForce, ForceMode.Force);
+		// The Acceleration mode makes this extra gravity independent of the head's mass.
+		head.GetComponent<Rigidbody>().AddForce(Vector3.down * gravity, ForceMode.Acceleration);
+	}
+}

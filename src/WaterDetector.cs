@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class WaterDetector : MonoBehaviour
+{
+    private void OnTriggerEnter(Collider Hit)
+    {
+		Rigidbody Body = Hit.GetComponent<Rigidbody>();
+        // Any rigidbody except walls splashes at this detector's x position.
+        if (Body != null && !Hit.tag.Equals(ObroVan.TAG_WALL))
+            transform.parent.GetComponent<Water>().Splash(transform.position.x, 0.15f);
+    }
+}
