@@ -137,8 +137,8 @@ public class AssemblyPanel : MonoBehaviour
         	Singleton<WeaponModel>.instance.AssembleWeapon(weaponInfo.weaponID, true);
             updateAssemblyTimerAction();
 			Singleton<HUD>.instance.HideAssemblyPanel();
-            GameController.eGameState state = Singleton<GameController>.instance.currentGameState;
-            if (state == GameController.eGameState.IN_MAIN_MENU)
+            GameState state = Singleton<GameController>.instance.currentGameState;
+            if (state == GameState.InGame)
             {
                 Singleton<HUD>.instance.CloseMainMenu(false);
             }

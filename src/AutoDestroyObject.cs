@@ -39,7 +39,7 @@ public class AutoDestroyObject : MonoBehaviour {
 		DestroyNow();
 	}
 	
-	public void DestroyNow() {
+	public virtual void DestroyNow() {
 		// Guards against double destruction when the timer and a direct call both arrive.
 		if (destroying) return;
 		

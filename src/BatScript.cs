@@ -157,7 +157,7 @@ public class BatScript : MonoBehaviour
 	
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition) 
 	{
-		if (iTouchType == TouchType.BEGAN)
+		if (iTouchType == TouchType.Began)
 		{
 			Debug.LogError ("Hello");
 		}

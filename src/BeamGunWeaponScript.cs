@@ -35,7 +35,7 @@ public class BeamGunWeaponScript : WeaponScript {
             Vector3 position = collider.transform.position;
 
             // if body piece is main body, use the manager's position to create the force angle
-            if (hitBodyPart.bodyPartType == BodyPartType.Main && beamGunManager) {
+            if (hitBodyPart.bodyPartType == BodyPartType.Body && beamGunManager) {
                 // For the main body, the hit point is moved one unit toward the gun so the force
                 // pushes away from it.
                 position = hitBodyPart.transform.position + (beamGunManager.transform.position - hitBodyPart.transform.position).normalized;

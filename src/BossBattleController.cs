@@ -188,7 +188,7 @@ public class BossBattleController : Singleton<BossBattleController>
         lastRecordedHP = bossToBattle.currentHP;
 
         //-Update HUD while battle is going on
-        while (battleTimer > 0 && GameController.instance.currentGameState == GameState.GameRunning)
+        while (battleTimer > 0 && GameController.instance.currentGameState == GameState.InGame)
         {
             yield return null;
             // If the boss object is lost mid-fight, a new local boss takes over with the last
@@ -287,7 +287,7 @@ public class BossBattleController : Singleton<BossBattleController>
 
             // If the game has left the running state no panel is offered and the battle just
             // cleans up.
-            if (GameController.instance.currentGameState == GameState.GameRunning)
+            if (GameController.instance.currentGameState == GameState.InGame)
             {
                 PanelModel.instance.CreateBossBattleFailedPanel(RetryBossBattle, CancelBossBattle);
             }

@@ -45,7 +45,7 @@ public class BubbleScript : MonoBehaviour
 	
 	protected void BubbleTouched(int touchIndex, TouchType touchType, Vector3 position)
 	{
-		if(touchType == TouchType.Up)
+		if(touchType == TouchType.Ended)
 		{
 			touched = true;
 		}

@@ -30,7 +30,7 @@ public class C4WeaponManagerScript : WeaponManager {
 	}
 	
 	public override void TouchAction(TouchableObject touchedObject, int touchIndex, TouchType touchType , Vector3 position) {
-		if(touchType == TouchType.Down){
+		if(touchType == TouchType.Began){
 			if(coolDownTimer > 0)
 				return;
 			// No new bombs can be placed while a detonation sequence is running, because the list

@@ -143,7 +143,7 @@ public class CannonWeaponManager : WeaponManager
 		}
 		bool fireLauncher = false;
 		bool isAutoFire = false;
-		if (touchType == TouchType.Down)
+		if (touchType == TouchType.Began)
 		{
 			aimVector = position - cannonAnchor.transform.position;
 			aimVector.z = 0;

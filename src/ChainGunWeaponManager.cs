@@ -62,7 +62,7 @@ public class ChainGunWeaponManager : GunWeaponManager
 	public override void TouchAction(TouchableObject touchedObject, int touchIndex, TouchType touchType, Vector3 position)
 	{
 		base.TouchAction(touchedObject, touchIndex, touchType, position);
-		if (touchType == TouchType.Down)
+		if (touchType == TouchType.Began)
 		{
             // Every new press restarts the spin-up from the slow rate.
             currentSpeed = slowSpeed[(int)weaponLevel];

@@ -49,7 +49,7 @@ public class ChestScript : MonoBehaviour
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition)
 	{
 		// Taps during a shake are ignored so one shake plays out fully.
-		if(iTouchType == TouchType.DOWN && !isShaking)
+		if(iTouchType == TouchType.Began && !isShaking)
 		{
 			currentKnock ++;
 			// With the default 5, the first four taps shake the lock and the fifth opens the

@@ -68,7 +68,7 @@ public class CoffinBoxScript : MonoBehaviour
 	
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition) 
 	{
-		if (iTouchType == TouchType.BEGAN && doorClose.activeSelf)
+		if (iTouchType == TouchType.Began && doorClose.activeSelf)
 		{
 			doorCollider.enabled = false;
 			holdCollider.enabled = true;

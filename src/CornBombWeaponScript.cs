@@ -122,7 +122,7 @@ public class CornBombWeaponScript : MeleeWeaponScript {
 		}
 		
 		// add constraint rotation not towards aim
-		if (weaponAimMode !=  WeaponAimMode.NoAim && draggedRigidbody != null) {
+		if (weaponAimMode !=  AimMode.NoAim && draggedRigidbody != null) {
 			origConstraints = draggedRigidbody.constraints;
 			draggedRigidbody.constraints = origConstraints | RigidbodyConstraints.FreezeRotationZ;
 		}

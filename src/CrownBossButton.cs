@@ -54,7 +54,7 @@ public class CrownBossButton : MonoBehaviour
 		{
 			rewardIcon.SetSprite("MapPartRandom");
 		}
-		else if (dailyCrownBossReward.crownBossRewardType == CrownBossModel.CrownBossRewardType.None)
+		else if (dailyCrownBossReward.crownBossRewardType == CrownBossModel.CrownBossRewardType.WeaponPart)
 		{
 			// None still shows a sprite, the closed gotcha ball; any other reward type leaves the
 			// icon unchanged.

@@ -79,7 +79,7 @@ public class FPSGunWeaponManager : FPSWeaponManager {
 		touchedThisFrame = true;
 		bool doFireWeapon = false;
 		bool isAutoFire = false;
-		if (touchType == TouchType.Down) {
+		if (touchType == TouchType.Began) {
 			autoFireTimer = coolDownInitialAutoFire;
 		} else if (touchType == TouchType.Moved) {
 			if (canAutoFire && autoFireTimer <= 0) {

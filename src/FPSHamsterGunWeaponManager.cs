@@ -41,7 +41,7 @@ public class FPSHamsterGunWeaponManager : FPSWeaponManager {
 			return;
 		
 		touchedThisFrame = true;
-		if (touchType == TouchType.Down) {
+		if (touchType == TouchType.Began) {
 			isPooping = true;
 			// The attack animation starts only if the press lasts longer than 0.2 seconds, so taps
 			// keep the idle loop.

@@ -35,7 +35,7 @@ public class FPSMechWeaponManager : FPSGunWeaponManager {
 
 		base.TouchAction (touchedObject, touchIndex, touchType, touchPosition);
 
-		if (touchType == TouchType.Down) {
+		if (touchType == TouchType.Began) {
 			gunLWF.PlayAnimation("Start", LWFAnimationClipType.PlayOnce);
 		} else if (touchType == TouchType.Ended) {
 			gunLWF.PlayAnimation("End", LWFAnimationClipType.PlayOnce);

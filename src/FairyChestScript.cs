@@ -53,7 +53,7 @@ public class FairyChestScript : MonoBehaviour
 		yield return new WaitForSeconds(dropTime);
 		
         // Only the Fairy type grants a power-up.
-        if (chestType == FairyType.Fairy)
+        if (chestType == FairyType.Normal)
         {
             Singleton<FairyController>.instance.ActivateRandomFairyPowerUp(transform.position, false);
         }

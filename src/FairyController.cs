@@ -96,7 +96,7 @@ public class FairyController : Singleton<FairyController> {
             // A fairy is only created if the game is in the Game state and the player level is
             // high enough when the wait ends; otherwise that cycle is skipped.
             yield return new WaitForSeconds(UnityEngine.Random.Range(ServerVarsModel.minFairySeconds, ServerVarsModel.maxFairySeconds));
-            if (Singleton<GameController>.instance.currentGameState == GameState.Game &&
+            if (Singleton<GameController>.instance.currentGameState == GameState.InGame &&
                 Singleton<PlayerModel>.instance.level >= ObroVan.LEVEL_UNLOCK_FAIRY) {
                 CreateAndMoveFairy(FairyType.Normal);
             }

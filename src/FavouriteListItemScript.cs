@@ -78,7 +78,7 @@ public class FavouriteListItemScript : MonoBehaviour
    private void WeaponChanged(WeaponID newWeapon)
     {
 		// If the weapon's null just return
-		if(weapon == WeaponID.NONE)
+		if(weapon == WeaponID.None)
         {
 			return;
 		}
@@ -167,7 +167,7 @@ public class FavouriteListItemScript : MonoBehaviour
 	void ToggleFavourite ()
     {
 		// If the weapon's null just return
-		if(weapon.Equals(WeaponID.NONE))
+		if(weapon.Equals(WeaponID.None))
         {
 			return;
 		}
@@ -185,7 +185,7 @@ public class FavouriteListItemScript : MonoBehaviour
 	void SelectWeapon ()
     {
 		// If the weapon's null, just return
-		if(weapon.Equals(WeaponID.NONE))
+		if(weapon.Equals(WeaponID.None))
         {
 			return;
 		}
@@ -196,7 +196,7 @@ public class FavouriteListItemScript : MonoBehaviour
     public void UpdateIcon ()
     {
 		// If the weapon's null just return
-		if(weapon == WeaponID.NONE)
+		if(weapon == WeaponID.None)
         {
 			return;
 		}

@@ -77,7 +77,7 @@ public class FinisherController : Singleton<FinisherController>
 			{
 				stageID = (StageID) (stageNumber - 30);
 			}
-			if (stageID == StageID.Stage0)
+			if (stageID == StageID.None)
 			{
 				LoadFinisherLWFs("Test");
 			}

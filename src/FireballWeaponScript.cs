@@ -88,7 +88,7 @@ public class FireballWeaponScript : WeaponScript
 		// The particles are detached so the flame fades out over 3 s after the fireball is gone.
 		ps.transform.parent = null;
 		ps.loop = false;
-		ps.GetComponent<destroyThisTimed>().destroyTime = 3f;
+		ps.GetComponent<AutoDestroyObject>().ResetDestroyTimer(3f);
 		base.DestroyWeapon();
 	}
 	

@@ -111,7 +111,7 @@ public class FlyingBirdWeaponScript : WeaponScript {
 				birdBodyRigidBody.isKinematic = false;
 			}
 
-			destroyThisTimed bodyDestroyScript = birdBody.AddComponent<destroyThisTimed>();
+			AutoDestroyObject bodyDestroyScript = birdBody.AddComponent<AutoDestroyObject>();
 			bodyDestroyScript.destroyTime = newDestroyTime;
 			
 		}
@@ -125,7 +125,7 @@ public class FlyingBirdWeaponScript : WeaponScript {
 				birdHeadRigidBody.isKinematic = false;
 			}
 
-			destroyThisTimed headDestroyScript = birdHead.AddComponent<destroyThisTimed>();
+			AutoDestroyObject headDestroyScript = birdHead.AddComponent<AutoDestroyObject>();
 			headDestroyScript.destroyTime = newDestroyTime;
 			
 		}

@@ -35,11 +35,11 @@ public class FriendNotificationContainer : CenterNotificationContainer
 				LocalizationModel instance = Singleton<LocalizationModel>.instance;
 				nameColour = ObroVan.COLOR_YELLOW_HEX;
 				string text = nameColour + friendsInfo.loginName + ": ";
-				if (containerNotification.notificationType == FriendNotificationType.FriendInvite)
+				if (containerNotification.notificationType == FriendNotificationType.FriendRequest)
 				{
 					text = text + textcolour + instance.GetLocalizedString("FRIEND_REQUEST");
 				}
-				else if (containerNotification.notificationType == FriendNotificationType.FriendMessage)
+				else if (containerNotification.notificationType == FriendNotificationType.ChatMessage)
 				{
 					text = text + textcolour + containerNotification.chatMessage;
 				}
@@ -70,7 +70,7 @@ public class FriendNotificationContainer : CenterNotificationContainer
 		AudioController.instance.PlaySound(SoundEnum.Click, null);
 		// Invites open the friends list scrolled to the top, where pending requests are expected
 		// to appear.
-		if (containerNotification.notificationType == FriendNotificationType.FriendInvite || containerNotification.notificationType == FriendNotificationType.PartyInvite)
+		if (containerNotification.notificationType == FriendNotificationType.FriendRequest || containerNotification.notificationType == FriendNotificationType.PartyInvite)
 		{
 			Singleton<FriendsController>.instance.ShowFriendsPanel(false);
 			if (Singleton<FriendsController>.instance.friendsPanel != null)
@@ -78,7 +78,7 @@ public class FriendNotificationContainer : CenterNotificationContainer
 				Singleton<FriendsController>.instance.friendsPanel.ScrollListToTop();
 			}
 		}
-		else if (containerNotification.notificationType == FriendNotificationType.FriendMessage)
+		else if (containerNotification.notificationType == FriendNotificationType.ChatMessage)
 		{
 			FriendsInfo friendsInfo = Singleton<FriendsController>.instance.GetFriendsInfo(containerNotification.loginName);
 			if (friendsInfo != null)

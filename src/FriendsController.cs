@@ -468,7 +468,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 				// panel.
 				if (this.friendsChatPanel == null || this.friendsChatPanel.selectedFriend == null || !(this.friendsChatPanel.selectedFriend.loginName == friendID) || !this.friendsPanel.isVisible || !this.friendsPanel.chatPanelVisible)
 				{
-					this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.FriendMessage, friendsInfo.loginName, text);
+					this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.ChatMessage, friendsInfo.loginName, text);
 				}
 			}
 		}
@@ -495,7 +495,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 				// so it is there when the party chat opens later.
 				if (this.friendsChatPanel == null || !this.friendsChatPanel.partySelected || !this.friendsPanel.isVisible || !this.friendsPanel.chatPanelVisible)
 				{
-					this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.FriendMessage, friendsInfo.loginName, text, "party");
+					this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.ChatMessage, friendsInfo.loginName, text, "party");
 					this.AddPartyChatNotification();
 				}
 			}
@@ -669,7 +669,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 		// Only the first matching notification is cleared.
 		foreach (FriendsNotification current in this.notificationsList)
 		{
-			if (current.notificationType == FriendNotificationType.FriendMessage && current.loginName == user)
+			if (current.notificationType == FriendNotificationType.ChatMessage && current.loginName == user)
 			{
 				current.RemoveNotifications();
 				break;
@@ -681,7 +681,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 	{
 		foreach (FriendsNotification current in this.notificationsList)
 		{
-			if (current.notificationType == FriendNotificationType.GameInvite && current.loginName == user)
+			if (current.notificationType == FriendNotificationType.PartyInvite && current.loginName == user)
 			{
 				current.RemoveNotifications();
 				break;
@@ -980,7 +980,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 	public void GameInviteReceivedHelper(string sender, string room, StageID stage, Message m)
 	{
 		AudioController.instance.PlaySound(SoundEnum.Click, null, 1f);
-		this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.GameInvite, sender, room, stage.ToString());
+		this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.PartyInvite, sender, room, stage.ToString());
 		FriendsInfo friendsInfo = this.GetFriendsInfo(sender);
 		if (friendsInfo != null)
 		{
@@ -1005,7 +1005,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 			FriendsInfo friendInfo = new FriendsInfo(sender, stringFromDict, stringFromDict2, intFromDict, status);
 			this.AddFriend(friendInfo);
 			this.SortFriendsInfoList();
-			this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.FriendInvite, sender);
+			this.AddFriendsNotification(Singleton<GameController>.instance.GetCurrentTimeUTC(), FriendNotificationType.FriendRequest, sender);
 			this.UpdateNewNotification();
 		}
 	}

@@ -397,7 +397,7 @@ public class FriendsInfo
 	public void InviteFriendToParty()
 	{
 		// Groups can be formed only from the menu; anywhere else an error notification is shown.
-		if (Singleton<GameController>.instance.currentGameState == GameState.MENU)
+		if (Singleton<GameController>.instance.currentGameState == GameState.InGame)
 		{
 			RoomState roomState = MultiplayerController.instance.roomState;
 			if (roomState == RoomState.InFriendly && !MultiplayerController.instance.isRoomFull)

@@ -52,7 +52,7 @@ public class GameModel : Singleton<GameModel>, ISavable
 		GameState saveState = GameController.instance.currentGameState;
 		// A battle save taken during a battle sequence or a crown battle is stored as Map, so
 		// loading never resumes in the middle of those.
-		if( saveState == GameState.Battle 
+		if( saveState == GameState.InGame 
 		    && (BossBattleController.instance.isDoingBattleSequence 
 		    || CrownBossController.instance.isCrownBattle)) {
 			saveState = GameState.Map;

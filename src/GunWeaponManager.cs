@@ -137,7 +137,7 @@ public class GunWeaponManager : WeaponManager
 	{
 		bool fire = false;
 		bool autoFire = false;
-		if (touchType == TouchType.Started)
+		if (touchType == TouchType.Began)
 		{
 			// z is cleared so that the boss-to-touch direction lies in the screen plane.
 			position.z = 0;

@@ -20,7 +20,7 @@ public class HadokenWeaponManagerScript : WeaponManager
 	{
 		bool fire = false;
 		bool autoFire = false;
-		if (touchType == TouchType.Started)
+		if (touchType == TouchType.Began)
 		{
 			autoFireTimer = coolDownInitialAutoFire;
 		}

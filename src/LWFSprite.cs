@@ -430,12 +430,12 @@ public class LWFSprite : LWFObject
         return false;
     }
 
-    public virtual void PlayAnimation(Enum anim, LWFAnimationClipType animType, int playValue = 0)
+    public virtual void PlayAnimation(Enum anim, LWFAnimationClipType animType = LWFAnimationClipType.PlayOnce, int playValue = 0)
     {
         PlayAnimation(anim.ToString(), animType, playValue);
     }
 
-    public virtual void PlayAnimation(string anim, LWFAnimationClipType animType, int playValue = 0)
+    public virtual void PlayAnimation(string anim, LWFAnimationClipType animType = LWFAnimationClipType.PlayOnce, int playValue = 0)
     {
         // Unknown names log an error and leave current playback untouched.
         LWFAnimationInfo animInfo = GetLWFAnimationInfo(anim);
@@ -446,12 +446,12 @@ public class LWFSprite : LWFObject
         }
     }
 
-    public virtual void QueueAnimation(Enum anim, LWFAnimationClipType animType, int playValue = 0)
+    public virtual void QueueAnimation(Enum anim, LWFAnimationClipType animType = LWFAnimationClipType.PlayOnce, int playValue = 0)
     {
         QueueAnimation(anim.ToString(), animType, playValue);
     }
 
-    public virtual void QueueAnimation(string anim, LWFAnimationClipType animType, int playValue = 0)
+    public virtual void QueueAnimation(string anim, LWFAnimationClipType animType = LWFAnimationClipType.PlayOnce, int playValue = 0)
     {
         LWFAnimationInfo animInfo = GetLWFAnimationInfo(anim);
         if (animInfo != null)

@@ -58,7 +58,7 @@ public class LevelUpPanel : PanelScript
             Singleton<PlayerModel>.instance.AddHeart(heartRewardDropped);
 
 
-        } else if (Singleton<GameController>.instance.currentGameState == GameState.QuickPlay) {
+        } else if (Singleton<GameController>.instance.currentGameState == GameState.InGame) {
 
             // In quick play they drop as pickups from the local boss's head; any other state
             // grants nothing.

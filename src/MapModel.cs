@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class MapModel : Singleton<MapModel>
+public class MapModel : Singleton<MapModel>, ISavable
 {
 	Dictionary<MapID, MapInfo> allMapInfo = new Dictionary<MapID, MapInfo> (LanleTia.MapIDComparer);
 

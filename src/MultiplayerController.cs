@@ -85,7 +85,7 @@ public class MultiplayerController : MessagingMonoBehavior
 
     protected void GameStateUpdatedHandler(GameState newGameState)
     {
-        if (newGameState == GameState.Running)
+        if (newGameState == GameState.InGame)
         {
             if (roomState == RoomState.None)
             {
@@ -540,7 +540,7 @@ public class MultiplayerController : MessagingMonoBehavior
             Singleton<FriendsController>.instance.AddFriendToParty(message.From, data);
 
             // Missing fields fall back to an empty weapon and level or customization 0.
-            WeaponID id = data.ContainsKey("WeaponID") ? (WeaponID)int.Parse(data["WeaponID"].ToString()) : WeaponID.Empty;
+            WeaponID id = data.ContainsKey("WeaponID") ? (WeaponID)int.Parse(data["WeaponID"].ToString()) : WeaponID.None;
             WeaponLevel lv = data.ContainsKey("WeaponLV") ? (WeaponLevel)int.Parse(data["WeaponLV"].ToString()) : 0;
             WeaponCustomizationID custom_id = data.ContainsKey("WeaponCustID") ? (WeaponCustomizationID)int.Parse(data["WeaponCustID"].ToString()) : 0;
 
@@ -692,7 +692,7 @@ public class MultiplayerController : MessagingMonoBehavior
         var dict = message.GetData<Dictionary<string, object>>();
         if (dict == null)
             return;
-        WeaponID id = dict.ContainsKey("WeaponID") ? (WeaponID)int.Parse(dict["WeaponID"].ToString()) : WeaponID.Empty;
+        WeaponID id = dict.ContainsKey("WeaponID") ? (WeaponID)int.Parse(dict["WeaponID"].ToString()) : WeaponID.None;
         WeaponCustomizationID custom_id = dict.ContainsKey("CustID") ? (WeaponCustomizationID)int.Parse(dict["CustID"].ToString()) : 0;
         networkPlayers[message.From].WeaponController.SetCustomization(id, custom_id);
     }

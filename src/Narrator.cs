@@ -1765,7 +1765,7 @@ public class Narrator: MonoBehaviour
 		hud.objectivesButton.OnClick += ObjectiveButtonPressedDelegate;
 		// Also ends if the game leaves the Fighting state, so the tutorial cannot hang outside a
 		// fight.
-		while ((Singleton<GameController>.instance.currentGameState == GameState.Fighting) && !objectiveButtonPressed)
+		while ((Singleton<GameController>.instance.currentGameState == GameState.InGame) && !objectiveButtonPressed)
 		{
 			yield return null;
 		}

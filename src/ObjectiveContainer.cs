@@ -36,7 +36,7 @@ public class ObjectiveContainer : MonoBehaviour
 		}
 		if (txt.Contains("[WEAPON]"))
 		{
-			if (iInfo.weapon == WeaponID.NONE)
+			if (iInfo.weapon == WeaponID.None)
 			{
 				Debug.LogError("No Weapon ID for this Objective");
 			}
@@ -203,7 +203,7 @@ public class ObjectiveContainer : MonoBehaviour
 		}
 		if (localizedString.Contains("[WEAPON]"))
 		{
-			if (this.objInfo.weapon == WeaponID.NONE)
+			if (this.objInfo.weapon == WeaponID.None)
 			{
 				Debug.LogError("No Weapon ID for this Objective");
 			}

@@ -126,7 +126,7 @@ public class ObjectiveController : Singleton<ObjectiveController>
         return changed;
     }
 
-    public bool TryAndAddProgress(ObjectiveID iObjectiveID, int iProgress)
+    public bool TryAndAddProgress(ObjectiveID iObjectiveID, int iProgress = 1)
     {
         if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
             return false;

@@ -129,4 +129,9 @@ public static class ObroVan
     public static float STARTER_PACK_AVAILABLE_HOURS = 24.0f;
     public static float BOSS_HEAL_SPEED_PER_SECOND = 0.75f;
     public static float TILT_THRESHOLD = 0.5f;
+
+    public enum INFO_DOC
+    {
+        ServerVarsInfo
+    }
 }

@@ -40,7 +40,7 @@ public class PlankWeaponScript : MeleeWeaponScript {
 			if (currentPieces < 0) {
 				GameObject newEffects = Instantiate(explosionPS, transform.position, Quaternion.identity) as GameObject;
 				//set effects
-				if(currentCustomization != CustomiuzationWeaponEnum.NONE)
+				if(currentCustomization != WeaponCustomizationID.None)
 				{
 					WeaponCustomizationSprite effect = newEffects.GetComponent<WeaponCustomizationSprite>();
 					effect.SetCustomization (currentCustomization);
@@ -50,7 +50,7 @@ public class PlankWeaponScript : MeleeWeaponScript {
 				pieces[currentPieces].SetActive(false);
 				GameObject newEffects = Instantiate(explosionPS, transform.position, Quaternion.identity) as GameObject;
 				//set effects
-				if(currentCustomization != CustomiuzationWeaponEnum.NONE)
+				if(currentCustomization != WeaponCustomizationID.None)
 				{
 					WeaponCustomizationSprite effect = newEffects.GetComponent<WeaponCustomizationSprite>();
 					effect.SetCustomization (currentCustomization);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class PoopMonkeyWeaponManagerScript : WeaponManager {
 	
 	public override void TouchAction(TouchableObject touchedObject, int touchIndex, TouchType touchType, Vector3 position) {
-		if (touchType == TouchType.TouchDown) {
+		if (touchType == TouchType.Began) {
 			//Create monkey weapon
 			bool isOnTop = Random.value > 0.5f;
 			WeaponScript weaponScript = CreateWeapon(PoopMonkeyWeaponScript.GetSpawnPosition(isOnTop), Quaternion.identity);

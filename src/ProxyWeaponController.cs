@@ -31,7 +31,7 @@ public class ProxyWeaponController : MonoBehaviour
         DeselectCurrentWeapon();
 
         // Empty means the weapon was only deselected.
-        if (weaponID == WeaponID.Empty)
+        if (weaponID == WeaponID.None)
         {
             return;
         }

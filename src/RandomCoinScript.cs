@@ -56,7 +56,7 @@ public class RandomCoinScript : MonoBehaviour
 	
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition)
 	{
-		if(iTouchType == TouchType.DOWN)
+		if(iTouchType == TouchType.Began)
 		{
             // Drops three coins and closes every area, so one shine pays once.
             Singleton<StageController>.instance.DropCoins(3,iPosition);

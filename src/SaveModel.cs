@@ -81,7 +81,7 @@ public class SaveFile
 		}
 		foreach (var type in instances.Keys)
 		{
-			var dict = saveDict.GetValueOrEmpty(type.Name);
+			var dict = saveDict.GetValueOrEmpty<SaveDict>(type.Name);
 			loadSaveDictMethods[type].Invoke(instances[type], new object[] { dict });
 		}
 	}
@@ -409,7 +409,7 @@ public class SaveModel : Singleton<SaveModel>
 				saveDict = new SaveDict();
 			}
 		}
-		Singleton<BossModel>.instance.LoadSecondarySaveDict(saveDict.GetValueOrEmpty("BossModel"));
+		Singleton<BossModel>.instance.LoadSecondarySaveDict(saveDict.GetValueOrEmpty<SaveDict>("BossModel"));
 	}
 
 	/// <summary>

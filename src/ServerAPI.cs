@@ -254,7 +254,7 @@ public class ServerAPI {
         request.Send(callback);
     }
 
-    public static void ReportCrash(string traceback, RequestFinishedDelegate callback) {
+    public static void ReportCrash(string traceback, RequestFinishedDelegate callback = null) {
         ServerRequest request = new ServerRequest("/support/report_crash");
 
         request.AddData("ad_id", AccountModel.GetAdvertisingID());

@@ -67,7 +67,7 @@ public class SheildSphereScript : MonoBehaviour
 		float touchdist = Vector3.Distance(new Vector3(transform.position.x, transform.position.y, 0), new Vector3(position.x, position.y, 0));
 
 		// Touches ripple only within 2.7 units in XY and when idle; damage hits restart it.
-		if(touchType == TouchType.TOUCH_BEGIN && touchdist < hitRadius && !isActive){
+		if(touchType == TouchType.Began && touchdist < hitRadius && !isActive){
 			ShowShieldAttack(position);
 		}
 	}

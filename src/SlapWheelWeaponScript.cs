@@ -66,7 +66,7 @@ public class SlapWheelWeaponScript : HeldWeaponScript
             }
 
             //Chance to cut off head
-            if (weaponID == WeaponID.BuzzSaw && weaponLevel == 1 && Random.value < .1 && bodyPart.bodyPartType == BodyPartType.Torso)
+            if (weaponID == WeaponID.BuzzSaw && weaponLevel == 1 && Random.value < .1 && bodyPart.bodyPartType == BodyPartType.Body)
             {
                 bodyPart.bossScript.CutInHalf(BodyPartType.Head, 5f);
             }

@@ -331,5 +331,14 @@ public enum SoundEnum
 	/// <summary>
 	/// Last member, so its value is the highest.
 	/// </summary>
-	soundDinoRunFeature
+	soundDinoRunFeature,
+
+	Flap3,
+	FruitSplat0,
+	FruitSplat1,
+	LaugherScary1,
+	LaugherScary2,
+	LightUp2,
+	LightUp3,
+	StrumBanjo
 }

@@ -86,7 +86,7 @@ public class Stage19House : StageFeatureScript
 	private void HouseTouched(int touchIndex, TouchType touchType, Vector3 position)
 	{
 		// Only touch starts count, so a held finger deals damage once.
-		if (houseBuilt && touchType == TouchType.BEGAN)
+		if (houseBuilt && touchType == TouchType.Began)
 		{
 			DamageHouse(10);
 		}

@@ -37,7 +37,7 @@ public class Stage6Puddle : MonoBehaviour
 	
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition) 
 	{
-		if (iTouchType == TouchType.BEGAN)
+		if (iTouchType == TouchType.Began)
 		{
 			// A tap counts only when its animation actually starts, so taps that arrive while the
 			// dino is still busy leave the count unchanged.

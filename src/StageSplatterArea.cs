@@ -5,8 +5,6 @@ using System.Collections.Generic;
 	Class used to easily attach objects to surfaces, and to transform a texture to other points of view (eg calculating perspective to simulate curve)
 */ 
 
-public enum SplatterAreaOrientation{BackWall, RightWall, LeftWall, Floor, Ceiling};
-
 /// <summary>
 /// Holds splatter objects on a surface made of polygon regions and rescales them so they fit the
 /// surface's faked perspective.

@@ -115,7 +115,7 @@ public class StickFighterWeaponScript : LWFWeaponScript
     {
         // Only the body and mouth can be grabbed; hits on other parts are ignored so the fighter
         // keeps moving.
-        if (bodyPart == null || (bodyPart.bodyPartType != BodyPartType.Body && bodyPart.bodyPartType != BodyPartType.Mouth))
+        if (bodyPart == null || (bodyPart.bodyPartType != BodyPartType.Body && bodyPart.bodyPartType != BodyPartType.Head))
             return false;
 
         bool attacked = base.AttackBoss(bodyPart, position);

@@ -196,11 +196,11 @@ public static class TeltaRel
 		MoveTo(iGameObject, iPosition, iDuration, iDelay, EZAnimation.EASING_TYPE.Linear, null, null);
 	}
 	
-	public static void MoveTo (GameObject iGameObject, Vector3 iPosition, EZAnimation.EASING_TYPE iEasing, float iDuration, float iDelay) {
+	public static void MoveTo (GameObject iGameObject, Vector3 iPosition, EZAnimation.EASING_TYPE iEasing, float iDuration, float iDelay = 0) {
 		MoveTo(iGameObject, iPosition, iDuration, iDelay, iEasing, null, null);
 	}
 	
-	public static void MoveTo (GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing, EZAnimation.CompletionDelegate iStartDel, EZAnimation.CompletionDelegate iEndDel) {
+	public static void MoveTo (GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing, EZAnimation.CompletionDelegate iStartDel = null, EZAnimation.CompletionDelegate iEndDel = null) {
 		// Cancelling first stops any running LeanTween on this object, including a Pulsate, so two
 		// tweens never fight over the position.
 		LeanTween.cancel(iGameObject);
@@ -546,7 +546,7 @@ public static class TeltaRel
 		RotateTo(iGameObject, iPosition, iDuration, iDelay, EZAnimation.EASING_TYPE.Linear, null, null);
 	}
 	
-	public static void RotateTo(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing, EZAnimation.CompletionDelegate iStartDel, EZAnimation.CompletionDelegate iEndDel) {
+	public static void RotateTo(GameObject iGameObject, Vector3 iPosition, float iDuration, float iDelay, EZAnimation.EASING_TYPE iEasing, EZAnimation.CompletionDelegate iStartDel = null, EZAnimation.CompletionDelegate iEndDel = null) {
 		AnimateRotation.Do (iGameObject, EZAnimation.ANIM_MODE.To, iPosition, EZAnimation.GetInterpolator(iEasing), iDuration, iDelay, iStartDel, iEndDel);
 	}
 	
@@ -768,7 +768,7 @@ public static class TeltaRel
         return _return;
     }
 
-	public static string ReplaceStringInString(string iOriginalString, string iBracketString, string iReplaceBy) {
+	public static string ReplaceStringInString(this string iOriginalString, string iBracketString, string iReplaceBy) {
 
         if (iOriginalString != null && iBracketString != null && iReplaceBy != null)
         {

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Handler a TouchableObject calls with the touch index, touch type and position.
-/// </summary>
-public delegate void TouchEventDelegate( int touch_index, TouchType touch_type, Vector3 position );
-
 public class TouchableObject : MonoBehaviour
 {
 	public TouchEventDelegate touchEventDelegate;

@@ -83,7 +83,7 @@ public class WeaponController : Singleton<WeaponController>, ISavable
 	/// </summary>
 	public void SelectWeapon(WeaponID weaponID)
 	{
-		if (GameController.instance.currentGameState != GameState.ReadyToPlay)
+		if (GameController.instance.currentGameState != GameState.InGame)
 		{
 			return;
 		}
@@ -96,7 +96,7 @@ public class WeaponController : Singleton<WeaponController>, ISavable
 		
 		DeselectCurrentWeapon();
 		
-		if (weaponID == WeaponID.NULL)
+		if (weaponID == WeaponID.None)
 		{
 			return;
 		}
@@ -443,7 +443,7 @@ public class WeaponController : Singleton<WeaponController>, ISavable
 			ResetWeapons();
 			DeselectCurrentWeapon();
 		}
-		else if (newGameState == GameState.ReadyToPlay)
+		else if (newGameState == GameState.InGame)
 		{
 			SelectWeapon(lastSelectedWeapon);
 		}
@@ -568,6 +568,6 @@ public class WeaponController : Singleton<WeaponController>, ISavable
 		favouriteWeapons = new FixedSizeUniqueQueue<WeaponID>(favArray, MAX_FAVOURITE_WEAPONS);
 		recentlyUsedWeapons = new FixedSizeUniqueQueue<WeaponID>(recArray, MAX_FAVOURITE_WEAPONS);
 		
-		lastSelectedWeapon = (WeaponID)saveDict.GetValueOrDefault<int>("lastSelectedWeapon",(int)WeaponID.NULL);
+		lastSelectedWeapon = (WeaponID)saveDict.GetValueOrDefault<int>("lastSelectedWeapon",(int)WeaponID.None);
 	}	
 }

@@ -117,7 +117,7 @@ public class WeaponCustomizationModel : Singleton<WeaponCustomizationModel>, ISa
 		{
 			WeaponCustomizationID iCustomizationID = iSaveDict.GetValueOrEmpty<WeaponCustomizationID>(item.Key);
 
-			if(iCustomizationID != WeaponCustomizationID.NULL)
+			if(iCustomizationID != WeaponCustomizationID.None)
 			{
 				allCustomizationInfo[iCustomizationID].SetToUnlocked();	
 			}

@@ -54,7 +54,7 @@ public class WeaponCustomizationSprite : MonoBehaviour
 	
 	public virtual void SetCustomization(WeaponCustomizationID iCustomization)
 	{
-		if(iCustomization == WeaponCustomizationID.NULL)
+		if(iCustomization == WeaponCustomizationID.None)
 		{
 			GetComponent<Renderer>().enabled = false;
 			return;
@@ -115,7 +115,7 @@ public class WeaponCustomizationSprite : MonoBehaviour
 	
 	public Texture GetCustomizationFrom(WeaponCustomizationID iCustomization)
 	{
-		if(iCustomization == WeaponCustomizationID.NULL)
+		if(iCustomization == WeaponCustomizationID.None)
 		{
 			return null;
 		}

@@ -55,7 +55,7 @@ public class WeaponCustomizationSpriteLWF : WeaponCustomizationSprite {
 		if(factory != null)
 		{
 			// NONE turns the gradient off and keeps currentCustomization unchanged.
-			if(iCustomization == WeaponCustomizationID.NONE)
+			if(iCustomization == WeaponCustomizationID.None)
 				factory.SetMaterialProperty("_UseGradient", 0f);
 			else {
 				factory.SetMaterialProperty("_UseGradient", 1f);

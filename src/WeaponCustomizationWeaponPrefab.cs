@@ -11,7 +11,7 @@ public class WeaponCustomizationWeaponPrefab : MonoBehaviour
 	/// </summary>
 	public virtual void SetCustomization(WeaponCustomizationID customization)
 	{
-		if (customization == WeaponCustomizationID.NULL)
+		if (customization == WeaponCustomizationID.None)
 		{
 			foreach(WeaponCustomizationSprite sprite in customizationSprites)
 			{

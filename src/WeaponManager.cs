@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum WeaponLevel {
-	Unlocked = 0,
-	Upgraded,
-}
-
 public class WeaponManager : MonoBehaviour {
 	public GameObject weaponPrefab;
 	public WeaponID weaponID;

@@ -694,7 +694,7 @@ public class WeaponModel : Singleton<WeaponModel>, ISavable
     /// </summary>
     public void WeaponSelected(WeaponID weapon)
     {
-        if (GameController.instance.currentGameState != GameState.MainMenu)
+        if (GameController.instance.currentGameState != GameState.InGame)
           return;
         this.newAssembledWeapons.Remove(weapon);
         Singleton<HUD>.instance.UpdateWeaponPanelNewIcons(this.newAssembledWeapons);

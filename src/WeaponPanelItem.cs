@@ -75,7 +75,7 @@ public class WeaponPanelItem : MonoBehaviour {
 			}
 
 		}
-		else if (weaponLevel == WeaponLevel.Regular)
+		else if (weaponLevel == WeaponLevel.Unlocked)
 		{
 			weaponIcon.color = Color.white;
 			HidePrice();				
@@ -139,7 +139,7 @@ public class WeaponPanelItem : MonoBehaviour {
 					}
 				}
 				
-			} else if (weaponLevel == WeaponLevel.Regular)
+			} else if (weaponLevel == WeaponLevel.Unlocked)
 			{
 				// While upgrade mode is on, a tap on an owned regular weapon upgrades it rather
 				// than equipping it.
@@ -184,7 +184,7 @@ public class WeaponPanelItem : MonoBehaviour {
 	
 	private void SelectWeapon(bool closeMenu = true) {
 		// Equipping is ignored unless the main menu is being shown.
-		if (GameController.instance.currentGameState != GameState.MenuDisplay) {
+		if (GameController.instance.currentGameState != GameState.InGame) {
 			return;
 		}
 		// Remove then add so the handler is registered exactly once however often the weapon is
@@ -270,7 +270,7 @@ public class WeaponPanelItem : MonoBehaviour {
 			upgradeIcon.gameObject.SetActive(true);
 			ShowPrice(weaponInfo.unlockCost);
 		}
-		if (weaponLevel == WeaponLevel.Regular) {
+		if (weaponLevel == WeaponLevel.Unlocked) {
 			upgradeIcon.gameObject.SetActive(true);
 			ShowPrice(weaponInfo.upgradeCost);
 		}

@@ -16,6 +16,6 @@ public struct WeaponPart {
 	/// </summary>
 	/// <returns><c>true</c> if this instance is none; otherwise, <c>false</c>.</returns>
 	public bool IsNone() {
-		return weaponPartID == WeaponPartID.NONE && weaponPartCount == 0;
+		return weaponPartID == WeaponPartID.None && weaponPartCount == 0;
 	}
 }

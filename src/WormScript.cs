@@ -70,7 +70,7 @@ public class WormScript : MonoBehaviour
 	
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition) 
 	{
-		if (iTouchType == TouchType.BEGAN)
+		if (iTouchType == TouchType.Began)
 		{
 			if(canTouch)
 			{

@@ -1,0 +1,12 @@
+/// <summary>
+/// Unlock rules, in the order BossInfo.SetUpBossState tests them.
+/// </summary>
+public enum BossUnlockRequirement
+{
+	None,
+	Weapon,
+	WeaponCount,
+	WeaponCategoryCount,
+	Level,
+	BossTrophy
+}

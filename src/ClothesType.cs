@@ -1,0 +1,9 @@
+/// <summary>
+/// Cloth kinds; names are texture folder names.
+/// </summary>
+public enum ClothesType
+{
+	Shirt,
+	Pants,
+	Sleeve
+}

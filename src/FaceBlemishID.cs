@@ -1,0 +1,7 @@
+/// <summary>
+/// Face blemishes, kept with noses; None is 0.
+/// </summary>
+public enum FaceBlemishID
+{
+	None
+}

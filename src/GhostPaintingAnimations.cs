@@ -1,0 +1,9 @@
+/// <summary>
+/// LWF labels of the stage 9 ghost painting.
+/// </summary>
+public enum GhostPaintingAnimations
+{
+	GhostEnter,
+	GhostLoop,
+	GhostExit
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// No member is named in the code.
+/// </summary>
+public enum LeaveReason
+{
+}

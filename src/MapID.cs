@@ -1,0 +1,7 @@
+/// <summary>
+/// Map n is n: normal maps are 1 to 10 and mirror maps 11 to 20.
+/// </summary>
+public enum MapID
+{
+	Map1 = 1
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Mouth looks. 0 is left for no item, as in ShoeID, so JoeOffice is 1.
+/// </summary>
+public enum MouthID
+{
+	JoeOffice = 1
+}

@@ -1,0 +1,46 @@
+/// <summary>
+/// Narrator messages; names are sheet and save keys. NoMessage is 0, the value of no current
+/// message.
+/// </summary>
+public enum NarratorMessageID
+{
+	NoMessage,
+	NONE,
+	IntroSequence1,
+	IntroSequence2,
+	IntroSequence3,
+	IntroSequence4,
+	IntroSequence5,
+	IntroRevive,
+	NewStageSequence1,
+	NewStageSequence2,
+	NewStageSequence3,
+	NewStageSequence4,
+	BirdGameIntro,
+	AssembleWeapon0,
+	AssembleWeapon1,
+	AssembleWeapon2,
+	AssembleWeapon3,
+	NotificationWeaponCollected,
+	NotificationWeaponCollected1,
+	NotificationWeaponCollected2,
+	NotificationWeaponAssembled,
+	TextMessage,
+	PartsPickUp,
+	IntroFPSMelee,
+	IntroAimWeapon,
+	IntroEggs,
+	IntroGuns,
+	IntroTapToCreate,
+	IntroFPSWeapon,
+	IntroMeleeWeapon,
+	IntroSlashWeapon,
+	IntroGrenade,
+	IntroPlates,
+	IntroSilverBlade,
+	IntroExactoKnife,
+	IntroCannon,
+	FinisherFirstTime,
+	FavMenuIntro,
+	ResetButtonIntro
+}

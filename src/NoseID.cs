@@ -1,0 +1,7 @@
+/// <summary>
+/// Nose looks; None is 0.
+/// </summary>
+public enum NoseID
+{
+	None
+}

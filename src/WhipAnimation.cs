@@ -1,0 +1,7 @@
+/// <summary>
+/// LWF labels of the whip.
+/// </summary>
+public enum WhipAnimation
+{
+	Attack
+}
