@@ -81,7 +81,7 @@ public class Stage1ThermostatScript : MonoBehaviour {
 			adjustTimer+=Time.deltaTime;
 			// Fades the colour, alpha included, in from zero; the line after the loop pins the
 			// exact final colour because the last frame can overshoot.
-			thermostatColourSprite.color = Vector3.zero+adjustTimer/adjustTime*coldColor;
+			thermostatColourSprite.color = Color.clear+adjustTimer/adjustTime*coldColor;
 			yield return null;
 		} 	
 		thermostatColourSprite.color = coldColor;
@@ -155,7 +155,7 @@ public class Stage1ThermostatScript : MonoBehaviour {
 		adjustTimer = adjustTime;
 		while (adjustTimer>0) {
 			adjustTimer-=Time.deltaTime;
-			thermostatColourSprite.color = Vector3.zero+adjustTimer/adjustTime*coldColor;
+			thermostatColourSprite.color = Color.clear+adjustTimer/adjustTime*coldColor;
 			yield return null;
 		} 	
 		thermostatColourSprite.color =  Vector4.zero;
@@ -199,7 +199,7 @@ public class Stage1ThermostatScript : MonoBehaviour {
 		adjustTimer = 0f;
 		while (adjustTimer<adjustTime) {
 			adjustTimer+=Time.deltaTime;
-			thermostatColourSprite.color = Vector3.zero+adjustTimer/adjustTime*hotColor;
+			thermostatColourSprite.color = Color.clear+adjustTimer/adjustTime*hotColor;
 			yield return null;
 		} 	
 		thermostatColourSprite.color = hotColor;
@@ -258,7 +258,7 @@ public class Stage1ThermostatScript : MonoBehaviour {
 		adjustTimer = adjustTime;
 		while (adjustTimer>0) {
 			adjustTimer-=Time.deltaTime;
-			thermostatColourSprite.color = Vector3.zero+adjustTimer/adjustTime*hotColor;
+			thermostatColourSprite.color = Color.clear+adjustTimer/adjustTime*hotColor;
 			yield return null;
 		} 	
 		thermostatColourSprite.color =  Vector4.zero;

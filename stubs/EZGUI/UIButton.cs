@@ -1,0 +1,44 @@
+// Stand-in for EZ GUI's UIButton: keeps the input delegates the game registers and raises them when
+// the host presses the button (the events the library sends after its own hit test of a tap).
+using UnityEngine;
+
+public class UIButton : MonoBehaviour, IHostPressable
+{
+	// Height of the button's sprite; nothing is drawn, the value is kept.
+	public float height;
+
+	private EZInputDelegate inputDelegate;
+
+	public void AddInputDelegate(EZInputDelegate del)
+	{
+		inputDelegate += del;
+	}
+
+	public void RemoveInputDelegate(EZInputDelegate del)
+	{
+		inputDelegate -= del;
+	}
+
+	// A tap on the control: the pointer goes down (PRESS) and comes up over it without dragging
+	// (TAP). An object that is not active in the hierarchy cannot be hit, so it gets nothing.
+	public void HostPress()
+	{
+		if (!gameObject.activeInHierarchy)
+		{
+			return;
+		}
+		Raise(POINTER_INFO.INPUT_EVENT.PRESS);
+		Raise(POINTER_INFO.INPUT_EVENT.TAP);
+	}
+
+	private void Raise(POINTER_INFO.INPUT_EVENT evt)
+	{
+		if (inputDelegate == null)
+		{
+			return;
+		}
+		POINTER_INFO ptr = new POINTER_INFO();
+		ptr.evt = evt;
+		inputDelegate(ref ptr);
+	}
+}

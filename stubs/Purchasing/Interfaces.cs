@@ -1,0 +1,28 @@
+// Stand-in for Unity IAP's IStoreListener, IStoreController and IExtensionProvider, with the members the game
+// implements and calls.
+namespace UnityEngine.Purchasing
+{
+	public interface IStoreListener
+	{
+		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+
+		void OnInitializeFailed(InitializationFailureReason error);
+
+		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+
+		void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+	}
+
+	public interface IStoreController
+	{
+		ProductCollection products { get; }
+
+		void InitiatePurchase(Product product);
+
+		void ConfirmPendingPurchase(Product product);
+	}
+
+	public interface IExtensionProvider
+	{
+	}
+}

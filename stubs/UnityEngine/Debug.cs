@@ -1,0 +1,91 @@
+// Stand-in for UnityEngine.Debug and UnityEngine.LogType: log lines go to the host's hook
+// (EngineHost.OnLog), to the callbacks the game registers (Application.RegisterLogCallback) and to
+// standard error; logged exceptions are kept in EngineHost.LoggedExceptions.
+using System;
+
+namespace UnityEngine
+{
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Write(LogType.Log, message, null);
+		}
+
+		public static void Log(object message, Object context)
+		{
+			Write(LogType.Log, message, context);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Write(LogType.Warning, message, null);
+		}
+
+		public static void LogWarning(object message, Object context)
+		{
+			Write(LogType.Warning, message, context);
+		}
+
+		public static void LogError(object message)
+		{
+			Write(LogType.Error, message, null);
+		}
+
+		public static void LogError(object message, Object context)
+		{
+			Write(LogType.Error, message, context);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			LogException(exception, null);
+		}
+
+		public static void LogException(Exception exception, Object context)
+		{
+			if (exception == null)
+				return;
+			EngineHost.RecordException(exception);
+			string condition = exception.GetType().Name + ": " + exception.Message;
+			Emit(LogType.Exception, condition, exception.StackTrace ?? string.Empty);
+		}
+
+		static void Write(LogType type, object message, Object context)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			Emit(type, text, string.Empty);
+		}
+
+		static bool s_Emitting;
+
+		static void Emit(LogType type, string condition, string stackTrace)
+		{
+			EngineHost.EmitLog(type, condition, stackTrace);
+			if (s_Emitting)
+				return;
+			s_Emitting = true;
+			try
+			{
+				Application.RaiseLogCallbacks(condition, stackTrace, type);
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("[Exception in log callback] " + e);
+			}
+			finally
+			{
+				s_Emitting = false;
+			}
+		}
+	}
+}

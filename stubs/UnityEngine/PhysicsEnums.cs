@@ -1,0 +1,79 @@
+// Stand-in for the engine's physics enums: ForceMode, RigidbodyConstraints (flags, engine values),
+// RigidbodyInterpolation, CollisionDetectionMode, QueryTriggerInteraction, ConfigurableJointMotion,
+// RotationDriveMode, JointProjectionMode, PhysicMaterialCombine.
+using System;
+
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5
+	}
+
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0,
+		FreezePositionX = 2,
+		FreezePositionY = 4,
+		FreezePositionZ = 8,
+		FreezeRotationX = 16,
+		FreezeRotationY = 32,
+		FreezeRotationZ = 64,
+		FreezePosition = 14,
+		FreezeRotation = 112,
+		FreezeAll = 126
+	}
+
+	public enum RigidbodyInterpolation
+	{
+		None = 0,
+		Interpolate = 1,
+		Extrapolate = 2
+	}
+
+	public enum CollisionDetectionMode
+	{
+		Discrete = 0,
+		Continuous = 1,
+		ContinuousDynamic = 2
+	}
+
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal = 0,
+		Ignore = 1,
+		Collide = 2
+	}
+
+	public enum ConfigurableJointMotion
+	{
+		Locked = 0,
+		Limited = 1,
+		Free = 2
+	}
+
+	public enum RotationDriveMode
+	{
+		XYAndZ = 0,
+		Slerp = 1
+	}
+
+	public enum JointProjectionMode
+	{
+		None = 0,
+		PositionAndRotation = 1,
+		PositionOnly = 2
+	}
+
+	public enum PhysicMaterialCombine
+	{
+		Average = 0,
+		Multiply = 1,
+		Minimum = 2,
+		Maximum = 3
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.RaycastHit: what a ray cast hit. Physics is not simulated, so casts report no hits; the struct only keeps its values.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Vector2 textureCoord { get; set; }
+		public int triangleIndex { get; set; }
+		public Collider collider { get; set; }
+
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+
+		public Transform transform
+		{
+			get
+			{
+				Rigidbody body = rigidbody;
+				if (body != null)
+					return body.transform;
+				if (collider != null)
+					return collider.transform;
+				return null;
+			}
+		}
+	}
+}
