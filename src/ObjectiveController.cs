@@ -192,7 +192,7 @@ public class ObjectiveController : Singleton<ObjectiveController>
     /// Adds a delta to every slot of the category; used for event counts such as kills or gold
     /// earned.
     /// </summary>
-    public bool TryAndAddGroupProgress(ObjectiveCategory iCategory, int iProgress)
+    public bool TryAndAddGroupProgress(ObjectiveCategory iCategory, int iProgress = 1)
     {
         if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
             return false;

@@ -68,7 +68,7 @@ public class StorePanel : MonoBehaviour
 		// The social section is hidden only when every bonus is claimed. An empty bonus array also
 		// hides it.
 		bool flag = true;
-		int[] array = Singleton<SocialMediaModel>.instance.socialMediaBonuses;
+		int[] array = Singleton<SocialMediaModel>.instance.socialMediaBonuses.ToArray();
 		foreach (int num in array)
 		{
 			if (num == 0)
