@@ -11,6 +11,5 @@ public enum ChatMessageType
 	FriendAdded,
 	StatusUpdate,
 	GameInvite,
-	FriendInfoUpdated,
-	FriendMessage
+	FriendInfoUpdated
 }

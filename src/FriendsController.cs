@@ -1212,7 +1212,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 
 	public void ChatMessageRecievedHelper(ChatMessageType messageType, string sender, Message message)
 	{
-		if (messageType == ChatMessageType.FriendMessage)
+		if (messageType == ChatMessageType.DirectMessage)
 		{
 			this.AddFriendChatMessage(sender, message);
 		}

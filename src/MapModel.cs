@@ -27,7 +27,8 @@ public class MapModel : Singleton<MapModel>, ISavable
 	protected override void Awake ()
 	{
 		base.Awake ();
-		LoadMapInfo ();
+		if (allMapInfo.Count == 0)
+			LoadMapInfo ();
 	}
 
 	void LoadMapInfo ()
@@ -79,6 +80,8 @@ public class MapModel : Singleton<MapModel>, ISavable
 	public void LoadSaveDict (SaveDict saveDict)
 	{
 		// Saved IDs that no longer exist in the map info are ignored.
+		if (allMapInfo.Count == 0)
+			LoadMapInfo ();
 		var viewedMaps = saveDict.GetValueOrEmpty<List<MapID>> ("viewedMaps");
 		foreach (MapID id in viewedMaps) {
 			var mapInfo = GetMapInfo (id);

@@ -294,10 +294,12 @@ public class MultiplayerController : MessagingMonoBehavior
         }
         else
         {
+            // LeaveRoom clears the join callbacks, so the failure callback is taken first.
+            System.Action joinFailed = onJoinRoomFail;
             LeaveRoom();
 
-            if (onJoinRoomFail != null)
-                onJoinRoomFail();
+            if (joinFailed != null)
+                joinFailed();
         }
 
         // Join callbacks are added with += and cleared here after every create or join reply. That

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Physics: physics is not simulated, so queries hit nothing (false / empty arrays);
-// gravity and the ignore settings only keep their values.
+// Stand-in for UnityEngine.Physics: physics is not simulated; Raycast tests the ray against the bounds of the
+// enabled colliders of active objects in the layer mask (the nearest hit wins), the other queries hit nothing
+// (false / empty arrays); gravity and the ignore settings only keep their values.
 namespace UnityEngine
 {
 	public class Physics
@@ -50,22 +51,44 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Miss(out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Miss(out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Miss(out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return Miss(out hitInfo); }
-		public static bool Raycast(Ray ray) { return false; }
-		public static bool Raycast(Ray ray, float maxDistance) { return false; }
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Miss(out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Miss(out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Miss(out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return Miss(out hitInfo); }
+		// The nearest enabled collider on an active object in the mask whose bounds the ray meets.
+		static bool Cast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			hitInfo = new RaycastHit();
+			bool hit = false;
+			foreach (Object o in EngineCore.FindObjects(typeof(Collider), false))
+			{
+				Collider collider = (Collider)o;
+				if ((layerMask & (1 << collider.gameObject.layer)) == 0)
+					continue;
+				if (collider.isTrigger && (queryTriggerInteraction == QueryTriggerInteraction.Ignore || (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers)))
+					continue;
+				RaycastHit candidate;
+				if (collider.Raycast(ray, out candidate, maxDistance) && (!hit || candidate.distance < hitInfo.distance))
+				{
+					hitInfo = candidate;
+					hit = true;
+				}
+			}
+			return hit;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), maxDistance); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return Raycast(new Ray(origin, direction), maxDistance, layerMask, queryTriggerInteraction); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction); }
+		public static bool Raycast(Ray ray) { return Raycast(ray, float.PositiveInfinity); }
+		public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return Raycast(ray, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { RaycastHit hitInfo; return Cast(ray, out hitInfo, maxDistance, layerMask, queryTriggerInteraction); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return Cast(ray, out hitInfo, maxDistance, layerMask, queryTriggerInteraction); }
 
 		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RaycastHit: what a ray cast hit. Physics is not simulated, so casts report no hits; the struct only keeps its values.
+// Stand-in for UnityEngine.RaycastHit: what a ray cast hit (see Physics.Raycast); the struct only keeps its values.
 namespace UnityEngine
 {
 	public struct RaycastHit

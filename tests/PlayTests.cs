@@ -1,0 +1,580 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Core play (jobs J9-J16): the intro, hitting the boss for gold, dropped items, reviving with a
+/// heart, resetting the stage, the boss battle, the finisher and stage features, through the play
+/// scene that TestScene builds. The scene file would also hold the multiplayer controller, the
+/// bosses panel, the heart and gold icons and the narrator's link to the HUD, and look from in
+/// front of the stage; the prefabs with art (boss, Stage1, dropped items, the Pencil's manager, the
+/// favourites row, the finisher's LWF and inputs, the battle HUD) are built here in their plainest
+/// working form and registered where the game loads them.
+/// </summary>
+public class PlayTests : IDisposable
+{
+	const string Stage1Path = "Prefabs/Stages/Stage1";
+	const string PencilManagerPath = "Prefabs/Weapons/PencilWeaponManagerPrefab";
+	const string TapToStartPath = "Prefabs/NarratorTapToStartPrefab";
+	const string BattleHUDPath = "Prefabs/HUD/BossBattleHUD";
+	const string RedBorderPath = "Prefabs/BossBattleRedBorder";
+	const string IntroAnimationPath = "LWFSprites/IntroLWF/IntroAnimation";
+	const string FinisherBlockerPath = "Prefabs/Finisher/Blocker";
+	const string TapInputPath = "Prefabs/Finisher/TapFinisherActionInput";
+	static readonly string[] RegisteredPaths = { Stage1Path, PencilManagerPath, TapToStartPath, BattleHUDPath, RedBorderPath, IntroAnimationPath, FinisherBlockerPath, TapInputPath };
+
+	public void Dispose()
+	{
+		foreach (string path in RegisteredPaths)
+		{
+			EngineHost.RegisterPrefab(path, null);
+		}
+		EngineHost.Reset();
+	}
+
+	#region Scene
+
+	/// <summary>
+	/// The play scene of a new game, before its first frame.
+	/// </summary>
+	static GameController BuildScene()
+	{
+		GameController gameController = TestScene.BuildPlayScene();
+		EngineHost.Build(() =>
+		{
+			Camera.main.transform.position = new Vector3(0f, 0f, -50f);
+			new GameObject("MultiplayerController").AddComponent<MultiplayerController>();
+			HUD hud = TestScene.Model<HUD>();
+			hud.narrator.hud = hud;
+			GameObject heartIcon = new GameObject("heartIcon");
+			heartIcon.AddComponent<tk2dSprite>();
+			heartIcon.transform.SetParent(hud.heartButton.transform, false);
+			BossesPanel bossesPanel = new GameObject("BossesPanel").AddComponent<BossesPanel>();
+			bossesPanel.transform.SetParent(hud.bossPanel.transform, false);
+			TestScene.Wire(bossesPanel, 1);
+			GameObject goldIcon = new GameObject("goldIcon");
+			goldIcon.transform.SetParent(hud.currentGold.transform, false);
+			FavouriteListItemScript favouriteItem = new GameObject("FavouriteListItem").AddComponent<FavouriteListItemScript>();
+			TestScene.Wire(favouriteItem, 0);
+			EngineHost.RegisterPrefab("Tests/PlayTests/FavouriteListItem", favouriteItem.gameObject);
+			hud.favouritesPanel.listItemPrefab = favouriteItem.gameObject;
+			FinisherLWFSprite finisherLWF = new GameObject("FinisherLWF").AddComponent<FinisherLWFSprite>();
+			finisherLWF.loadOnStart = false;
+			finisherLWF.playOnStart = false;
+			EngineHost.RegisterPrefab("Tests/PlayTests/FinisherLWF", finisherLWF.gameObject);
+			TestScene.Model<FinisherController>().finisherLWFGOPrefab = finisherLWF.gameObject;
+
+			TestScene.Model<BossController>().bossPrefab = MakeBossPrefab();
+			StageController stage = TestScene.Model<StageController>();
+			stage.coinPrefab = MakeItemPrefab<DroppedCoin>(DroppedItem.ItemType.Coin);
+			stage.diamondPrefab = MakeItemPrefab<DroppedItem>(DroppedItem.ItemType.Diamond);
+			stage.heartPrefab = MakeItemPrefab<DroppedItem>(DroppedItem.ItemType.Heart);
+			stage.trophyPrefab = MakeItemPrefab<DroppedItem>(DroppedItem.ItemType.BossTrophy);
+			EngineHost.RegisterPrefab(Stage1Path, MakeStage1Prefab());
+			WeaponManager pencilManager = new GameObject("PencilWeaponManager").AddComponent<WeaponManager>();
+			pencilManager.weaponID = WeaponID.Pencil;
+			pencilManager.weaponPrefab = MakeWeapon<WeaponScript>(WeaponID.Pencil, 3f, 1f).gameObject;
+			EngineHost.RegisterPrefab(PencilManagerPath, pencilManager.gameObject);
+		});
+		return gameController;
+	}
+
+	/// <summary>
+	/// BossScript on the root, its LWF sprite, and the six body parts, each with its sprites
+	/// container, rigidbody, collider and drag handle.
+	/// </summary>
+	static GameObject MakeBossPrefab()
+	{
+		GameObject root = new GameObject("Boss");
+		BossScript boss = root.AddComponent<BossScript>();
+		GameObject lwf = new GameObject("BossLWF");
+		lwf.transform.SetParent(root.transform, false);
+		boss.bossLWFSprite = lwf.AddComponent<BossLWFSprite>();
+		boss.bossLWFSprite.animationFlagsPath = string.Empty;
+		boss.body = AddPart<BodyPartBody>(root, BodyPartType.Body, new Vector3(0f, -1.5f, 0f));
+		boss.head = AddPart<BodyPartHead>(root, BodyPartType.Head, Vector3.zero);
+		boss.leftHand = AddPart<BodyPartHand>(root, BodyPartType.LeftHand, new Vector3(-0.7f, -1.5f, 0f));
+		boss.rightHand = AddPart<BodyPartHand>(root, BodyPartType.RightHand, new Vector3(0.7f, -1.5f, 0f));
+		boss.leftFoot = AddPart<BodyPartFoot>(root, BodyPartType.LeftFoot, new Vector3(-0.4f, -2.2f, 0f));
+		boss.rightFoot = AddPart<BodyPartFoot>(root, BodyPartType.RightFoot, new Vector3(0.4f, -2.2f, 0f));
+		boss.head.connectedBody = boss.body;
+		boss.leftHand.connectedBody = boss.body;
+		boss.rightHand.connectedBody = boss.body;
+		boss.leftFoot.connectedBody = boss.body;
+		boss.rightFoot.connectedBody = boss.body;
+		boss.body.connectedHead = boss.head;
+		boss.body.connectedLeftHand = boss.leftHand;
+		boss.body.connectedRightHand = boss.rightHand;
+		boss.body.connectedLeftFoot = boss.leftFoot;
+		boss.body.connectedRightFoot = boss.rightFoot;
+		EngineHost.RegisterPrefab("Tests/PlayTests/Boss", root);
+		return root;
+	}
+
+	static T AddPart<T>(GameObject root, BodyPartType type, Vector3 localPosition) where T : BodyPart
+	{
+		GameObject go = new GameObject(type.ToString());
+		go.tag = ObroVan.TAG_BODY_PART;
+		go.layer = LayerMask.NameToLayer("BodyPart");
+		go.transform.SetParent(root.transform, false);
+		go.transform.localPosition = localPosition;
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<SphereCollider>();
+		go.AddComponent<DraggableObject>();
+		T part = go.AddComponent<T>();
+		part.bodyPartType = type;
+		part.spritesContainer = new GameObject("Sprites");
+		part.spritesContainer.transform.SetParent(go.transform, false);
+		return part;
+	}
+
+	static GameObject MakeItemPrefab<T>(DroppedItem.ItemType type) where T : DroppedItem
+	{
+		GameObject go = new GameObject(type + "Item");
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<T>().droppedItemType = type;
+		EngineHost.RegisterPrefab("Tests/PlayTests/" + type, go);
+		return go;
+	}
+
+	/// <summary>
+	/// Stage1 with its walls, the coworkers feature the intro looks for, and the trash can: a
+	/// touchable can holding two paper balls.
+	/// </summary>
+	static GameObject MakeStage1Prefab()
+	{
+		StageScript stage = new GameObject("Stage1").AddComponent<StageScript>();
+		stage.stageID = StageID.Stage1;
+		TestScene.Wire(stage, 0);
+		Stage1CoworkerFeature coworkers = new GameObject("Feature1Coworkers").AddComponent<Stage1CoworkerFeature>();
+		coworkers.transform.SetParent(stage.transform, false);
+		TestScene.Wire(coworkers, 0);
+
+		GameObject can = new GameObject("TrashCan");
+		can.transform.SetParent(stage.transform, false);
+		can.transform.localPosition = new Vector3(4f, -3f, 0f);
+		can.AddComponent<BoxCollider>();
+		Stage1TrashCan trashCan = can.AddComponent<Stage1TrashCan>();
+		trashCan.touchableObject = can.AddComponent<TouchableObject>();
+		trashCan.trashBalls = new List<GameObject>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject ball = new GameObject("TrashBall" + i);
+			ball.transform.SetParent(can.transform, false);
+			trashCan.trashBalls.Add(ball);
+		}
+		trashCan.paperWeaponPrefab = MakeWeapon<Stage1ThrownWeapon>(WeaponID.StageWeapon, 1f, 5f).gameObject;
+		return stage.gameObject;
+	}
+
+	/// <summary>
+	/// A weapon prefab: the script with its rigidbody and collider; the arrays the inspector leaves
+	/// empty are empty.
+	/// </summary>
+	static T MakeWeapon<T>(WeaponID weaponID, float coinsPerHit, float damage) where T : WeaponScript
+	{
+		GameObject go = new GameObject(weaponID + "Weapon");
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<BoxCollider>();
+		T weapon = go.AddComponent<T>();
+		weapon.weaponID = weaponID;
+		weapon.coinsPerHit = new float[] { coinsPerHit, coinsPerHit };
+		weapon.damage = new float[] { damage, damage };
+		foreach (FieldInfo field in typeof(WeaponScript).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (field.FieldType.IsArray && field.GetValue(weapon) == null)
+			{
+				field.SetValue(weapon, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+			}
+		}
+		EngineHost.RegisterPrefab("Tests/PlayTests/" + typeof(T).Name + weaponID + damage, go);
+		return weapon;
+	}
+
+	/// <summary>
+	/// What the physics engine tells a weapon that strikes a body part fast enough.
+	/// </summary>
+	static void Strike(WeaponScript weapon, BodyPart part)
+	{
+		Collision collision = new Collision();
+		collision.collider = part.GetComponent<Collider>();
+		collision.relativeVelocity = new Vector3(0f, -30f, 0f);
+		ContactPoint contact = new ContactPoint();
+		contact.point = part.transform.position;
+		collision.contacts = new ContactPoint[] { contact };
+		weapon.SendMessage("OnCollisionEnter", collision);
+	}
+
+	static Vector3 ScreenPoint(Vector3 world)
+	{
+		return Camera.main.WorldToScreenPoint(world);
+	}
+
+	/// <summary>
+	/// A finger (the mouse) goes down at one world point, moves to another and lifts there.
+	/// </summary>
+	static void Swipe(Vector3 from, Vector3 to)
+	{
+		EngineHost.SetMouse(ScreenPoint(from), true);
+		EngineHost.Step();
+		EngineHost.SetMouse(ScreenPoint(to), true);
+		EngineHost.Step();
+		EngineHost.SetMouse(ScreenPoint(to), false);
+		EngineHost.Step();
+	}
+
+	static void Tap(Vector3 at)
+	{
+		Swipe(at, at);
+	}
+
+	/// <summary>
+	/// The local boss as the game spawns it after the intro: JoeOffice, who always counts as beaten,
+	/// so no battle starts.
+	/// </summary>
+	static BossScript SpawnBeatenBoss()
+	{
+		BossScript boss = TestScene.Model<BossController>().SpawnLastBoss();
+		EngineHost.Run(2);
+		return boss;
+	}
+
+	#endregion
+
+	/// <summary>
+	/// J9: a new game opens on Stage1 with one feature, waits for the tap to start, and once the
+	/// intro film (LWF art, not here) hands over, spawns JoeOffice, shows the first message and gives
+	/// the gold for the Pencil, marking the intro done. It stops where the weapon panel's rows
+	/// (art) are looked up.
+	/// </summary>
+	[Fact]
+	public void NewGameRunsTheIntroUntilThePencilGold()
+	{
+		BuildScene();
+		EngineHost.Build(() =>
+		{
+			GameObject tapToStart = new GameObject("TapToStart");
+			tapToStart.AddComponent<BoxCollider>();
+			tapToStart.AddComponent<TouchableObject>();
+			EngineHost.RegisterPrefab(TapToStartPath, tapToStart);
+			// The intro film's object; its LWF art is not shipped.
+			EngineHost.RegisterPrefab(IntroAnimationPath, new GameObject("IntroAnimation"));
+		});
+		EngineHost.Run(2);
+		Assert.Equal(StageID.Stage1, TestScene.Model<StageController>().currentStage.stageID);
+		Assert.Equal(GameState.InGame, GameController.instance.currentGameState);
+		Assert.Equal(1, TestScene.Model<StageModel>().GetStageInfo(StageID.Stage1).unlockedFeatures);
+		GameObject tapToStartGO = GameObject.Find("TapToStart(Clone)");
+		Assert.NotNull(tapToStartGO);
+		Assert.False(TestScene.Model<NarratorModel>().isIntroSequenceCompleted());
+		// The tap goes through the stage's touch handling to the tap-to-start object, which goes;
+		// the film would start here.
+		Tap(tapToStartGO.transform.position);
+		Assert.True(tapToStartGO == null);
+
+		PlayerModel player = TestScene.Model<PlayerModel>();
+		int gold = player.gold;
+		Narrator narrator = TestScene.Model<HUD>().narrator;
+		narrator.IntroTutorialAnimationCallback2(null);
+		BossScript boss = TestScene.Model<BossController>().GetLocalBoss();
+		Assert.Equal(BossID.JoeOffice, boss.currentBossInfo.bossID);
+		EngineHost.RunSeconds(4f);
+		Assert.Equal(gold, (int)player.gold);
+		// The player opens the menu as the first message asks.
+		EngineHost.Press(TestScene.Model<HUD>().menuButton.gameObject);
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(gold + TestScene.Model<WeaponModel>().GetWeaponInfo(WeaponID.Pencil).unlockCost, (int)player.gold);
+		Assert.True(TestScene.Model<NarratorModel>().isIntroSequenceCompleted());
+	}
+
+	/// <summary>
+	/// J10 and the touch input: the Pencil is chosen, a flick on the stage throws it from where the
+	/// finger lifted in the flick's direction, and when it strikes the boss the player earns
+	/// coinsPerHit x beginnerBonus; a blow past its HP kills it: the kill is counted and pays XP.
+	/// </summary>
+	[Fact]
+	public void AThrownWeaponHitsTheBossForGoldAndItsKillCounts()
+	{
+		GameController gameController = BuildScene();
+		EngineHost.Run(2);
+		PlayerModel player = TestScene.Model<PlayerModel>();
+		BossModel bossModel = TestScene.Model<BossModel>();
+		BossScript boss = SpawnBeatenBoss();
+		// A beaten boss starts no battle.
+		Assert.False(TestScene.Model<BossBattleController>().isDoingBattleSequence);
+		List<int> goldChanges = new List<int>();
+		gameController.GoldUpdatedDelegate += (total, change) => goldChanges.Add(change);
+		List<BossID> killed = new List<BossID>();
+		gameController.BossKilledDelegate += killed.Add;
+
+		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Pencil);
+		Swipe(new Vector3(-3f, -2f, 0f), new Vector3(-1f, -2f, 0f));
+		WeaponScript pencil = (WeaponScript)UnityEngine.Object.FindObjectOfType(typeof(WeaponScript));
+		Assert.NotNull(pencil);
+		Assert.Equal(-1f, pencil.transform.position.x, 3);
+		Assert.Equal(-2f, pencil.transform.position.y, 3);
+		Assert.True(pencil.GetComponent<Rigidbody>().velocity.x > 1f);
+		Assert.Equal(0f, pencil.GetComponent<Rigidbody>().velocity.y, 3);
+
+		int gold = player.gold;
+		float hp = boss.currentHP;
+		Strike(pencil, boss.head);
+		Assert.Equal(2f, player.beginnerBonus);
+		Assert.Equal(gold + 6, (int)player.gold);
+		Assert.Equal(new List<int> { 6 }, goldChanges);
+		Assert.Equal(hp - 1f, boss.currentHP);
+		// A second strike on the same boss within the weapon's cooldown counts for nothing.
+		Strike(pencil, boss.body);
+		Assert.Equal(gold + 6, (int)player.gold);
+		Assert.Equal(hp - 1f, boss.currentHP);
+
+		int kills = bossModel.bossKills;
+		int xp = player.xp;
+		WeaponScript heavy = UnityEngine.Object.Instantiate(MakeWeapon<WeaponScript>(WeaponID.Pencil, 3f, 500f).gameObject).GetComponent<WeaponScript>();
+		heavy.InitWeapon(0);
+		Strike(heavy, boss.body);
+		EngineHost.Run(1);
+		Assert.True(boss.bossDead);
+		Assert.Equal(new List<BossID> { BossID.JoeOffice }, killed);
+		Assert.Equal(kills + 1, bossModel.bossKills);
+		Assert.Equal(xp + ObroVan.XP_PER_BOSS_KILL, (int)player.xp);
+
+		// A dead boss ignores hits.
+		EngineHost.Run(10);
+		int goldAtDeath = player.gold;
+		float hpAtDeath = boss.currentHP;
+		Strike(pencil, boss.head);
+		Assert.Equal(goldAtDeath, (int)player.gold);
+		Assert.Equal(hpAtDeath, boss.currentHP);
+	}
+
+	/// <summary>
+	/// J11: dropped coins wait on the stage; a touch near one sends it to the counter, one out of
+	/// reach is collected by its timer, each is credited once; past 20 the rest is credited at
+	/// once; leaving collects all that wait.
+	/// </summary>
+	[Fact]
+	public void DroppedCoinsAreCreditedOnceByTouchTimerOrCollectAll()
+	{
+		BuildScene();
+		EngineHost.Run(2);
+		PlayerModel player = TestScene.Model<PlayerModel>();
+		StageController stage = TestScene.Model<StageController>();
+		stage.DropCoins(1, new Vector2(-3f, 0f));
+		stage.DropCoins(1, new Vector2(3f, 0f));
+		EngineHost.Run(1);
+		Assert.Equal(2, DroppedItem.allDroppedItems.Count);
+		int gold = player.gold;
+
+		Tap(new Vector3(-3f, 0f, 0f));
+		EngineHost.RunSeconds(1f);
+		Assert.Equal(gold + 1, (int)player.gold);
+		Assert.Single(DroppedItem.allDroppedItems);
+		EngineHost.RunSeconds(4f);
+		Assert.Equal(gold + 2, (int)player.gold);
+		Assert.Empty(DroppedItem.allDroppedItems);
+		EngineHost.RunSeconds(11f);
+		Assert.Equal(gold + 2, (int)player.gold);
+
+		stage.DropCoins(23, Vector2.zero);
+		Assert.Equal(gold + 5, (int)player.gold);
+		EngineHost.RunSeconds(2.5f);
+		Assert.Equal(20, DroppedItem.allDroppedItems.Count);
+		DroppedItem.CollectAllItemsNow();
+		Assert.Equal(gold + 25, (int)player.gold);
+		Assert.Empty(DroppedItem.allDroppedItems);
+		EngineHost.RunSeconds(11f);
+		Assert.Equal(gold + 25, (int)player.gold);
+	}
+
+	/// <summary>
+	/// J12: the heart button revives a dead boss for a heart; a living boss, or no hearts left,
+	/// costs nothing and changes nothing.
+	/// </summary>
+	[Fact]
+	public void TheHeartButtonRevivesADeadBossForAHeart()
+	{
+		BuildScene();
+		EngineHost.Run(2);
+		PlayerModel player = TestScene.Model<PlayerModel>();
+		GameObject heartButton = TestScene.Model<HUD>().heartButton.gameObject;
+		BossScript boss = SpawnBeatenBoss();
+		int hearts = player.hearts;
+		Assert.True(hearts > 0);
+
+		EngineHost.Press(heartButton);
+		Assert.Equal(hearts, (int)player.hearts);
+
+		boss.KillBoss();
+		Assert.True(boss.bossDead);
+		EngineHost.Press(heartButton);
+		Assert.Equal(hearts - 1, (int)player.hearts);
+		Assert.False(boss.bossDead);
+		Assert.Equal(boss.GetMaxHealth(), boss.currentHP);
+
+		player.AddHeart(-player.hearts);
+		boss.KillBoss();
+		EngineHost.Press(heartButton);
+		Assert.Equal(0, (int)player.hearts);
+		Assert.True(boss.bossDead);
+		Assert.False(player.TryUseHeart());
+	}
+
+	/// <summary>
+	/// J13: the reset button clears thrown weapons, reloads the stage and respawns the boss with the
+	/// HP it had, and remembers that reset was used.
+	/// </summary>
+	[Fact]
+	public void TheResetButtonReloadsTheStageAndRespawnsTheBoss()
+	{
+		GameController gameController = BuildScene();
+		EngineHost.Run(2);
+		BossScript boss = SpawnBeatenBoss();
+		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Pencil);
+		Tap(new Vector3(-3f, -2f, 0f));
+		WeaponScript pencil = (WeaponScript)UnityEngine.Object.FindObjectOfType(typeof(WeaponScript));
+		Assert.NotNull(pencil);
+		boss.SetHP(120f);
+		StageScript oldStage = TestScene.Model<StageController>().currentStage;
+		int resets = 0;
+		gameController.StageResetDelegate += () => resets++;
+
+		EngineHost.Press(TestScene.Model<HUD>().resetButton.gameObject);
+		EngineHost.Run(1);
+		Assert.True(pencil == null);
+		Assert.True(oldStage == null);
+		Assert.Equal(StageID.Stage1, TestScene.Model<StageController>().currentStage.stageID);
+		BossScript newBoss = TestScene.Model<BossController>().GetLocalBoss();
+		Assert.True(boss == null);
+		Assert.NotNull(newBoss);
+		Assert.Equal(120f, newBoss.currentHP);
+		Assert.Equal(BossID.JoeOffice, newBoss.currentBossInfo.bossID);
+		Assert.True(TestScene.Model<NarratorModel>().HasUsedResetButton());
+		Assert.Equal(1, resets);
+	}
+
+	/// <summary>
+	/// J14: an unbeaten boss starts a battle when it spawns: its HP is the battle HP; beating it in
+	/// time gives a boss trophy and marks it defeated.
+	/// </summary>
+	[Fact]
+	public void BeatingAnUnbeatenBossInTimeGivesATrophy()
+	{
+		BuildScene();
+		EngineHost.Build(() =>
+		{
+			BossBattleHUD battleHUD = new GameObject("BossBattleHUD").AddComponent<BossBattleHUD>();
+			TestScene.Wire(battleHUD, 1);
+			EngineHost.RegisterPrefab(BattleHUDPath, battleHUD.gameObject);
+			EngineHost.RegisterPrefab(RedBorderPath, new GameObject("BossBattleRedBorder"));
+		});
+		EngineHost.Run(2);
+		PlayerModel player = TestScene.Model<PlayerModel>();
+		BossBattleController battle = TestScene.Model<BossBattleController>();
+		BossInfo lennie = TestScene.Model<BossModel>().GetBossInfo(BossID.LennieSecurity);
+		Assert.Equal(BossState.Unlocked, lennie.bossState);
+		int trophies = player.bossTrophies;
+
+		// What Play on the map's building panel calls for this boss.
+		BossScript boss = TestScene.Model<BossController>().SpawnBoss(BossID.LennieSecurity, TestScene.Model<AccountModel>().loginName, Vector3.zero, BossScript.DEFAULT_MAX_HP);
+		EngineHost.Run(2);
+		Assert.True(battle.isDoingBattleSequence);
+		int lastMap = (int)TestScene.Model<MapController>().GetLastMap();
+		float battleHP = Mathf.Min(ServerVarsModel.bossBattleHP + Mathf.Max(0, lastMap) * ServerVarsModel.bossBattleHPIncrements, ServerVarsModel.bossMaxCapHP);
+		Assert.Equal(battleHP, boss.currentHP);
+		boss.SetHP(0f);
+		EngineHost.Run(3);
+		Assert.Equal(trophies + 1, (int)player.bossTrophies);
+		Assert.Equal(BossState.Defeated, lennie.bossState);
+
+	}
+
+	/// <summary>
+	/// J15: the finisher on Stage1 follows the Stage1 rows of FinisherQTEDesign: its first group is
+	/// one tap worth 5 coins, shown for 3 s. A success plays on the LWF art (not here). The first
+	/// finisher is the tutorial and waits for the tap; once the tutorial has been seen, an untapped
+	/// finisher fails: the boss dies without it and the game goes on.
+	/// </summary>
+	[Fact]
+	public void AnUntappedFinisherWaitsInTheTutorialAndFailsAfterIt()
+	{
+		GameController gameController = BuildScene();
+		EngineHost.Build(() =>
+		{
+			EngineHost.RegisterPrefab(FinisherBlockerPath, new GameObject("Blocker"));
+			TapFinisherActionInput tap = new GameObject("TapInput").AddComponent<TapFinisherActionInput>();
+			FinisherInputLWFSprite inputLWF = new GameObject("InputLWF").AddComponent<FinisherInputLWFSprite>();
+			inputLWF.loadOnStart = false;
+			inputLWF.playOnStart = false;
+			inputLWF.animationFlagsPath = string.Empty;
+			inputLWF.transform.SetParent(tap.transform, false);
+			tap.inputLWF = inputLWF;
+			EngineHost.RegisterPrefab(TapInputPath, tap.gameObject);
+		});
+		EngineHost.Run(2);
+		BossScript boss = SpawnBeatenBoss();
+		FinisherController finisher = TestScene.Model<FinisherController>();
+		int done = 0;
+		gameController.BossFinisherDone += () => done++;
+		List<BossID> killed = new List<BossID>();
+		gameController.BossKilledDelegate += killed.Add;
+
+		finisher.PerformFinisherSequence(boss, true);
+		EngineHost.Run(2);
+		Assert.True(finisher.isDoingFinisherSequence);
+		TapFinisherActionInput input = (TapFinisherActionInput)UnityEngine.Object.FindObjectOfType(typeof(TapFinisherActionInput));
+		Assert.True(input.isActive);
+		Assert.Equal(3f, input.actionTime);
+		Assert.Equal(5f, input.actionReward);
+		EngineHost.RunSeconds(3.2f);
+		Assert.True(finisher.isDoingFinisherSequence);
+		Assert.False(boss.bossDead);
+		Assert.Equal(0, done);
+
+		// The tutorial seen, as the save keeps it.
+		TestScene.Model<NarratorModel>().GetNarratorMessageInfo(NarratorMessageID.FinisherFirstTime).SetTimesHasShownBySaveFile(1);
+		finisher.PerformFinisherSequence(boss, true);
+		EngineHost.Run(2);
+		Assert.True(input.isActive);
+		EngineHost.RunSeconds(3.2f);
+		Assert.False(input.isActive);
+		Assert.False(finisher.isDoingFinisherSequence);
+		Assert.True(boss.bossDead);
+		Assert.Equal(new List<BossID> { BossID.JoeOffice }, killed);
+		Assert.Equal(1, done);
+	}
+
+	/// <summary>
+	/// J16: the trash can on Stage1 is touched through the screen: each tap shows one more paper
+	/// ball, and a tap on a full can throws them all as stage weapons and empties it.
+	/// </summary>
+	[Fact]
+	public void TappingTheTrashCanFillsItThenThrowsThePaper()
+	{
+		BuildScene();
+		EngineHost.Run(2);
+		Stage1TrashCan can = (Stage1TrashCan)UnityEngine.Object.FindObjectOfType(typeof(Stage1TrashCan));
+		Assert.NotNull(can);
+		Assert.All(can.trashBalls, ball => Assert.False(ball.activeSelf));
+		Vector3 at = can.transform.position;
+
+		Tap(at);
+		Assert.True(can.trashBalls[0].activeSelf);
+		Assert.False(can.trashBalls[1].activeSelf);
+		Tap(at);
+		Assert.True(can.trashBalls[1].activeSelf);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Stage1ThrownWeapon)));
+
+		Tap(at);
+		Assert.All(can.trashBalls, ball => Assert.False(ball.activeSelf));
+		UnityEngine.Object[] paper = UnityEngine.Object.FindObjectsOfType(typeof(Stage1ThrownWeapon));
+		Assert.Equal(2, paper.Length);
+		Assert.All(paper, p => Assert.True(((Component)p).GetComponent<Rigidbody>().velocity.y > 0f));
+
+		// A tap beside the can does nothing to it.
+		Tap(at + new Vector3(3f, 3f, 0f));
+		Assert.False(can.trashBalls[0].activeSelf);
+	}
+}

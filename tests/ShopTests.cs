@@ -1,0 +1,487 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// The shop jobs: blood colours, boss customizations, hearts, free-diamond videos, in-app
+/// purchases, social-media bonuses and the bird slot game. The store tab's widgets are not part of
+/// the play scene TestScene builds, so each test builds the one it presses (and the panel prefabs
+/// it opens) the way the scene file would: a game script with its inspector references filled.
+/// </summary>
+public class ShopTests
+{
+	/// <summary>
+	/// A scene object holding one game script with its inspector references filled; it wakes when
+	/// the builder ends. setup runs before it wakes.
+	/// </summary>
+	static T Widget<T>(Action<T> setup = null) where T : Component
+	{
+		T script = null;
+		EngineHost.Build(() =>
+		{
+			script = new GameObject(typeof(T).Name).AddComponent<T>();
+			if (setup != null)
+			{
+				setup(script);
+			}
+			TestScene.Wire(script, 2);
+		});
+		return script;
+	}
+
+	/// <summary>
+	/// A prefab (never woken) holding one game script with its inspector references filled, also
+	/// served by Resources.Load(path).
+	/// </summary>
+	static GameObject Prefab<T>(string path, Action<T> setup = null) where T : Component
+	{
+		GameObject prefab = null;
+		EngineHost.Build(() =>
+		{
+			prefab = new GameObject(path);
+			T script = prefab.AddComponent<T>();
+			if (setup != null)
+			{
+				setup(script);
+			}
+			TestScene.Wire(script, 2);
+			EngineHost.RegisterPrefab(path, prefab);
+		});
+		return prefab;
+	}
+
+	/// <summary>
+	/// The play scene, with the art the shop's panels read from Resources (fonts) and the banner
+	/// prefab of the notifications.
+	/// </summary>
+	static void BuildShopScene()
+	{
+		TestScene.BuildPlayScene();
+		foreach (string font in Enum.GetNames(typeof(LocalizationModel.GHFont)))
+		{
+			Prefab<tk2dFontData>("Font/Font" + font + "data");
+		}
+		TestScene.Model<NotificationModel>().centerNotificationPrefab = Prefab<CenterNotificationContainer>("Test/CenterNotification", banner =>
+		{
+			GameObject bg = new GameObject("BG");
+			bg.transform.SetParent(banner.transform, false);
+			bg.AddComponent<MeshRenderer>();
+		});
+	}
+
+	static PlayerModel Player
+	{
+		get { return TestScene.Model<PlayerModel>(); }
+	}
+
+	static PanelModel Panels
+	{
+		get { return TestScene.Model<PanelModel>(); }
+	}
+
+	// ---- J24 blood customization -----------------------------------------------------------------
+
+	static BloodCustomizationPanel OpenBloodPanel()
+	{
+		Panels.bloodCustomizationPanel = Prefab<BloodCustomizationPanel>("Test/BloodPanel", panel =>
+		{
+			// Each swatch is a tk2dUIItem the panel's Awake subscribes to.
+			foreach (string swatch in new[] { "noBloodButton", "redBloodButton", "blackBloodButton", "zombieBloodButton", "gearBloodButoon", "rainbowBloodButton" })
+			{
+				GameObject go = new GameObject(swatch);
+				go.transform.SetParent(panel.transform, false);
+				go.AddComponent<tk2dUIItem>();
+				BloodCustomizationPanelListItem item = go.AddComponent<BloodCustomizationPanelListItem>();
+				TestScene.Wire(item, 0);
+				typeof(BloodCustomizationPanel).GetField(swatch).SetValue(panel, item);
+			}
+		});
+		EngineHost.Press(TestScene.Model<HUD>().bloodButton.gameObject);
+		EngineHost.Run(2);
+		return (BloodCustomizationPanel)UnityEngine.Object.FindObjectOfType(typeof(BloodCustomizationPanel));
+	}
+
+	[Fact]
+	public void Blood_BuyingZombieBloodWithDiamondsUnlocksAndAppliesIt()
+	{
+		BuildShopScene();
+		EngineHost.Run(2);
+		Player.AddDiamond(200);
+		BloodCustomizationPanel panel = OpenBloodPanel();
+		Assert.NotNull(panel);
+
+		EngineHost.Press(panel.zombieBloodButton.gameObject);
+		EngineHost.Press(panel.applyButton.gameObject);
+
+		Assert.Equal(0, (int)Player.diamonds);
+		Assert.Equal(BloodID.Zombie, TestScene.Model<GameModel>().optionBloodID);
+		Assert.True(TestScene.Model<BloodCustomizationModel>().bloodCustomizationInfo[BloodID.Zombie].isUnlocked);
+	}
+
+	[Fact]
+	public void Blood_ShortOfDiamondsLeavesItLockedAndOffersDiamonds_OwnedOnesApplyFree()
+	{
+		BuildShopScene();
+		EngineHost.Run(2);
+		Panels.diamondFundingPanel = Prefab<DiamondFundingPanel>("Test/DiamondFundingPanel");
+		Player.AddDiamond(199);
+		BloodID before = TestScene.Model<GameModel>().optionBloodID;
+		BloodCustomizationPanel panel = OpenBloodPanel();
+
+		EngineHost.Press(panel.gearBloodButoon.gameObject);
+		EngineHost.Press(panel.applyButton.gameObject);
+
+		Assert.Equal(199, (int)Player.diamonds);
+		Assert.Equal(before, TestScene.Model<GameModel>().optionBloodID);
+		Assert.False(TestScene.Model<BloodCustomizationModel>().bloodCustomizationInfo[BloodID.Gear].isUnlocked);
+		Assert.NotNull((DiamondFundingPanel)UnityEngine.Object.FindObjectOfType(typeof(DiamondFundingPanel)));
+
+		// Every apply closes the panel; an owned colour is applied from a fresh one.
+		EngineHost.RunSeconds(1f);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(BloodCustomizationPanel)));
+		panel = OpenBloodPanel();
+		int gold = Player.gold;
+		EngineHost.Press(panel.blackBloodButton.gameObject);
+		EngineHost.Press(panel.applyButton.gameObject);
+
+		Assert.Equal(BloodID.Black, TestScene.Model<GameModel>().optionBloodID);
+		Assert.Equal(199, (int)Player.diamonds);
+		Assert.Equal(gold, (int)Player.gold);
+	}
+
+	// ---- J25 boss customization -----------------------------------------------------------------
+
+	[Fact]
+	public void BossCustomization_UnlockingAPartMakesItOwnedTellsListenersAndSavesIt()
+	{
+		BuildShopScene();
+		EngineHost.Run(2);
+		BossCustomizationModel model = TestScene.Model<BossCustomizationModel>();
+		BossCustomizationInfo tan = model.GetCustomizationInfo(BossCustomizationCategory.Skin, (int)SkinID.Tan);
+		Assert.False(tan.isUnlocked);
+		int owned = model.GetTotalUnlockedCustomization();
+		string told = null;
+		TestScene.Model<GameController>().UnlockedCustomizationDelegate += (category, id) => told = category + "." + id;
+
+		// What the boss panel's buy (and the coin funding panel's) ends in.
+		TestScene.Model<BossCustomizationController>().UnlockCustomization(BossCustomizationCategory.Skin, (int)SkinID.Tan);
+
+		Assert.True(tan.isUnlocked);
+		Assert.Equal("Skin." + (int)SkinID.Tan, told);
+		Assert.Equal(owned + 1, model.GetTotalUnlockedCustomization());
+		Dictionary<BossCustomizationCategory, List<int>> saved = model.GetSaveDict().GetValueOrEmpty<Dictionary<BossCustomizationCategory, List<int>>>("allSavedCustomizations");
+		Assert.Contains((int)SkinID.Tan, saved[BossCustomizationCategory.Skin]);
+		Assert.DoesNotContain((int)HatID.CrownJoe, saved[BossCustomizationCategory.Hat]);
+	}
+
+	[Fact]
+	public void BossCustomization_BuyingShortOfGoldOrDiamondsTakesNothingAndOffersFunding()
+	{
+		BuildShopScene();
+		Panels.coinFundingPanel = Prefab<CoinFundingPanel>("Test/CoinFundingPanel");
+		Panels.diamondFundingPanel = Prefab<DiamondFundingPanel>("Test/DiamondFundingPanel");
+		Prefab<tk2dSpriteCollectionData>("Collections/BossSkinIconCollection Data/BossSkinIconCollection");
+		BossesPanel panel = Widget<BossesPanel>();
+		EngineHost.Run(2);
+		BossCustomizationModel model = TestScene.Model<BossCustomizationModel>();
+		BossCustomizationInfo tan = model.GetCustomizationInfo(BossCustomizationCategory.Skin, (int)SkinID.Tan);
+		BossCustomizationInfo crown = model.GetCustomizationInfo(BossCustomizationCategory.Hat, (int)HatID.CrownJoe);
+		Player.AddGold(tan.unlockPrice - 1 - Player.gold);
+		Player.AddDiamond(crown.unlockPrice - 1);
+
+		panel.WantToBuy(BossCustomizationCategory.Skin, (int)SkinID.Tan);
+		panel.WantToBuy(BossCustomizationCategory.Hat, (int)HatID.CrownJoe);
+
+		Assert.False(tan.isUnlocked);
+		Assert.False(crown.isUnlocked);
+		Assert.Equal(tan.unlockPrice - 1, (int)Player.gold);
+		Assert.Equal(crown.unlockPrice - 1, (int)Player.diamonds);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(CoinFundingPanel)));
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(DiamondFundingPanel)));
+	}
+
+	// ---- J26 hearts for coins --------------------------------------------------------------------
+
+	[Fact]
+	public void Hearts_BuyHeartButtonPaysTheHeartPriceInGold()
+	{
+		BuildShopScene();
+		StorePanel store = Widget<StorePanel>();
+		EngineHost.Run(2);
+		int gold = Player.gold;
+		int hearts = Player.hearts;
+		int cost = Player.GetCoinCostForHearts();
+		Assert.True(cost > 0 && cost <= gold);
+
+		EngineHost.Press(store.buyHeartButton.gameObject);
+
+		Assert.Equal(gold - cost, (int)Player.gold);
+		Assert.Equal(hearts + 1, (int)Player.hearts);
+		Assert.Equal(cost.ToString(), store.heartsPriceText.text);
+	}
+
+	[Fact]
+	public void Hearts_ShortOfGoldOpensTheFundingPanelAndPaysNothing_ThePanelSellsForDiamonds()
+	{
+		BuildShopScene();
+		Panels.coinFundingPanel = Prefab<CoinFundingPanel>("Test/CoinFundingPanel");
+		StorePanel store = Widget<StorePanel>();
+		EngineHost.Run(2);
+		int cost = Player.GetCoinCostForHearts();
+		Player.AddGold(cost - 1 - Player.gold);
+		Player.AddDiamond(10);
+		int hearts = Player.hearts;
+
+		EngineHost.Press(store.buyHeartButton.gameObject);
+
+		Assert.Equal(cost - 1, (int)Player.gold);
+		Assert.Equal(hearts, (int)Player.hearts);
+		Assert.Equal(10, (int)Player.diamonds);
+		CoinFundingPanel funding = (CoinFundingPanel)UnityEngine.Object.FindObjectOfType(typeof(CoinFundingPanel));
+		Assert.NotNull(funding);
+
+		// One diamond per hundred coins of the price.
+		EngineHost.Run(2);
+		EngineHost.Press(funding.buyButton.gameObject);
+
+		Assert.Equal(10 - cost / 100, (int)Player.diamonds);
+		Assert.Equal(hearts + 1, (int)Player.hearts);
+		Assert.Equal(cost - 1, (int)Player.gold);
+	}
+
+	// ---- J27 free diamonds for a video -----------------------------------------------------------
+
+	[Fact]
+	public void FreeDiamonds_NoAdToShow_NothingIsGivenAndTheButtonComesBack()
+	{
+		BuildShopScene();
+		StoreScrollList list = Widget<StoreScrollList>();
+		EngineHost.Run(3);
+		ScreenBlocker blocker = TestScene.Model<HUD>().screenBlocker;
+
+		EngineHost.Press(list.freeDiamondsButton.gameObject);
+		EngineHost.Run(2);
+
+		// The ads service was asked: it blocks the screen while loading and hears back that there
+		// is no ad to play.
+		Assert.True(blocker.gameObject.activeSelf);
+		Assert.NotEqual(Color.white, list.freeDiamondsSprite.color);
+
+		EngineHost.RunSeconds(6f);
+
+		Assert.False(blocker.gameObject.activeSelf);
+		Assert.Equal(Color.white, list.freeDiamondsSprite.color);
+		Assert.Equal(0, (int)Player.diamonds);
+		Assert.Equal(0, (int)Player.videoCount);
+		Assert.Equal(0L, Player.freeVideoTime);
+	}
+
+	// ---- J28 in-app purchase ---------------------------------------------------------------------
+
+	/// <summary>
+	/// The store controller IAPModel keeps is static, as a process starts without one; the tests run
+	/// in one process, so each purchase test starts from none.
+	/// </summary>
+	static void ForgetStoreOfEarlierRuns()
+	{
+		foreach (string name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+		{
+			typeof(IAPModel).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+	}
+
+	[Fact]
+	public void Purchase_BillingAnswersUnpaid_NothingIsGiven_ACompletedOneWaitsForTheServer()
+	{
+		ForgetStoreOfEarlierRuns();
+		BuildShopScene();
+		IAPPurchaseButton button = Widget<IAPPurchaseButton>(b => b.iapItem = IAPItem.diamonds2);
+		EngineHost.Run(3);
+		IAPModel iap = TestScene.Model<IAPModel>();
+		Assert.True(iap.iAPModelInitialized);
+		IAPProduct failed = null;
+		iap.IAPPurchaseFailedDelegate += product => failed = product;
+
+		EngineHost.Press(button.button.gameObject);
+		EngineHost.Run(2);
+
+		Assert.NotNull(failed);
+		Assert.Equal(IAPItem.diamonds2, failed.iapItem);
+		Assert.Equal(0, (int)Player.diamonds);
+		Assert.Equal(0, iap.iapPurchaseCount);
+
+		// A purchase the store does complete is handed to the server for validation and stays
+		// open (pending) until it answers; the backend is not reached here, so nothing is paid.
+		string receipt = "{\"TransactionID\":\"T1\",\"Payload\":\"{\\\"json\\\":\\\"{}\\\",\\\"signature\\\":\\\"s\\\"}\"}";
+		PurchaseProcessingResult result = StandInStoreController.CompletePurchaseForTest(IAPModel.GetIAPIdentifier(IAPItem.diamonds2), receipt);
+		DateTime until = DateTime.UtcNow.AddSeconds(1);
+		EngineHost.RunUntil(() => DateTime.UtcNow > until, 100000);
+
+		Assert.Equal(PurchaseProcessingResult.Pending, result);
+		Assert.Equal(0, (int)Player.diamonds);
+		Assert.Equal(0, iap.iapPurchaseCount);
+	}
+
+	[Fact]
+	public void Purchase_ServerListedPurchasesArePaidOnceEach()
+	{
+		BuildShopScene();
+		EngineHost.Run(3);
+		IAPModel iap = TestScene.Model<IAPModel>();
+		int pack = IAPModel.GetIAPAmount(IAPItem.diamonds1);
+
+		// What the validation answer (or a player sync) hands over: every purchase of the account.
+		iap.SyncServerPurchasesByString("diamonds1,diamonds1,notAnItem");
+
+		// 15 diamonds of each pack are dropped on the stage to be picked up; the rest is given.
+		Assert.Equal(2 * (pack - 15), (int)Player.diamonds);
+		Assert.Equal(2, iap.iapPurchaseCount);
+
+		iap.SyncServerPurchasesByString("diamonds1,diamonds1");
+		iap.SyncServerPurchasesByString(string.Empty);
+
+		Assert.Equal(2 * (pack - 15), (int)Player.diamonds);
+		Assert.Equal(2, iap.iapPurchaseCount);
+	}
+
+	// ---- J29 social-media bonus ------------------------------------------------------------------
+
+	[Fact]
+	public void SocialMedia_FirstTapGivesTheBonusAndOpensThePage_SecondGivesNothing()
+	{
+		BuildShopScene();
+		SocialMediaButton twitter = Widget<SocialMediaButton>(b =>
+		{
+			b.gameObject.AddComponent<tk2dSprite>();
+			b.smt = SocialMediaType.TWITTER;
+			b.url = "https://social.example/studio";
+		});
+		EngineHost.Run(2);
+
+		EngineHost.Press(twitter.button.gameObject);
+
+		Assert.Equal(25, (int)Player.diamonds);
+		Assert.Equal(1, TestScene.Model<SocialMediaModel>().socialMediaBonuses[(int)SocialMediaType.TWITTER]);
+		Assert.Equal(0, TestScene.Model<SocialMediaModel>().socialMediaBonuses[(int)SocialMediaType.FACEBOOK]);
+		Assert.Contains("https://social.example/studio", EngineHost.OpenedUrls);
+		Assert.True(twitter.thankyouText.gameObject.activeSelf);
+
+		EngineHost.Press(twitter.button.gameObject);
+
+		Assert.Equal(25, (int)Player.diamonds);
+		Assert.Single(EngineHost.OpenedUrls);
+	}
+
+	// ---- J30 bird slot game ----------------------------------------------------------------------
+
+	[Fact]
+	public void BirdGame_ClaimFreeTicketThenSpendItOnASpin()
+	{
+		BuildShopScene();
+		BirdGameButton entry = Widget<BirdGameButton>(b =>
+		{
+			// The claim button sits in its own row, which is shown only while a ticket is due.
+			GameObject row = new GameObject("claimRow");
+			row.transform.SetParent(b.transform, false);
+			GameObject claim = new GameObject("claimTicketButton");
+			claim.transform.SetParent(row.transform, false);
+			b.claimTicketButton = claim.AddComponent<UIButton>();
+		});
+		// The slot cover's clips, as its LWF flags file lists them.
+		EngineHost.RegisterAsset("Test/BirdSlotFlags", new TextAsset("Idle,1,10\nDizzy,11,10\nEnter,21,5\nShrink,26,5\nExplode,31,5\nExplode2,36,5\n"));
+		Prefab<BirdGame>("Prefabs/HUD/BirdGamePrefab", game =>
+		{
+			GameObject left = new GameObject("screenLeft");
+			left.transform.SetParent(game.transform, false);
+			game.screenLeft = left.transform;
+			GameObject wheel = new GameObject("wheelCenter");
+			wheel.transform.SetParent(game.transform, false);
+			game.wheelCenterTransform = wheel.transform;
+			GameObject slot = new GameObject("prizeSlotPrefab");
+			slot.transform.SetParent(game.transform, false);
+			slot.AddComponent<tk2dUIItem>();
+			BirdGameSlot slotScript = slot.AddComponent<BirdGameSlot>();
+			TestScene.Wire(slotScript, 1);
+			slotScript.coverLwf.animationFlagsPath = "Test/BirdSlotFlags";
+			game.prizeSlotPrefab = slot;
+		});
+		EngineHost.Run(2);
+		GameObject claimRow = entry.claimTicketButton.transform.parent.gameObject;
+		Assert.True(claimRow.activeSelf);
+
+		EngineHost.Press(entry.claimTicketButton.gameObject);
+
+		Assert.Equal(1, (int)Player.gameTicket);
+		Assert.False(claimRow.activeSelf);
+		Assert.True(Player.GetNextTicketTime() > TestScene.Model<SecurityModel>().GetCurrentTimeUTC());
+		Player.ClaimFreeTicket();
+		Assert.Equal(1, (int)Player.gameTicket);
+
+		EngineHost.Press(entry.birdGameButton.gameObject);
+		EngineHost.Run(2);
+		BirdGame game = (BirdGame)UnityEngine.Object.FindObjectOfType(typeof(BirdGame));
+		Assert.NotNull(game);
+		int diamonds = Player.diamonds;
+
+		EngineHost.Press(game.centerButton.gameObject);
+
+		Assert.Equal(0, (int)Player.gameTicket);
+		Assert.Equal(diamonds, (int)Player.diamonds);
+		BirdGameSlot[] slots = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(BirdGameSlot)), o => (BirdGameSlot)o);
+		BirdGameSlot picked = Array.Find(slots, s => s.slotState == BirdGameSlotState.Covered);
+		Assert.NotNull(picked);
+
+		int[] held = Holdings();
+
+		EngineHost.Press(picked.gameObject);
+
+		// The drawn prize is paid once, also if its slot is tapped again.
+		Assert.Equal(BirdGameSlotState.Claimed, picked.slotState);
+		BirdGamePrize prize = picked.birdGamePrize;
+		Assert.NotNull(prize);
+		Assert.True(prize.prizeCount > 0);
+		EngineHost.Press(picked.gameObject);
+		int[] expected = (int[])held.Clone();
+		expected[HoldingIndex(prize)] += prize.prizeCount;
+		Assert.Equal(expected, Holdings());
+		Assert.Equal(0, (int)Player.gameTicket);
+	}
+
+	/// <summary>
+	/// Gold, diamonds, hearts, then the count of every weapon part.
+	/// </summary>
+	static int[] Holdings()
+	{
+		Array parts = Enum.GetValues(typeof(WeaponPartID));
+		int[] held = new int[3 + parts.Length];
+		held[0] = Player.gold;
+		held[1] = Player.diamonds;
+		held[2] = Player.hearts;
+		for (int i = 0; i < parts.Length; i++)
+		{
+			held[3 + i] = TestScene.Model<WeaponModel>().GetWeaponPartCount((WeaponPartID)parts.GetValue(i));
+		}
+		return held;
+	}
+
+	static int HoldingIndex(BirdGamePrize prize)
+	{
+		switch (prize.birdPrizeType)
+		{
+		case BirdPrizeType.Coin1:
+		case BirdPrizeType.Coin2:
+			return 0;
+		case BirdPrizeType.Diamond1:
+		case BirdPrizeType.Diamond2:
+			return 1;
+		case BirdPrizeType.Heart1:
+		case BirdPrizeType.Heart2:
+			return 2;
+		default:
+			return 3 + Array.IndexOf(Enum.GetValues(typeof(WeaponPartID)), prize.weaponPartID);
+		}
+	}
+}
