@@ -49,7 +49,7 @@ public class MapAndSocialTests : IDisposable
 			prefab = new GameObject(Path.GetFileName(path));
 			foreach (Type script in scripts)
 			{
-				TestScene.Wire(prefab.AddComponent(script), 1);
+				Scenes.Wire(prefab.AddComponent(script), 1);
 			}
 			if (configure != null)
 			{
@@ -240,7 +240,7 @@ public class MapAndSocialTests : IDisposable
 		EngineHost.Build(() =>
 		{
 			button = new GameObject("PlayerInfoButton").AddComponent<PlayerInfoButton>();
-			TestScene.Wire(button, 0);
+			Scenes.Wire(button, 0);
 			button.transform.SetParent(TestScene.Model<HUD>().transform, false);
 		});
 		EngineHost.Run(1);
@@ -262,14 +262,14 @@ public class MapAndSocialTests : IDisposable
 		GameController gameController = null;
 		EngineHost.Build(() =>
 		{
-			Camera main = TestScene.NewCamera("Main Camera");
+			Camera main = Scenes.NewCamera("Main Camera");
 			main.tag = "MainCamera";
 			gameController = new GameObject("GameController").AddComponent<GameController>();
 			gameController.mainCamera = main;
-			gameController.hudCamera = TestScene.NewCamera("HUD Camera");
-			gameController.fpsCamera = TestScene.NewCamera("FPS Camera");
-			gameController.bossMaskCamera = TestScene.NewCamera("Boss Mask Camera");
-			gameController.depthMaskCamera = TestScene.NewCamera("Depth Mask Camera");
+			gameController.hudCamera = Scenes.NewCamera("HUD Camera");
+			gameController.fpsCamera = Scenes.NewCamera("FPS Camera");
+			gameController.bossMaskCamera = Scenes.NewCamera("Boss Mask Camera");
+			gameController.depthMaskCamera = Scenes.NewCamera("Depth Mask Camera");
 			gameController.renderObject = new GameObject("RenderObject");
 			gameController.renderObject.AddComponent<MeshRenderer>();
 			main.gameObject.AddComponent<MainCameraScript>();
@@ -278,11 +278,11 @@ public class MapAndSocialTests : IDisposable
 			audio.audioListener = main.gameObject.AddComponent<AudioListener>();
 			audio.masterMixer = audio.ambientMixer = audio.soundMixer = audio.playerMixer = audio.weaponMixer = audio.uiMixer = new UnityEngine.Audio.AudioMixer();
 			new GameObject("ServerController").AddComponent<ExceptionHandlerScript>();
-			foreach (Type model in TestScene.SceneModels)
+			foreach (Type model in Scenes.SceneModels)
 			{
-				TestScene.Wire(new GameObject(model.Name).AddComponent(model), 2);
+				Scenes.Wire(new GameObject(model.Name).AddComponent(model), 2);
 			}
-			TestScene.Wire(new GameObject("HUD").AddComponent<HUD>(), 2);
+			Scenes.Wire(new GameObject("HUD").AddComponent<HUD>(), 2);
 		});
 		return gameController;
 	}

@@ -53,11 +53,11 @@ public class PlayTests : IDisposable
 			heartIcon.transform.SetParent(hud.heartButton.transform, false);
 			BossesPanel bossesPanel = new GameObject("BossesPanel").AddComponent<BossesPanel>();
 			bossesPanel.transform.SetParent(hud.bossPanel.transform, false);
-			TestScene.Wire(bossesPanel, 1);
+			Scenes.Wire(bossesPanel, 1);
 			GameObject goldIcon = new GameObject("goldIcon");
 			goldIcon.transform.SetParent(hud.currentGold.transform, false);
 			FavouriteListItemScript favouriteItem = new GameObject("FavouriteListItem").AddComponent<FavouriteListItemScript>();
-			TestScene.Wire(favouriteItem, 0);
+			Scenes.Wire(favouriteItem, 0);
 			EngineHost.RegisterPrefab("Tests/PlayTests/FavouriteListItem", favouriteItem.gameObject);
 			hud.favouritesPanel.listItemPrefab = favouriteItem.gameObject;
 			FinisherLWFSprite finisherLWF = new GameObject("FinisherLWF").AddComponent<FinisherLWFSprite>();
@@ -147,10 +147,10 @@ public class PlayTests : IDisposable
 	{
 		StageScript stage = new GameObject("Stage1").AddComponent<StageScript>();
 		stage.stageID = StageID.Stage1;
-		TestScene.Wire(stage, 0);
+		Scenes.Wire(stage, 0);
 		Stage1CoworkerFeature coworkers = new GameObject("Feature1Coworkers").AddComponent<Stage1CoworkerFeature>();
 		coworkers.transform.SetParent(stage.transform, false);
-		TestScene.Wire(coworkers, 0);
+		Scenes.Wire(coworkers, 0);
 
 		GameObject can = new GameObject("TrashCan");
 		can.transform.SetParent(stage.transform, false);
@@ -466,7 +466,7 @@ public class PlayTests : IDisposable
 		EngineHost.Build(() =>
 		{
 			BossBattleHUD battleHUD = new GameObject("BossBattleHUD").AddComponent<BossBattleHUD>();
-			TestScene.Wire(battleHUD, 1);
+			Scenes.Wire(battleHUD, 1);
 			EngineHost.RegisterPrefab(BattleHUDPath, battleHUD.gameObject);
 			EngineHost.RegisterPrefab(RedBorderPath, new GameObject("BossBattleRedBorder"));
 		});

@@ -27,7 +27,7 @@ public class ShopTests
 			{
 				setup(script);
 			}
-			TestScene.Wire(script, 2);
+			Scenes.Wire(script, 2);
 		});
 		return script;
 	}
@@ -47,7 +47,7 @@ public class ShopTests
 			{
 				setup(script);
 			}
-			TestScene.Wire(script, 2);
+			Scenes.Wire(script, 2);
 			EngineHost.RegisterPrefab(path, prefab);
 		});
 		return prefab;
@@ -95,7 +95,7 @@ public class ShopTests
 				go.transform.SetParent(panel.transform, false);
 				go.AddComponent<tk2dUIItem>();
 				BloodCustomizationPanelListItem item = go.AddComponent<BloodCustomizationPanelListItem>();
-				TestScene.Wire(item, 0);
+				Scenes.Wire(item, 0);
 				typeof(BloodCustomizationPanel).GetField(swatch).SetValue(panel, item);
 			}
 		});
@@ -404,7 +404,7 @@ public class ShopTests
 			slot.transform.SetParent(game.transform, false);
 			slot.AddComponent<tk2dUIItem>();
 			BirdGameSlot slotScript = slot.AddComponent<BirdGameSlot>();
-			TestScene.Wire(slotScript, 1);
+			Scenes.Wire(slotScript, 1);
 			slotScript.coverLwf.animationFlagsPath = "Test/BirdSlotFlags";
 			game.prizeSlotPrefab = slot;
 		});

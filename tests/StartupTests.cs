@@ -270,7 +270,7 @@ public class StartupTests
 		EngineHost.Build(() =>
 		{
 			loading = new GameObject("LoadingScene").AddComponent<LoadingScene>();
-			TestScene.Wire(loading, 0);
+			Scenes.Wire(loading, 0);
 		});
 		return loading;
 	}

@@ -36,7 +36,7 @@ public class WeaponTests : IDisposable
 			new GameObject("MultiplayerController").AddComponent<MultiplayerController>();
 
 			WeaponPanel weaponPanel = hud.weaponsPanel.AddComponent<WeaponPanel>();
-			TestScene.Wire(weaponPanel, 0);
+			Scenes.Wire(weaponPanel, 0);
 			weaponPanel.scrollListTransform = weaponPanel.buttonsTransform = weaponPanel.bottomMaskTransform =
 				weaponPanel.customizationButtonTransform = weaponPanel.bloodCustomizationButtonTransform = hud.weaponsPanel.transform;
 			int categories = Enum.GetValues(typeof(WeaponCategory)).Length;
@@ -53,7 +53,7 @@ public class WeaponTests : IDisposable
 			row.AddComponent<UIListItemContainer>();
 			EngineHost.RegisterPrefab("Prefabs/HUD/WeaponPanelRowPrefab", row);
 			WeaponPanelItem cell = new GameObject("WeaponPanelItemPrefab").AddComponent<WeaponPanelItem>();
-			TestScene.Wire(cell, 0);
+			Scenes.Wire(cell, 0);
 			// The price text and the coin icon sit in a price box that the cell shows and hides.
 			GameObject priceBox = Child(cell.gameObject, "price");
 			cell.priceText.transform.SetParent(priceBox.transform, false);
@@ -61,7 +61,7 @@ public class WeaponTests : IDisposable
 			EngineHost.RegisterPrefab("Prefabs/HUD/WeaponPanelItemPrefab", cell.gameObject);
 
 			StageScript stage = new GameObject("Stage1").AddComponent<StageScript>();
-			TestScene.Wire(stage, 0);
+			Scenes.Wire(stage, 0);
 			stage.stageID = StageID.Stage1;
 			EngineHost.RegisterPrefab("Prefabs/Stages/Stage1", stage.gameObject);
 			foreach (string font in Enum.GetNames(typeof(LocalizationModel.GHFont)))
@@ -86,7 +86,7 @@ public class WeaponTests : IDisposable
 			InventoryPanel inventory = PanelPrefab<InventoryPanel>().GetComponent<InventoryPanel>();
 			inventory.panelItemsTransform = inventory.transform;
 			InventoryPanelItem part = new GameObject("InventoryPanelItemPrefab").AddComponent<InventoryPanelItem>();
-			TestScene.Wire(part, 0);
+			Scenes.Wire(part, 0);
 			EngineHost.RegisterPrefab("Prefabs/HUD/InventoryPanelItemPrefab", part.gameObject);
 			inventory.inventoryPanelItemPrefab = part.gameObject;
 			panels.inventoryPanel = inventory.gameObject;
@@ -96,7 +96,7 @@ public class WeaponTests : IDisposable
 			for (int i = 0; i < 3; i++)
 			{
 				assembly.assemblyParts[i] = Child(assembly.gameObject, "Part" + i).AddComponent<AssemblyPanelParts>();
-				TestScene.Wire(assembly.assemblyParts[i], 0);
+				Scenes.Wire(assembly.assemblyParts[i], 0);
 			}
 			EngineHost.RegisterPrefab("Prefabs/HUD/AssemblyPanel", assembly.gameObject);
 
@@ -105,7 +105,7 @@ public class WeaponTests : IDisposable
 			paint.customizationNoneListItemPrefab = CustomizationRowPrefab("None");
 			paint.customizationListItemPrefab = CustomizationRowPrefab("Skin");
 			WeaponCustomizationWeaponPrefab preview = new GameObject("ShotgunCustomizationPrefab").AddComponent<WeaponCustomizationWeaponPrefab>();
-			TestScene.Wire(preview, 0);
+			Scenes.Wire(preview, 0);
 			EngineHost.RegisterPrefab("WeaponCustomizationIcons/ShotgunCustomizationPrefab", preview.gameObject);
 		});
 		EngineHost.Run(3);
@@ -116,7 +116,7 @@ public class WeaponTests : IDisposable
 	{
 		WeaponCustomizationPanelListItem row = new GameObject(name + "CustomizationRowPrefab").AddComponent<WeaponCustomizationPanelListItem>();
 		row.gameObject.AddComponent<UIListItemContainer>();
-		TestScene.Wire(row, 0);
+		Scenes.Wire(row, 0);
 		Material material = new Material();
 		material.mainTexture = new Texture2D(4, 4);
 		row.mainSprite.gameObject.AddComponent<MeshRenderer>().material = material;
@@ -156,7 +156,7 @@ public class WeaponTests : IDisposable
 	static GameObject PanelPrefab<T>() where T : Component
 	{
 		T panel = new GameObject(typeof(T).Name + "Prefab").AddComponent<T>();
-		TestScene.Wire(panel, 1);
+		Scenes.Wire(panel, 1);
 		EngineHost.RegisterPrefab("Prefabs/HUD/" + typeof(T).Name, panel.gameObject);
 		return panel.gameObject;
 	}
