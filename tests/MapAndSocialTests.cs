@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -12,133 +11,21 @@ using Xunit;
 public class MapAndSocialTests : IDisposable
 {
 	/// <summary>
-	/// Resources paths this class served, taken back after each test so other test classes see
-	/// the project's own resources only.
+	/// The map's prefabs served here, taken back after each test so other test classes see the
+	/// project's own resources only.
 	/// </summary>
-	static readonly List<string> registeredPaths = new List<string>();
+	static readonly string[] MapPaths = { "Prefabs/Maps/Map1", "Prefabs/Maps/MapSelector", "Collections/Map1HeadCollection Data/Map1HeadCollection" };
 
 	public void Dispose()
 	{
-		foreach (string path in registeredPaths)
+		foreach (string path in MapPaths)
 		{
 			EngineHost.RegisterPrefab(path, null);
 		}
-		registeredPaths.Clear();
 		BackgroundMessageController.loginCredentials = string.Empty;
 	}
 
 	#region Scene helpers
-
-	/// <summary>
-	/// A prefab the way the project holds one: a template outside the scene with its scripts'
-	/// inspector references filled, served by Resources.Load(path).
-	/// </summary>
-	static GameObject Prefab(string path, params Type[] scripts)
-	{
-		return Prefab(path, null, scripts);
-	}
-
-	/// <summary>
-	/// configure finishes the template (arrays, settings) before it leaves the scene.
-	/// </summary>
-	static GameObject Prefab(string path, Action<GameObject> configure, params Type[] scripts)
-	{
-		GameObject prefab = null;
-		EngineHost.Build(() =>
-		{
-			prefab = new GameObject(Path.GetFileName(path));
-			foreach (Type script in scripts)
-			{
-				Scenes.Wire(prefab.AddComponent(script), 1);
-			}
-			if (configure != null)
-			{
-				configure(prefab);
-			}
-			EngineHost.RegisterPrefab(path, prefab);
-		});
-		registeredPaths.Add(path);
-		return prefab;
-	}
-
-	/// <summary>
-	/// Gives an array field of a prefab's script count entries, each on a child object.
-	/// </summary>
-	static void FillArray(Component script, string fieldName, int count)
-	{
-		FieldInfo field = script.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		Type elementType = field.FieldType.GetElementType();
-		Array array = Array.CreateInstance(elementType, count);
-		for (int i = 0; i < count; i++)
-		{
-			GameObject child = new GameObject(fieldName + i);
-			child.transform.SetParent(script.transform, false);
-			if (elementType == typeof(GameObject))
-			{
-				array.SetValue(child, i);
-			}
-			else if (elementType == typeof(Transform))
-			{
-				array.SetValue(child.transform, i);
-			}
-			else
-			{
-				array.SetValue(child.AddComponent(elementType), i);
-			}
-		}
-		field.SetValue(script, array);
-	}
-
-	/// <summary>
-	/// What the scene file and the project's prefabs give the HUD for these jobs: the fonts, the
-	/// panels they open (alerts, diamond funding, objectives, player info, login, crown boss reward,
-	/// file transfer, options, rating), the notifications, the loading screen and the heart icon.
-	/// </summary>
-	static void GivePanels()
-	{
-		foreach (LocalizationModel.GHFont font in Enum.GetValues(typeof(LocalizationModel.GHFont)))
-		{
-			Prefab("Font/Font" + font + "data", typeof(tk2dFontData));
-		}
-		PanelModel panelModel = TestScene.Model<PanelModel>();
-		GameObject alert = Prefab("Test/AlertPanel", typeof(AlertPanelScript));
-		panelModel.alertPanelPrefab = alert;
-		panelModel.alertPanelSmallPrefab = alert;
-		panelModel.alertPanelBigPrefab = alert;
-		panelModel.diamondFundingPanel = Prefab("Test/DiamondFundingPanel", typeof(DiamondFundingPanel));
-		panelModel.playerInfoPanel = Prefab("Test/PlayerInfoPanel", typeof(PlayerInfoPanel));
-		panelModel.loginPanel = Prefab("Test/LoginPanel", typeof(LoginPanelScript));
-
-		GameObject container = Prefab("Test/ObjectiveContainer", typeof(ObjectiveContainer));
-		panelModel.objectivePanel = Prefab("Test/ObjectivePanel", go =>
-		{
-			ObjectivePanel objectivePanel = go.GetComponent<ObjectivePanel>();
-			FillArray(objectivePanel, "spots", 3);
-			objectivePanel.objectiveContainerPrefab = container;
-		}, typeof(ObjectivePanel));
-
-		Prefab("Prefabs/HUD/CrownBossRewardPanelPrefab", typeof(CrownBossRewardPanel));
-		Prefab("Prefabs/HUD/FileTransferPanelPrefab", typeof(FileTransferPanelScript));
-		Prefab("Prefabs/HUD/OptionPanelPrefab", go =>
-		{
-			OptionPanel options = go.GetComponent<OptionPanel>();
-			FillArray(options, "bossVolumeIcons", 4);
-			FillArray(options, "mainVolumeIcons", 4);
-			FillArray(options, "languageChangeButtons", Enum.GetValues(typeof(Language)).Length);
-		}, typeof(OptionPanel));
-		Prefab("Prefabs/HUD/RateGamePanel", go => FillArray(go.GetComponent<RateGamePanel>(), "rateButtons", 5), typeof(RateGamePanel));
-		NotificationModel notifications = TestScene.Model<NotificationModel>();
-		notifications.centerNotificationPrefab = Prefab("Test/CenterNotification", typeof(CenterNotificationContainer));
-		notifications.fairyNotificationPrefab = Prefab("Test/FairyNotification", typeof(FairyNotificationScript));
-		notifications.fairyTimerNotificationPrefab = Prefab("Test/FairyTimerNotification", typeof(FairyTimerNotificationScript));
-
-		HUD hud = TestScene.Model<HUD>();
-		hud.loadingGamePrefab = Prefab("Test/LoadingAnimation", typeof(LoadingAnimationScript));
-		// The heart button's icon, which the HUD dims by child name.
-		GameObject heartIcon = new GameObject("heartIcon");
-		heartIcon.AddComponent<tk2dSprite>();
-		heartIcon.transform.SetParent(hud.heartButton.transform, false);
-	}
 
 	/// <summary>
 	/// Open alert panels' descriptions, as the player reads them.
@@ -187,18 +74,6 @@ public class MapAndSocialTests : IDisposable
 	}
 
 	/// <summary>
-	/// The scene's objects that set a static instance in their own Awake and that these jobs need.
-	/// </summary>
-	static void AddMessagingObjects()
-	{
-		EngineHost.Build(() =>
-		{
-			new GameObject("ChatController").AddComponent<ChatController>();
-			new GameObject("MultiplayerController").AddComponent<MultiplayerController>();
-		});
-	}
-
-	/// <summary>
 	/// Hands a server event to the game the way the socket.io transport does once it arrives.
 	/// </summary>
 	static void ServerSends(BackgroundMessageInTypes type, Dictionary<string, object> payload)
@@ -236,15 +111,7 @@ public class MapAndSocialTests : IDisposable
 	/// </summary>
 	static void PressPlayerInfoButton()
 	{
-		PlayerInfoButton button = null;
-		EngineHost.Build(() =>
-		{
-			button = new GameObject("PlayerInfoButton").AddComponent<PlayerInfoButton>();
-			Scenes.Wire(button, 0);
-			button.transform.SetParent(TestScene.Model<HUD>().transform, false);
-		});
-		EngineHost.Run(1);
-		EngineHost.Press(button.playerInfoButton.gameObject);
+		EngineHost.Press(TestScene.Model<HUD>().playerInfoButton.gameObject);
 	}
 
 	static string Localized(string key)
@@ -253,43 +120,8 @@ public class MapAndSocialTests : IDisposable
 	}
 
 	/// <summary>
-	/// Starts the play scene again on the save files left by the last one, as a restart of the app
-	/// does (TestScene.BuildPlayScene would wipe them).
-	/// </summary>
-	static GameController Restart()
-	{
-		EngineHost.Reset();
-		GameController gameController = null;
-		EngineHost.Build(() =>
-		{
-			Camera main = Scenes.NewCamera("Main Camera");
-			main.tag = "MainCamera";
-			gameController = new GameObject("GameController").AddComponent<GameController>();
-			gameController.mainCamera = main;
-			gameController.hudCamera = Scenes.NewCamera("HUD Camera");
-			gameController.fpsCamera = Scenes.NewCamera("FPS Camera");
-			gameController.bossMaskCamera = Scenes.NewCamera("Boss Mask Camera");
-			gameController.depthMaskCamera = Scenes.NewCamera("Depth Mask Camera");
-			gameController.renderObject = new GameObject("RenderObject");
-			gameController.renderObject.AddComponent<MeshRenderer>();
-			main.gameObject.AddComponent<MainCameraScript>();
-			new GameObject("FPSCamera").AddComponent<FPSCamera>().camera = gameController.fpsCamera;
-			AudioController audio = new GameObject("AudioController").AddComponent<AudioController>();
-			audio.audioListener = main.gameObject.AddComponent<AudioListener>();
-			audio.masterMixer = audio.ambientMixer = audio.soundMixer = audio.playerMixer = audio.weaponMixer = audio.uiMixer = new UnityEngine.Audio.AudioMixer();
-			new GameObject("ServerController").AddComponent<ExceptionHandlerScript>();
-			foreach (Type model in Scenes.SceneModels)
-			{
-				Scenes.Wire(new GameObject(model.Name).AddComponent(model), 2);
-			}
-			Scenes.Wire(new GameObject("HUD").AddComponent<HUD>(), 2);
-		});
-		return gameController;
-	}
-
-	/// <summary>
 	/// A player who has played through the intro up to the given level, saved on the map, who
-	/// starts the app again; the HUD's panels, the map and the Stage1 stage are there.
+	/// starts the app again; Map1, with Stage1 on its first building, is there.
 	/// </summary>
 	static GameController ReturningPlayer(int level)
 	{
@@ -303,9 +135,8 @@ public class MapAndSocialTests : IDisposable
 		game.ChangeGameState(GameState.Map);
 		TestScene.Model<SaveModel>().Save(true);
 
-		game = Restart();
-		GivePanels();
-		GiveMapAndStage();
+		game = TestScene.Relaunch();
+		GiveMap();
 		return game;
 	}
 
@@ -401,7 +232,6 @@ public class MapAndSocialTests : IDisposable
 	public void Objectives_BelowLevel4NothingCounts_ShortOfDiamondsSkipIsRefused()
 	{
 		TestScene.BuildPlayScene();
-		GivePanels();
 		EngineHost.Run(2);
 		PlayerModel player = TestScene.Model<PlayerModel>();
 		ObjectiveModel objectives = TestScene.Model<ObjectiveModel>();
@@ -425,12 +255,11 @@ public class MapAndSocialTests : IDisposable
 	#region J34 map, J35 stage and boss
 
 	/// <summary>
-	/// Map1 with one stage building for Stage1, the map selector, the Stage1 stage, the building's
-	/// info panel and its head atlas.
+	/// Map1 with one stage building for Stage1, the map selector and the map's head atlas.
 	/// </summary>
-	static void GiveMapAndStage()
+	static void GiveMap()
 	{
-		Prefab("Prefabs/Maps/Map1", go =>
+		Scenes.Prefab(MapPaths[0], go =>
 		{
 			MapScript map = go.GetComponent<MapScript>();
 			map.mapID = MapID.Map1;
@@ -439,17 +268,8 @@ public class MapAndSocialTests : IDisposable
 			map.mapBuilding2.buildingStage = StageID.None;
 			map.mapBuilding3.buildingStage = StageID.None;
 		}, typeof(MapScript));
-		Prefab("Prefabs/Maps/MapSelector", typeof(MapSelectorScript));
-		Prefab("Prefabs/Stages/Stage1", go => go.GetComponent<StageScript>().stageID = StageID.Stage1, typeof(StageScript));
-		Prefab("Collections/Map1HeadCollection Data/Map1HeadCollection", typeof(tk2dSpriteCollectionData));
-		Prefab("Prefabs/HUD/MapBuildingPanel", go =>
-		{
-			MapBuildingInfoPanelScript panel = go.GetComponent<MapBuildingInfoPanelScript>();
-			foreach (string array in new[] { "bossHead", "bossRed", "bossLock", "bossButtons", "bossFightText", "rewardImagesHUD", "rewardImagesWeaponPart", "rewardTexts", "rewardCollected" })
-			{
-				FillArray(panel, array, 3);
-			}
-		}, typeof(MapBuildingInfoPanelScript));
+		Scenes.Prefab(MapPaths[1], typeof(MapSelectorScript));
+		Scenes.Prefab(MapPaths[2], typeof(tk2dSpriteCollectionData));
 	}
 
 	/// <summary>
@@ -496,7 +316,7 @@ public class MapAndSocialTests : IDisposable
 		TestScene.Model<MapModel>().GetMapInfo(MapID.Map1).SetViewed();
 		TestScene.Model<SaveModel>().Save(true);
 
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 
 		Assert.True(TestScene.Model<MapModel>().GetMapInfo(MapID.Map1).hasBeenViewed);
@@ -542,7 +362,7 @@ public class MapAndSocialTests : IDisposable
 		Assert.False(crown.IsCrownBossAvailable());
 
 		TestScene.Model<SaveModel>().Save(true);
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 		crown = TestScene.Model<CrownBossModel>();
 		Assert.False(crown.IsCrownBossAvailable());
@@ -563,7 +383,7 @@ public class MapAndSocialTests : IDisposable
 		// The player comes back the next day: the win is dated yesterday.
 		saveModel.ModifySaveFile(save, "CrownBossModel", "lastDefeatedCrownBossDate", DateTime.UtcNow.AddDays(-1).Ticks);
 		saveModel.ReplaceSaveFile(save);
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 		CrownBossModel crown = TestScene.Model<CrownBossModel>();
 		Assert.True(crown.IsCrownBossAvailable());
@@ -574,7 +394,7 @@ public class MapAndSocialTests : IDisposable
 		// Or comes back a day later than that, having missed a day.
 		saveModel.ModifySaveFile(save, "CrownBossModel", "lastDefeatedCrownBossDate", DateTime.UtcNow.AddDays(-2).Ticks);
 		saveModel.ReplaceSaveFile(save);
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 		Assert.Equal(1, TestScene.Model<CrownBossModel>().currentCrownBossDay);
 	}
@@ -610,8 +430,6 @@ public class MapAndSocialTests : IDisposable
 	{
 		ReturningPlayer(3);
 		EngineHost.Run(2);
-		StageController stage = TestScene.Model<StageController>();
-		stage.coinPrefab = Prefab("Test/Coin", typeof(DroppedCoin), typeof(Rigidbody));
 		PlayerModel player = TestScene.Model<PlayerModel>();
 		int gold = player.gold;
 		// A roll below 0.5 picks the first FairyInfo row, Coins (magnitude 100).
@@ -699,7 +517,7 @@ public class MapAndSocialTests : IDisposable
 
 		EngineHost.SendApplicationPause(true);
 		EngineHost.RunSeconds(4f);
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 
 		gameModel = TestScene.Model<GameModel>();
@@ -824,7 +642,7 @@ public class MapAndSocialTests : IDisposable
 		EngineHost.SendApplicationPause(true);
 		EngineHost.RunSeconds(4f);
 
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 		Assert.Equal(uploadedGold, (int)TestScene.Model<PlayerModel>().gold);
 		Assert.Equal(3, (int)TestScene.Model<PlayerModel>().level);
@@ -856,7 +674,7 @@ public class MapAndSocialTests : IDisposable
 			{ "login_name", "player1" }, { "email", "" }, { "facebook_id", "" },
 		};
 		Assert.ThrowsAny<Exception>(() => RecoverAccountAnswer(login, answer));
-		Restart();
+		TestScene.Relaunch();
 		EngineHost.Run(2);
 		Assert.Equal(gold, (int)TestScene.Model<PlayerModel>().gold);
 	}
@@ -869,7 +687,6 @@ public class MapAndSocialTests : IDisposable
 	public void Chat_MessagesFromTheServer_AddAFriend_AChatLine_AndStatusChanges()
 	{
 		ReturningPlayer(3);
-		AddMessagingObjects();
 		EngineHost.Run(2);
 		TestScene.Model<AccountModel>().loginName = "player1";
 		FriendsController friends = TestScene.Model<FriendsController>();
@@ -895,7 +712,6 @@ public class MapAndSocialTests : IDisposable
 	public void Room_CreatedForAFriendlyParty_KeepsItsOptions_AndAHostChangeKeepsTheRest()
 	{
 		ReturningPlayer(3);
-		AddMessagingObjects();
 		EngineHost.Run(2);
 		TestScene.Model<AccountModel>().loginName = "player1";
 		BackgroundMessageController.loginCredentials = "player1";
@@ -939,7 +755,6 @@ public class MapAndSocialTests : IDisposable
 	public void Room_JoinRefusedByTheServer_ReportsFailure_AndLeavesNoRoom()
 	{
 		ReturningPlayer(3);
-		AddMessagingObjects();
 		EngineHost.Run(2);
 		TestScene.Model<AccountModel>().loginName = "player1";
 		MultiplayerController multiplayer = MultiplayerController.instance;

@@ -7,23 +7,18 @@ using Xunit;
 /// <summary>
 /// Core play (jobs J9-J16): the intro, hitting the boss for gold, dropped items, reviving with a
 /// heart, resetting the stage, the boss battle, the finisher and stage features, through the play
-/// scene that TestScene builds. The scene file would also hold the multiplayer controller, the
-/// bosses panel, the heart and gold icons and the narrator's link to the HUD, and look from in
-/// front of the stage; the prefabs with art (boss, Stage1, dropped items, the Pencil's manager, the
-/// favourites row, the finisher's LWF and inputs, the battle HUD) are built here in their plainest
-/// working form and registered where the game loads them.
+/// scene that TestScene builds. The Pencil's manager (a placeholder) is given a thrown weapon with
+/// this test's values; the battle HUD, the finisher's inputs and Stage1's trash can, which one job
+/// each needs, are built here in their plainest working form.
 /// </summary>
 public class PlayTests : IDisposable
 {
-	const string Stage1Path = "Prefabs/Stages/Stage1";
 	const string PencilManagerPath = "Prefabs/Weapons/PencilWeaponManagerPrefab";
-	const string TapToStartPath = "Prefabs/NarratorTapToStartPrefab";
 	const string BattleHUDPath = "Prefabs/HUD/BossBattleHUD";
 	const string RedBorderPath = "Prefabs/BossBattleRedBorder";
-	const string IntroAnimationPath = "LWFSprites/IntroLWF/IntroAnimation";
 	const string FinisherBlockerPath = "Prefabs/Finisher/Blocker";
 	const string TapInputPath = "Prefabs/Finisher/TapFinisherActionInput";
-	static readonly string[] RegisteredPaths = { Stage1Path, PencilManagerPath, TapToStartPath, BattleHUDPath, RedBorderPath, IntroAnimationPath, FinisherBlockerPath, TapInputPath };
+	static readonly string[] RegisteredPaths = { PencilManagerPath, BattleHUDPath, RedBorderPath, FinisherBlockerPath, TapInputPath };
 
 	public void Dispose()
 	{
@@ -37,136 +32,39 @@ public class PlayTests : IDisposable
 	#region Scene
 
 	/// <summary>
-	/// The play scene of a new game, before its first frame.
+	/// The play scene of a new game, before its first frame; the Pencil throws a weapon that earns 3
+	/// coins a hit and deals 1 damage.
 	/// </summary>
 	static GameController BuildScene()
 	{
 		GameController gameController = TestScene.BuildPlayScene();
-		EngineHost.Build(() =>
-		{
-			Camera.main.transform.position = new Vector3(0f, 0f, -50f);
-			new GameObject("MultiplayerController").AddComponent<MultiplayerController>();
-			HUD hud = TestScene.Model<HUD>();
-			hud.narrator.hud = hud;
-			GameObject heartIcon = new GameObject("heartIcon");
-			heartIcon.AddComponent<tk2dSprite>();
-			heartIcon.transform.SetParent(hud.heartButton.transform, false);
-			BossesPanel bossesPanel = new GameObject("BossesPanel").AddComponent<BossesPanel>();
-			bossesPanel.transform.SetParent(hud.bossPanel.transform, false);
-			Scenes.Wire(bossesPanel, 1);
-			GameObject goldIcon = new GameObject("goldIcon");
-			goldIcon.transform.SetParent(hud.currentGold.transform, false);
-			FavouriteListItemScript favouriteItem = new GameObject("FavouriteListItem").AddComponent<FavouriteListItemScript>();
-			Scenes.Wire(favouriteItem, 0);
-			EngineHost.RegisterPrefab("Tests/PlayTests/FavouriteListItem", favouriteItem.gameObject);
-			hud.favouritesPanel.listItemPrefab = favouriteItem.gameObject;
-			FinisherLWFSprite finisherLWF = new GameObject("FinisherLWF").AddComponent<FinisherLWFSprite>();
-			finisherLWF.loadOnStart = false;
-			finisherLWF.playOnStart = false;
-			EngineHost.RegisterPrefab("Tests/PlayTests/FinisherLWF", finisherLWF.gameObject);
-			TestScene.Model<FinisherController>().finisherLWFGOPrefab = finisherLWF.gameObject;
-
-			TestScene.Model<BossController>().bossPrefab = MakeBossPrefab();
-			StageController stage = TestScene.Model<StageController>();
-			stage.coinPrefab = MakeItemPrefab<DroppedCoin>(DroppedItem.ItemType.Coin);
-			stage.diamondPrefab = MakeItemPrefab<DroppedItem>(DroppedItem.ItemType.Diamond);
-			stage.heartPrefab = MakeItemPrefab<DroppedItem>(DroppedItem.ItemType.Heart);
-			stage.trophyPrefab = MakeItemPrefab<DroppedItem>(DroppedItem.ItemType.BossTrophy);
-			EngineHost.RegisterPrefab(Stage1Path, MakeStage1Prefab());
-			WeaponManager pencilManager = new GameObject("PencilWeaponManager").AddComponent<WeaponManager>();
-			pencilManager.weaponID = WeaponID.Pencil;
-			pencilManager.weaponPrefab = MakeWeapon<WeaponScript>(WeaponID.Pencil, 3f, 1f).gameObject;
-			EngineHost.RegisterPrefab(PencilManagerPath, pencilManager.gameObject);
-		});
+		EngineHost.Build(() => Resources.Load<GameObject>(PencilManagerPath).GetComponent<WeaponManager>().weaponPrefab = MakeWeapon<WeaponScript>(WeaponID.Pencil, 3f, 1f).gameObject);
 		return gameController;
 	}
 
 	/// <summary>
-	/// BossScript on the root, its LWF sprite, and the six body parts, each with its sprites
-	/// container, rigidbody, collider and drag handle.
+	/// Stage1's trash can, on the loaded stage: a touchable can holding two paper balls.
 	/// </summary>
-	static GameObject MakeBossPrefab()
+	static void AddTrashCan()
 	{
-		GameObject root = new GameObject("Boss");
-		BossScript boss = root.AddComponent<BossScript>();
-		GameObject lwf = new GameObject("BossLWF");
-		lwf.transform.SetParent(root.transform, false);
-		boss.bossLWFSprite = lwf.AddComponent<BossLWFSprite>();
-		boss.bossLWFSprite.animationFlagsPath = string.Empty;
-		boss.body = AddPart<BodyPartBody>(root, BodyPartType.Body, new Vector3(0f, -1.5f, 0f));
-		boss.head = AddPart<BodyPartHead>(root, BodyPartType.Head, Vector3.zero);
-		boss.leftHand = AddPart<BodyPartHand>(root, BodyPartType.LeftHand, new Vector3(-0.7f, -1.5f, 0f));
-		boss.rightHand = AddPart<BodyPartHand>(root, BodyPartType.RightHand, new Vector3(0.7f, -1.5f, 0f));
-		boss.leftFoot = AddPart<BodyPartFoot>(root, BodyPartType.LeftFoot, new Vector3(-0.4f, -2.2f, 0f));
-		boss.rightFoot = AddPart<BodyPartFoot>(root, BodyPartType.RightFoot, new Vector3(0.4f, -2.2f, 0f));
-		boss.head.connectedBody = boss.body;
-		boss.leftHand.connectedBody = boss.body;
-		boss.rightHand.connectedBody = boss.body;
-		boss.leftFoot.connectedBody = boss.body;
-		boss.rightFoot.connectedBody = boss.body;
-		boss.body.connectedHead = boss.head;
-		boss.body.connectedLeftHand = boss.leftHand;
-		boss.body.connectedRightHand = boss.rightHand;
-		boss.body.connectedLeftFoot = boss.leftFoot;
-		boss.body.connectedRightFoot = boss.rightFoot;
-		EngineHost.RegisterPrefab("Tests/PlayTests/Boss", root);
-		return root;
-	}
-
-	static T AddPart<T>(GameObject root, BodyPartType type, Vector3 localPosition) where T : BodyPart
-	{
-		GameObject go = new GameObject(type.ToString());
-		go.tag = ObroVan.TAG_BODY_PART;
-		go.layer = LayerMask.NameToLayer("BodyPart");
-		go.transform.SetParent(root.transform, false);
-		go.transform.localPosition = localPosition;
-		go.AddComponent<Rigidbody>();
-		go.AddComponent<SphereCollider>();
-		go.AddComponent<DraggableObject>();
-		T part = go.AddComponent<T>();
-		part.bodyPartType = type;
-		part.spritesContainer = new GameObject("Sprites");
-		part.spritesContainer.transform.SetParent(go.transform, false);
-		return part;
-	}
-
-	static GameObject MakeItemPrefab<T>(DroppedItem.ItemType type) where T : DroppedItem
-	{
-		GameObject go = new GameObject(type + "Item");
-		go.AddComponent<Rigidbody>();
-		go.AddComponent<T>().droppedItemType = type;
-		EngineHost.RegisterPrefab("Tests/PlayTests/" + type, go);
-		return go;
-	}
-
-	/// <summary>
-	/// Stage1 with its walls, the coworkers feature the intro looks for, and the trash can: a
-	/// touchable can holding two paper balls.
-	/// </summary>
-	static GameObject MakeStage1Prefab()
-	{
-		StageScript stage = new GameObject("Stage1").AddComponent<StageScript>();
-		stage.stageID = StageID.Stage1;
-		Scenes.Wire(stage, 0);
-		Stage1CoworkerFeature coworkers = new GameObject("Feature1Coworkers").AddComponent<Stage1CoworkerFeature>();
-		coworkers.transform.SetParent(stage.transform, false);
-		Scenes.Wire(coworkers, 0);
-
-		GameObject can = new GameObject("TrashCan");
-		can.transform.SetParent(stage.transform, false);
-		can.transform.localPosition = new Vector3(4f, -3f, 0f);
-		can.AddComponent<BoxCollider>();
-		Stage1TrashCan trashCan = can.AddComponent<Stage1TrashCan>();
-		trashCan.touchableObject = can.AddComponent<TouchableObject>();
-		trashCan.trashBalls = new List<GameObject>();
-		for (int i = 0; i < 2; i++)
+		EngineHost.Build(() =>
 		{
-			GameObject ball = new GameObject("TrashBall" + i);
-			ball.transform.SetParent(can.transform, false);
-			trashCan.trashBalls.Add(ball);
-		}
-		trashCan.paperWeaponPrefab = MakeWeapon<Stage1ThrownWeapon>(WeaponID.StageWeapon, 1f, 5f).gameObject;
-		return stage.gameObject;
+			GameObject can = new GameObject("TrashCan");
+			can.transform.SetParent(TestScene.Model<StageController>().currentStage.transform, false);
+			can.transform.localPosition = new Vector3(4f, -3f, 0f);
+			can.AddComponent<BoxCollider>();
+			Stage1TrashCan trashCan = can.AddComponent<Stage1TrashCan>();
+			trashCan.touchableObject = can.AddComponent<TouchableObject>();
+			trashCan.trashBalls = new List<GameObject>();
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject ball = new GameObject("TrashBall" + i);
+				ball.transform.SetParent(can.transform, false);
+				trashCan.trashBalls.Add(ball);
+			}
+			trashCan.paperWeaponPrefab = MakeWeapon<Stage1ThrownWeapon>(WeaponID.StageWeapon, 1f, 5f).gameObject;
+		});
+		EngineHost.Run(1);
 	}
 
 	/// <summary>
@@ -246,27 +144,17 @@ public class PlayTests : IDisposable
 	/// <summary>
 	/// J9: a new game opens on Stage1 with one feature, waits for the tap to start, and once the
 	/// intro film (LWF art, not here) hands over, spawns JoeOffice, shows the first message and gives
-	/// the gold for the Pencil, marking the intro done. It stops where the weapon panel's rows
-	/// (art) are looked up.
+	/// the gold for the Pencil, marking the intro done.
 	/// </summary>
 	[Fact]
 	public void NewGameRunsTheIntroUntilThePencilGold()
 	{
 		BuildScene();
-		EngineHost.Build(() =>
-		{
-			GameObject tapToStart = new GameObject("TapToStart");
-			tapToStart.AddComponent<BoxCollider>();
-			tapToStart.AddComponent<TouchableObject>();
-			EngineHost.RegisterPrefab(TapToStartPath, tapToStart);
-			// The intro film's object; its LWF art is not shipped.
-			EngineHost.RegisterPrefab(IntroAnimationPath, new GameObject("IntroAnimation"));
-		});
 		EngineHost.Run(2);
 		Assert.Equal(StageID.Stage1, TestScene.Model<StageController>().currentStage.stageID);
 		Assert.Equal(GameState.InGame, GameController.instance.currentGameState);
 		Assert.Equal(1, TestScene.Model<StageModel>().GetStageInfo(StageID.Stage1).unlockedFeatures);
-		GameObject tapToStartGO = GameObject.Find("TapToStart(Clone)");
+		GameObject tapToStartGO = GameObject.Find("NarratorTapToStartPrefab(Clone)");
 		Assert.NotNull(tapToStartGO);
 		Assert.False(TestScene.Model<NarratorModel>().isIntroSequenceCompleted());
 		// The tap goes through the stage's touch handling to the tap-to-start object, which goes;
@@ -463,13 +351,8 @@ public class PlayTests : IDisposable
 	public void BeatingAnUnbeatenBossInTimeGivesATrophy()
 	{
 		BuildScene();
-		EngineHost.Build(() =>
-		{
-			BossBattleHUD battleHUD = new GameObject("BossBattleHUD").AddComponent<BossBattleHUD>();
-			Scenes.Wire(battleHUD, 1);
-			EngineHost.RegisterPrefab(BattleHUDPath, battleHUD.gameObject);
-			EngineHost.RegisterPrefab(RedBorderPath, new GameObject("BossBattleRedBorder"));
-		});
+		Scenes.Prefab(BattleHUDPath, typeof(BossBattleHUD));
+		Scenes.Prefab(RedBorderPath);
 		EngineHost.Run(2);
 		PlayerModel player = TestScene.Model<PlayerModel>();
 		BossBattleController battle = TestScene.Model<BossBattleController>();
@@ -501,18 +384,13 @@ public class PlayTests : IDisposable
 	public void AnUntappedFinisherWaitsInTheTutorialAndFailsAfterIt()
 	{
 		GameController gameController = BuildScene();
-		EngineHost.Build(() =>
+		Scenes.Prefab(FinisherBlockerPath);
+		Scenes.Prefab(TapInputPath, go =>
 		{
-			EngineHost.RegisterPrefab(FinisherBlockerPath, new GameObject("Blocker"));
-			TapFinisherActionInput tap = new GameObject("TapInput").AddComponent<TapFinisherActionInput>();
-			FinisherInputLWFSprite inputLWF = new GameObject("InputLWF").AddComponent<FinisherInputLWFSprite>();
+			FinisherInputLWFSprite inputLWF = go.GetComponent<TapFinisherActionInput>().inputLWF;
 			inputLWF.loadOnStart = false;
 			inputLWF.playOnStart = false;
-			inputLWF.animationFlagsPath = string.Empty;
-			inputLWF.transform.SetParent(tap.transform, false);
-			tap.inputLWF = inputLWF;
-			EngineHost.RegisterPrefab(TapInputPath, tap.gameObject);
-		});
+		}, typeof(TapFinisherActionInput));
 		EngineHost.Run(2);
 		BossScript boss = SpawnBeatenBoss();
 		FinisherController finisher = TestScene.Model<FinisherController>();
@@ -555,6 +433,7 @@ public class PlayTests : IDisposable
 	{
 		BuildScene();
 		EngineHost.Run(2);
+		AddTrashCan();
 		Stage1TrashCan can = (Stage1TrashCan)UnityEngine.Object.FindObjectOfType(typeof(Stage1TrashCan));
 		Assert.NotNull(can);
 		Assert.All(can.trashBalls, ball => Assert.False(ball.activeSelf));

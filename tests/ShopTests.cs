@@ -7,9 +7,10 @@ using Xunit;
 
 /// <summary>
 /// The shop jobs: blood colours, boss customizations, hearts, free-diamond videos, in-app
-/// purchases, social-media bonuses and the bird slot game. The store tab's widgets are not part of
-/// the play scene TestScene builds, so each test builds the one it presses (and the panel prefabs
-/// it opens) the way the scene file would: a game script with its inspector references filled.
+/// purchases, social-media bonuses and the bird slot game, through the play scene and its store
+/// panel. An in-app pack's button and a social network's button hold their item and page, so the
+/// tests build the one they press (and the bird game with its slots' clips) the way the scene file
+/// would: a game script with its inspector references filled.
 /// </summary>
 public class ShopTests
 {
@@ -32,44 +33,9 @@ public class ShopTests
 		return script;
 	}
 
-	/// <summary>
-	/// A prefab (never woken) holding one game script with its inspector references filled, also
-	/// served by Resources.Load(path).
-	/// </summary>
-	static GameObject Prefab<T>(string path, Action<T> setup = null) where T : Component
+	static StorePanel Store
 	{
-		GameObject prefab = null;
-		EngineHost.Build(() =>
-		{
-			prefab = new GameObject(path);
-			T script = prefab.AddComponent<T>();
-			if (setup != null)
-			{
-				setup(script);
-			}
-			Scenes.Wire(script, 2);
-			EngineHost.RegisterPrefab(path, prefab);
-		});
-		return prefab;
-	}
-
-	/// <summary>
-	/// The play scene, with the art the shop's panels read from Resources (fonts) and the banner
-	/// prefab of the notifications.
-	/// </summary>
-	static void BuildShopScene()
-	{
-		TestScene.BuildPlayScene();
-		foreach (string font in Enum.GetNames(typeof(LocalizationModel.GHFont)))
-		{
-			Prefab<tk2dFontData>("Font/Font" + font + "data");
-		}
-		TestScene.Model<NotificationModel>().centerNotificationPrefab = Prefab<CenterNotificationContainer>("Test/CenterNotification", banner =>
-		{
-			GameObject bg = new GameObject("BG");
-			bg.transform.SetParent(banner.transform, false);
-			bg.AddComponent<MeshRenderer>();
-		});
+		get { return TestScene.Model<HUD>().storePanel.GetComponent<StorePanel>(); }
 	}
 
 	static PlayerModel Player
@@ -77,28 +43,10 @@ public class ShopTests
 		get { return TestScene.Model<PlayerModel>(); }
 	}
 
-	static PanelModel Panels
-	{
-		get { return TestScene.Model<PanelModel>(); }
-	}
-
 	// ---- J24 blood customization -----------------------------------------------------------------
 
 	static BloodCustomizationPanel OpenBloodPanel()
 	{
-		Panels.bloodCustomizationPanel = Prefab<BloodCustomizationPanel>("Test/BloodPanel", panel =>
-		{
-			// Each swatch is a tk2dUIItem the panel's Awake subscribes to.
-			foreach (string swatch in new[] { "noBloodButton", "redBloodButton", "blackBloodButton", "zombieBloodButton", "gearBloodButoon", "rainbowBloodButton" })
-			{
-				GameObject go = new GameObject(swatch);
-				go.transform.SetParent(panel.transform, false);
-				go.AddComponent<tk2dUIItem>();
-				BloodCustomizationPanelListItem item = go.AddComponent<BloodCustomizationPanelListItem>();
-				Scenes.Wire(item, 0);
-				typeof(BloodCustomizationPanel).GetField(swatch).SetValue(panel, item);
-			}
-		});
 		EngineHost.Press(TestScene.Model<HUD>().bloodButton.gameObject);
 		EngineHost.Run(2);
 		return (BloodCustomizationPanel)UnityEngine.Object.FindObjectOfType(typeof(BloodCustomizationPanel));
@@ -107,7 +55,7 @@ public class ShopTests
 	[Fact]
 	public void Blood_BuyingZombieBloodWithDiamondsUnlocksAndAppliesIt()
 	{
-		BuildShopScene();
+		TestScene.BuildPlayScene();
 		EngineHost.Run(2);
 		Player.AddDiamond(200);
 		BloodCustomizationPanel panel = OpenBloodPanel();
@@ -124,9 +72,8 @@ public class ShopTests
 	[Fact]
 	public void Blood_ShortOfDiamondsLeavesItLockedAndOffersDiamonds_OwnedOnesApplyFree()
 	{
-		BuildShopScene();
+		TestScene.BuildPlayScene();
 		EngineHost.Run(2);
-		Panels.diamondFundingPanel = Prefab<DiamondFundingPanel>("Test/DiamondFundingPanel");
 		Player.AddDiamond(199);
 		BloodID before = TestScene.Model<GameModel>().optionBloodID;
 		BloodCustomizationPanel panel = OpenBloodPanel();
@@ -157,7 +104,7 @@ public class ShopTests
 	[Fact]
 	public void BossCustomization_UnlockingAPartMakesItOwnedTellsListenersAndSavesIt()
 	{
-		BuildShopScene();
+		TestScene.BuildPlayScene();
 		EngineHost.Run(2);
 		BossCustomizationModel model = TestScene.Model<BossCustomizationModel>();
 		BossCustomizationInfo tan = model.GetCustomizationInfo(BossCustomizationCategory.Skin, (int)SkinID.Tan);
@@ -180,11 +127,9 @@ public class ShopTests
 	[Fact]
 	public void BossCustomization_BuyingShortOfGoldOrDiamondsTakesNothingAndOffersFunding()
 	{
-		BuildShopScene();
-		Panels.coinFundingPanel = Prefab<CoinFundingPanel>("Test/CoinFundingPanel");
-		Panels.diamondFundingPanel = Prefab<DiamondFundingPanel>("Test/DiamondFundingPanel");
-		Prefab<tk2dSpriteCollectionData>("Collections/BossSkinIconCollection Data/BossSkinIconCollection");
-		BossesPanel panel = Widget<BossesPanel>();
+		TestScene.BuildPlayScene();
+		Scenes.Prefab("Collections/BossSkinIconCollection Data/BossSkinIconCollection", typeof(tk2dSpriteCollectionData));
+		BossesPanel panel = TestScene.Model<BossesPanel>();
 		EngineHost.Run(2);
 		BossCustomizationModel model = TestScene.Model<BossCustomizationModel>();
 		BossCustomizationInfo tan = model.GetCustomizationInfo(BossCustomizationCategory.Skin, (int)SkinID.Tan);
@@ -208,8 +153,8 @@ public class ShopTests
 	[Fact]
 	public void Hearts_BuyHeartButtonPaysTheHeartPriceInGold()
 	{
-		BuildShopScene();
-		StorePanel store = Widget<StorePanel>();
+		TestScene.BuildPlayScene();
+		StorePanel store = Store;
 		EngineHost.Run(2);
 		int gold = Player.gold;
 		int hearts = Player.hearts;
@@ -226,9 +171,8 @@ public class ShopTests
 	[Fact]
 	public void Hearts_ShortOfGoldOpensTheFundingPanelAndPaysNothing_ThePanelSellsForDiamonds()
 	{
-		BuildShopScene();
-		Panels.coinFundingPanel = Prefab<CoinFundingPanel>("Test/CoinFundingPanel");
-		StorePanel store = Widget<StorePanel>();
+		TestScene.BuildPlayScene();
+		StorePanel store = Store;
 		EngineHost.Run(2);
 		int cost = Player.GetCoinCostForHearts();
 		Player.AddGold(cost - 1 - Player.gold);
@@ -257,8 +201,8 @@ public class ShopTests
 	[Fact]
 	public void FreeDiamonds_NoAdToShow_NothingIsGivenAndTheButtonComesBack()
 	{
-		BuildShopScene();
-		StoreScrollList list = Widget<StoreScrollList>();
+		TestScene.BuildPlayScene();
+		StoreScrollList list = Store.freeDiamondsGO.GetComponent<StoreScrollList>();
 		EngineHost.Run(3);
 		ScreenBlocker blocker = TestScene.Model<HUD>().screenBlocker;
 
@@ -297,7 +241,7 @@ public class ShopTests
 	public void Purchase_BillingAnswersUnpaid_NothingIsGiven_ACompletedOneWaitsForTheServer()
 	{
 		ForgetStoreOfEarlierRuns();
-		BuildShopScene();
+		TestScene.BuildPlayScene();
 		IAPPurchaseButton button = Widget<IAPPurchaseButton>(b => b.iapItem = IAPItem.diamonds2);
 		EngineHost.Run(3);
 		IAPModel iap = TestScene.Model<IAPModel>();
@@ -328,7 +272,7 @@ public class ShopTests
 	[Fact]
 	public void Purchase_ServerListedPurchasesArePaidOnceEach()
 	{
-		BuildShopScene();
+		TestScene.BuildPlayScene();
 		EngineHost.Run(3);
 		IAPModel iap = TestScene.Model<IAPModel>();
 		int pack = IAPModel.GetIAPAmount(IAPItem.diamonds1);
@@ -352,7 +296,7 @@ public class ShopTests
 	[Fact]
 	public void SocialMedia_FirstTapGivesTheBonusAndOpensThePage_SecondGivesNothing()
 	{
-		BuildShopScene();
+		TestScene.BuildPlayScene();
 		SocialMediaButton twitter = Widget<SocialMediaButton>(b =>
 		{
 			b.gameObject.AddComponent<tk2dSprite>();
@@ -380,34 +324,18 @@ public class ShopTests
 	[Fact]
 	public void BirdGame_ClaimFreeTicketThenSpendItOnASpin()
 	{
-		BuildShopScene();
-		BirdGameButton entry = Widget<BirdGameButton>(b =>
-		{
-			// The claim button sits in its own row, which is shown only while a ticket is due.
-			GameObject row = new GameObject("claimRow");
-			row.transform.SetParent(b.transform, false);
-			GameObject claim = new GameObject("claimTicketButton");
-			claim.transform.SetParent(row.transform, false);
-			b.claimTicketButton = claim.AddComponent<UIButton>();
-		});
+		TestScene.BuildPlayScene();
+		BirdGameButton entry = Store.birdGameButtonGO.GetComponent<BirdGameButton>();
 		// The slot cover's clips, as its LWF flags file lists them.
 		EngineHost.RegisterAsset("Test/BirdSlotFlags", new TextAsset("Idle,1,10\nDizzy,11,10\nEnter,21,5\nShrink,26,5\nExplode,31,5\nExplode2,36,5\n"));
-		Prefab<BirdGame>("Prefabs/HUD/BirdGamePrefab", game =>
+		Scenes.Prefab("Prefabs/HUD/BirdGamePrefab", game =>
 		{
-			GameObject left = new GameObject("screenLeft");
-			left.transform.SetParent(game.transform, false);
-			game.screenLeft = left.transform;
-			GameObject wheel = new GameObject("wheelCenter");
-			wheel.transform.SetParent(game.transform, false);
-			game.wheelCenterTransform = wheel.transform;
-			GameObject slot = new GameObject("prizeSlotPrefab");
-			slot.transform.SetParent(game.transform, false);
+			GameObject slot = game.GetComponent<BirdGame>().prizeSlotPrefab;
 			slot.AddComponent<tk2dUIItem>();
 			BirdGameSlot slotScript = slot.AddComponent<BirdGameSlot>();
 			Scenes.Wire(slotScript, 1);
 			slotScript.coverLwf.animationFlagsPath = "Test/BirdSlotFlags";
-			game.prizeSlotPrefab = slot;
-		});
+		}, typeof(BirdGame));
 		EngineHost.Run(2);
 		GameObject claimRow = entry.claimTicketButton.transform.parent.gameObject;
 		Assert.True(claimRow.activeSelf);

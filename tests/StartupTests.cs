@@ -111,9 +111,6 @@ public class StartupTests
 		List<string> updated = new List<string>();
 		game.InfoDocUpdatedDelegate += updated.Add;
 		EngineHost.Run(1);
-		// GameController.Start calls this after loading the first stage, whose art this world
-		// lacks (Start stops there), so it is called here as Start would.
-		InfoDocsUpdater.Run();
 		WaitForServer();
 
 		string gamedata = SaveModel.GetDocumentPath() + "gamedata/";
@@ -267,11 +264,7 @@ public class StartupTests
 	static LoadingScene BuildLoadingScene()
 	{
 		LoadingScene loading = null;
-		EngineHost.Build(() =>
-		{
-			loading = new GameObject("LoadingScene").AddComponent<LoadingScene>();
-			Scenes.Wire(loading, 0);
-		});
+		EngineHost.Build(() => loading = Scenes.BuildLoadingScene());
 		return loading;
 	}
 
@@ -280,39 +273,11 @@ public class StartupTests
 		return SaveModel.GetDocumentPath() + CryptoController.HashSHA256("player123");
 	}
 
-	// Starts the play scene again on a copy of the files the last one left (TestScene.BuildPlayScene
-	// empties its own folder first), as a new process would.
+	// The next launch is a new process, which starts without SaveModel's cache of backup ages.
 	static GameController Relaunch()
 	{
-		string keep = Path.Combine(Path.GetTempPath(), "game-tests-keep-" + Environment.ProcessId);
-		if (Directory.Exists(keep))
-		{
-			Directory.Delete(keep, true);
-		}
-		CopyFolder(Path.GetDirectoryName(SaveModel.GetDocumentPath()), keep);
 		ForgetBackupAges();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(keep, Path.GetFileName(TestScene.DataPath)));
-		try
-		{
-			return TestScene.BuildPlayScene();
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", TestScene.DataPath);
-		}
-	}
-
-	static void CopyFolder(string from, string to)
-	{
-		Directory.CreateDirectory(to);
-		foreach (string file in Directory.GetFiles(from))
-		{
-			File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-		}
-		foreach (string folder in Directory.GetDirectories(from))
-		{
-			CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
-		}
+		return TestScene.Relaunch();
 	}
 
 	// SaveModel caches the backup ages in a static array for the life of the process; a new

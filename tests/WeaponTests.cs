@@ -10,125 +10,24 @@ using Xunit;
 /// </summary>
 public class WeaponTests : IDisposable
 {
+	const string ShotgunPreviewPath = "WeaponCustomizationIcons/ShotgunCustomizationPrefab";
+
 	public void Dispose()
 	{
-		// The prefabs registered here stand in for art this project does not ship; other tests
-		// start without them.
-		EngineHost.ClearRegistrations();
+		// The shotgun's paint preview stands in for art this project does not ship; other tests
+		// start without it.
+		EngineHost.RegisterPrefab(ShotgunPreviewPath, null);
 	}
 
 	/// <summary>
-	/// The play scene of a new game, plus what the scene file and the shipped art would add: the
-	/// weapons panel of the menu with its row and cell prefabs, the heart icon the HUD looks up by
-	/// name, the multiplayer object, the first stage (so the stage loads and the game is InGame),
-	/// the fonts the texts are set to, the weapon managers of the pencil and the shotgun, and the
-	/// panels the jobs open (funding, inventory, assembly, paint rows and preview).
+	/// The play scene of a new game after its first frames, plus the shotgun's paint preview.
 	/// </summary>
 	static GameController BuildScene()
 	{
 		GameController gameController = TestScene.BuildPlayScene();
-		EngineHost.Build(() =>
-		{
-			HUD hud = HUD.instance;
-			GameObject heartIcon = new GameObject("heartIcon");
-			heartIcon.AddComponent<tk2dSprite>();
-			heartIcon.transform.SetParent(hud.heartButton.transform, false);
-			new GameObject("MultiplayerController").AddComponent<MultiplayerController>();
-
-			WeaponPanel weaponPanel = hud.weaponsPanel.AddComponent<WeaponPanel>();
-			Scenes.Wire(weaponPanel, 0);
-			weaponPanel.scrollListTransform = weaponPanel.buttonsTransform = weaponPanel.bottomMaskTransform =
-				weaponPanel.customizationButtonTransform = weaponPanel.bloodCustomizationButtonTransform = hud.weaponsPanel.transform;
-			int categories = Enum.GetValues(typeof(WeaponCategory)).Length;
-			weaponPanel.weaponScrollLists = new UIScrollList[categories];
-			for (int i = 0; i < categories; i++)
-			{
-				weaponPanel.weaponScrollLists[i] = Child(hud.weaponsPanel, "ScrollList" + i).AddComponent<UIScrollList>();
-				GameObject toggle = Child(weaponPanel.weaponCategoriesGroup.gameObject, "Category" + i);
-				toggle.AddComponent<tk2dUIToggleButton>();
-				Child(toggle, "NewIcon");
-			}
-			GameObject row = new GameObject("WeaponPanelRowPrefab");
-			row.AddComponent<WeaponPanelRow>();
-			row.AddComponent<UIListItemContainer>();
-			EngineHost.RegisterPrefab("Prefabs/HUD/WeaponPanelRowPrefab", row);
-			WeaponPanelItem cell = new GameObject("WeaponPanelItemPrefab").AddComponent<WeaponPanelItem>();
-			Scenes.Wire(cell, 0);
-			// The price text and the coin icon sit in a price box that the cell shows and hides.
-			GameObject priceBox = Child(cell.gameObject, "price");
-			cell.priceText.transform.SetParent(priceBox.transform, false);
-			cell.coinIcon.transform.SetParent(priceBox.transform, false);
-			EngineHost.RegisterPrefab("Prefabs/HUD/WeaponPanelItemPrefab", cell.gameObject);
-
-			StageScript stage = new GameObject("Stage1").AddComponent<StageScript>();
-			Scenes.Wire(stage, 0);
-			stage.stageID = StageID.Stage1;
-			EngineHost.RegisterPrefab("Prefabs/Stages/Stage1", stage.gameObject);
-			foreach (string font in Enum.GetNames(typeof(LocalizationModel.GHFont)))
-			{
-				GameObject fontGO = new GameObject("Font" + font + "data");
-				fontGO.AddComponent<tk2dFontData>();
-				EngineHost.RegisterPrefab("Font/Font" + font + "data", fontGO);
-			}
-			PencilWeaponManager manager = new GameObject("PencilWeaponManagerPrefab").AddComponent<PencilWeaponManager>();
-			manager.weaponID = WeaponID.Pencil;
-			EngineHost.RegisterPrefab("Prefabs/Weapons/PencilWeaponManagerPrefab", manager.gameObject);
-
-			// The shotgun is in the Gun category; its manager is taken to be the gun manager.
-			GunWeaponManager gun = new GameObject("ShotgunWeaponManagerPrefab").AddComponent<GunWeaponManager>();
-			gun.weaponID = WeaponID.Shotgun;
-			EngineHost.RegisterPrefab("Prefabs/Weapons/ShotgunWeaponManagerPrefab", gun.gameObject);
-
-			PanelModel panels = PanelModel.instance;
-			panels.coinFundingPanel = PanelPrefab<CoinFundingPanel>();
-			panels.diamondFundingPanel = PanelPrefab<DiamondFundingPanel>();
-			panels.customizationConfirmPanel = PanelPrefab<CustomizationConfirmScript>();
-			InventoryPanel inventory = PanelPrefab<InventoryPanel>().GetComponent<InventoryPanel>();
-			inventory.panelItemsTransform = inventory.transform;
-			InventoryPanelItem part = new GameObject("InventoryPanelItemPrefab").AddComponent<InventoryPanelItem>();
-			Scenes.Wire(part, 0);
-			EngineHost.RegisterPrefab("Prefabs/HUD/InventoryPanelItemPrefab", part.gameObject);
-			inventory.inventoryPanelItemPrefab = part.gameObject;
-			panels.inventoryPanel = inventory.gameObject;
-
-			AssemblyPanel assembly = PanelPrefab<AssemblyPanel>().GetComponent<AssemblyPanel>();
-			assembly.assemblyParts = new AssemblyPanelParts[3];
-			for (int i = 0; i < 3; i++)
-			{
-				assembly.assemblyParts[i] = Child(assembly.gameObject, "Part" + i).AddComponent<AssemblyPanelParts>();
-				Scenes.Wire(assembly.assemblyParts[i], 0);
-			}
-			EngineHost.RegisterPrefab("Prefabs/HUD/AssemblyPanel", assembly.gameObject);
-
-			// The paint panel's list rows, and the shotgun's preview.
-			WeaponCustomizationPanel paint = hud.weaponCustomizationPanel;
-			paint.customizationNoneListItemPrefab = CustomizationRowPrefab("None");
-			paint.customizationListItemPrefab = CustomizationRowPrefab("Skin");
-			WeaponCustomizationWeaponPrefab preview = new GameObject("ShotgunCustomizationPrefab").AddComponent<WeaponCustomizationWeaponPrefab>();
-			Scenes.Wire(preview, 0);
-			EngineHost.RegisterPrefab("WeaponCustomizationIcons/ShotgunCustomizationPrefab", preview.gameObject);
-		});
+		Scenes.Prefab(ShotgunPreviewPath, typeof(WeaponCustomizationWeaponPrefab));
 		EngineHost.Run(3);
 		return gameController;
-	}
-
-	static GameObject CustomizationRowPrefab(string name)
-	{
-		WeaponCustomizationPanelListItem row = new GameObject(name + "CustomizationRowPrefab").AddComponent<WeaponCustomizationPanelListItem>();
-		row.gameObject.AddComponent<UIListItemContainer>();
-		Scenes.Wire(row, 0);
-		Material material = new Material();
-		material.mainTexture = new Texture2D(4, 4);
-		row.mainSprite.gameObject.AddComponent<MeshRenderer>().material = material;
-		EngineHost.RegisterPrefab("Prefabs/HUD/" + name + "CustomizationRowPrefab", row.gameObject);
-		return row.gameObject;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform, false);
-		return child;
 	}
 
 	/// <summary>
@@ -148,17 +47,6 @@ public class WeaponTests : IDisposable
 	static void Tap(WeaponPanelItem item)
 	{
 		EngineHost.Press(item.selectButton.gameObject);
-	}
-
-	/// <summary>
-	/// A panel prefab for PanelModel, with its inspector references filled.
-	/// </summary>
-	static GameObject PanelPrefab<T>() where T : Component
-	{
-		T panel = new GameObject(typeof(T).Name + "Prefab").AddComponent<T>();
-		Scenes.Wire(panel, 1);
-		EngineHost.RegisterPrefab("Prefabs/HUD/" + typeof(T).Name, panel.gameObject);
-		return panel.gameObject;
 	}
 
 	static T Find<T>() where T : UnityEngine.Object

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 
 /// <summary>
 /// The engine's part that the scene files did: the game ships no scenes, so the two scenes it loads
-/// by name are built here, with the objects they hold and their inspector references.
+/// by name are built here, with the objects they hold and their inspector references; the prefabs
+/// it loads by path, whose art is not shipped, are blank placeholders.
 /// </summary>
 public static class Scenes
 {
@@ -28,6 +30,16 @@ public static class Scenes
 		typeof(TouchController), typeof(CryptoController),
 	};
 
+	/// <summary>
+	/// The weapons of WeaponInfo whose manager class the code names (the others have none here).
+	/// </summary>
+	static readonly Dictionary<WeaponID, Type> WeaponManagers = new Dictionary<WeaponID, Type>
+	{
+		{ WeaponID.Pencil, typeof(PencilWeaponManager) },
+		{ WeaponID.Shotgun, typeof(ShotgunWeaponManager) },
+		{ WeaponID.SplatoonGun, typeof(SplatoonGunWeaponManager) },
+	};
+
 	public static void Register()
 	{
 		EngineHost.RegisterScene("LoadingScene", () => BuildLoadingScene());
@@ -44,13 +56,16 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The cameras, GameController and every singleton of the play scene, and the HUD. Inside a
-	/// builder (LoadScene or EngineHost.Build) their Awake runs in this order once all are there.
+	/// The cameras, GameController, every singleton and static-instance object of the play scene, and
+	/// the HUD with its panels. Inside a builder (LoadScene or EngineHost.Build) their Awake runs in
+	/// this order once all are there.
 	/// </summary>
 	public static GameController BuildPlayScene()
 	{
+		RegisterPrefabs();
 		Camera main = NewCamera("Main Camera");
 		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0f, 0f, -50f);
 		GameController gameController = new GameObject("GameController").AddComponent<GameController>();
 		gameController.mainCamera = main;
 		gameController.hudCamera = NewCamera("HUD Camera");
@@ -65,18 +80,351 @@ public static class Scenes
 		audio.audioListener = main.gameObject.AddComponent<AudioListener>();
 		Wire(audio, 0);
 		new GameObject("ServerController").AddComponent<ExceptionHandlerScript>();
+		new GameObject("MultiplayerController").AddComponent<MultiplayerController>();
+		new GameObject("ChatController").AddComponent<ChatController>();
+		new GameObject("RenderTextureHelper").AddComponent<MeshRenderer>().gameObject.AddComponent<RenderTextureHelperScript>();
+		new GameObject("MaskTextureHelper").AddComponent<MeshRenderer>().gameObject.AddComponent<MaskTextureHelperScript>();
+		List<Component> models = new List<Component>();
 		foreach (Type model in SceneModels)
 		{
-			Wire(new GameObject(model.Name).AddComponent(model), 2);
+			models.Add(new GameObject(model.Name).AddComponent(model));
 		}
-		Wire(new GameObject("HUD").AddComponent<HUD>(), 2);
+		HUD hud = new GameObject("HUD").AddComponent<HUD>();
+		foreach (Component model in models)
+		{
+			Wire(model, 2);
+		}
+		Wire(hud, 2);
+		BuildHUDParts(hud);
+		SetPrefabReferences(hud);
 		return gameController;
+	}
+
+	/// <summary>
+	/// What the scene holds under the HUD beyond its own references: the anchors' layout, the icons
+	/// it finds by name, the level badge, the panels it reaches with GetComponent and the store's
+	/// list items, and the bosses panel.
+	/// </summary>
+	static void BuildHUDParts(HUD hud)
+	{
+		foreach (GameObject anchor in new[] { hud.topLeftGO, hud.topRightGO, hud.leftGO })
+		{
+			anchor.AddComponent<UILocationInfo>();
+		}
+		Child(hud.heartButton.gameObject, "heartIcon").AddComponent<tk2dSprite>();
+		Child(hud.currentGold, "goldIcon");
+		Child(hud.currentDiamond, "diamondsIcon");
+		PlayerInfoButton levelBadge = hud.playerInfoButton.gameObject.AddComponent<PlayerInfoButton>();
+		levelBadge.playerInfoButton = hud.playerInfoButton;
+		Wire(levelBadge, 0);
+
+		WeaponPanel weaponPanel = hud.weaponsPanel.AddComponent<WeaponPanel>();
+		Wire(weaponPanel, 0);
+		FillArray(weaponPanel, "weaponScrollLists", Enum.GetValues(typeof(WeaponCategory)).Length);
+		for (int i = 0; i < weaponPanel.weaponScrollLists.Length; i++)
+		{
+			GameObject toggle = Child(weaponPanel.weaponCategoriesGroup.gameObject, "Category" + i);
+			toggle.AddComponent<tk2dUIToggleButton>();
+			Child(toggle, "NewIcon");
+		}
+		StorePanel store = hud.storePanel.AddComponent<StorePanel>();
+		Wire(store, 1);
+		foreach (GameObject item in new[] { store.birdGameButtonGO, store.crownBossButtonGO, store.starterPackGO, store.freeDiamondsGO, store.socialMediaGO, store.IAPpackagesGO })
+		{
+			item.AddComponent<UIListItemContainer>();
+		}
+		BirdGameButton birdGame = store.birdGameButtonGO.AddComponent<BirdGameButton>();
+		Wire(birdGame, 0);
+		// The claim button sits in its own row, which is shown only while a ticket is due.
+		birdGame.claimTicketButton.transform.SetParent(Child(birdGame.gameObject, "claimRow").transform, false);
+		Wire(store.crownBossButtonGO.AddComponent<CrownBossButton>(), 0);
+		Wire(store.starterPackGO.AddComponent<StarterPackButton>(), 0);
+		Wire(store.freeDiamondsGO.AddComponent<StoreScrollList>(), 0);
+		Wire(Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>(), 1);
+	}
+
+	/// <summary>
+	/// The prefab references of the scene's objects.
+	/// </summary>
+	static void SetPrefabReferences(HUD hud)
+	{
+		// PanelModel's panels are registered under their field names (the two alerts under the
+		// paths it falls back to); the big alert and the TT2 panel are alerts too.
+		PanelModel panels = Singleton<PanelModel>.instance;
+		foreach (FieldInfo field in typeof(PanelModel).GetFields())
+		{
+			GameObject prefab = Load("Prefabs/HUD/" + field.Name);
+			if (prefab != null)
+			{
+				field.SetValue(panels, prefab);
+			}
+		}
+		panels.alertPanelBigPrefab = panels.tt2PanelPrefab = panels.alertPanelPrefab;
+		StageController stage = Singleton<StageController>.instance;
+		stage.coinPrefab = Load("Prefabs/Items/Coin");
+		stage.diamondPrefab = Load("Prefabs/Items/Diamond");
+		stage.heartPrefab = Load("Prefabs/Items/Heart");
+		stage.trophyPrefab = Load("Prefabs/Items/BossTrophy");
+		Singleton<BossController>.instance.bossPrefab = Load("Prefabs/Boss");
+		Singleton<FinisherController>.instance.finisherLWFGOPrefab = Load("Prefabs/Finisher/FinisherLWF");
+		NotificationModel notifications = Singleton<NotificationModel>.instance;
+		notifications.centerNotificationPrefab = Load("Prefabs/HUD/CenterNotification");
+		notifications.fairyNotificationPrefab = Load("Prefabs/HUD/FairyNotification");
+		notifications.fairyTimerNotificationPrefab = Load("Prefabs/HUD/FairyTimerNotification");
+		hud.loadingGamePrefab = Load("Prefabs/HUD/LoadingAnimation");
+		hud.favouritesPanel.listItemPrefab = Load("Prefabs/HUD/FavouriteListItem");
+		hud.weaponCustomizationPanel.customizationNoneListItemPrefab = Load("Prefabs/HUD/NoneCustomizationRowPrefab");
+		hud.weaponCustomizationPanel.customizationListItemPrefab = Load("Prefabs/HUD/SkinCustomizationRowPrefab");
+	}
+
+	/// <summary>
+	/// Blank placeholders for the prefabs and art the game loads by path or holds as references,
+	/// each with only the components the code requires of it. Prefabs are assets that outlive
+	/// scenes, so one already registered at a path stays.
+	/// </summary>
+	static void RegisterPrefabs()
+	{
+		foreach (string font in Enum.GetNames(typeof(LocalizationModel.GHFont)))
+		{
+			Prefab("Font/Font" + font + "data", typeof(tk2dFontData));
+		}
+		for (StageID id = StageID.Stage1; id <= StageID.Stage30; id++)
+		{
+			StageID stageID = id;
+			Prefab("Prefabs/Stages/" + id, go =>
+			{
+				go.GetComponent<StageScript>().stageID = stageID;
+				if (stageID == StageID.Stage1)
+				{
+					Wire(Child(go, "Feature1Coworkers").AddComponent<Stage1CoworkerFeature>(), 1);
+				}
+			}, typeof(StageScript));
+		}
+		foreach (KeyValuePair<WeaponID, Type> manager in WeaponManagers)
+		{
+			Prefab("Prefabs/Weapons/" + manager.Key + "WeaponManagerPrefab", go => go.GetComponent<WeaponManager>().weaponID = manager.Key, manager.Value);
+		}
+		Prefab("Prefabs/NarratorTapToStartPrefab", go =>
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<TouchableObject>();
+		});
+		Prefab("LWFSprites/IntroLWF/IntroAnimation", typeof(IntroLWFHelper));
+		Prefab("Prefabs/Boss", BossPrefab);
+		foreach (DroppedItem.ItemType type in new[] { DroppedItem.ItemType.Coin, DroppedItem.ItemType.Diamond, DroppedItem.ItemType.Heart, DroppedItem.ItemType.BossTrophy })
+		{
+			Prefab("Prefabs/Items/" + type, go =>
+			{
+				go.AddComponent<Rigidbody>();
+				DroppedItem item = type == DroppedItem.ItemType.Coin ? go.AddComponent<DroppedCoin>() : go.AddComponent<DroppedItem>();
+				item.droppedItemType = type;
+			});
+		}
+		Prefab("Prefabs/Finisher/FinisherLWF", go =>
+		{
+			FinisherLWFSprite lwf = go.AddComponent<FinisherLWFSprite>();
+			lwf.loadOnStart = false;
+			lwf.playOnStart = false;
+		});
+
+		// The HUD's panels and list rows.
+		Prefab("Prefabs/HUD/AlertPanelPrefab", typeof(AlertPanelScript));
+		Prefab("Prefabs/HUD/AlertPanelSmallPrefab", typeof(AlertPanelScript));
+		Prefab("Prefabs/HUD/objectivePanel", go =>
+		{
+			FillArray(go.GetComponent<ObjectivePanel>(), "spots", 3);
+			go.GetComponent<ObjectivePanel>().objectiveContainerPrefab = Prefab("Prefabs/HUD/ObjectiveContainer", typeof(ObjectiveContainer));
+		}, typeof(ObjectivePanel));
+		Prefab("Prefabs/HUD/diamondFundingPanel", typeof(DiamondFundingPanel));
+		Prefab("Prefabs/HUD/coinFundingPanel", typeof(CoinFundingPanel));
+		Prefab("Prefabs/HUD/loginPanel", typeof(LoginPanelScript));
+		Prefab("Prefabs/HUD/textInputPanel", typeof(TextInputPanelScript));
+		Prefab("Prefabs/HUD/playerInfoPanel", typeof(PlayerInfoPanel));
+		Prefab("Prefabs/HUD/inventoryPanel", go => go.GetComponent<InventoryPanel>().inventoryPanelItemPrefab = Prefab("Prefabs/HUD/InventoryPanelItemPrefab", typeof(InventoryPanelItem)), typeof(InventoryPanel));
+		Prefab("Prefabs/HUD/fairyVideoPanel", typeof(FairyVideoPanel));
+		Prefab("Prefabs/HUD/addFriendPanel", typeof(AddFriendPanelScript));
+		Prefab("Prefabs/HUD/friendsPanel", typeof(FriendsPanelScript));
+		Prefab("Prefabs/HUD/deleteFriendPanel", typeof(DeleteFriendPanelScript));
+		Prefab("Prefabs/HUD/bloodCustomizationPanel", go =>
+		{
+			// Each colour swatch is itself the button the panel listens to.
+			foreach (BloodCustomizationPanelListItem swatch in go.GetComponentsInChildren<BloodCustomizationPanelListItem>(true))
+			{
+				swatch.gameObject.AddComponent<tk2dUIItem>();
+			}
+		}, typeof(BloodCustomizationPanel));
+		Prefab("Prefabs/HUD/customizationConfirmPanel", typeof(CustomizationConfirmScript));
+		Prefab("Prefabs/HUD/bossBattleFailedPanel", typeof(BossBattleFailedPanelScript));
+		Prefab("Prefabs/HUD/MapBuildingPanel", go =>
+		{
+			foreach (string array in new[] { "bossHead", "bossRed", "bossLock", "bossButtons", "bossFightText", "rewardImagesHUD", "rewardImagesWeaponPart", "rewardTexts", "rewardCollected" })
+			{
+				FillArray(go.GetComponent<MapBuildingInfoPanelScript>(), array, 3);
+			}
+		}, typeof(MapBuildingInfoPanelScript));
+		Prefab("Prefabs/HUD/OptionPanelPrefab", go =>
+		{
+			OptionPanel options = go.GetComponent<OptionPanel>();
+			FillArray(options, "bossVolumeIcons", Enum.GetValues(typeof(SoundLevel)).Length);
+			FillArray(options, "mainVolumeIcons", Enum.GetValues(typeof(SoundLevel)).Length);
+			FillArray(options, "languageChangeButtons", Enum.GetValues(typeof(Language)).Length);
+		}, typeof(OptionPanel));
+		Prefab("Prefabs/HUD/CrownBossRewardPanelPrefab", typeof(CrownBossRewardPanel));
+		Prefab("Prefabs/HUD/CrownBossPanelPrefab", typeof(CrownBossPanel));
+		Prefab("Prefabs/HUD/FileTransferPanelPrefab", typeof(FileTransferPanelScript));
+		Prefab("Prefabs/HUD/RateGamePanel", go => FillArray(go.GetComponent<RateGamePanel>(), "rateButtons", 5), typeof(RateGamePanel));
+		Prefab("Prefabs/HUD/AssemblyPanel", go => FillArray(go.GetComponent<AssemblyPanel>(), "assemblyParts", 3), typeof(AssemblyPanel));
+		Prefab("Prefabs/HUD/CenterNotification", go => Child(go, "BG").AddComponent<MeshRenderer>(), typeof(CenterNotificationContainer));
+		Prefab("Prefabs/HUD/FairyNotification", typeof(FairyNotificationScript));
+		Prefab("Prefabs/HUD/FairyTimerNotification", typeof(FairyTimerNotificationScript));
+		Prefab("Prefabs/HUD/LoadingAnimation", typeof(LoadingAnimationScript));
+		Prefab("Prefabs/HUD/FavouriteListItem", typeof(FavouriteListItemScript));
+		Prefab("Prefabs/HUD/WeaponPanelRowPrefab", typeof(WeaponPanelRow), typeof(UIListItemContainer));
+		Prefab("Prefabs/HUD/WeaponPanelItemPrefab", go =>
+		{
+			// The price text and the coin icon sit in a price box that the cell shows and hides.
+			WeaponPanelItem cell = go.GetComponent<WeaponPanelItem>();
+			GameObject priceBox = Child(go, "price");
+			cell.priceText.transform.SetParent(priceBox.transform, false);
+			cell.coinIcon.transform.SetParent(priceBox.transform, false);
+		}, typeof(WeaponPanelItem));
+		foreach (string row in new[] { "NoneCustomizationRowPrefab", "SkinCustomizationRowPrefab" })
+		{
+			Prefab("Prefabs/HUD/" + row, go =>
+			{
+				// The paint is shown through the row sprite's material texture.
+				Material material = new Material();
+				material.mainTexture = new Texture2D(4, 4);
+				go.GetComponent<WeaponCustomizationPanelListItem>().mainSprite.gameObject.AddComponent<MeshRenderer>().material = material;
+			}, typeof(WeaponCustomizationPanelListItem), typeof(UIListItemContainer));
+		}
+	}
+
+	/// <summary>
+	/// BossScript on the root, its LWF sprite, and the six body parts, each with its sprites
+	/// container, rigidbody, collider and drag handle.
+	/// </summary>
+	static void BossPrefab(GameObject root)
+	{
+		BossScript boss = root.AddComponent<BossScript>();
+		boss.bossLWFSprite = Child(root, "BossLWF").AddComponent<BossLWFSprite>();
+		boss.bossLWFSprite.animationFlagsPath = string.Empty;
+		boss.body = BodyPart<BodyPartBody>(root, BodyPartType.Body, new Vector3(0f, -1.5f, 0f));
+		boss.head = BodyPart<BodyPartHead>(root, BodyPartType.Head, Vector3.zero);
+		boss.leftHand = BodyPart<BodyPartHand>(root, BodyPartType.LeftHand, new Vector3(-0.7f, -1.5f, 0f));
+		boss.rightHand = BodyPart<BodyPartHand>(root, BodyPartType.RightHand, new Vector3(0.7f, -1.5f, 0f));
+		boss.leftFoot = BodyPart<BodyPartFoot>(root, BodyPartType.LeftFoot, new Vector3(-0.4f, -2.2f, 0f));
+		boss.rightFoot = BodyPart<BodyPartFoot>(root, BodyPartType.RightFoot, new Vector3(0.4f, -2.2f, 0f));
+		boss.head.connectedBody = boss.leftHand.connectedBody = boss.rightHand.connectedBody = boss.leftFoot.connectedBody = boss.rightFoot.connectedBody = boss.body;
+		boss.body.connectedHead = boss.head;
+		boss.body.connectedLeftHand = boss.leftHand;
+		boss.body.connectedRightHand = boss.rightHand;
+		boss.body.connectedLeftFoot = boss.leftFoot;
+		boss.body.connectedRightFoot = boss.rightFoot;
+	}
+
+	static T BodyPart<T>(GameObject root, BodyPartType type, Vector3 localPosition) where T : BodyPart
+	{
+		GameObject go = Child(root, type.ToString());
+		go.tag = ObroVan.TAG_BODY_PART;
+		go.layer = LayerMask.NameToLayer("BodyPart");
+		go.transform.localPosition = localPosition;
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<SphereCollider>();
+		go.AddComponent<DraggableObject>();
+		T part = go.AddComponent<T>();
+		part.bodyPartType = type;
+		part.spritesContainer = Child(go, "Sprites");
+		return part;
+	}
+
+	static GameObject Load(string path)
+	{
+		return Resources.Load<GameObject>(path);
+	}
+
+	public static GameObject Prefab(string path, params Type[] components)
+	{
+		return Prefab(path, null, components);
+	}
+
+	/// <summary>
+	/// The prefab registered at path, or else a new one holding these components with their
+	/// inspector references filled (game scripts one level down); setup finishes it before it
+	/// leaves the scene, unwoken.
+	/// </summary>
+	public static GameObject Prefab(string path, Action<GameObject> setup, params Type[] components)
+	{
+		GameObject prefab = Load(path);
+		if (prefab != null)
+		{
+			return prefab;
+		}
+		EngineHost.Build(() =>
+		{
+			prefab = new GameObject(Path.GetFileName(path));
+			foreach (Type type in components)
+			{
+				Component component = prefab.AddComponent(type);
+				if (type.Assembly == typeof(GameController).Assembly)
+				{
+					Wire(component, 1);
+				}
+			}
+			if (setup != null)
+			{
+				setup(prefab);
+			}
+			EngineHost.RegisterPrefab(path, prefab);
+		});
+		return prefab;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	/// <summary>
+	/// Gives an array field of a script count entries, each on a child object.
+	/// </summary>
+	public static void FillArray(Component script, string fieldName, int count)
+	{
+		FieldInfo field = script.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		Type elementType = field.FieldType.GetElementType();
+		Array array = Array.CreateInstance(elementType, count);
+		for (int i = 0; i < count; i++)
+		{
+			GameObject child = Child(script.gameObject, fieldName + i);
+			if (elementType == typeof(GameObject))
+			{
+				array.SetValue(child, i);
+			}
+			else if (elementType == typeof(Transform))
+			{
+				array.SetValue(child.transform, i);
+			}
+			else
+			{
+				Component component = child.AddComponent(elementType);
+				array.SetValue(component, i);
+				if (elementType.Assembly == typeof(GameController).Assembly)
+				{
+					Wire(component, 0);
+				}
+			}
+		}
+		field.SetValue(script, array);
 	}
 
 	/// <summary>
 	/// Fills the inspector references of a game script the way a scene file would: every public or
 	/// [SerializeField] field of a Unity object type left empty gets an object of that type on a child
-	/// (game scripts are wired in turn, depth levels down), and arrays and lists start empty.
+	/// (game scripts are wired in turn, depth levels down), or, for a singleton's type, the scene's
+	/// instance; arrays and lists start empty and strings blank, as the inspector saves them (also
+	/// below depth).
 	/// </summary>
 	public static void Wire(Component script, int depth)
 	{
@@ -89,7 +437,15 @@ public static class Scenes
 					continue;
 				}
 				Type fieldType = field.FieldType;
-				if (fieldType.IsArray)
+				if (depth < 0 && !(fieldType == typeof(string) || fieldType.IsArray || fieldType.IsGenericType))
+				{
+					continue;
+				}
+				if (fieldType == typeof(string))
+				{
+					field.SetValue(script, string.Empty);
+				}
+				else if (fieldType.IsArray)
 				{
 					field.SetValue(script, Array.CreateInstance(fieldType.GetElementType(), 0));
 				}
@@ -99,17 +455,21 @@ public static class Scenes
 				}
 				else if (fieldType == typeof(GameObject))
 				{
-					GameObject child = new GameObject(field.Name);
-					child.transform.SetParent(script.transform, false);
-					field.SetValue(script, child);
+					field.SetValue(script, Child(script.gameObject, field.Name));
 				}
-				else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && fieldType != typeof(Transform))
+				else if (fieldType == typeof(Transform))
 				{
-					GameObject child = new GameObject(field.Name);
-					child.transform.SetParent(script.transform, false);
-					Component component = child.AddComponent(fieldType);
+					field.SetValue(script, Child(script.gameObject, field.Name).transform);
+				}
+				else if (IsSingleton(fieldType))
+				{
+					field.SetValue(script, UnityEngine.Object.FindObjectOfType(fieldType));
+				}
+				else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
+				{
+					Component component = Child(script.gameObject, field.Name).AddComponent(fieldType);
 					field.SetValue(script, component);
-					if (depth > 0 && fieldType.Assembly == typeof(GameController).Assembly)
+					if (fieldType.Assembly == typeof(GameController).Assembly)
 					{
 						Wire(component, depth - 1);
 					}
@@ -120,6 +480,18 @@ public static class Scenes
 				}
 			}
 		}
+	}
+
+	static bool IsSingleton(Type type)
+	{
+		for (Type t = type.BaseType; t != null; t = t.BaseType)
+		{
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Singleton<>))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	public static Camera NewCamera(string name)
