@@ -219,7 +219,7 @@ public class SocketIOMessagingInterface : IMessagingInterface
 			return;
 		}
 
-		var payload = (Dictionary<string, object>)FromJson(json);
+		var payload = (Dictionary<string, object>)MiniJSON.Json.Deserialize(json.GetRawText());
 		received.Enqueue(() =>
 		{
 			if (client != socket)
@@ -246,45 +246,5 @@ public class SocketIOMessagingInterface : IMessagingInterface
 				}
 			}
 		});
-	}
-
-	/// <summary>
-	/// Turns JSON into the plain objects the game reads: Dictionary&lt;string, object&gt;,
-	/// List&lt;object&gt;, string, bool, long for whole numbers, double otherwise, and null.
-	/// </summary>
-	public static object FromJson(JsonElement json)
-	{
-		switch (json.ValueKind)
-		{
-		case JsonValueKind.Object:
-			var dict = new Dictionary<string, object>();
-			foreach (JsonProperty property in json.EnumerateObject())
-			{
-				dict[property.Name] = FromJson(property.Value);
-			}
-			return dict;
-		case JsonValueKind.Array:
-			var list = new List<object>();
-			foreach (JsonElement item in json.EnumerateArray())
-			{
-				list.Add(FromJson(item));
-			}
-			return list;
-		case JsonValueKind.String:
-			return json.GetString();
-		case JsonValueKind.Number:
-			long whole;
-			if (json.TryGetInt64(out whole))
-			{
-				return whole;
-			}
-			return json.GetDouble();
-		case JsonValueKind.True:
-			return true;
-		case JsonValueKind.False:
-			return false;
-		default:
-			return null;
-		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.Json;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -119,7 +118,7 @@ public class UDPMessagingInterface : IMessagingInterface
 		var datagram = new Dictionary<string, object>();
 		datagram.Add("event", eventName);
 		datagram.Add("data", payload);
-		byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(datagram));
+		byte[] bytes = Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(datagram));
 		try
 		{
 			udp.Send(bytes, bytes.Length);
@@ -164,7 +163,7 @@ public class UDPMessagingInterface : IMessagingInterface
 		Dictionary<string, object> payload;
 		try
 		{
-			var datagram = SocketIOMessagingInterface.FromJson(JsonDocument.Parse(bytes).RootElement) as Dictionary<string, object>;
+			var datagram = MiniJSON.Json.Deserialize(Encoding.UTF8.GetString(bytes)) as Dictionary<string, object>;
 			eventName = datagram["event"] as string;
 			payload = datagram["data"] as Dictionary<string, object>;
 		}

@@ -1,58 +1,28 @@
-// Stand-in for EZ GUI's AnimateRotation: animates the local Euler angles of an object from a start to an end value over
-// a duration (see EZAnimation), stepped by EZAnimator over the host's frames.
+// Stand-in for EZ GUI's AnimateRotation: animates the local Euler angles of an object from a start to an end value
+// over a duration (see AnimateVector3), stepped by EZAnimator over the host's frames.
 using UnityEngine;
 
-public class AnimateRotation : EZAnimation
+public class AnimateRotation : AnimateVector3
 {
-	private ANIM_MODE mode;
-	private Vector3 start;
-	private Vector3 end;
-	private Vector3 amount;
-
 	// To: from the current value to the given one. By: from the current value by the given amount.
 	public static AnimateRotation Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate del)
 	{
 		return Do(sub, mode, Vector3.zero, dest, interp, dur, delay, startDel, del);
 	}
 
-	// FromTo: from begin to dest (begin is ignored by the other modes).
 	public static AnimateRotation Do(GameObject sub, ANIM_MODE mode, Vector3 begin, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate del)
 	{
-		if (sub == null)
-		{
-			return null;
-		}
-		AnimateRotation anim = new AnimateRotation();
-		anim.Setup(sub, interp, dur, delay, startDel, del);
-		anim.mode = mode;
-		anim.start = begin;
-		anim.amount = dest;
-		EZAnimator.Add(anim);
-		return anim;
+		return Start<AnimateRotation>(sub, mode, begin, dest, interp, dur, delay, startDel, del);
 	}
 
-	protected override void Begin()
+	protected override Vector3 Value
 	{
-		Vector3 current = target.transform.localEulerAngles;
-		if (mode == ANIM_MODE.FromTo)
-		{
-			end = amount;
-			target.transform.localEulerAngles = start;
-		}
-		else
-		{
-			start = current;
-			end = mode == ANIM_MODE.By ? current + amount : amount;
-		}
+		get { return target.transform.localEulerAngles; }
+		set { target.transform.localEulerAngles = value; }
 	}
 
-	protected override void Apply(float time)
+	protected override Vector3 By(Vector3 current, Vector3 amount)
 	{
-		target.transform.localEulerAngles = Ease(time, start, end);
-	}
-
-	protected override void Finish()
-	{
-		target.transform.localEulerAngles = end;
+		return current + amount;
 	}
 }
