@@ -14,9 +14,13 @@ public class DraggableObject : TouchableObject
 
 	public bool isBeingDragged { get; private set; }
 	/// <summary>
-	/// The rigidbody's own drag, kept here so that changes to it (water) are not lost.
+	/// The rigidbody's own drag (dragging does not change it); water scales it through
+	/// SetOriginalDrag.
 	/// </summary>
-	public float origDrag { get; private set; }
+	public float origDrag
+	{
+		get { return draggedRigidbody != null ? draggedRigidbody.drag : 0f; }
+	}
 
 	protected bool isDraggable = true;
 	protected Rigidbody draggedRigidbody;
@@ -30,10 +34,6 @@ public class DraggableObject : TouchableObject
 			draggedObject = gameObject;
 		}
 		draggedRigidbody = draggedObject.GetComponent<Rigidbody>();
-		if (draggedRigidbody != null)
-		{
-			origDrag = draggedRigidbody.drag;
-		}
 	}
 
 	void FixedUpdate()
@@ -151,7 +151,6 @@ public class DraggableObject : TouchableObject
 
 	public void SetOriginalDrag(float iDrag)
 	{
-		origDrag = iDrag;
 		if (draggedRigidbody != null)
 		{
 			draggedRigidbody.drag = iDrag;

@@ -6,11 +6,6 @@ using UnityEngine;
 /// </summary>
 public class DroppedCoin : DroppedItem
 {
-	protected override ItemType itemType
-	{
-		get { return ItemType.Coin; }
-	}
-
 	/// <summary>
 	/// A coin started without a count holds no gold. Stage24's ant uses this for the burst of
 	/// animated copies that replace its coin while that coin is being collected.

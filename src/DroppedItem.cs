@@ -26,7 +26,7 @@ public class DroppedItem : MonoBehaviour
 	public static List<DroppedItem> allDroppedItems = new List<DroppedItem>();
 
 	/// <summary>
-	/// What the prefab holds; DroppedCoin is always a coin.
+	/// What the prefab holds; coins (DroppedCoin) keep the default.
 	/// </summary>
 	public ItemType droppedItemType = ItemType.Coin;
 
@@ -68,11 +68,6 @@ public class DroppedItem : MonoBehaviour
 		}
 	}
 
-	protected virtual ItemType itemType
-	{
-		get { return droppedItemType; }
-	}
-
 	/// <summary>
 	/// Range of the pop speed on drop in world units per second: x goes to either side at random,
 	/// y is upwards.
@@ -97,7 +92,7 @@ public class DroppedItem : MonoBehaviour
 			}
 
 			Transform counter = null;
-			switch (itemType)
+			switch (droppedItemType)
 			{
 			case ItemType.Coin:
 				counter = hud.currentGold != null ? hud.currentGold.transform : null;
@@ -274,7 +269,7 @@ public class DroppedItem : MonoBehaviour
 		}
 
 		HUD hud = Singleton<HUD>.instance;
-		switch (itemType)
+		switch (droppedItemType)
 		{
 		case ItemType.Coin:
 			Singleton<PlayerModel>.instance.AddGold(containedCount);
@@ -316,7 +311,7 @@ public class DroppedItem : MonoBehaviour
 			return;
 		}
 
-		switch (itemType)
+		switch (droppedItemType)
 		{
 		case ItemType.Diamond:
 			hud.CollectingDiamond();

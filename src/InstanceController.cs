@@ -28,12 +28,6 @@ public static class InstanceController
 	private static Dictionary<Type, MonoBehaviour> instances = new Dictionary<Type, MonoBehaviour>();
 
 	/// <summary>
-	/// Types whose object is being created right now. A lookup from inside that object's own Awake
-	/// (before base.Awake registered it) gets null rather than a second object.
-	/// </summary>
-	private static HashSet<Type> typesBeingCreated = new HashSet<Type>();
-
-	/// <summary>
 	/// Types whose registered instance has been destroyed since the last registration.
 	/// </summary>
 	private static HashSet<Type> destroyedTypes = new HashSet<Type>();
@@ -103,28 +97,21 @@ public static class InstanceController
 			return found;
 		}
 
-		if (applicationIsQuitting || destroyedTypes.Contains(type) || typesBeingCreated.Contains(type))
+		if (applicationIsQuitting || destroyedTypes.Contains(type))
 		{
 			return null;
 		}
 
-		typesBeingCreated.Add(type);
-		try
+		GameObject singletonObject = new GameObject(type.Name);
+		UnityEngine.Object.DontDestroyOnLoad(singletonObject);
+		// AddComponent runs Awake, whose base.Awake registers the new instance; a lookup from inside
+		// that Awake finds the component in the scene already.
+		MonoBehaviour created = singletonObject.AddComponent(type) as MonoBehaviour;
+		if (created != null && !instances.ContainsKey(type))
 		{
-			GameObject singletonObject = new GameObject(type.Name);
-			UnityEngine.Object.DontDestroyOnLoad(singletonObject);
-			// AddComponent runs Awake, whose base.Awake registers the new instance.
-			MonoBehaviour created = singletonObject.AddComponent(type) as MonoBehaviour;
-			if (created != null && !instances.ContainsKey(type))
-			{
-				instances[type] = created;
-			}
-			return created;
+			instances[type] = created;
 		}
-		finally
-		{
-			typesBeingCreated.Remove(type);
-		}
+		return created;
 	}
 
 	/// <summary>

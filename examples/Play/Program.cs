@@ -53,7 +53,7 @@ public static class Program
 					}
 					break;
 				case "tap":
-					Vector3 position = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0f);
+					Vector3 position = new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0f);
 					EngineHost.SetMouse(position, true);
 					EngineHost.Step();
 					EngineHost.SetMouse(position, false);
