@@ -8,8 +8,13 @@ using UnityEngine;
 /// standard input, one a line:
 ///   run SECONDS        run the frame loop (60 frames a second)
 ///   accept             press the privacy panel's continue button (first launch)
-///   press NAME         press the UI item on the object of that name
+///   press NAME [N]     press the UI item on the (N-th, from 1) active object of that name
+///   hold NAME SECONDS  press that UI item and keep it down for the seconds, then release it
+///   type NAME TEXT     focus that text input, type the text and end the editing (Return)
+///   text NAME          print the text shown by that object's text mesh
 ///   tap X Y            a touch (mouse press and release) at that screen position
+///   swipe X1 Y1 X2 Y2  a touch pressed at the first position, moved over a few frames to the second, released
+///   pause / resume     the application's pause and resume messages
 ///   status             print the scene, game state and the player's currencies
 ///   quit               quit the application
 /// </summary>
@@ -32,7 +37,7 @@ public static class Program
 			switch (words[0])
 			{
 				case "run":
-					EngineHost.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+					EngineHost.RunSeconds(Number(words[1]));
 					break;
 				case "accept":
 					LoadingScene loadingScene = (LoadingScene)UnityEngine.Object.FindObjectOfType(typeof(LoadingScene));
@@ -42,21 +47,55 @@ public static class Program
 					}
 					break;
 				case "press":
-					GameObject target = GameObject.Find(words[1]);
+				case "hold":
+				case "type":
+				case "text":
+					GameObject target = FindActive(words[1], words[0] == "press" && words.Length > 2 ? int.Parse(words[2]) : 1);
 					if (target == null)
 					{
 						Console.WriteLine("no object " + words[1]);
 					}
-					else
+					else if (words[0] == "press")
 					{
 						EngineHost.Press(target);
 					}
+					else if (words[0] == "hold")
+					{
+						EngineHost.Hold(target, Number(words[2]));
+					}
+					else if (words[0] == "type")
+					{
+						EngineHost.Press(target);
+						EngineHost.TypeText(string.Join(" ", words, 2, words.Length - 2) + "\n");
+						EngineHost.Step();
+					}
+					else
+					{
+						tk2dTextMesh textMesh = target.GetComponent<tk2dTextMesh>();
+						Console.WriteLine(words[1] + ": " + (textMesh == null ? "(no text mesh)" : textMesh.text));
+					}
 					break;
 				case "tap":
-					Vector3 position = new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0f);
+					Vector3 position = new Vector3(Number(words[1]), Number(words[2]), 0f);
 					EngineHost.SetMouse(position, true);
 					EngineHost.Step();
 					EngineHost.SetMouse(position, false);
+					EngineHost.Step();
+					break;
+				case "swipe":
+					Vector3 from = new Vector3(Number(words[1]), Number(words[2]), 0f);
+					Vector3 to = new Vector3(Number(words[3]), Number(words[4]), 0f);
+					for (int frame = 0; frame <= SwipeFrames; frame++)
+					{
+						EngineHost.SetMouse(Vector3.Lerp(from, to, (float)frame / SwipeFrames), true);
+						EngineHost.Step();
+					}
+					EngineHost.SetMouse(to, false);
+					EngineHost.Step();
+					break;
+				case "pause":
+				case "resume":
+					EngineHost.SendApplicationPause(words[0] == "pause");
 					EngineHost.Step();
 					break;
 				case "status":
@@ -71,6 +110,30 @@ public static class Program
 			}
 		}
 		return 0;
+	}
+
+	// Frames a swipe's touch takes to move from its first position to its second.
+	const int SwipeFrames = 5;
+
+	static float Number(string word)
+	{
+		return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// The n-th (from 1) active object of that name, in the scene's order.
+	/// </summary>
+	static GameObject FindActive(string name, int n)
+	{
+		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			Transform transform = (Transform)found;
+			if (transform.name == name && transform.gameObject.activeInHierarchy && --n == 0)
+			{
+				return transform.gameObject;
+			}
+		}
+		return null;
 	}
 
 	private static void PrintStatus()

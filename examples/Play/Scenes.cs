@@ -9,7 +9,7 @@ using UnityEngine;
 /// by name are built here, with the objects they hold and their inspector references; the prefabs
 /// it loads by path, whose art is not shipped, are blank placeholders.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>
 	/// The play scene's singletons that need no inspector reference, in the order their Awake runs
@@ -204,6 +204,8 @@ public static class Scenes
 		{
 			Prefab("Prefabs/Weapons/" + manager.Key + "WeaponManagerPrefab", go => go.GetComponent<WeaponManager>().weaponID = manager.Key, manager.Value);
 		}
+		RegisterScreenPrefabs();
+		RegisterMapPrefabs();
 		Prefab("Prefabs/NarratorTapToStartPrefab", go =>
 		{
 			go.AddComponent<BoxCollider>();
@@ -336,6 +338,27 @@ public static class Scenes
 		part.bodyPartType = type;
 		part.spritesContainer = Child(go, "Sprites");
 		return part;
+	}
+
+	// Frames each clip of a placeholder film lasts: a third of a second at the LWF stand-in's rate.
+	const int FilmClipFrames = 10;
+
+	/// <summary>
+	/// Gives a film the game plays by name a blank frame table (art data the game does not ship)
+	/// listing the clips the code plays on it, one after another, each FilmClipFrames long.
+	/// </summary>
+	public static void Film(LWFSprite sprite, string flagsPath, params string[] clips)
+	{
+		if (Resources.Load(flagsPath, typeof(TextAsset)) == null)
+		{
+			string table = string.Empty;
+			for (int i = 0; i < clips.Length; i++)
+			{
+				table += clips[i] + "," + (1 + i * FilmClipFrames) + "," + FilmClipFrames + "\n";
+			}
+			EngineHost.RegisterAsset(flagsPath, new TextAsset(table));
+		}
+		sprite.animationFlagsPath = flagsPath;
 	}
 
 	static GameObject Load(string path)

@@ -234,6 +234,17 @@ namespace UnityEngine
 			}
 		}
 
+		// Presses the UI item on the object, keeps the touch down while the seconds run, then releases it.
+		public static void Hold(GameObject target, float seconds)
+		{
+			tk2dUIItem item = target.GetComponent<tk2dUIItem>();
+			if (item == null)
+				throw new ArgumentException(target.name + " holds no UI item");
+			item.HostDown();
+			RunSeconds(seconds);
+			item.HostUp();
+		}
+
 		// ---- application ---------------------------------------------------------------------------
 
 		public static void Quit()

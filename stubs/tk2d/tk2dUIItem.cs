@@ -19,12 +19,26 @@ public class tk2dUIItem : MonoBehaviour, IHostPressable
 
 	public void HostPress()
 	{
+		HostDown();
+		HostUp();
+	}
+
+	// The touch going down on the item (the first half of a press; the host holds it between the two).
+	public void HostDown()
+	{
 		if (!enabled || !gameObject.activeInHierarchy)
 			return;
 
 		if (OnDown != null)
 			OnDown();
 		SendToTarget(SendMessageOnDownMethodName);
+	}
+
+	// The touch coming up on the item.
+	public void HostUp()
+	{
+		if (!enabled || !gameObject.activeInHierarchy)
+			return;
 
 		if (OnUp != null)
 			OnUp();

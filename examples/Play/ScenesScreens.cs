@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The menu, store and option screens' placeholders.
+/// </summary>
+public static partial class Scenes
+{
+	static void RegisterScreenPrefabs()
+	{
+	}
+}
