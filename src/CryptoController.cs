@@ -7,7 +7,8 @@ using System.Text;
 /// Encryption of the save file and of the save string sent for cloud transfer, plus the hash that
 /// guards the save string. Text is UTF-8 and encrypted with AES-256 (CBC, PKCS7 padding) under the
 /// key below; every message gets a fresh random IV, written as its first 16 bytes. The string forms
-/// are the same bytes in Base64. Decrypt and DecryptFromBytes invert Encrypt and EncryptToBytes.
+/// are the same bytes in Base64. Decrypt and DecryptFromBytes invert Encrypt and EncryptToBytes;
+/// what they cannot decrypt reads as the JSON null.
 /// </summary>
 public class CryptoController : Singleton<CryptoController>
 {
@@ -23,6 +24,11 @@ public class CryptoController : Singleton<CryptoController>
 	private const int IV_LENGTH = 16;
 
 	/// <summary>
+	/// What undecryptable data reads as: the JSON null, no save.
+	/// </summary>
+	private const string NO_DATA = "null";
+
+	/// <summary>
 	/// Encrypts the text into a Base64 string (IV followed by the cipher text).
 	/// </summary>
 	public string Encrypt(string plainText)
@@ -32,7 +38,7 @@ public class CryptoController : Singleton<CryptoController>
 
 	/// <summary>
 	/// Reverses Encrypt. Text that is not Base64 throws FormatException; a wrong key or damaged data
-	/// throws CryptographicException.
+	/// reads as the JSON null, as in DecryptFromBytes.
 	/// </summary>
 	public string Decrypt(string encryptedText)
 	{
@@ -65,14 +71,15 @@ public class CryptoController : Singleton<CryptoController>
 	}
 
 	/// <summary>
-	/// Reverses EncryptToBytes. Data shorter than an IV, damaged data or a wrong key throw
-	/// CryptographicException.
+	/// Reverses EncryptToBytes. Data shorter than an IV, damaged data or a wrong key hold no save:
+	/// they read as the JSON null (NO_DATA), which SaveModel.ReadSaveFile parses to no SaveFile, so
+	/// Load turns to the backups.
 	/// </summary>
 	public string DecryptFromBytes(byte[] encryptedBytes)
 	{
 		if (encryptedBytes == null || encryptedBytes.Length < IV_LENGTH)
 		{
-			throw new CryptographicException("Encrypted data is too short.");
+			return NO_DATA;
 		}
 
 		using (Aes aes = CreateAes())
@@ -85,7 +92,14 @@ public class CryptoController : Singleton<CryptoController>
 			using (CryptoStream cryptoStream = new CryptoStream(input, decryptor, CryptoStreamMode.Read))
 			using (StreamReader reader = new StreamReader(cryptoStream, Encoding.UTF8))
 			{
-				return reader.ReadToEnd();
+				try
+				{
+					return reader.ReadToEnd();
+				}
+				catch (CryptographicException)
+				{
+					return NO_DATA;
+				}
 			}
 		}
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using UnityEngine;
 using Xunit;
 
@@ -153,14 +152,14 @@ public class RulesTests
 		Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", CryptoController.HashSHA256("abc"));
 		Assert.Equal(CryptoController.HashSHA256("player123"), CryptoController.HashSHA256("player123"));
 
-		// Damaged data throws rather than giving text: SaveModel's reads have no fallback for it.
+		// Damaged data reads as the JSON null, no save, so SaveModel turns to its backups.
 		byte[] bytes = crypto.EncryptToBytes(text);
 		byte[] truncated = bytes[..^1];
 		byte[] badPadding = (byte[])bytes.Clone();
 		badPadding[badPadding.Length - 17] ^= 0x80;
-		Assert.ThrowsAny<CryptographicException>(() => crypto.DecryptFromBytes(new byte[5]));
-		Assert.ThrowsAny<CryptographicException>(() => crypto.DecryptFromBytes(truncated));
-		Assert.ThrowsAny<CryptographicException>(() => crypto.DecryptFromBytes(badPadding));
+		Assert.Equal("null", crypto.DecryptFromBytes(new byte[5]));
+		Assert.Equal("null", crypto.DecryptFromBytes(truncated));
+		Assert.Equal("null", crypto.DecryptFromBytes(badPadding));
 		Assert.ThrowsAny<FormatException>(() => crypto.Decrypt("not base64!"));
 	}
 }

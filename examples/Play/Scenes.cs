@@ -31,14 +31,21 @@ public static partial class Scenes
 	};
 
 	/// <summary>
-	/// The weapons of WeaponInfo whose manager class the code names (the others have none here).
+	/// The weapons of WeaponInfo: the manager class the code names for each (Machete and Landmine
+	/// have none of their own, so they take the plain WeaponManager that throws what it creates) and
+	/// the weapon script of what it throws, with any component that script requires.
 	/// </summary>
-	static readonly Dictionary<WeaponID, Type> WeaponManagers = new Dictionary<WeaponID, Type>
+	static readonly Dictionary<WeaponID, Type[]> WeaponManagers = new Dictionary<WeaponID, Type[]>
 	{
-		{ WeaponID.Pencil, typeof(PencilWeaponManager) },
-		{ WeaponID.Shotgun, typeof(ShotgunWeaponManager) },
-		{ WeaponID.SplatoonGun, typeof(SplatoonGunWeaponManager) },
+		{ WeaponID.Pencil, new[] { typeof(PencilWeaponManager), typeof(PencilWeaponScript), typeof(TrailRenderer) } },
+		{ WeaponID.Shotgun, new[] { typeof(ShotgunWeaponManager), typeof(GunWeaponScript) } },
+		{ WeaponID.SplatoonGun, new[] { typeof(SplatoonGunWeaponManager), typeof(SplatoonGunWeaponScript) } },
+		{ WeaponID.Machete, new[] { typeof(WeaponManager), typeof(MacheteWeaponScript) } },
+		{ WeaponID.Landmine, new[] { typeof(WeaponManager), typeof(LandmineWeaponScript) } },
 	};
+
+	// Speed a weapon is thrown (or shot) at least: a hit needs 20 (WeaponScript.collisionBossVelocity).
+	const float WeaponLaunchSpeed = 40f;
 
 	public static void Register()
 	{
@@ -90,6 +97,8 @@ public static partial class Scenes
 			models.Add(new GameObject(model.Name).AddComponent(model));
 		}
 		HUD hud = new GameObject("HUD").AddComponent<HUD>();
+		// The kill cam zooms the main camera.
+		((CameraController)models.Find(model => model is CameraController)).camToMod = main;
 		foreach (Component model in models)
 		{
 			Wire(model, 2);
@@ -200,19 +209,67 @@ public static partial class Scenes
 				}
 			}, typeof(StageScript));
 		}
-		foreach (KeyValuePair<WeaponID, Type> manager in WeaponManagers)
+		foreach (KeyValuePair<WeaponID, Type[]> weapon in WeaponManagers)
 		{
-			Prefab("Prefabs/Weapons/" + manager.Key + "WeaponManagerPrefab", go => go.GetComponent<WeaponManager>().weaponID = manager.Key, manager.Value);
+			WeaponID id = weapon.Key;
+			List<Type> thrownParts = new List<Type> { typeof(Rigidbody), typeof(SphereCollider) };
+			thrownParts.AddRange(weapon.Value[1..]);
+			GameObject thrown = Prefab("Prefabs/Weapons/" + id + "Weapon", go =>
+			{
+				WeaponScript script = go.GetComponent<WeaponScript>();
+				script.weaponID = id;
+				script.explosionDamagesBoss = id == WeaponID.Landmine;
+				GrenadeWeaponScript grenade = script as GrenadeWeaponScript;
+				if (grenade != null)
+				{
+					grenade.grenadeExplosionPrefabs = new GameObject[2];
+				}
+				MacheteWeaponScript machete = script as MacheteWeaponScript;
+				if (machete != null)
+				{
+					machete.bloodImage.AddComponent<tk2dSprite>();
+				}
+				// Thrown weapons fly in the stage's plane, as the game locks its own thrown clips.
+				go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+			}, thrownParts.ToArray());
+			Prefab("Prefabs/Weapons/" + id + "WeaponManagerPrefab", go =>
+			{
+				WeaponManager manager = go.GetComponent<WeaponManager>();
+				manager.weaponID = id;
+				manager.weaponPrefab = thrown;
+				manager.autoAim = true;
+				manager.minimumLaunchForce = WeaponLaunchSpeed;
+				GunWeaponManager gun = manager as GunWeaponManager;
+				if (gun != null)
+				{
+					gun.ammoCount = new[] { 6, 6 };
+					gun.reloadTime = new[] { 2f, 2f };
+				}
+				SplatoonGunWeaponManager splatoonGun = manager as SplatoonGunWeaponManager;
+				if (splatoonGun != null)
+				{
+					splatoonGun.splatColors = new[] { Color.red, Color.green, Color.blue, Color.yellow, Color.magenta, Color.cyan };
+				}
+			}, weapon.Value[0]);
 		}
 		RegisterScreenPrefabs();
 		RegisterMapPrefabs();
 		Prefab("Prefabs/NarratorTapToStartPrefab", go =>
 		{
-			go.AddComponent<BoxCollider>();
+			// The sign takes a tap anywhere on the screen.
+			go.AddComponent<BoxCollider>().size = new Vector3(18f, 10f, 1f);
 			go.AddComponent<TouchableObject>();
 		});
-		Prefab("LWFSprites/IntroLWF/IntroAnimation", typeof(IntroLWFHelper));
+		Prefab("LWFSprites/IntroLWF/IntroAnimation", go =>
+		{
+			IntroLWFHelper intro = go.GetComponent<IntroLWFHelper>();
+			foreach (LWFSprite film in new LWFSprite[] { intro.bossLWF, intro.backLWF, intro.frontLWF })
+			{
+				Film(film, "LWFSprites/IntroLWF/IntroAnimationFlags", Enum.GetNames(typeof(IntroAnimations)));
+			}
+		}, typeof(IntroLWFHelper));
 		Prefab("Prefabs/Boss", BossPrefab);
+		Prefab("Boss/SpawnPS", typeof(FollowTransformScript));
 		foreach (DroppedItem.ItemType type in new[] { DroppedItem.ItemType.Coin, DroppedItem.ItemType.Diamond, DroppedItem.ItemType.Heart, DroppedItem.ItemType.BossTrophy })
 		{
 			Prefab("Prefabs/Items/" + type, go =>
@@ -303,14 +360,21 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// BossScript on the root, its LWF sprite, and the six body parts, each with its sprites
-	/// container, rigidbody, collider and drag handle.
+	/// BossScript on the root with its action machine, its LWF sprite (every boss animation in its
+	/// frame table), its speech bubble, and the six body parts, each with its sprites container,
+	/// rigidbody, collider and drag handle.
 	/// </summary>
 	static void BossPrefab(GameObject root)
 	{
 		BossScript boss = root.AddComponent<BossScript>();
 		boss.bossLWFSprite = Child(root, "BossLWF").AddComponent<BossLWFSprite>();
-		boss.bossLWFSprite.animationFlagsPath = string.Empty;
+		List<string> clips = new List<string>(Enum.GetNames(typeof(BossAnimations)));
+		clips.Remove(BossAnimations.None.ToString());
+		Film(boss.bossLWFSprite, "LWFSprites/Boss/BossAnimationFlags", clips.ToArray());
+		// Below the film, so the film has its clips when the machine's first state plays one.
+		boss.bossActionMachine = Child(root, "BossActionMachine").AddComponent<BossActionMachine>();
+		boss.bossActionMachine.ownerBossScript = boss;
+		boss.bubblePrefab = Prefab("Prefabs/Boss/SpeechBubble", typeof(tk2dSprite), typeof(BoxCollider), typeof(BubbleScript));
 		boss.body = BodyPart<BodyPartBody>(root, BodyPartType.Body, new Vector3(0f, -1.5f, 0f));
 		boss.head = BodyPart<BodyPartHead>(root, BodyPartType.Head, Vector3.zero);
 		boss.leftHand = BodyPart<BodyPartHand>(root, BodyPartType.LeftHand, new Vector3(-0.7f, -1.5f, 0f));

@@ -2,7 +2,7 @@
 // each frame. No animation data or texture is read: Load makes an empty animation (see LWF.LWF and
 // LWF.Movie) whose root movie the game plays and stops by frame numbers from its own clip tables,
 // a renderer factory that keeps material properties, and a MeshRenderer on the object (where the
-// library draws) so code that reads the renderer finds one.
+// library draws) with a blank sheet texture, so code that reads the renderer and its sheet finds them.
 using System;
 using UnityEngine;
 
@@ -32,7 +32,7 @@ public class LWFObject : MonoBehaviour
 		destroyCallback = lwfDestroyCallback;
 		if (GetComponent<MeshRenderer>() == null)
 		{
-			gameObject.AddComponent<MeshRenderer>();
+			gameObject.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(4, 4);
 		}
 		if (lwfLoadCallback != null)
 		{
