@@ -217,7 +217,8 @@ public static partial class Scenes
 		{
 			Prefab("Prefabs/Items/" + type, go =>
 			{
-				go.AddComponent<Rigidbody>();
+				// The stage floor an item lands on is art the plain physics does not hold: it stays where it drops.
+				go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
 				DroppedItem item = type == DroppedItem.ItemType.Coin ? go.AddComponent<DroppedCoin>() : go.AddComponent<DroppedItem>();
 				item.droppedItemType = type;
 			});
@@ -331,7 +332,8 @@ public static partial class Scenes
 		go.tag = ObroVan.TAG_BODY_PART;
 		go.layer = LayerMask.NameToLayer("BodyPart");
 		go.transform.localPosition = localPosition;
-		go.AddComponent<Rigidbody>();
+		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it stays put.
+		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
 		go.AddComponent<SphereCollider>();
 		go.AddComponent<DraggableObject>();
 		T part = go.AddComponent<T>();

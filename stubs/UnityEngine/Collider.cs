@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Collider: physics is not simulated; a collider keeps its state (enabled, isTrigger,
-// material) and reports world bounds from its shape and transform.
+// Stand-in for UnityEngine.Collider: a collider keeps its state (enabled, isTrigger, material) and reports world
+// bounds from its shape and transform; the physics (Physics.Simulate and the queries) works on those bounds.
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -65,10 +65,17 @@ namespace UnityEngine
 		// A ray test against this collider's bounds.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
+			return Raycast(ray, out hitInfo, maxDistance, 0f);
+		}
+
+		// The same with the bounds grown by a radius on every side (a sphere cast).
+		internal bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, float radius)
+		{
 			hitInfo = new RaycastHit();
 			if (!enabled)
 				return false;
 			Bounds b = bounds;
+			b.Expand(radius * 2f);
 			float distance;
 			if (!b.IntersectRay(ray, out distance) || distance > maxDistance)
 				return false;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Collision and ContactPoint: the details handed to OnCollision* messages.
-// Physics is not simulated, so the engine never makes these itself; whoever raises a collision fills them in.
+// Stand-in for UnityEngine.Collision and ContactPoint: the details handed to OnCollision* messages
+// (Physics.Simulate fills them in).
 namespace UnityEngine
 {
 	public class Collision

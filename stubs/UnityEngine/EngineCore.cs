@@ -1,7 +1,7 @@
 // Stand-in for the engine's native side: the registry of live objects, component creation, the
 // lifetime messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy)
 // found by reflection, coroutines, Invoke, Destroy at the end of the frame, Instantiate, scene
-// loading and the frame loop. Internal: the host drives it through EngineHost.
+// loading and the frame loop (its fixed steps run the physics of Physics.Simulate). Internal: the host drives it through EngineHost.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -157,6 +157,7 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 				s_Behaviours.Add(mb);
+			Physics.Register(c);
 		}
 
 		internal static void RefreshBehaviour(Behaviour b)
@@ -1251,6 +1252,7 @@ namespace UnityEngine
 					try
 					{
 						RunPhase(1);
+						Physics.Simulate(fixedDt);
 						StepFixedCoroutines();
 					}
 					finally
@@ -1317,6 +1319,7 @@ namespace UnityEngine
 			s_GameObjects.RemoveAll(g => g.m_Destroyed);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
 			s_Coroutines.RemoveAll(c => c.m_Done);
+			Physics.Compact();
 		}
 
 		// Sends a message with one argument (or none) to every live script, as the engine does for

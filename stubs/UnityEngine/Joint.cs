@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Joint and its kinds (FixedJoint, SpringJoint, HingeJoint, CharacterJoint,
-// ConfigurableJoint) with their limit structs: physics is not simulated, so joints only keep their settings.
+// ConfigurableJoint) with their limit structs: joints are not simulated, so they only keep their settings.
 namespace UnityEngine
 {
 	public class Joint : Component

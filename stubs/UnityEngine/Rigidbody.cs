@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Rigidbody: physics is not simulated, so the body keeps its state (velocity, mass,
-// constraints, ...); forces change the velocity they would give at once, and position/rotation go to the transform.
+// Stand-in for UnityEngine.Rigidbody: the body keeps its state (velocity, mass, constraints, ...); forces change the
+// velocity they would give at once; each fixed step moves a non-kinematic body by its velocity (Move), and
+// position/rotation go to the transform.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
@@ -87,6 +88,25 @@ namespace UnityEngine
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+
+		// The fixed step: gravity and drag reach the velocity, frozen axes keep none, and the transform moves by it.
+		internal void Move(float dt)
+		{
+			if (isKinematic)
+				return;
+			Vector3 v = m_Velocity;
+			if (useGravity)
+				v += Physics.gravity * dt;
+			if (drag > 0f)
+				v *= Mathf.Clamp01(1f - drag * dt);
+			for (int i = 0; i < 3; i++)
+			{
+				if (((int)constraints & (2 << i)) != 0)
+					v[i] = 0f;
+			}
+			m_Velocity = v;
+			transform.position += v * dt;
+		}
 
 		public void Sleep() { m_Sleeping = true; m_Velocity = Vector3.zero; m_AngularVelocity = Vector3.zero; }
 		public void WakeUp() { m_Sleeping = false; }
