@@ -268,8 +268,20 @@ public static partial class Scenes
 				Film(film, "LWFSprites/IntroLWF/IntroAnimationFlags", Enum.GetNames(typeof(IntroAnimations)));
 			}
 		}, typeof(IntroLWFHelper));
-		Prefab("Prefabs/Boss", BossPrefab);
+		Prefab("Prefabs/Boss", root => BossPrefab(root, typeof(BossScript)));
+		// The boss's copies that his states spawn, each leaving a puff when it goes.
+		GameObject puff = Prefab("Boss/BossPuffPS");
+		Prefab("Boss/TinyBossPrefab", root => ((BossTinyScript)BossPrefab(root, typeof(BossTinyScript))).destroyPS = puff);
+		Prefab("Boss/DuplicateBossPrefab", root => ((BossDuplicateScript)BossPrefab(root, typeof(BossDuplicateScript))).destroyPS = puff);
 		Prefab("Boss/SpawnPS", typeof(FollowTransformScript));
+		Prefab("Boss/BulletHolePrefab");
+		Prefab("ShieldSphere/SheildSphereParent", go =>
+		{
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<SphereCollider>();
+			go.AddComponent<SheildSphereScript>();
+			go.AddComponent<BodyPartShield>().spritesContainer = Child(go, "Sprites");
+		});
 		foreach (DroppedItem.ItemType type in new[] { DroppedItem.ItemType.Coin, DroppedItem.ItemType.Diamond, DroppedItem.ItemType.Heart, DroppedItem.ItemType.BossTrophy })
 		{
 			Prefab("Prefabs/Items/" + type, go =>
@@ -361,13 +373,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// BossScript on the root with its action machine, its LWF sprite (every boss animation in its
+	/// The boss's script on the root with its action machine, its LWF sprite (every boss animation in its
 	/// frame table), its speech bubble, and the six body parts, each with its sprites container,
 	/// rigidbody, collider and drag handle.
 	/// </summary>
-	static void BossPrefab(GameObject root)
+	static BossScript BossPrefab(GameObject root, Type script)
 	{
-		BossScript boss = root.AddComponent<BossScript>();
+		BossScript boss = (BossScript)root.AddComponent(script);
 		boss.bossLWFSprite = Child(root, "BossLWF").AddComponent<BossLWFSprite>();
 		List<string> clips = new List<string>(Enum.GetNames(typeof(BossAnimations)));
 		clips.Remove(BossAnimations.None.ToString());
@@ -388,6 +400,7 @@ public static partial class Scenes
 		boss.body.connectedRightHand = boss.rightHand;
 		boss.body.connectedLeftFoot = boss.leftFoot;
 		boss.body.connectedRightFoot = boss.rightFoot;
+		return boss;
 	}
 
 	static T BodyPart<T>(GameObject root, BodyPartType type, Vector3 localPosition) where T : BodyPart
@@ -398,7 +411,8 @@ public static partial class Scenes
 		go.transform.localPosition = localPosition;
 		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it stays put.
 		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
-		go.AddComponent<SphereCollider>();
+		// The hands' colliders are the capsules the boss's states switch to triggers.
+		go.AddComponent(typeof(T) == typeof(BodyPartHand) ? typeof(CapsuleCollider) : typeof(SphereCollider));
 		go.AddComponent<DraggableObject>();
 		T part = go.AddComponent<T>();
 		part.bodyPartType = type;
