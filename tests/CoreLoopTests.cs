@@ -46,7 +46,7 @@ public class CoreLoopTests : IDisposable
 	{
 		TestScene.BuildPlayScene();
 		EngineHost.RunSeconds(2f);
-		Tap(new Vector3(0f, -3.6f, 0f));
+		Tap(GameObject.Find("NarratorTapToStartPrefab(Clone)").transform.position);
 		EngineHost.RunSeconds(6f);
 		EngineHost.Press(TestScene.Model<HUD>().menuButton.gameObject);
 		EngineHost.RunSeconds(2f);
@@ -186,6 +186,8 @@ public class CoreLoopTests : IDisposable
 	public void AGarbageSaveFileOpensFromTheNewestBackup()
 	{
 		PlayIntro();
+		// A fresh process: no backup ages known from an earlier test's files.
+		typeof(SaveModel).GetField("backupCreationDateCache", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new DateTime[7]);
 		SaveModel save = TestScene.Model<SaveModel>();
 		save.Save(true);
 		save.Save(true);

@@ -143,7 +143,7 @@ public class PlayTests : IDisposable
 
 	/// <summary>
 	/// J9: a new game opens on Stage1 with one feature, waits for the tap to start, and once the
-	/// intro film (LWF art, not here) hands over, spawns JoeOffice, shows the first message and gives
+	/// intro film hands over, spawns JoeOffice, shows the first message and gives
 	/// the gold for the Pencil, marking the intro done.
 	/// </summary>
 	[Fact]
@@ -158,14 +158,12 @@ public class PlayTests : IDisposable
 		Assert.NotNull(tapToStartGO);
 		Assert.False(TestScene.Model<NarratorModel>().isIntroSequenceCompleted());
 		// The tap goes through the stage's touch handling to the tap-to-start object, which goes;
-		// the film would start here.
-		Tap(tapToStartGO.transform.position);
-		Assert.True(tapToStartGO == null);
-
+		// the film starts and, at the end of its second scene, hands over.
 		PlayerModel player = TestScene.Model<PlayerModel>();
 		int gold = player.gold;
-		Narrator narrator = TestScene.Model<HUD>().narrator;
-		narrator.IntroTutorialAnimationCallback2(null);
+		Tap(tapToStartGO.transform.position);
+		Assert.True(tapToStartGO == null);
+		EngineHost.RunSeconds(1f);
 		BossScript boss = TestScene.Model<BossController>().GetLocalBoss();
 		Assert.Equal(BossID.JoeOffice, boss.currentBossInfo.bossID);
 		EngineHost.RunSeconds(4f);

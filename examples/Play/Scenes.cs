@@ -256,8 +256,7 @@ public static partial class Scenes
 		RegisterMapPrefabs();
 		Prefab("Prefabs/NarratorTapToStartPrefab", go =>
 		{
-			// The sign takes a tap anywhere on the screen.
-			go.AddComponent<BoxCollider>().size = new Vector3(18f, 10f, 1f);
+			go.AddComponent<BoxCollider>();
 			go.AddComponent<TouchableObject>();
 		});
 		Prefab("LWFSprites/IntroLWF/IntroAnimation", go =>
