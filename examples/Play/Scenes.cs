@@ -408,8 +408,9 @@ public static partial class Scenes
 		go.tag = ObroVan.TAG_BODY_PART;
 		go.layer = LayerMask.NameToLayer("BodyPart");
 		go.transform.localPosition = localPosition;
-		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it stays put.
-		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
+		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it does not
+		// move by itself (an infinite drag stops it at once; his states rewrite his constraints, not his drag).
+		go.AddComponent<Rigidbody>().drag = float.PositiveInfinity;
 		// The hands' colliders are the capsules the boss's states switch to triggers.
 		go.AddComponent(typeof(T) == typeof(BodyPartHand) ? typeof(CapsuleCollider) : typeof(SphereCollider));
 		go.AddComponent<DraggableObject>();

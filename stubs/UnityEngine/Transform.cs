@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform: position, rotation and scale of a GameObject in a real parent/child
-// hierarchy (local and world values through the parents, SetParent, Find, children order).
+// hierarchy (local and world values through the parents, SetParent, Find, children order); rotations set are
+// normalized (the code zeroes parts of a quaternion to keep only its spin about z).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,7 +30,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; }
+			set { m_LocalRotation = value.normalized; }
 		}
 
 		public Vector3 localScale
@@ -55,7 +56,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+			set { m_LocalRotation = m_Parent == null ? value.normalized : Quaternion.Inverse(m_Parent.rotation) * value.normalized; }
 		}
 
 		public Vector3 eulerAngles
