@@ -7,16 +7,14 @@ using Xunit;
 /// <summary>
 /// Hits that reach the game through the engine's physics (J10): a thrown weapon meeting a body part
 /// (OnCollisionEnter), an explosion finding the body parts around it and a first-person shot finding
-/// the part at its target (Physics.OverlapSphere), on a beaten boss of the play scene. The weapons are
-/// this test's own placeholders with their scripts, rigidbody and collider.
+/// the part at its target (Physics.OverlapSphere), on a beaten boss of the play scene. The thrown
+/// weapons are the start's placeholders; the first-person shot, which no weapon of the shipped data
+/// fires, is this test's own.
 /// </summary>
 public class CollisionTests : IDisposable
 {
-	const string PencilManagerPath = "Prefabs/Weapons/PencilWeaponManagerPrefab";
-
 	public void Dispose()
 	{
-		EngineHost.RegisterPrefab(PencilManagerPath, null);
 		EngineHost.Reset();
 	}
 
@@ -29,32 +27,9 @@ public class CollisionTests : IDisposable
 		return boss;
 	}
 
-	/// <summary>
-	/// A weapon prefab earning 3 coins and dealing 1 damage a hit; the arrays the inspector leaves
-	/// empty are empty.
-	/// </summary>
-	static T MakeWeapon<T>(string name) where T : WeaponScript
+	static T Spawn<T>(GameObject prefab, Vector3 at) where T : WeaponScript
 	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<Rigidbody>();
-		go.AddComponent<BoxCollider>();
-		T weapon = go.AddComponent<T>();
-		weapon.coinsPerHit = new float[] { 3f, 3f };
-		weapon.damage = new float[] { 1f, 1f };
-		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (field.FieldType.IsArray && field.GetValue(weapon) == null)
-			{
-				field.SetValue(weapon, Array.CreateInstance(field.FieldType.GetElementType(), 0));
-			}
-		}
-		EngineHost.RegisterPrefab("Tests/CollisionTests/" + name, go);
-		return weapon;
-	}
-
-	static T Spawn<T>(T prefab, Vector3 at) where T : WeaponScript
-	{
-		T weapon = UnityEngine.Object.Instantiate(prefab.gameObject, at, Quaternion.identity).GetComponent<T>();
+		T weapon = UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<T>();
 		weapon.InitWeapon(0);
 		return weapon;
 	}
@@ -74,18 +49,12 @@ public class CollisionTests : IDisposable
 	public void AFlickedWeaponFliesIntoTheBossAndPays()
 	{
 		BossScript boss = SpawnBeatenBoss();
-		EngineHost.Build(() =>
-		{
-			WeaponManager manager = Resources.Load<GameObject>(PencilManagerPath).GetComponent<WeaponManager>();
-			manager.weaponPrefab = MakeWeapon<WeaponScript>("Pencil").gameObject;
-			manager.minimumLaunchForce = 25f;
-		});
 		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Pencil);
 		List<int> goldChanges = GoldChanges();
 		float hp = boss.currentHP;
 		Vector3 head = boss.head.transform.position;
-		Vector3 from = Camera.main.WorldToScreenPoint(head + new Vector3(-4f, 0f, 0f));
-		Vector3 to = Camera.main.WorldToScreenPoint(head + new Vector3(-2f, 0f, 0f));
+		Vector3 from = Camera.main.WorldToScreenPoint(head + new Vector3(-5f, 0f, 0f));
+		Vector3 to = Camera.main.WorldToScreenPoint(head + new Vector3(-3f, 0f, 0f));
 		EngineHost.SetMouse(from, true);
 		EngineHost.Step();
 		EngineHost.SetMouse(to, true);
@@ -95,66 +64,72 @@ public class CollisionTests : IDisposable
 		Assert.Empty(goldChanges);
 
 		EngineHost.Run(30);
-		Assert.Equal(new List<int> { 6 }, goldChanges);
+		Assert.Equal(new List<int> { 2 }, goldChanges);
 		Assert.Equal(hp - 1f, boss.currentHP);
 
-		WeaponScript slow = Spawn(MakeWeapon<WeaponScript>("SlowPencil"), head + new Vector3(0f, 1.5f, 0f));
+		WeaponScript slow = Spawn<WeaponScript>(Resources.Load<GameObject>("Prefabs/Weapons/PencilWeapon"), head + new Vector3(0f, 1.5f, 0f));
 		slow.GetComponent<Rigidbody>().velocity = new Vector3(0f, -10f, 0f);
 		EngineHost.Run(30);
-		Assert.Equal(new List<int> { 6 }, goldChanges);
+		Assert.Equal(new List<int> { 2 }, goldChanges);
 	}
 
 	/// <summary>
 	/// A landmine lying beside the boss goes off when its fuse ends: the explosion finds the body
-	/// parts within its radius and, damaging the boss, hurts him once for the weapon's coins.
+	/// parts within its radius and hurts him once for the weapon's coins; one farther away hurts
+	/// nobody.
 	/// </summary>
 	[Fact]
 	public void ALandmineExplosionBesideTheBossHurtsHim()
 	{
 		BossScript boss = SpawnBeatenBoss();
-		LandmineWeaponScript prefab = MakeWeapon<LandmineWeaponScript>("Landmine");
-		prefab.explosionDamagesBoss = true;
-		prefab.explosionTime = 0.5f;
-		prefab.grenadeExplosionPrefabs = new GameObject[2];
-		// It lies on the stage floor.
-		prefab.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
+		GameObject prefab = Resources.Load<GameObject>("Prefabs/Weapons/LandmineWeapon");
 		List<int> goldChanges = GoldChanges();
 		float hp = boss.currentHP;
-		Spawn(prefab, boss.body.transform.position + new Vector3(2f, 0f, 0f));
-		EngineHost.RunSeconds(0.3f);
+		// It lies on the stage floor.
+		Spawn<LandmineWeaponScript>(prefab, boss.body.transform.position + new Vector3(2f, 0f, 0f)).GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
+		EngineHost.RunSeconds(2.8f);
 		Assert.Empty(goldChanges);
 
-		EngineHost.RunSeconds(0.3f);
-		Assert.Equal(new List<int> { 6 }, goldChanges);
+		EngineHost.RunSeconds(0.4f);
+		Assert.Equal(new List<int> { 2 }, goldChanges);
 		Assert.Equal(hp - 1f, boss.currentHP);
 
-		// Out of the radius, the explosion hurts nobody.
-		Spawn(prefab, boss.body.transform.position + new Vector3(6f, 0f, 0f));
-		EngineHost.RunSeconds(0.6f);
-		Assert.Equal(new List<int> { 6 }, goldChanges);
+		Spawn<LandmineWeaponScript>(prefab, boss.body.transform.position + new Vector3(6f, 0f, 0f)).GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
+		EngineHost.RunSeconds(3.2f);
+		Assert.Equal(new List<int> { 2 }, goldChanges);
 	}
 
 	/// <summary>
-	/// A first-person shot flies to its target on the boss's head and attacks the part it lands on;
-	/// one landing beside the boss strikes nothing.
+	/// A first-person shot (a script-moved weapon earning 3 coins and dealing 1 damage) flies to its
+	/// target on the boss's head and attacks the part it lands on; one landing beside him strikes
+	/// nothing.
 	/// </summary>
 	[Fact]
 	public void AFirstPersonShotHitsThePartAtItsTarget()
 	{
 		BossScript boss = SpawnBeatenBoss();
-		FPSWeaponScript prefab = MakeWeapon<FPSWeaponScript>("Shot");
-		// Its script moves it.
-		prefab.GetComponent<Rigidbody>().isKinematic = true;
+		GameObject prefab = new GameObject("Shot");
+		prefab.AddComponent<BoxCollider>();
+		FPSWeaponScript shot = prefab.AddComponent<FPSWeaponScript>();
+		shot.coinsPerHit = new float[] { 3f, 3f };
+		foreach (FieldInfo field in typeof(FPSWeaponScript).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (field.FieldType.IsArray && field.GetValue(shot) == null)
+			{
+				field.SetValue(shot, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+			}
+		}
+		EngineHost.RegisterPrefab("Tests/CollisionTests/Shot", prefab);
 		List<int> goldChanges = GoldChanges();
 		float hp = boss.currentHP;
 		Vector3 head = boss.head.transform.position;
 		Vector3 muzzle = head + new Vector3(0f, -6f, 0f);
-		Spawn(prefab, muzzle).LaunchWeapon(muzzle, head);
+		Spawn<FPSWeaponScript>(prefab, muzzle).LaunchWeapon(muzzle, head);
 		EngineHost.Run(12);
 		Assert.Equal(new List<int> { 6 }, goldChanges);
 		Assert.Equal(hp - 1f, boss.currentHP);
 
-		Spawn(prefab, muzzle).LaunchWeapon(muzzle, head + new Vector3(3f, 0f, 0f));
+		Spawn<FPSWeaponScript>(prefab, muzzle).LaunchWeapon(muzzle, head + new Vector3(3f, 0f, 0f));
 		EngineHost.Run(12);
 		Assert.Equal(new List<int> { 6 }, goldChanges);
 	}
