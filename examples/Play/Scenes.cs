@@ -171,6 +171,7 @@ public static partial class Scenes
 		notifications.centerNotificationPrefab = Load("Prefabs/HUD/CenterNotification");
 		notifications.fairyNotificationPrefab = Load("Prefabs/HUD/FairyNotification");
 		notifications.fairyTimerNotificationPrefab = Load("Prefabs/HUD/FairyTimerNotification");
+		notifications.friendsNotificationPrefab = Load("Prefabs/HUD/FriendNotification");
 		hud.loadingGamePrefab = Load("Prefabs/HUD/LoadingAnimation");
 		hud.favouritesPanel.listItemPrefab = Load("Prefabs/HUD/FavouriteListItem");
 		hud.weaponCustomizationPanel.customizationNoneListItemPrefab = Load("Prefabs/HUD/NoneCustomizationRowPrefab");
