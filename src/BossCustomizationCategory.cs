@@ -1,9 +1,10 @@
 /// <summary>
-/// Item categories 0 to 9 (MagicWandTipScript rolls 1 to 9 and rerolls Beard, Eye, Mouth and Nose),
-/// then the custom boss tab.
+/// The custom boss tab 0, then the item categories (BossesPanel's tab i holds category i, tab 0
+/// needing no custom boss; MagicWandTipScript rolls 1 to 9 and rerolls Beard, Eye, Mouth and Nose).
 /// </summary>
 public enum BossCustomizationCategory
 {
+	NewBoss,
 	Beard,
 	Clothes,
 	Eye,
@@ -13,6 +14,5 @@ public enum BossCustomizationCategory
 	Mouth,
 	Nose,
 	Shoe,
-	Skin,
-	NewBoss
+	Skin
 }

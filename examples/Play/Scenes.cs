@@ -127,6 +127,13 @@ public static partial class Scenes
 			toggle.AddComponent<tk2dUIToggleButton>();
 			Child(toggle, "NewIcon");
 		}
+		// The menu's tabs are radio buttons under their group, the weapons tab selected.
+		GameObject tabs = Child(hud.gameObject, "menuTabs");
+		foreach (tk2dUIToggleButton tab in new tk2dUIToggleButton[] { hud.weaponsTab, hud.bossTab, hud.storeTab })
+		{
+			tab.transform.SetParent(tabs.transform, false);
+		}
+		tabs.AddComponent<tk2dUIToggleButtonGroup>();
 		StorePanel store = hud.storePanel.AddComponent<StorePanel>();
 		Wire(store, 1);
 		foreach (GameObject item in new[] { store.birdGameButtonGO, store.crownBossButtonGO, store.starterPackGO, store.freeDiamondsGO, store.socialMediaGO, store.IAPpackagesGO })
@@ -140,7 +147,9 @@ public static partial class Scenes
 		Wire(store.crownBossButtonGO.AddComponent<CrownBossButton>(), 0);
 		Wire(store.starterPackGO.AddComponent<StarterPackButton>(), 0);
 		Wire(store.freeDiamondsGO.AddComponent<StoreScrollList>(), 0);
-		Wire(Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>(), 1);
+		BossesPanel bossesPanel = Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>();
+		Wire(bossesPanel, 1);
+		BossesPanelParts(bossesPanel);
 	}
 
 	/// <summary>

@@ -22,6 +22,22 @@ public static partial class Scenes
 		}, typeof(FriendsPanelScript));
 		Prefab("Prefabs/HUD/addFriendPanel", TextInputLabels, typeof(AddFriendPanelScript));
 		Prefab("Prefabs/HUD/FriendNotification", go => Child(go, "BG").AddComponent<MeshRenderer>(), typeof(FriendNotificationContainer));
+
+		// The bosses panel's rows of three items.
+		Prefab("Prefabs/HUD/BossesPanelContainer", typeof(BossesContainer), typeof(UIListItemContainer));
+		Prefab("Prefabs/HUD/BossesPanelCustomContainer", go =>
+		{
+			foreach (CustomBossesItem item in go.GetComponentsInChildren<CustomBossesItem>(true))
+			{
+				item.mainIcon.AddComponent<tk2dSprite>();
+			}
+		}, typeof(CustomBossesContainer), typeof(UIListItemContainer));
+		foreach (BossCustomizationCategory category in Enum.GetValues(typeof(BossCustomizationCategory)))
+		{
+			string atlas = "Boss" + category + "IconCollection";
+			if (category != BossCustomizationCategory.NewBoss)
+				Prefab("Collections/" + atlas + " Data/" + atlas, typeof(tk2dSpriteCollectionData));
+		}
 	}
 
 	/// <summary>
@@ -34,5 +50,25 @@ public static partial class Scenes
 			input.inputLabel = Child(input.gameObject, "inputLabel").AddComponent<tk2dTextMesh>();
 			input.emptyDisplayLabel = Child(input.gameObject, "emptyDisplayLabel").AddComponent<tk2dTextMesh>();
 		}
+	}
+
+	/// <summary>
+	/// The bosses panel's tabs, tab i for category i (the custom bosses' first), each with its
+	/// scroll list.
+	/// </summary>
+	static void BossesPanelParts(BossesPanel panel)
+	{
+		BossCustomizationCategory[] categories = (BossCustomizationCategory[])Enum.GetValues(typeof(BossCustomizationCategory));
+		FillArray(panel, "tabButtons", categories.Length);
+		FillArray(panel, "bossesScrollLists", categories.Length);
+		for (int i = 0; i < categories.Length; i++)
+		{
+			panel.tabButtons[i].gameObject.AddComponent<BossesTab>().category = categories[i];
+			panel.tabButtons[i].name = categories[i] + "Tab";
+		}
+		// The preview draws the parts into its sheet, the texture of the head's renderer (a Normal sheet).
+		Material sheet = new Material();
+		sheet.mainTexture = new Texture2D(1024, 1024);
+		panel.customizationPanel.headSkin.gameObject.AddComponent<MeshRenderer>().material = sheet;
 	}
 }
