@@ -136,6 +136,7 @@ public static partial class Scenes
 		tabs.AddComponent<tk2dUIToggleButtonGroup>();
 		StorePanel store = hud.storePanel.AddComponent<StorePanel>();
 		Wire(store, 1);
+		StorePanelParts(store);
 		foreach (GameObject item in new[] { store.birdGameButtonGO, store.crownBossButtonGO, store.starterPackGO, store.freeDiamondsGO, store.socialMediaGO, store.IAPpackagesGO })
 		{
 			item.AddComponent<UIListItemContainer>();

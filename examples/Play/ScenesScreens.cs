@@ -32,6 +32,22 @@ public static partial class Scenes
 				item.mainIcon.AddComponent<tk2dSprite>();
 			}
 		}, typeof(CustomBossesContainer), typeof(UIListItemContainer));
+		// The weapon paint preview: the paintable weapons' (their paint on one sprite) and the fallback.
+		foreach (WeaponID weapon in new[] { WeaponID.Shotgun, WeaponID.SplatoonGun })
+		{
+			Prefab("WeaponCustomizationIcons/" + weapon + "CustomizationPrefab", go => go.GetComponent<WeaponCustomizationWeaponPrefab>().customizationSprites.Add(PaintSprite(go)), typeof(WeaponCustomizationWeaponPrefab));
+		}
+		Prefab("WeaponCustomizationIcons/NoneCustomizationPrefab", typeof(WeaponCustomizationPrefabNone));
+		EngineHost.RegisterPlaceholderFolder("WeaponCustomizations", typeof(Texture2D));
+		Prefab("Prefabs/HUD/bloodCustomizationPanel", go =>
+		{
+			// Each colour swatch is itself the button the panel listens to, its colour shown through its sprite's material.
+			foreach (BloodCustomizationPanelListItem swatch in go.GetComponentsInChildren<BloodCustomizationPanelListItem>(true))
+			{
+				swatch.gameObject.AddComponent<tk2dUIItem>();
+				PaintRenderer(swatch.mainSprite.gameObject);
+			}
+		}, typeof(BloodCustomizationPanel));
 		foreach (BossCustomizationCategory category in Enum.GetValues(typeof(BossCustomizationCategory)))
 		{
 			string atlas = "Boss" + category + "IconCollection";
@@ -53,6 +69,31 @@ public static partial class Scenes
 	}
 
 	/// <summary>
+	/// The store list's in-app packs, one button a diamond pack, and its social networks' buttons,
+	/// each named for what it sells or opens.
+	/// </summary>
+	static void StorePanelParts(StorePanel store)
+	{
+		for (IAPItem item = IAPItem.diamonds1; item <= IAPItem.diamonds6; item++)
+		{
+			IAPPurchaseButton pack = Child(store.IAPpackagesGO, "IAP_" + item).AddComponent<IAPPurchaseButton>();
+			pack.iapItem = item;
+			Wire(pack, 0);
+			pack.button.name = item.ToString();
+		}
+		foreach (SocialMediaType network in new[] { SocialMediaType.FACEBOOK, SocialMediaType.TWITTER })
+		{
+			GameObject row = Child(store.socialMediaGO, "Social_" + network);
+			row.AddComponent<tk2dSprite>();
+			SocialMediaButton social = row.AddComponent<SocialMediaButton>();
+			social.smt = network;
+			social.url = "https://social.example/" + network.ToString().ToLowerInvariant();
+			Wire(social, 0);
+			social.button.name = network.ToString();
+		}
+	}
+
+	/// <summary>
 	/// The bosses panel's tabs, tab i for category i (the custom bosses' first), each with its
 	/// scroll list.
 	/// </summary>
@@ -70,5 +111,25 @@ public static partial class Scenes
 		Material sheet = new Material();
 		sheet.mainTexture = new Texture2D(1024, 1024);
 		panel.customizationPanel.headSkin.gameObject.AddComponent<MeshRenderer>().material = sheet;
+	}
+
+	/// <summary>
+	/// A WeaponCustomizationSprite on a child of go, with the renderer it paints.
+	/// </summary>
+	static WeaponCustomizationSprite PaintSprite(GameObject go)
+	{
+		GameObject sprite = Child(go, "paintSprite");
+		PaintRenderer(sprite);
+		return sprite.AddComponent<WeaponCustomizationSprite>();
+	}
+
+	/// <summary>
+	/// A renderer whose material holds the texture a WeaponCustomizationSprite paints over.
+	/// </summary>
+	static void PaintRenderer(GameObject sprite)
+	{
+		Material material = new Material();
+		material.mainTexture = new Texture2D(4, 4);
+		sprite.AddComponent<MeshRenderer>().material = material;
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the GameAnalytics SDK (GameAnalyticsSDK.GameAnalytics, GAResourceFlowType, GAProgressionStatus):
-// analytics only records; every call is kept in GameAnalytics.RecordedEvents (method name and arguments).
+// analytics only records; every call is kept in GameAnalytics.RecordedEvents (method name and arguments) and printed to the engine's log.
 using System.Collections.Generic;
 
 namespace GameAnalyticsSDK
@@ -40,10 +40,12 @@ namespace GameAnalyticsSDK
 
 		static void Record(string method, params object[] arguments)
 		{
+			RecordedEvent recorded = new RecordedEvent(method, arguments);
 			lock (RecordedEvents)
 			{
-				RecordedEvents.Add(new RecordedEvent(method, arguments));
+				RecordedEvents.Add(recorded);
 			}
+			UnityEngine.Debug.Log("GameAnalytics: " + recorded);
 		}
 
 		public static void Initialize()

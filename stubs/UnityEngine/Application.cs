@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Application with RuntimePlatform and SystemLanguage: paths (persistent data
 // in the folder named by GAME_DATA_PATH, default ~/.local/share/game), platform and language (set by the
 // host), scene loading by name through the builders registered with EngineHost, log callbacks, URLs
-// opened (recorded), Quit (a flag plus OnApplicationQuit).
+// opened (recorded and printed to the log), Quit (a flag plus OnApplicationQuit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -121,6 +121,7 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			s_OpenedUrls.Add(url);
+			Debug.Log("OpenURL " + url);
 		}
 
 		public static void Quit()

@@ -1,6 +1,6 @@
 // Stand-in for the Vungle ads SDK's Vungle class: ads are not rebuilt and there are none to show. init reports
 // onInitializeEvent on a coming frame; isAdvertAvailable is always false; loadAd reports adPlayableEvent(id,
-// false) and playAd reports onAdFinishedEvent with a view that did not complete, each on a coming frame.
+// false) and playAd reports onAdFinishedEvent with a view that did not complete, each on a coming frame. Both requests are printed to the engine's log.
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -63,6 +63,7 @@ public static class Vungle
 
 	public static void loadAd(string placementId)
 	{
+		UnityEngine.Debug.Log("Vungle: load ad " + placementId);
 		FrameQueue.Pump().Post(() =>
 		{
 			Action<string, bool> handler = adPlayableEvent;
@@ -75,6 +76,7 @@ public static class Vungle
 
 	public static void playAd(Dictionary<string, object> options, string placementId)
 	{
+		UnityEngine.Debug.Log("Vungle: play ad " + placementId);
 		FrameQueue.Pump().Post(() =>
 		{
 			Action<string, AdFinishedEventArgs> handler = onAdFinishedEvent;
