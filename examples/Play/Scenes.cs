@@ -177,6 +177,7 @@ public static partial class Scenes
 		stage.trophyPrefab = Load("Prefabs/Items/BossTrophy");
 		Singleton<BossController>.instance.bossPrefab = Load("Prefabs/Boss");
 		Singleton<FinisherController>.instance.finisherLWFGOPrefab = Load("Prefabs/Finisher/FinisherLWF");
+		Singleton<FairyController>.instance.fairyPrefab = Load("Prefabs/Fairy");
 		NotificationModel notifications = Singleton<NotificationModel>.instance;
 		notifications.centerNotificationPrefab = Load("Prefabs/HUD/CenterNotification");
 		notifications.fairyNotificationPrefab = Load("Prefabs/HUD/FairyNotification");

@@ -9,6 +9,10 @@ public static partial class Scenes
 {
 	static void RegisterScreenPrefabs()
 	{
+		// The script execution order of the project's settings: the boss's looks are built before
+		// GameController's Start spawns the saved boss.
+		EngineHost.ExecutionOrder[typeof(BossCustomizationModel)] = -1;
+
 		// The friends panel's rows and the friend banner (registered here before the panel's own
 		// line in RegisterPrefabs, which then finds it).
 		Prefab("Prefabs/HUD/friendsPanel", go =>
@@ -22,6 +26,46 @@ public static partial class Scenes
 		}, typeof(FriendsPanelScript));
 		Prefab("Prefabs/HUD/addFriendPanel", TextInputLabels, typeof(AddFriendPanelScript));
 		Prefab("Prefabs/HUD/FriendNotification", go => Child(go, "BG").AddComponent<MeshRenderer>(), typeof(FriendNotificationContainer));
+
+		// The bird slot game: its slots, each a button with a cover film, and the boss's line and the
+		// prize line each in a container the game shows and hides.
+		Prefab("Prefabs/HUD/BirdGamePrefab", go =>
+		{
+			BirdGame game = go.GetComponent<BirdGame>();
+			game.prizeSlotPrefab = Prefab("Prefabs/HUD/BirdGameSlot", slot => Film(slot.GetComponent<BirdGameSlot>().coverLwf, "LWFSprites/BirdGameSlot/AnimationFlags", Enum.GetNames(typeof(BirdGameSlotAnimation))), typeof(BirdGameSlot), typeof(tk2dUIItem));
+			game.bossDialogueText.transform.SetParent(Child(go, "bossDialogue").transform, false);
+			game.gotPrizeText.transform.SetParent(Child(go, "gotPrize").transform, false);
+		}, typeof(BirdGame));
+
+		// The crown boss calendar: a place for each of its 30 days and the day's item.
+		Prefab("Prefabs/HUD/CrownBossPanelPrefab", go =>
+		{
+			CrownBossPanel panel = go.GetComponent<CrownBossPanel>();
+			for (int day = 1; day <= 30; day++)
+			{
+				panel.calendarItemPositions.Add(Child(go, "day" + day).AddComponent<tk2dSprite>());
+			}
+			panel.calendarItemPrefab = Prefab("Prefabs/HUD/CrownBossPanelCalendarItem", typeof(CrownBossPanelCalendarItem));
+		}, typeof(CrownBossPanel));
+
+		// The fairy: its propellers' frames, the collider its button is touched by, and its chest.
+		Prefab("Prefabs/Fairy", go =>
+		{
+			FairyScript fairy = go.GetComponent<FairyScript>();
+			FillArray(fairy, "topPropeller", 3);
+			FillArray(fairy, "sidePropeller", 3);
+			fairy.fairyButton.gameObject.AddComponent<BoxCollider>();
+			fairy.chestObject.chestCollider = fairy.chestObject.gameObject.AddComponent<BoxCollider>();
+		}, typeof(FairyScript));
+
+		// The rate panel's feedback input takes texts longer than the shortest kept (minCharForFeedback).
+		Prefab("Prefabs/HUD/RateGamePanel", go =>
+		{
+			RateGamePanel rate = go.GetComponent<RateGamePanel>();
+			FillArray(rate, "rateButtons", 5);
+			rate.feedbackInput.maxCharacterLength = 500;
+			TextInputLabels(go);
+		}, typeof(RateGamePanel));
 
 		// The bosses panel's rows of three items.
 		Prefab("Prefabs/HUD/BossesPanelContainer", typeof(BossesContainer), typeof(UIListItemContainer));

@@ -1284,7 +1284,8 @@ namespace UnityEngine
 			for (int round = 0; round < 20; round++)
 			{
 				bool any = false;
-				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				// In the script execution order, then in creation order.
+				foreach (MonoBehaviour mb in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(s_Behaviours, b => EngineHost.ExecutionOrder.TryGetValue(b.GetType(), out int order) ? order : 0)))
 				{
 					if (mb.m_Started || !mb.m_OnEnableCalled || mb.m_Destroyed)
 						continue;
