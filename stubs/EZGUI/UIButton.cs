@@ -23,12 +23,25 @@ public class UIButton : MonoBehaviour, IHostPressable
 	// (TAP). An object that is not active in the hierarchy cannot be hit, so it gets nothing.
 	public void HostPress()
 	{
-		if (!gameObject.activeInHierarchy)
+		HostDown();
+		HostUp();
+	}
+
+	// The pointer goes down on the control (PRESS), and later comes up over it (TAP).
+	public void HostDown()
+	{
+		if (gameObject.activeInHierarchy)
 		{
-			return;
+			Raise(POINTER_INFO.INPUT_EVENT.PRESS);
 		}
-		Raise(POINTER_INFO.INPUT_EVENT.PRESS);
-		Raise(POINTER_INFO.INPUT_EVENT.TAP);
+	}
+
+	public void HostUp()
+	{
+		if (gameObject.activeInHierarchy)
+		{
+			Raise(POINTER_INFO.INPUT_EVENT.TAP);
+		}
 	}
 
 	private void Raise(POINTER_INFO.INPUT_EVENT evt)

@@ -238,15 +238,22 @@ namespace UnityEngine
 			}
 		}
 
-		// Presses the UI item on the object, keeps the touch down while the seconds run, then releases it.
+		// Presses the UI item (or EZ GUI button) on the object, keeps the touch down while the seconds run, then releases it.
 		public static void Hold(GameObject target, float seconds)
 		{
 			tk2dUIItem item = target.GetComponent<tk2dUIItem>();
-			if (item == null)
+			UIButton button = target.GetComponent<UIButton>();
+			if (item == null && button == null)
 				throw new ArgumentException(target.name + " holds no UI item");
-			item.HostDown();
+			if (item != null)
+				item.HostDown();
+			else
+				button.HostDown();
 			RunSeconds(seconds);
-			item.HostUp();
+			if (item != null)
+				item.HostUp();
+			else
+				button.HostUp();
 		}
 
 		// ---- application ---------------------------------------------------------------------------
