@@ -9,6 +9,11 @@ using BestHTTP.JSON;
 using System.Security.Cryptography;
 
 public class ServerRequest {
+    /// <summary>
+    /// Environment variable that, when set, replaces the backend address, e.g. http://127.0.0.1:3000.
+    /// </summary>
+    public const string URL_SETTING = "GAME_SERVER_URL";
+
     private string url;
 
     private HTTPMethods requestMethod;
@@ -16,7 +21,8 @@ public class ServerRequest {
     private Dictionary<string, System.Object> data;
 
     public ServerRequest(string endpointPath) {
-        url = String.Format("{0}{1}", "https://backend.example", endpointPath);
+        string baseUrl = Environment.GetEnvironmentVariable(URL_SETTING);
+        url = String.Format("{0}{1}", string.IsNullOrEmpty(baseUrl) ? "https://backend.example" : baseUrl, endpointPath);
         data = new Dictionary<string, System.Object>();
         requestMethod = HTTPMethods.Post;
     }
