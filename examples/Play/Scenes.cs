@@ -239,7 +239,8 @@ public static partial class Scenes
 		}, typeof(ObjectivePanel));
 		Prefab("Prefabs/HUD/diamondFundingPanel", typeof(DiamondFundingPanel));
 		Prefab("Prefabs/HUD/coinFundingPanel", typeof(CoinFundingPanel));
-		Prefab("Prefabs/HUD/loginPanel", typeof(LoginPanelScript));
+		// The login panel stays open after Submit until the server answers (it closes itself then).
+		Prefab("Prefabs/HUD/loginPanel", go => go.GetComponent<LoginPanelScript>().pressButtonDestroyPanel = false, typeof(LoginPanelScript));
 		Prefab("Prefabs/HUD/textInputPanel", typeof(TextInputPanelScript));
 		Prefab("Prefabs/HUD/playerInfoPanel", typeof(PlayerInfoPanel));
 		Prefab("Prefabs/HUD/inventoryPanel", go => go.GetComponent<InventoryPanel>().inventoryPanelItemPrefab = Prefab("Prefabs/HUD/InventoryPanelItemPrefab", typeof(InventoryPanelItem)), typeof(InventoryPanel));

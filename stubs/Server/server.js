@@ -16,8 +16,7 @@ const PORT = parseInt(process.env.PORT || '3000', 10);
 const SHEETS_DIR = process.env.SHEETS_DIR || path.join(__dirname, '..', '..', 'src', 'Resources', 'Documents');
 
 const players = new Map();   // player_id -> { stats, gold_rewards, diamond_rewards, purchases }
-const accounts = new Map();  // lower-cased login name -> { login_name, password, email, player_id, save }
-const tokens = new Map();    // auth token -> lower-cased login name
+const accounts = new Map();  // lower-cased login name -> { login_name, password, email, player_id, token, save }
 const friends = new Map();   // login name -> Set of friends' login names
 const requests = new Map();  // login name -> Set of login names it has asked to be friends
 const sockets = new Map();   // login name -> socket.io socket
@@ -31,7 +30,6 @@ function log(what, body) {
 }
 const utc = d => d.toISOString().slice(0, 19);  // read by DateTime.TryParse
 const stamp = () => utc(new Date()) + 'Z';      // Message.GetTimestamp's exact format
-const newToken = () => crypto.randomBytes(16).toString('hex');
 const setOf = (map, key) => { if (!map.has(key)) map.set(key, new Set()); return map.get(key); };
 const fail = (code, message, extra) => Object.assign({ _error: { http_code: code, message } }, extra);
 const account = name => accounts.get(String(name || '').toLowerCase());
@@ -51,19 +49,14 @@ function push(to, type, from, data, room) {
 }
 const pushFriends = (name, type, data) => setOf(friends, name).forEach(f => push(f, type, name, data));
 
-function register(body) {
-  const id = 'p' + (nextId++);
-  players.set(id, { stats: {}, gold_rewards: 0, diamond_rewards: 0, purchases: [] });
-  return { player_id: id };
-}
 function player(id) {
   if (!players.has(id)) players.set(id, { stats: {}, gold_rewards: 0, diamond_rewards: 0, purchases: [] });
   return players.get(id);
 }
+// Each log-in gives the account a new token, so the device that held the old one is asked to log in again (401).
 function login(acc) {
-  const token = newToken();
-  tokens.set(token, acc.login_name.toLowerCase());
-  return { player_id: acc.player_id, login_name: acc.login_name, auth_token: token, email: acc.email, facebook_id: '' };
+  acc.token = crypto.randomBytes(16).toString('hex');
+  return { player_id: acc.player_id, login_name: acc.login_name, auth_token: acc.token, email: acc.email, facebook_id: '' };
 }
 function keepSave(acc, saveFile, trophies) {
   acc.save = { save_file: saveFile, boss_trophies: trophies || 0, upload_time: utc(new Date()) };
@@ -72,7 +65,11 @@ function keepSave(acc, saveFile, trophies) {
 // Backend paths that need no login: (body) -> answer.
 const open = {
   '/server_time': () => ({ server_time: utc(new Date()) }),
-  '/player/register': register,
+  '/player/register': () => {
+    const id = 'p' + (nextId++);
+    player(id);
+    return { player_id: id };
+  },
   '/player/sync': body => {
     const p = player(body.player_id);
     p.stats = body;
@@ -175,7 +172,7 @@ function answer(req, body) {
   if (open[route]) return open[route](body, req);
   if (!signedIn[route]) return null;
   const auth = (req.headers.authorization || '').replace(/^token /, '');
-  const acc = accounts.get(tokens.get(auth));
+  const acc = [...accounts.values()].find(a => auth && a.token === auth);
   return acc ? signedIn[route](body, acc) : fail(401, 'Please log in again');
 }
 
