@@ -24,9 +24,9 @@ const udpPeers = new Map();  // login name -> { address, port }
 const rooms = new Map();     // room id -> { id, options, members: [login names], host }
 let nextId = 1;
 
-function log(what, body) {
+function log(what, body, result) {
   const short = JSON.stringify(body, (k, v) => typeof v === 'string' && v.length > 120 ? v.slice(0, 40) + `...(${v.length} chars)` : v);
-  console.log(`${new Date().toISOString()} ${what} ${short === undefined ? '' : short}`);
+  console.log(`${new Date().toISOString()} ${what} ${short === undefined ? '' : short}${result ? ' -> ' + result : ''}`);
 }
 const utc = d => d.toISOString().slice(0, 19);  // read by DateTime.TryParse
 const stamp = () => utc(new Date()) + 'Z';      // Message.GetTimestamp's exact format
@@ -191,9 +191,8 @@ const server = http.createServer((req, res) => {
     let body = {};
     try { body = raw ? JSON.parse(raw) : {}; } catch (e) { body = {}; }
     const reply = answer(req, body);
-    log(`${req.method} ${route}`, body);
+    log(`${req.method} ${route}`, body, reply === null ? '404' : reply._error && `${reply._error.http_code} ${reply._error.message}`);
     if (reply === null) { res.writeHead(404); return res.end(); }
-    if (reply._error) log(`  -> ${reply._error.http_code} ${reply._error.message}`);
     res.writeHead(200, { 'Content-Type': 'application/json' });
     res.end(JSON.stringify(reply));
   });
