@@ -18,6 +18,8 @@ public static partial class Scenes
 			friends.friendsCategoryContainerPrefab = Prefab("Prefabs/HUD/FriendsCategoryContainer", typeof(FriendsCategoryListItemScript), typeof(UIListItemContainer));
 			friends.friendsPartyContainerPrefab = Prefab("Prefabs/HUD/FriendsPartyContainer", typeof(FriendsPartyListItemScript), typeof(UIListItemContainer));
 			friends.chatPanel.chatListIemPrefab = Prefab("Prefabs/HUD/ChatListItem", typeof(ChatListItemScript), typeof(UIListItemContainer));
+			// The panel slides in (and counts as shown, so its list is sorted in) by its background's collider.
+			friends.panelBG.gameObject.AddComponent<BoxCollider>().size = new Vector3(6.64f, 12.8f, 1f);
 			TextInputLabels(go);
 		}, typeof(FriendsPanelScript));
 		Prefab("Prefabs/HUD/addFriendPanel", TextInputLabels, typeof(AddFriendPanelScript));
