@@ -2,6 +2,7 @@
 // (EngineHost.OnLog), to the callbacks the game registers (Application.RegisterLogCallback) and to
 // standard error; logged exceptions are kept in EngineHost.LoggedExceptions.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -57,7 +58,10 @@ namespace UnityEngine
 				return;
 			EngineHost.RecordException(exception);
 			string condition = exception.GetType().Name + ": " + exception.Message;
-			Emit(LogType.Exception, condition, exception.StackTrace ?? string.Empty);
+			// The game's frames only, as the engine gives them: the reflection frames that call a message
+			// differ between the first call and later ones, and would make one exception look like several.
+			string stackTrace = string.Join("\n", (exception.StackTrace ?? string.Empty).Split('\n').Where(line => !line.Contains(" System.Reflection.") && !line.Contains(" System.RuntimeMethodHandle.") && !line.Contains(" InvokeStub_")));
+			Emit(LogType.Exception, condition, stackTrace);
 		}
 
 		static void Write(LogType type, object message, Object context)
