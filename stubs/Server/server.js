@@ -45,6 +45,7 @@ function push(to, type, from, data, room) {
   if (!socket) return;
   const payload = { to, from, type, timestamp: stamp(), data };
   if (room) payload.room = room;
+  log(`  push message to ${to}`, payload);
   socket.emit('message', payload);
 }
 const pushFriends = (name, type, data) => setOf(friends, name).forEach(f => push(f, type, name, data));
