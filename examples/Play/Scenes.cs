@@ -136,8 +136,16 @@ public static partial class Scenes
 			toggle.AddComponent<tk2dUIToggleButton>();
 			Child(toggle, "NewIcon");
 		}
+		// The menu's tabs are radio buttons under their group, the weapons tab selected.
+		GameObject tabs = Child(hud.gameObject, "menuTabs");
+		foreach (tk2dUIToggleButton tab in new tk2dUIToggleButton[] { hud.weaponsTab, hud.bossTab, hud.storeTab })
+		{
+			tab.transform.SetParent(tabs.transform, false);
+		}
+		tabs.AddComponent<tk2dUIToggleButtonGroup>();
 		StorePanel store = hud.storePanel.AddComponent<StorePanel>();
 		Wire(store, 1);
+		StorePanelParts(store);
 		foreach (GameObject item in new[] { store.birdGameButtonGO, store.crownBossButtonGO, store.starterPackGO, store.freeDiamondsGO, store.socialMediaGO, store.IAPpackagesGO })
 		{
 			item.AddComponent<UIListItemContainer>();
@@ -149,7 +157,9 @@ public static partial class Scenes
 		Wire(store.crownBossButtonGO.AddComponent<CrownBossButton>(), 0);
 		Wire(store.starterPackGO.AddComponent<StarterPackButton>(), 0);
 		Wire(store.freeDiamondsGO.AddComponent<StoreScrollList>(), 0);
-		Wire(Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>(), 1);
+		BossesPanel bossesPanel = Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>();
+		Wire(bossesPanel, 1);
+		BossesPanelParts(bossesPanel);
 	}
 
 	/// <summary>
@@ -176,10 +186,12 @@ public static partial class Scenes
 		stage.trophyPrefab = Load("Prefabs/Items/BossTrophy");
 		Singleton<BossController>.instance.bossPrefab = Load("Prefabs/Boss");
 		Singleton<FinisherController>.instance.finisherLWFGOPrefab = Load("Prefabs/Finisher/FinisherLWF");
+		Singleton<FairyController>.instance.fairyPrefab = Load("Prefabs/Fairy");
 		NotificationModel notifications = Singleton<NotificationModel>.instance;
 		notifications.centerNotificationPrefab = Load("Prefabs/HUD/CenterNotification");
 		notifications.fairyNotificationPrefab = Load("Prefabs/HUD/FairyNotification");
 		notifications.fairyTimerNotificationPrefab = Load("Prefabs/HUD/FairyTimerNotification");
+		notifications.friendsNotificationPrefab = Load("Prefabs/HUD/FriendNotification");
 		hud.loadingGamePrefab = Load("Prefabs/HUD/LoadingAnimation");
 		hud.favouritesPanel.listItemPrefab = Load("Prefabs/HUD/FavouriteListItem");
 		hud.weaponCustomizationPanel.customizationNoneListItemPrefab = Load("Prefabs/HUD/NoneCustomizationRowPrefab");
@@ -308,7 +320,8 @@ public static partial class Scenes
 		}, typeof(ObjectivePanel));
 		Prefab("Prefabs/HUD/diamondFundingPanel", typeof(DiamondFundingPanel));
 		Prefab("Prefabs/HUD/coinFundingPanel", typeof(CoinFundingPanel));
-		Prefab("Prefabs/HUD/loginPanel", typeof(LoginPanelScript));
+		// The login panel stays open after Submit until the server answers (it closes itself then).
+		Prefab("Prefabs/HUD/loginPanel", go => go.GetComponent<LoginPanelScript>().pressButtonDestroyPanel = false, typeof(LoginPanelScript));
 		Prefab("Prefabs/HUD/textInputPanel", typeof(TextInputPanelScript));
 		Prefab("Prefabs/HUD/playerInfoPanel", typeof(PlayerInfoPanel));
 		Prefab("Prefabs/HUD/inventoryPanel", go => go.GetComponent<InventoryPanel>().inventoryPanelItemPrefab = Prefab("Prefabs/HUD/InventoryPanelItemPrefab", typeof(InventoryPanelItem)), typeof(InventoryPanel));
