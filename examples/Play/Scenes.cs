@@ -229,8 +229,16 @@ public static partial class Scenes
 				{
 					machete.bloodImage.AddComponent<tk2dSprite>();
 				}
-				// Thrown weapons fly in the stage's plane, as the game locks its own thrown clips.
-				go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+				SplatoonGunWeaponScript splatoon = script as SplatoonGunWeaponScript;
+				if (splatoon != null)
+				{
+					splatoon.splashPrefab = Prefab("Prefabs/Weapons/SplatoonGunSplash", typeof(tk2dSprite));
+				}
+				// Thrown weapons fly in the stage's plane, as the game locks its own thrown clips;
+				// the landmine slows to rest by the boss, where it goes off.
+				Rigidbody body = go.GetComponent<Rigidbody>();
+				body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+				body.drag = grenade != null ? 10f : 0f;
 			}, thrownParts.ToArray());
 			Prefab("Prefabs/Weapons/" + id + "WeaponManagerPrefab", go =>
 			{
@@ -404,7 +412,8 @@ public static partial class Scenes
 
 	static T BodyPart<T>(GameObject root, BodyPartType type, Vector3 localPosition) where T : BodyPart
 	{
-		GameObject go = Child(root, type.ToString());
+		// Named as the boss's fields are, as the code finds the parts ("head", "leftHand"...).
+		GameObject go = Child(root, char.ToLowerInvariant(type.ToString()[0]) + type.ToString().Substring(1));
 		go.tag = ObroVan.TAG_BODY_PART;
 		go.layer = LayerMask.NameToLayer("BodyPart");
 		go.transform.localPosition = localPosition;
