@@ -120,6 +120,8 @@ public static partial class Scenes
 		{
 			anchor.AddComponent<UILocationInfo>();
 		}
+		// The tutorial finds the heart button by its object name (Narrator.cs:1164).
+		hud.heartButton.name = "HeartButton";
 		Child(hud.heartButton.gameObject, "heartIcon").AddComponent<tk2dSprite>();
 		Child(hud.currentGold, "goldIcon");
 		Child(hud.currentDiamond, "diamondsIcon");
@@ -334,17 +336,7 @@ public static partial class Scenes
 		Prefab("Prefabs/HUD/playerInfoPanel", typeof(PlayerInfoPanel));
 		Prefab("Prefabs/HUD/inventoryPanel", go => go.GetComponent<InventoryPanel>().inventoryPanelItemPrefab = Prefab("Prefabs/HUD/InventoryPanelItemPrefab", typeof(InventoryPanelItem)), typeof(InventoryPanel));
 		Prefab("Prefabs/HUD/fairyVideoPanel", typeof(FairyVideoPanel));
-		Prefab("Prefabs/HUD/addFriendPanel", typeof(AddFriendPanelScript));
-		Prefab("Prefabs/HUD/friendsPanel", typeof(FriendsPanelScript));
 		Prefab("Prefabs/HUD/deleteFriendPanel", typeof(DeleteFriendPanelScript));
-		Prefab("Prefabs/HUD/bloodCustomizationPanel", go =>
-		{
-			// Each colour swatch is itself the button the panel listens to.
-			foreach (BloodCustomizationPanelListItem swatch in go.GetComponentsInChildren<BloodCustomizationPanelListItem>(true))
-			{
-				swatch.gameObject.AddComponent<tk2dUIItem>();
-			}
-		}, typeof(BloodCustomizationPanel));
 		Prefab("Prefabs/HUD/customizationConfirmPanel", typeof(CustomizationConfirmScript));
 		Prefab("Prefabs/HUD/bossBattleFailedPanel", typeof(BossBattleFailedPanelScript));
 		Prefab("Prefabs/HUD/MapBuildingPanel", go =>
@@ -362,9 +354,7 @@ public static partial class Scenes
 			FillArray(options, "languageChangeButtons", Enum.GetValues(typeof(Language)).Length);
 		}, typeof(OptionPanel));
 		Prefab("Prefabs/HUD/CrownBossRewardPanelPrefab", typeof(CrownBossRewardPanel));
-		Prefab("Prefabs/HUD/CrownBossPanelPrefab", typeof(CrownBossPanel));
 		Prefab("Prefabs/HUD/FileTransferPanelPrefab", typeof(FileTransferPanelScript));
-		Prefab("Prefabs/HUD/RateGamePanel", go => FillArray(go.GetComponent<RateGamePanel>(), "rateButtons", 5), typeof(RateGamePanel));
 		Prefab("Prefabs/HUD/AssemblyPanel", go => FillArray(go.GetComponent<AssemblyPanel>(), "assemblyParts", 3), typeof(AssemblyPanel));
 		Prefab("Prefabs/HUD/CenterNotification", go => Child(go, "BG").AddComponent<MeshRenderer>(), typeof(CenterNotificationContainer));
 		Prefab("Prefabs/HUD/FairyNotification", typeof(FairyNotificationScript));

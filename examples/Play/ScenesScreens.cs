@@ -13,8 +13,7 @@ public static partial class Scenes
 		// GameController's Start spawns the saved boss.
 		EngineHost.ExecutionOrder[typeof(BossCustomizationModel)] = -1;
 
-		// The friends panel's rows and the friend banner (registered here before the panel's own
-		// line in RegisterPrefabs, which then finds it).
+		// The friends panel's rows and the friend banner.
 		Prefab("Prefabs/HUD/friendsPanel", go =>
 		{
 			FriendsPanelScript friends = go.GetComponent<FriendsPanelScript>();
