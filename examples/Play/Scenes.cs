@@ -383,6 +383,16 @@ public static partial class Scenes
 	}
 
 	/// <summary>
+	/// Gives a film of the boss every boss animation in its frame table.
+	/// </summary>
+	static void BossFilm(BossLWFSprite film)
+	{
+		List<string> clips = new List<string>(Enum.GetNames(typeof(BossAnimations)));
+		clips.Remove(BossAnimations.None.ToString());
+		Film(film, "LWFSprites/Boss/BossAnimationFlags", clips.ToArray());
+	}
+
+	/// <summary>
 	/// The boss's script on the root with its action machine, its LWF sprite (every boss animation in its
 	/// frame table), its speech bubble, and the six body parts, each with its sprites container,
 	/// rigidbody, collider and drag handle.
@@ -391,9 +401,7 @@ public static partial class Scenes
 	{
 		BossScript boss = (BossScript)root.AddComponent(script);
 		boss.bossLWFSprite = Child(root, "BossLWF").AddComponent<BossLWFSprite>();
-		List<string> clips = new List<string>(Enum.GetNames(typeof(BossAnimations)));
-		clips.Remove(BossAnimations.None.ToString());
-		Film(boss.bossLWFSprite, "LWFSprites/Boss/BossAnimationFlags", clips.ToArray());
+		BossFilm(boss.bossLWFSprite);
 		// Below the film, so the film has its clips when the machine's first state plays one.
 		boss.bossActionMachine = Child(root, "BossActionMachine").AddComponent<BossActionMachine>();
 		boss.bossActionMachine.ownerBossScript = boss;

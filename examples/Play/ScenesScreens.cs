@@ -75,6 +75,7 @@ public static partial class Scenes
 			foreach (CustomBossesItem item in go.GetComponentsInChildren<CustomBossesItem>(true))
 			{
 				item.mainIcon.AddComponent<tk2dSprite>();
+				BossFilm(item.lwf);
 			}
 		}, typeof(CustomBossesContainer), typeof(UIListItemContainer));
 		// The weapon paint preview: the paintable weapons' (their paint on one sprite) and the fallback.
@@ -156,6 +157,11 @@ public static partial class Scenes
 		Material sheet = new Material();
 		sheet.mainTexture = new Texture2D(1024, 1024);
 		panel.customizationPanel.headSkin.gameObject.AddComponent<MeshRenderer>().material = sheet;
+		// The preview's films play the boss's clips.
+		foreach (BossLWFSprite film in panel.customizationPanel.GetComponentsInChildren<BossLWFSprite>(true))
+		{
+			BossFilm(film);
+		}
 	}
 
 	/// <summary>
