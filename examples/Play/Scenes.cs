@@ -207,6 +207,8 @@ public static partial class Scenes
 	/// </summary>
 	static void RegisterPrefabs()
 	{
+		// Sounds are loaded untyped by path (AudioController, BossScript.LoadOneSound).
+		EngineHost.RegisterPlaceholderFolder("Audio", typeof(AudioClip));
 		foreach (string font in Enum.GetNames(typeof(LocalizationModel.GHFont)))
 		{
 			Prefab("Font/Font" + font + "data", typeof(tk2dFontData));
