@@ -1,9 +1,11 @@
 /// <summary>
-/// Item categories 0 to 9 (MagicWandTipScript rolls 1 to 9 and rerolls Beard, Eye, Mouth and Nose),
-/// then the custom boss tab.
+/// The custom boss tab is 0 (BossesPanel bakes the edited look when returning to the tab of
+/// category 0); the item categories follow, those MagicWandTipScript may draw (1 to 9, rerolling
+/// Beard, Eye and Mouth) first, Nose last.
 /// </summary>
 public enum BossCustomizationCategory
 {
+	NewBoss,
 	Beard,
 	Clothes,
 	Eye,
@@ -11,8 +13,7 @@ public enum BossCustomizationCategory
 	Hair,
 	Hat,
 	Mouth,
-	Nose,
 	Shoe,
 	Skin,
-	NewBoss
+	Nose
 }

@@ -67,15 +67,21 @@ public class LocalNotificationController : Singleton<LocalNotificationController
         if(GameModel.isTestMode)
         {
         }
+
+        LocalNotification notification = new LocalNotification();
+        notification.fireDate = System.DateTime.Now.AddSeconds(waitTime);
+        notification.alertTitle = title;
+        notification.alertBody = body;
+        NotificationServices.ScheduleLocalNotification(notification);
     }
 
     public void ClearAllLocalNotifications ()
     {
-
+        NotificationServices.CancelAllLocalNotifications();
     }
 
     public void RegisterLocalNotifications ()
     {
-
+        NotificationServices.RegisterForNotifications(UnityEngine.iOS.NotificationType.Alert | UnityEngine.iOS.NotificationType.Badge | UnityEngine.iOS.NotificationType.Sound);
     }
 }

@@ -3,5 +3,6 @@
 /// </summary>
 public enum MapID
 {
-	Map1 = 1
+	Map1 = 1,
+	Map2 = 2
 }

@@ -175,6 +175,7 @@ public static partial class Scenes
 		hud.favouritesPanel.listItemPrefab = Load("Prefabs/HUD/FavouriteListItem");
 		hud.weaponCustomizationPanel.customizationNoneListItemPrefab = Load("Prefabs/HUD/NoneCustomizationRowPrefab");
 		hud.weaponCustomizationPanel.customizationListItemPrefab = Load("Prefabs/HUD/SkinCustomizationRowPrefab");
+		SetMapPrefabReferences();
 	}
 
 	/// <summary>
@@ -196,7 +197,7 @@ public static partial class Scenes
 				go.GetComponent<StageScript>().stageID = stageID;
 				if (stageID == StageID.Stage1)
 				{
-					Wire(Child(go, "Feature1Coworkers").AddComponent<Stage1CoworkerFeature>(), 1);
+					Stage1Scenery(go);
 				}
 			}, typeof(StageScript));
 		}
@@ -337,6 +338,7 @@ public static partial class Scenes
 		T part = go.AddComponent<T>();
 		part.bodyPartType = type;
 		part.spritesContainer = Child(go, "Sprites");
+		part.woundPrefab = Prefab("Prefabs/Boss/Wound", typeof(WoundScript));
 		return part;
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for namespaces that src/ imports with a `using` line but uses nothing from: DOTween (DG.Tweening),
 // SimpleJSON, Master Audio (DarkTonic.MasterAudio), StoreKit, EZMultiplayerPUN, DaldeNo, ZoomTweener
-// (ZoomTweenerNamespace), IxriDor.iOS, UnityEngine.iOS and UnityEngine.EventSystems. They are declared empty;
+// (ZoomTweenerNamespace), IxriDor.iOS and UnityEngine.EventSystems. They are declared empty;
 // a namespace only exists in metadata with a type in it, so each holds one internal placeholder class.
 
 namespace DG.Tweening
@@ -39,11 +39,6 @@ namespace ZoomTweenerNamespace
 }
 
 namespace IxriDor.iOS
-{
-	internal static class ImportedNamespacePlaceholder { }
-}
-
-namespace UnityEngine.iOS
 {
 	internal static class ImportedNamespacePlaceholder { }
 }
