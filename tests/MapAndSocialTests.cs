@@ -10,18 +10,8 @@ using Xunit;
 /// </summary>
 public class MapAndSocialTests : IDisposable
 {
-	/// <summary>
-	/// The map's prefabs served here, taken back after each test so other test classes see the
-	/// project's own resources only.
-	/// </summary>
-	static readonly string[] MapPaths = { "Prefabs/Maps/Map1", "Prefabs/Maps/MapSelector", "Collections/Map1HeadCollection Data/Map1HeadCollection" };
-
 	public void Dispose()
 	{
-		foreach (string path in MapPaths)
-		{
-			EngineHost.RegisterPrefab(path, null);
-		}
 		BackgroundMessageController.loginCredentials = string.Empty;
 	}
 
@@ -121,7 +111,7 @@ public class MapAndSocialTests : IDisposable
 
 	/// <summary>
 	/// A player who has played through the intro up to the given level, saved on the map, who
-	/// starts the app again; Map1, with Stage1 on its first building, is there.
+	/// starts the app again.
 	/// </summary>
 	static GameController ReturningPlayer(int level)
 	{
@@ -131,13 +121,16 @@ public class MapAndSocialTests : IDisposable
 		narrator.MarkIntroSequenceCompleted();
 		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroSequence3).increaseTimesSeen();
 		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroRevive).increaseTimesSeen();
-		TestScene.Model<PlayerModel>().AddXP(100 * level * (level - 1) / 2);
 		game.ChangeGameState(GameState.Map);
+		TestScene.Model<PlayerModel>().AddXP(100 * level * (level - 1) / 2);
+		EngineHost.Run(1);
+		foreach (LevelUpPanel panel in All<LevelUpPanel>())
+		{
+			EngineHost.Press(panel.okButton.gameObject);
+		}
 		TestScene.Model<SaveModel>().Save(true);
 
-		game = TestScene.Relaunch();
-		GiveMap();
-		return game;
+		return TestScene.Relaunch();
 	}
 
 	#endregion
@@ -164,9 +157,10 @@ public class MapAndSocialTests : IDisposable
 		Assert.Equal(50, (int)player.xp);
 		Assert.Equal(300, player.LevelUpXP);
 		Assert.Equal(new[] { "1/60/100/False", "3/50/300/True" }, fired);
-		// Levels 2 and 3 give 5 diamonds and 1 heart each; without a level-up panel all is given at once.
-		Assert.Equal(diamonds + 10, (int)player.diamonds);
-		Assert.Equal(hearts + 2, (int)player.hearts);
+		// Levels 2 and 3 give 5 diamonds and 1 heart each, held by one level-up panel until its OK.
+		Assert.Single(All<LevelUpPanel>());
+		Assert.Equal(diamonds, (int)player.diamonds);
+		Assert.Equal(hearts, (int)player.hearts);
 		Assert.Equal(0.2f, player.bonusEarnRate, 3);
 	}
 
@@ -253,24 +247,6 @@ public class MapAndSocialTests : IDisposable
 	#endregion
 
 	#region J34 map, J35 stage and boss
-
-	/// <summary>
-	/// Map1 with one stage building for Stage1, the map selector and the map's head atlas.
-	/// </summary>
-	static void GiveMap()
-	{
-		Scenes.Prefab(MapPaths[0], go =>
-		{
-			MapScript map = go.GetComponent<MapScript>();
-			map.mapID = MapID.Map1;
-			map.customizableBossPosition = null;
-			map.mapBuilding1.buildingStage = StageID.Stage1;
-			map.mapBuilding2.buildingStage = StageID.None;
-			map.mapBuilding3.buildingStage = StageID.None;
-		}, typeof(MapScript));
-		Scenes.Prefab(MapPaths[1], typeof(MapSelectorScript));
-		Scenes.Prefab(MapPaths[2], typeof(tk2dSpriteCollectionData));
-	}
 
 	/// <summary>
 	/// Taps the Stage1 building on the map and Play on its panel, then waits out the loading screen.
@@ -466,7 +442,7 @@ public class MapAndSocialTests : IDisposable
 		PlayerInfoPanel panel = Find<PlayerInfoPanel>();
 		Assert.Equal("Lvl 3", panel.levelText.text);
 		Assert.Equal("150/300", panel.xpText.text);
-		Assert.Equal("1/1", panel.mapsUnlockedText.text);
+		Assert.Equal("1/2", panel.mapsUnlockedText.text);
 		Assert.False(panel.playerAccountInfo.activeSelf);
 		Assert.True(panel.createAccountButton.gameObject.activeSelf);
 		Assert.False(panel.editAccountButton.gameObject.activeSelf);
