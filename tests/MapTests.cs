@@ -106,9 +106,10 @@ public class MapTests
 	}
 
 	[Fact]
-	public void MapUnlockedByATrophy_Loads_AndIsTheMapOfTheNextLaunch()
+	public void MapUnlockedByTrophies_Loads_AndIsTheMapOfTheNextLaunch()
 	{
 		ReturningPlayer(GameState.Map);
+		Player.AddBossTrophy();
 		Player.AddBossTrophy();
 
 		PressMapButton(MapID.Map2);
@@ -132,6 +133,7 @@ public class MapTests
 		Assert.Equal(StageID.Stage1, TestScene.Model<StageController>().currentStage.stageID);
 		Assert.Equal(BossID.LennieSecurity, boss.currentBossInfo.bossID);
 		Assert.True(TestScene.Model<BossBattleController>().isDoingBattleSequence);
+		Assert.Equal(Math.Min(ServerVarsModel.bossBattleHP + ServerVarsModel.bossBattleHPIncrements, ServerVarsModel.bossMaxCapHP), boss.currentHP);
 		Assert.NotNull(Find<BossBattleHUD>());
 		Assert.NotNull(Find<BossBattleRedBorder>());
 	}
@@ -184,6 +186,7 @@ public class MapTests
 	public void BossBattle_WonWhenItMakesMap2Reachable_GrantsOneCustomBossSlot()
 	{
 		ReturningPlayer(GameState.Map);
+		Player.AddBossTrophy();
 		Assert.Equal(0, TestScene.Model<BossModel>().GetCustomBossCount());
 
 		Kill(StartBattleOnStage1());
@@ -326,5 +329,39 @@ public class MapTests
 		EngineHost.SendApplicationPause(false);
 		EngineHost.Step();
 		Assert.Empty(NotificationServices.scheduledLocalNotifications);
+	}
+
+	[Fact]
+	public void NotificationOfTypeNone_IsNotScheduled()
+	{
+		TestScene.BuildPlayScene();
+		EngineHost.Run(2);
+		NotificationServices.CancelAllLocalNotifications();
+
+		TestScene.Model<LocalNotificationController>().SetLocalNotification(60, "title", "body", LocalNotificationController.LocalNotificationType.None);
+
+		Assert.Empty(NotificationServices.scheduledLocalNotifications);
+	}
+
+	[Fact]
+	public void DroppedMapParts_ComeFromTheUnlockedMapsOwnParts_WhichAreNotCommon()
+	{
+		TestScene.BuildPlayScene();
+		EngineHost.Run(2);
+		WeaponModel weapons = TestScene.Model<WeaponModel>();
+		for (int draw = 0; draw < 20; draw++)
+		{
+			Assert.Equal(WeaponPartID.Hedge, weapons.GetCrownRewardRandomMapPart());
+		}
+		Player.AddBossTrophy();
+		Player.AddBossTrophy();
+
+		for (int draw = 0; draw < 20; draw++)
+		{
+			WeaponPartID part = weapons.GetCrownRewardRandomMapPart();
+			Assert.Contains(part, new[] { WeaponPartID.Hedge, WeaponPartID.MapPart2 });
+			Assert.False(WeaponModel.IsCommonWeaponPart(part));
+		}
+		Assert.True(WeaponModel.IsCommonWeaponPart(WeaponPartID.Gold));
 	}
 }
