@@ -136,8 +136,16 @@ public static partial class Scenes
 			toggle.AddComponent<tk2dUIToggleButton>();
 			Child(toggle, "NewIcon");
 		}
+		// The menu's tabs are radio buttons under their group, the weapons tab selected.
+		GameObject tabs = Child(hud.gameObject, "menuTabs");
+		foreach (tk2dUIToggleButton tab in new tk2dUIToggleButton[] { hud.weaponsTab, hud.bossTab, hud.storeTab })
+		{
+			tab.transform.SetParent(tabs.transform, false);
+		}
+		tabs.AddComponent<tk2dUIToggleButtonGroup>();
 		StorePanel store = hud.storePanel.AddComponent<StorePanel>();
 		Wire(store, 1);
+		StorePanelParts(store);
 		foreach (GameObject item in new[] { store.birdGameButtonGO, store.crownBossButtonGO, store.starterPackGO, store.freeDiamondsGO, store.socialMediaGO, store.IAPpackagesGO })
 		{
 			item.AddComponent<UIListItemContainer>();
@@ -149,7 +157,9 @@ public static partial class Scenes
 		Wire(store.crownBossButtonGO.AddComponent<CrownBossButton>(), 0);
 		Wire(store.starterPackGO.AddComponent<StarterPackButton>(), 0);
 		Wire(store.freeDiamondsGO.AddComponent<StoreScrollList>(), 0);
-		Wire(Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>(), 1);
+		BossesPanel bossesPanel = Child(hud.bossPanel, "BossesPanel").AddComponent<BossesPanel>();
+		Wire(bossesPanel, 1);
+		BossesPanelParts(bossesPanel);
 	}
 
 	/// <summary>
@@ -176,10 +186,12 @@ public static partial class Scenes
 		stage.trophyPrefab = Load("Prefabs/Items/BossTrophy");
 		Singleton<BossController>.instance.bossPrefab = Load("Prefabs/Boss");
 		Singleton<FinisherController>.instance.finisherLWFGOPrefab = Load("Prefabs/Finisher/FinisherLWF");
+		Singleton<FairyController>.instance.fairyPrefab = Load("Prefabs/Fairy");
 		NotificationModel notifications = Singleton<NotificationModel>.instance;
 		notifications.centerNotificationPrefab = Load("Prefabs/HUD/CenterNotification");
 		notifications.fairyNotificationPrefab = Load("Prefabs/HUD/FairyNotification");
 		notifications.fairyTimerNotificationPrefab = Load("Prefabs/HUD/FairyTimerNotification");
+		notifications.friendsNotificationPrefab = Load("Prefabs/HUD/FriendNotification");
 		hud.loadingGamePrefab = Load("Prefabs/HUD/LoadingAnimation");
 		hud.favouritesPanel.listItemPrefab = Load("Prefabs/HUD/FavouriteListItem");
 		hud.weaponCustomizationPanel.customizationNoneListItemPrefab = Load("Prefabs/HUD/NoneCustomizationRowPrefab");
@@ -230,8 +242,16 @@ public static partial class Scenes
 				{
 					machete.bloodImage.AddComponent<tk2dSprite>();
 				}
-				// Thrown weapons fly in the stage's plane, as the game locks its own thrown clips.
-				go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+				SplatoonGunWeaponScript splatoon = script as SplatoonGunWeaponScript;
+				if (splatoon != null)
+				{
+					splatoon.splashPrefab = Prefab("Prefabs/Weapons/SplatoonGunSplash", typeof(tk2dSprite));
+				}
+				// Thrown weapons fly in the stage's plane, as the game locks its own thrown clips;
+				// the landmine slows to rest by the boss, where it goes off.
+				Rigidbody body = go.GetComponent<Rigidbody>();
+				body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+				body.drag = grenade != null ? 10f : 0f;
 			}, thrownParts.ToArray());
 			Prefab("Prefabs/Weapons/" + id + "WeaponManagerPrefab", go =>
 			{
@@ -257,8 +277,7 @@ public static partial class Scenes
 		RegisterMapPrefabs();
 		Prefab("Prefabs/NarratorTapToStartPrefab", go =>
 		{
-			// The sign takes a tap anywhere on the screen.
-			go.AddComponent<BoxCollider>().size = new Vector3(18f, 10f, 1f);
+			go.AddComponent<BoxCollider>();
 			go.AddComponent<TouchableObject>();
 		});
 		Prefab("LWFSprites/IntroLWF/IntroAnimation", go =>
@@ -310,7 +329,8 @@ public static partial class Scenes
 		}, typeof(ObjectivePanel));
 		Prefab("Prefabs/HUD/diamondFundingPanel", typeof(DiamondFundingPanel));
 		Prefab("Prefabs/HUD/coinFundingPanel", typeof(CoinFundingPanel));
-		Prefab("Prefabs/HUD/loginPanel", typeof(LoginPanelScript));
+		// The login panel stays open after Submit until the server answers (it closes itself then).
+		Prefab("Prefabs/HUD/loginPanel", go => go.GetComponent<LoginPanelScript>().pressButtonDestroyPanel = false, typeof(LoginPanelScript));
 		Prefab("Prefabs/HUD/textInputPanel", typeof(TextInputPanelScript));
 		Prefab("Prefabs/HUD/playerInfoPanel", typeof(PlayerInfoPanel));
 		Prefab("Prefabs/HUD/inventoryPanel", go => go.GetComponent<InventoryPanel>().inventoryPanelItemPrefab = Prefab("Prefabs/HUD/InventoryPanelItemPrefab", typeof(InventoryPanelItem)), typeof(InventoryPanel));
@@ -406,12 +426,14 @@ public static partial class Scenes
 
 	static T BodyPart<T>(GameObject root, BodyPartType type, Vector3 localPosition) where T : BodyPart
 	{
-		GameObject go = Child(root, type.ToString());
+		// Named as the boss's fields are, as the code finds the parts ("head", "leftHand"...).
+		GameObject go = Child(root, char.ToLowerInvariant(type.ToString()[0]) + type.ToString().Substring(1));
 		go.tag = ObroVan.TAG_BODY_PART;
 		go.layer = LayerMask.NameToLayer("BodyPart");
 		go.transform.localPosition = localPosition;
-		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it stays put.
-		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
+		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it does not
+		// move by itself (an infinite drag stops it at once; his states rewrite his constraints, not his drag).
+		go.AddComponent<Rigidbody>().drag = float.PositiveInfinity;
 		// The hands' colliders are the capsules the boss's states switch to triggers.
 		go.AddComponent(typeof(T) == typeof(BodyPartHand) ? typeof(CapsuleCollider) : typeof(SphereCollider));
 		go.AddComponent<DraggableObject>();
