@@ -193,6 +193,7 @@ public class MapTests
 
 		Assert.Equal(2, TestScene.Model<MapModel>().UnlockedMapsCount);
 		Assert.Equal(1, TestScene.Model<BossModel>().GetCustomBossCount());
+		Assert.False(TestScene.Model<BossBattleController>().isDoingBattleSequence);
 	}
 
 	[Fact]

@@ -33,7 +33,7 @@ namespace UnityEngine.iOS
 		public static void ScheduleLocalNotification(LocalNotification notification)
 		{
 			scheduledLocalNotifications.Add(notification);
-			Debug.Log("local notification scheduled at " + notification.fireDate.ToString("u") + ": " + notification.alertTitle + " / " + notification.alertBody);
+			Debug.Log("local notification scheduled at " + notification.fireDate.ToString("yyyy-MM-dd HH:mm:ss") + ": " + notification.alertTitle + " / " + notification.alertBody);
 		}
 
 		public static void CancelAllLocalNotifications()
