@@ -1,6 +1,7 @@
 /// <summary>
-/// The custom boss tab 0, then the item categories (BossesPanel's tab i holds category i, tab 0
-/// needing no custom boss; MagicWandTipScript rolls 1 to 9 and rerolls Beard, Eye, Mouth and Nose).
+/// The custom boss tab 0 (BossesPanel's tab i holds category i, and returning to the tab of
+/// category 0 bakes the edited look), then the item categories, those MagicWandTipScript may draw
+/// (1 to 9, rerolling Beard, Eye and Mouth) first, Nose last.
 /// </summary>
 public enum BossCustomizationCategory
 {
@@ -12,7 +13,7 @@ public enum BossCustomizationCategory
 	Hair,
 	Hat,
 	Mouth,
-	Nose,
 	Shoe,
-	Skin
+	Skin,
+	Nose
 }
