@@ -109,28 +109,9 @@ public class MapAndSocialTests : IDisposable
 		return TestScene.Model<LocalizationModel>().GetLocalizedString(key);
 	}
 
-	/// <summary>
-	/// A player who has played through the intro up to the given level, saved on the map, who
-	/// starts the app again.
-	/// </summary>
 	static GameController ReturningPlayer(int level)
 	{
-		GameController game = TestScene.BuildPlayScene();
-		EngineHost.Run(2);
-		NarratorModel narrator = TestScene.Model<NarratorModel>();
-		narrator.MarkIntroSequenceCompleted();
-		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroSequence3).increaseTimesSeen();
-		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroRevive).increaseTimesSeen();
-		game.ChangeGameState(GameState.Map);
-		TestScene.Model<PlayerModel>().AddXP(100 * level * (level - 1) / 2);
-		EngineHost.Run(1);
-		foreach (LevelUpPanel panel in All<LevelUpPanel>())
-		{
-			EngineHost.Press(panel.okButton.gameObject);
-		}
-		TestScene.Model<SaveModel>().Save(true);
-
-		return TestScene.Relaunch();
+		return TestScene.ReturningPlayer(level, GameState.Map);
 	}
 
 	#endregion

@@ -26,19 +26,7 @@ public class MapTests
 	/// </summary>
 	static GameController ReturningPlayer(GameState state)
 	{
-		GameController game = TestScene.BuildPlayScene();
-		EngineHost.Run(2);
-		NarratorModel narrator = TestScene.Model<NarratorModel>();
-		narrator.MarkIntroSequenceCompleted();
-		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroSequence3).increaseTimesSeen();
-		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroRevive).increaseTimesSeen();
-		game.ChangeGameState(GameState.Map);
-		Player.AddXP(300);
-		EngineHost.Run(1);
-		EngineHost.Press(Find<LevelUpPanel>().okButton.gameObject);
-		game.ChangeGameState(state);
-		TestScene.Model<SaveModel>().Save(true);
-		game = TestScene.Relaunch();
+		GameController game = TestScene.ReturningPlayer(3, state);
 		EngineHost.RunSeconds(2f);
 		return game;
 	}

@@ -54,6 +54,30 @@ public static class TestScene
 		return gameController;
 	}
 
+	/// <summary>
+	/// A player who has played through the intro up to the given level, saved in that state (on the
+	/// map, or in a stage), who starts the app again.
+	/// </summary>
+	public static GameController ReturningPlayer(int level, GameState state)
+	{
+		GameController game = BuildPlayScene();
+		EngineHost.Run(2);
+		NarratorModel narrator = Model<NarratorModel>();
+		narrator.MarkIntroSequenceCompleted();
+		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroSequence3).increaseTimesSeen();
+		narrator.GetNarratorMessageInfo(NarratorMessageID.IntroRevive).increaseTimesSeen();
+		game.ChangeGameState(GameState.Map);
+		Model<PlayerModel>().AddXP(100 * level * (level - 1) / 2);
+		EngineHost.Run(1);
+		foreach (LevelUpPanel panel in UnityEngine.Object.FindObjectsOfType(typeof(LevelUpPanel)))
+		{
+			EngineHost.Press(panel.okButton.gameObject);
+		}
+		game.ChangeGameState(state);
+		Model<SaveModel>().Save(true);
+		return Relaunch();
+	}
+
 	public static T Model<T>() where T : MonoBehaviour
 	{
 		return Singleton<T>.instance as T;
