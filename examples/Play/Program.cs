@@ -8,7 +8,8 @@ using UnityEngine;
 /// standard input, one a line:
 ///   run SECONDS        run the frame loop (60 frames a second)
 ///   accept             press the privacy panel's continue button (first launch)
-///   press NAME [N]     press the UI item on the (N-th, from 1) active object of that name
+///   press NAME [N]     press the UI item on the (N-th, from 1) active object of that name, or tap
+///                      where it is shown if it is an object of the scene that a touch reaches
 ///   hold NAME SECONDS  press that UI item and keep it down for the seconds, then release it
 ///   type NAME TEXT     focus that text input, type the text and end the editing (Return)
 ///   text NAME          print the text shown by that object's text mesh
@@ -55,6 +56,10 @@ public static class Program
 					{
 						Console.WriteLine("no object " + words[1]);
 					}
+					else if (words[0] == "press" && target.GetComponent<TouchableObject>() != null)
+					{
+						Tap(Camera.main.WorldToScreenPoint(target.transform.position));
+					}
 					else if (words[0] == "press")
 					{
 						EngineHost.Press(target);
@@ -76,11 +81,7 @@ public static class Program
 					}
 					break;
 				case "tap":
-					Vector3 position = new Vector3(Number(words[1]), Number(words[2]), 0f);
-					EngineHost.SetMouse(position, true);
-					EngineHost.Step();
-					EngineHost.SetMouse(position, false);
-					EngineHost.Step();
+					Tap(new Vector3(Number(words[1]), Number(words[2]), 0f));
 					break;
 				case "swipe":
 					Vector3 from = new Vector3(Number(words[1]), Number(words[2]), 0f);
@@ -114,6 +115,14 @@ public static class Program
 
 	// Frames a swipe's touch takes to move from its first position to its second.
 	const int SwipeFrames = 5;
+
+	static void Tap(Vector3 position)
+	{
+		EngineHost.SetMouse(position, true);
+		EngineHost.Step();
+		EngineHost.SetMouse(position, false);
+		EngineHost.Step();
+	}
 
 	static float Number(string word)
 	{
