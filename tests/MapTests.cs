@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.iOS;
 using Xunit;
@@ -73,9 +74,15 @@ public class MapTests
 		GameController game = ReturningPlayer(GameState.InGame);
 		Assert.Equal(StageID.Stage1, TestScene.Model<StageController>().currentStage.stageID);
 
+		// The stage's boss goes with all he was doing (the timer of the line he greeted with).
+		List<string> errors = new List<string>();
+		Action<LogType, string> log = (type, text) => { if (type == LogType.Error) errors.Add(text); };
+		EngineHost.OnLog += log;
 		EngineHost.Press(TestScene.Model<HUD>().mapButton.gameObject);
 		EngineHost.RunSeconds(2f);
+		EngineHost.OnLog -= log;
 
+		Assert.Empty(errors);
 		Assert.Equal(GameState.Map, game.currentGameState);
 		Assert.Equal(MapID.Map1, TestScene.Model<MapController>().currentMap.mapID);
 		Assert.Equal(new[] { StageID.Stage1, StageID.Stage2, StageID.Stage3 }, Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(MapBuildingScript)), b => ((MapBuildingScript)b).buildingStage));

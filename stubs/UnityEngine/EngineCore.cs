@@ -763,7 +763,8 @@ namespace UnityEngine
 						c.m_Destroyed = true;
 						s_Destroying.Remove(c);
 						MonoBehaviour mb = c as MonoBehaviour;
-						if (mb != null)
+						// Compared as a plain reference: the engine's == already counts it as destroyed.
+						if ((object)mb != null)
 						{
 							StopAllCoroutines(mb);
 							CancelInvoke(mb, null);
