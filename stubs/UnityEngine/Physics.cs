@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.Physics: plain physics over collider bounds. Each fixed step (Simulate) moves the
 // rigidbodies by their velocity and sends the collision and trigger messages when the bounds of enabled colliders
 // on active objects first meet, stay met and part (no response: bodies pass through). Raycast, OverlapSphere and
-// SphereCastAll test the bounds of those colliders in the layer mask (for Raycast the nearest hit wins); the other
-// queries hit nothing (false / empty arrays); the ignore settings only keep their values.
+// SphereCastAll (the queries the game calls) test the bounds of those colliders in the layer mask (for Raycast the
+// nearest hit wins); the ignore settings only keep their values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -204,12 +204,6 @@ namespace UnityEngine
 			return !(collider.isTrigger && (queryTriggerInteraction == QueryTriggerInteraction.Ignore || (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && !queriesHitTriggers)));
 		}
 
-		static bool Miss(out RaycastHit hitInfo)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-
 		// The nearest enabled collider on an active object in the mask whose bounds the ray meets.
 		static bool Cast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
 		{
@@ -247,29 +241,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return Cast(ray, out hitInfo, maxDistance, layerMask, queryTriggerInteraction); }
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return new RaycastHit[0]; }
-
-		public static bool Linecast(Vector3 start, Vector3 end) { return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Miss(out hitInfo); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { return Miss(out hitInfo); }
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) { return Miss(out hitInfo); }
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Miss(out hitInfo); }
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Miss(out hitInfo); }
-		public static bool SphereCast(Ray ray, float radius) { return false; }
-		public static bool SphereCast(Ray ray, float radius, float maxDistance) { return false; }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo) { return Miss(out hitInfo); }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) { return Miss(out hitInfo); }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Miss(out hitInfo); }
-
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction) { return new RaycastHit[0]; }
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance) { return new RaycastHit[0]; }
 		// Every collider in the mask whose bounds, grown by the radius, the ray meets.
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
 		{
@@ -283,9 +254,6 @@ namespace UnityEngine
 			}
 			return hits.ToArray();
 		}
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius) { return new RaycastHit[0]; }
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance) { return new RaycastHit[0]; }
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) { return new RaycastHit[0]; }
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask, QueryTriggerInteraction.UseGlobal); }
