@@ -2,7 +2,7 @@
 // the host presses the button (the events the library sends after its own hit test of a tap).
 using UnityEngine;
 
-public class UIButton : MonoBehaviour, IHostPressable
+public class UIButton : MonoBehaviour, IHostPressable, IHostHoldable
 {
 	// Height of the button's sprite; nothing is drawn, the value is kept.
 	public float height;

@@ -241,19 +241,12 @@ namespace UnityEngine
 		// Presses the UI item (or EZ GUI button) on the object, keeps the touch down while the seconds run, then releases it.
 		public static void Hold(GameObject target, float seconds)
 		{
-			tk2dUIItem item = target.GetComponent<tk2dUIItem>();
-			UIButton button = target.GetComponent<UIButton>();
-			if (item == null && button == null)
+			IHostHoldable item = target.GetComponent(typeof(IHostHoldable)) as IHostHoldable;
+			if (item == null)
 				throw new ArgumentException(target.name + " holds no UI item");
-			if (item != null)
-				item.HostDown();
-			else
-				button.HostDown();
+			item.HostDown();
 			RunSeconds(seconds);
-			if (item != null)
-				item.HostUp();
-			else
-				button.HostUp();
+			item.HostUp();
 		}
 
 		// ---- application ---------------------------------------------------------------------------

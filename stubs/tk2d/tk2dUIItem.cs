@@ -4,7 +4,7 @@
 using System;
 using UnityEngine;
 
-public class tk2dUIItem : MonoBehaviour, IHostPressable
+public class tk2dUIItem : MonoBehaviour, IHostPressable, IHostHoldable
 {
 	public GameObject sendMessageTarget;
 	public string SendMessageOnDownMethodName = "";
