@@ -1287,8 +1287,8 @@ namespace UnityEngine
 			for (int round = 0; round < 20; round++)
 			{
 				bool any = false;
-				// In the script execution order, then in creation order.
-				foreach (MonoBehaviour mb in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(s_Behaviours, b => EngineHost.ExecutionOrder.TryGetValue(b.GetType(), out int order) ? order : 0)))
+				// The scripts not started yet (a snapshot), in the script execution order, then in creation order.
+				foreach (MonoBehaviour mb in System.Linq.Enumerable.OrderBy(s_Behaviours.FindAll(b => !b.m_Started), b => EngineHost.ExecutionOrder.TryGetValue(b.GetType(), out int order) ? order : 0))
 				{
 					if (mb.m_Started || !mb.m_OnEnableCalled || mb.m_Destroyed)
 						continue;
