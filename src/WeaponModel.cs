@@ -251,12 +251,12 @@ public class WeaponModel : Singleton<WeaponModel>, ISavable
         totalWeaponPartsCollected = saveDict.GetValueOrEmpty<int>("totalWaponPartsCollected");
         totalAssembleWeaponCount = saveDict.GetValueOrEmpty<int>("totalAssembleWeaponCount");
 
-        // Timers that ended while the game was closed finish here, which unlocks those weapons
-        // before the counts are rebuilt.
-        UpdateAssemblyTimers();
         // InitializeWeaponInfo returns early once it has already run. It is called here to make
         // sure the info tables exist.
         InitializeWeaponInfo();
+        // Timers that ended while the game was closed finish here, which unlocks those weapons
+        // before the counts are rebuilt.
+        UpdateAssemblyTimers();
     }
 
     private void UpdateWeaponCount()

@@ -10,8 +10,10 @@ public static partial class Scenes
 	static void RegisterScreenPrefabs()
 	{
 		// The script execution order of the project's settings: the boss's looks are built before
-		// GameController's Start spawns the saved boss.
+		// GameController's Start spawns the saved boss, and WeaponController's Awake builds the weapon
+		// queues before GameController's Awake loads the saved ones into them (WeaponController.cs:564).
 		EngineHost.ExecutionOrder[typeof(BossCustomizationModel)] = -1;
+		EngineHost.ExecutionOrder[typeof(WeaponController)] = -1;
 
 		// The friends panel's rows and the friend banner.
 		Prefab("Prefabs/HUD/friendsPanel", go =>

@@ -233,8 +233,8 @@ namespace UnityEngine
 				List<MonoBehaviour> list = new List<MonoBehaviour>(s_Pending);
 				s_Pending.Clear();
 				s_PendingSet.Clear();
-				list.Sort((a, b) => a.m_CreationOrder.CompareTo(b.m_CreationOrder));
-				foreach (MonoBehaviour mb in list)
+				// In the script execution order, then in creation order (the engine orders Awake as it does Start).
+				foreach (MonoBehaviour mb in System.Linq.Enumerable.ThenBy(System.Linq.Enumerable.OrderBy(list, OrderOf), b => b.m_CreationOrder))
 					UpdateState(mb);
 			}
 		}
@@ -1282,13 +1282,18 @@ namespace UnityEngine
 				Compact();
 		}
 
+		static int OrderOf(MonoBehaviour mb)
+		{
+			return EngineHost.ExecutionOrder.TryGetValue(mb.GetType(), out int order) ? order : 0;
+		}
+
 		static void RunStarts()
 		{
 			for (int round = 0; round < 20; round++)
 			{
 				bool any = false;
 				// The scripts not started yet (a snapshot), in the script execution order, then in creation order.
-				foreach (MonoBehaviour mb in System.Linq.Enumerable.OrderBy(s_Behaviours.FindAll(b => !b.m_Started), b => EngineHost.ExecutionOrder.TryGetValue(b.GetType(), out int order) ? order : 0))
+				foreach (MonoBehaviour mb in System.Linq.Enumerable.OrderBy(s_Behaviours.FindAll(b => !b.m_Started), OrderOf))
 				{
 					if (mb.m_Started || !mb.m_OnEnableCalled || mb.m_Destroyed)
 						continue;

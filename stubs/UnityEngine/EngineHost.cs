@@ -80,8 +80,8 @@ namespace UnityEngine
 			s_LoggedExceptions.Clear();
 		}
 
-		// The project's script execution order: Start runs first on the scripts of a lower number
-		// (0 when not listed), in creation order among equals.
+		// The project's script execution order: Awake and OnEnable of a scene load, and Start, run first
+		// on the scripts of a lower number (0 when not listed), in creation order among equals.
 		public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
 		// Forgets registered scenes, prefabs and assets as well.
