@@ -226,15 +226,21 @@ public class MapTests
 		}
 		Assert.True(Player.gold > gold);
 		gold = Player.gold;
+		List<string> errors = new List<string>();
+		Action<LogType, string> log = (type, text) => { if (type == LogType.Error) errors.Add(text); };
+		EngineHost.OnLog += log;
 		Touch(centre);
 		Touch(centre);
 		EngineHost.RunSeconds(1f);
+		Assert.True(finisher.isDoingFinisherSequence);
+
+		// The mash pays per tap when its time is out (slowed by the kill cam), and its clip ends the
+		// sequence after that; then the reward coins fall and are collected.
+		EngineHost.RunSeconds(20f);
+		EngineHost.OnLog -= log;
+		Assert.Empty(errors);
 		Assert.False(finisher.isDoingFinisherSequence);
 		Assert.Null(GameObject.Find("Blocker(Clone)"));
-
-		// The mash pays per tap when its time is out (slowed by the kill cam), then the reward coins
-		// fall and are collected.
-		EngineHost.RunSeconds(20f);
 		Assert.True(Player.gold >= gold + 2 * 10 + ServerVarsModel.finisherRewardCoins);
 	}
 

@@ -40,7 +40,7 @@ public static partial class Scenes
 		{ WeaponID.Pencil, new[] { typeof(PencilWeaponManager), typeof(PencilWeaponScript), typeof(TrailRenderer) } },
 		{ WeaponID.Shotgun, new[] { typeof(ShotgunWeaponManager), typeof(GunWeaponScript) } },
 		{ WeaponID.SplatoonGun, new[] { typeof(SplatoonGunWeaponManager), typeof(SplatoonGunWeaponScript) } },
-		{ WeaponID.Machete, new[] { typeof(WeaponManager), typeof(MacheteWeaponScript) } },
+		{ WeaponID.Machete, new[] { typeof(WeaponManager), typeof(MacheteWeaponScript), typeof(DraggableObject) } },
 		{ WeaponID.Landmine, new[] { typeof(WeaponManager), typeof(LandmineWeaponScript) } },
 	};
 
@@ -256,14 +256,24 @@ public static partial class Scenes
 				Rigidbody body = go.GetComponent<Rigidbody>();
 				body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 				body.drag = grenade != null ? 10f : 0f;
+				// A melee weapon stays where it is made, for the player to drag it (itself) into the boss.
+				body.useGravity = !(script is MeleeWeaponScript);
+				DraggableObject dragger = go.GetComponent<DraggableObject>();
+				if (dragger != null)
+				{
+					dragger.draggedObject = go;
+				}
 			}, thrownParts.ToArray());
 			Prefab("Prefabs/Weapons/" + id + "WeaponManagerPrefab", go =>
 			{
 				WeaponManager manager = go.GetComponent<WeaponManager>();
 				manager.weaponID = id;
 				manager.weaponPrefab = thrown;
-				manager.autoAim = true;
-				manager.minimumLaunchForce = WeaponLaunchSpeed;
+				if (!(thrown.GetComponent<WeaponScript>() is MeleeWeaponScript))
+				{
+					manager.autoAim = true;
+					manager.minimumLaunchForce = WeaponLaunchSpeed;
+				}
 				GunWeaponManager gun = manager as GunWeaponManager;
 				if (gun != null)
 				{
@@ -336,11 +346,13 @@ public static partial class Scenes
 		// The login panel stays open after Submit until the server answers (it closes itself then).
 		Prefab("Prefabs/HUD/loginPanel", go => go.GetComponent<LoginPanelScript>().pressButtonDestroyPanel = false, typeof(LoginPanelScript));
 		Prefab("Prefabs/HUD/textInputPanel", typeof(TextInputPanelScript));
-		Prefab("Prefabs/HUD/playerInfoPanel", typeof(PlayerInfoPanel));
+		Prefab("Prefabs/HUD/playerInfoPanel", go => BossFilm(go.GetComponent<PlayerInfoPanel>().lwf), typeof(PlayerInfoPanel));
 		Prefab("Prefabs/HUD/inventoryPanel", go => go.GetComponent<InventoryPanel>().inventoryPanelItemPrefab = Prefab("Prefabs/HUD/InventoryPanelItemPrefab", typeof(InventoryPanelItem)), typeof(InventoryPanel));
 		Prefab("Prefabs/HUD/fairyVideoPanel", typeof(FairyVideoPanel));
 		Prefab("Prefabs/HUD/deleteFriendPanel", typeof(DeleteFriendPanelScript));
 		Prefab("Prefabs/HUD/customizationConfirmPanel", typeof(CustomizationConfirmScript));
+		Prefab("Prefabs/HUD/AccountCreationPromptPanel", typeof(AlertPanelScript));
+		Prefab("Prefabs/HUD/NewWeaponsNotificationPanel", typeof(NewWeaponsNotificationPanelScript));
 		Prefab("Prefabs/HUD/bossBattleFailedPanel", typeof(BossBattleFailedPanelScript));
 		Prefab("Prefabs/HUD/MapBuildingPanel", go =>
 		{
@@ -363,7 +375,7 @@ public static partial class Scenes
 		Prefab("Prefabs/HUD/FairyNotification", typeof(FairyNotificationScript));
 		Prefab("Prefabs/HUD/FairyTimerNotification", typeof(FairyTimerNotificationScript));
 		Prefab("Prefabs/HUD/LoadingAnimation", typeof(LoadingAnimationScript));
-		Prefab("Prefabs/HUD/FavouriteListItem", typeof(FavouriteListItemScript));
+		Prefab("Prefabs/HUD/FavouriteListItem", typeof(FavouriteListItemScript), typeof(UIListItemContainer));
 		Prefab("Prefabs/HUD/WeaponPanelRowPrefab", typeof(WeaponPanelRow), typeof(UIListItemContainer));
 		Prefab("Prefabs/HUD/WeaponPanelItemPrefab", go =>
 		{
@@ -453,12 +465,20 @@ public static partial class Scenes
 	/// </summary>
 	public static void Film(LWFSprite sprite, string flagsPath, params string[] clips)
 	{
+		Film(sprite, flagsPath, FilmClipFrames, clips);
+	}
+
+	/// <summary>
+	/// The same, with the last clip lastClipFrames long.
+	/// </summary>
+	public static void Film(LWFSprite sprite, string flagsPath, int lastClipFrames, params string[] clips)
+	{
 		if (Resources.Load(flagsPath, typeof(TextAsset)) == null)
 		{
 			string table = string.Empty;
 			for (int i = 0; i < clips.Length; i++)
 			{
-				table += clips[i] + "," + (1 + i * FilmClipFrames) + "," + FilmClipFrames + "\n";
+				table += clips[i] + "," + (1 + i * FilmClipFrames) + "," + (i == clips.Length - 1 ? lastClipFrames : FilmClipFrames) + "\n";
 			}
 			EngineHost.RegisterAsset(flagsPath, new TextAsset(table));
 		}

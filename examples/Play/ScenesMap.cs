@@ -12,6 +12,10 @@ public static partial class Scenes
 	// the mash.
 	static readonly string[] FinisherClips = { "Scene01", "Scene02", "Wait01", "12", "Mash" };
 
+	// The Mash clip outlasts Stage1's mash input (3 s in FinisherQTEDesign.json, at the LWF stand-in's
+	// 30 frames a second) by one placeholder clip, so the taps are counted before the film ends.
+	const int MashClipFrames = 3 * 30 + FilmClipFrames;
+
 	static void RegisterMapPrefabs()
 	{
 		// Map n holds stages 3n-2 to 3n on its three buildings; the custom boss spot is left out.
@@ -73,9 +77,17 @@ public static partial class Scenes
 		Stage1ThermostatScript dial = thermostat.AddComponent<Stage1ThermostatScript>();
 		dial.toucher = thermostat.GetComponent<TouchableObject>();
 		Wire(dial, 0);
-		GameObject trash = Feature(script, "Feature3TrashCan", new Vector3(-4f, -2f, 0f));
+		// Below left of the boss's head, on the line its paper is thrown along (three up to one across).
+		GameObject trash = Feature(script, "Feature3TrashCan", new Vector3(-1.5f, -4.5f, 0f));
 		Stage1TrashCan trashCan = trash.AddComponent<Stage1TrashCan>();
 		trashCan.touchableObject = trash.GetComponent<TouchableObject>();
+		// The paper balls that fill the can, and the paper it throws, built as the coworkers' items.
+		trashCan.trashBalls = new List<GameObject>();
+		for (int i = 0; i < 3; i++)
+		{
+			trashCan.trashBalls.Add(Child(trash, "TrashBall" + i));
+		}
+		trashCan.paperWeaponPrefab = Prefab("Prefabs/Stage1/Paper", typeof(Rigidbody), typeof(BoxCollider), typeof(Stage1ThrownWeapon));
 		Wire(trashCan, 0);
 	}
 
@@ -100,6 +112,6 @@ public static partial class Scenes
 	{
 		Singleton<StageController>.instance.gotchaBallPrefab = Load("Prefabs/Items/GotchaBall");
 		Singleton<FinisherController>.instance.coinsUIPrefab = Load("Prefabs/Finisher/FinisherCoinUI");
-		Film(Load("Prefabs/Finisher/FinisherLWF").GetComponent<FinisherLWFSprite>(), "LWFSprites/Finisher/Stage1/FinisherLWF/AnimationFlags", FinisherClips);
+		Film(Load("Prefabs/Finisher/FinisherLWF").GetComponent<FinisherLWFSprite>(), "LWFSprites/Finisher/Stage1/FinisherLWF/AnimationFlags", MashClipFrames, FinisherClips);
 	}
 }
