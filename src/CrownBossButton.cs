@@ -56,8 +56,8 @@ public class CrownBossButton : MonoBehaviour
 		}
 		else if (dailyCrownBossReward.crownBossRewardType == CrownBossModel.CrownBossRewardType.WeaponPart)
 		{
-			// None still shows a sprite, the closed gotcha ball; any other reward type leaves the
-			// icon unchanged.
+			// A weapon part shows the closed gotcha ball; any other reward type (JoeBadge) leaves
+			// the icon unchanged.
 			rewardIcon.SetSprite("gotchaBallClosed");
 		}
 	}

@@ -1,8 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Yes/no panel that confirms a customization; the caller sets its texts and button delegates.
+/// Yes/no panel shown when the paint panel is left with an unbought paint previewed: Yes leaves the
+/// paint panel without it, No stays on it.
 /// </summary>
 public class CustomizationConfirmScript : AlertPanelScript
 {
+	protected override void YesButtonHandler()
+	{
+		base.YesButtonHandler();
+		Singleton<HUD>.instance.ForceHideCustomizationPanel();
+	}
 }

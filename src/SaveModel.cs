@@ -220,13 +220,19 @@ public class SaveModel : Singleton<SaveModel>
 		// save is queued.
 		if(!forceSave && saveTimer > 0)
 		{
-			CancelInvoke("Save");
-			Invoke("Save", MIN_SAVE_INTERVAL);
+			CancelInvoke("DeferredSave");
+			Invoke("DeferredSave", MIN_SAVE_INTERVAL);
 		}
 		else if(!Singleton<GameController>.instance.hasCrashBeenFound)
 		{
 			SaveMethod();
 		}
+	}
+
+	// Invoke calls only methods without parameters.
+	void DeferredSave()
+	{
+		Save();
 	}
 
 	void SaveMethod()
