@@ -12,7 +12,7 @@ using UnityEngine;
 ///                      where it is shown if it is an object of the scene that a touch reaches
 ///   hold NAME SECONDS  press that UI item and keep it down for the seconds, then release it
 ///   type NAME TEXT     focus that text input, type the text and end the editing (Return)
-///   text NAME          print the text shown by that object's text mesh
+///   text NAME [N]      print the text shown by the (N-th) object's text mesh
 ///   tap X Y            a touch (mouse press and release) at that screen position
 ///   swipe X1 Y1 X2 Y2  a touch pressed at the first position, moved over a few frames to the second, released
 ///   pause / resume     the application's pause and resume messages
@@ -51,7 +51,7 @@ public static class Program
 				case "hold":
 				case "type":
 				case "text":
-					GameObject target = FindActive(words[1], words[0] == "press" && words.Length > 2 ? int.Parse(words[2]) : 1);
+					GameObject target = FindActive(words[1], (words[0] == "press" || words[0] == "text") && words.Length > 2 ? int.Parse(words[2]) : 1);
 					if (target == null)
 					{
 						Console.WriteLine("no object " + words[1]);
