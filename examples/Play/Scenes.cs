@@ -375,7 +375,7 @@ public static partial class Scenes
 		Prefab("Prefabs/HUD/FairyNotification", typeof(FairyNotificationScript));
 		Prefab("Prefabs/HUD/FairyTimerNotification", typeof(FairyTimerNotificationScript));
 		Prefab("Prefabs/HUD/LoadingAnimation", typeof(LoadingAnimationScript));
-		Prefab("Prefabs/HUD/FavouriteListItem", typeof(FavouriteListItemScript), typeof(UIListItemContainer));
+		Prefab("Prefabs/HUD/FavouriteListItem", go => go.GetComponent<FavouriteListItemScript>().container = go.GetComponent<UIListItemContainer>(), typeof(FavouriteListItemScript), typeof(UIListItemContainer));
 		Prefab("Prefabs/HUD/WeaponPanelRowPrefab", typeof(WeaponPanelRow), typeof(UIListItemContainer));
 		Prefab("Prefabs/HUD/WeaponPanelItemPrefab", go =>
 		{
