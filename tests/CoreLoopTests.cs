@@ -6,9 +6,10 @@ using Xunit;
 
 /// <summary>
 /// A new game's core loop as a player reaches it, through the start's scene and placeholders: the
-/// intro to the boss and the Pencil tutorial, hits for gold with the Pencil and a bought Shotgun,
-/// the boss's death, dropped coins and revival, the heart, the reset button, the ad chance after a
-/// kill and a damaged save that opens from its newest backup; then the kill cam's end.
+/// intro to the boss and the Pencil tutorial, hits for gold with the Pencil, a bought Shotgun and a
+/// Machete dragged into him, the boss's death, dropped coins and revival, the heart, the reset
+/// button, the ad chance after a kill and a damaged save that opens from its newest backup; then
+/// the kill cam's end.
 /// </summary>
 public class CoreLoopTests : IDisposable
 {
@@ -86,15 +87,53 @@ public class CoreLoopTests : IDisposable
 		Assert.Equal(1002, (int)player.gold);
 		Assert.Equal(hp - 1f, boss.currentHP);
 
-		HUD hud = TestScene.Model<HUD>();
-		EngineHost.Press(hud.menuButton.gameObject);
-		EngineHost.Press(hud.weaponsTab.gameObject);
-		EngineHost.Press(hud.weaponsPanel.GetComponent<WeaponPanel>().weaponCategoriesGroup.transform.Find("Category" + (int)WeaponCategory.Gun).gameObject);
-		PressWeapon(WeaponID.Shotgun);
-		EngineHost.RunSeconds(1f);
+		BuyFromTheMenu(WeaponCategory.Gun, WeaponID.Shotgun);
 		Assert.Equal(WeaponID.Shotgun, TestScene.Model<WeaponController>().currentWeaponManager.weaponID);
 		int gold = player.gold;
 		TapBeside(boss);
+		Assert.True(player.gold > gold);
+	}
+
+	/// <summary>
+	/// The menu, its weapons tab and the category's tab, then the weapon's cell: bought and equipped.
+	/// </summary>
+	static void BuyFromTheMenu(WeaponCategory category, WeaponID weapon)
+	{
+		HUD hud = TestScene.Model<HUD>();
+		EngineHost.Press(hud.menuButton.gameObject);
+		EngineHost.Press(hud.weaponsTab.gameObject);
+		EngineHost.Press(hud.weaponsPanel.GetComponent<WeaponPanel>().weaponCategoriesGroup.transform.Find("Category" + (int)category).gameObject);
+		PressWeapon(weapon);
+		EngineHost.RunSeconds(1f);
+	}
+
+	/// <summary>
+	/// The Machete is made where the player taps and stays there; a swipe from it drags it into the
+	/// boss, which hits him for gold.
+	/// </summary>
+	[Fact]
+	public void TheMacheteIsMadeWhereTappedAndASwipeDragsItIntoTheBossForGold()
+	{
+		BossScript boss = PlayIntro();
+		PlayerModel player = TestScene.Model<PlayerModel>();
+		BuyFromTheMenu(WeaponCategory.Melee, WeaponID.Machete);
+		Vector3 at = boss.head.transform.position + new Vector3(-4f, 0f, 0f);
+		Tap(at);
+		EngineHost.RunSeconds(1f);
+		MacheteWeaponScript machete = (MacheteWeaponScript)UnityEngine.Object.FindObjectOfType(typeof(MacheteWeaponScript));
+		Assert.Equal(at.x, machete.transform.position.x, 2);
+		Assert.Equal(at.y, machete.transform.position.y, 2);
+		int gold = player.gold;
+
+		Vector3 from = Camera.main.WorldToScreenPoint(at);
+		Vector3 to = Camera.main.WorldToScreenPoint(boss.head.transform.position + new Vector3(2f, 0f, 0f));
+		for (int frame = 0; frame <= 5; frame++)
+		{
+			EngineHost.SetMouse(Vector3.Lerp(from, to, frame / 5f), true);
+			EngineHost.Step();
+		}
+		EngineHost.SetMouse(to, false);
+		EngineHost.RunSeconds(1f);
 		Assert.True(player.gold > gold);
 	}
 

@@ -418,8 +418,9 @@ public class MapAndSocialTests : IDisposable
 		EngineHost.Run(2);
 		TestScene.Model<PlayerModel>().AddXP(150);
 
-		PressPlayerInfoButton();
+		List<string> errors = TestScene.ErrorsWhile(() => PressPlayerInfoButton());
 
+		Assert.Empty(errors);
 		PlayerInfoPanel panel = Find<PlayerInfoPanel>();
 		Assert.Equal("Lvl 3", panel.levelText.text);
 		Assert.Equal("150/300", panel.xpText.text);
@@ -659,6 +660,34 @@ public class MapAndSocialTests : IDisposable
 
 		ServerSends(BackgroundMessageInTypes.message, Payload("friend_offline", "friend2", null, new Dictionary<string, object>()));
 		Assert.Equal(FriendStatus.Offline, friend.status);
+	}
+
+	/// <summary>
+	/// Without an account the friends button first asks for one: the prompt's OK opens the account
+	/// creation panel. The prompt is shown once; the next press opens that panel at once.
+	/// </summary>
+	[Fact]
+	public void FriendsButton_WithoutAnAccount_PromptsOnce_ItsOkOpensAccountCreation()
+	{
+		ReturningPlayer(3);
+		EngineHost.Run(2);
+		GameObject friendsButton = TestScene.Model<HUD>().multiplayerButton.gameObject;
+
+		EngineHost.Press(friendsButton);
+		EngineHost.Run(1);
+		Assert.True(AlertShown("ACCOUNT_CREATION_PANEL_PROMPT_DESC"));
+		Assert.Null(Find<LoginPanelScript>());
+		EngineHost.Press(Array.Find(All<AlertPanelScript>(), panel => panel.description.text == Localized("ACCOUNT_CREATION_PANEL_PROMPT_DESC")).yesButton.gameObject);
+		EngineHost.Run(30);
+		Assert.False(AlertShown("ACCOUNT_CREATION_PANEL_PROMPT_DESC"));
+		Assert.NotNull(Find<LoginPanelScript>());
+
+		UnityEngine.Object.Destroy(Find<LoginPanelScript>().gameObject);
+		EngineHost.Run(1);
+		EngineHost.Press(friendsButton);
+		EngineHost.Run(1);
+		Assert.False(AlertShown("ACCOUNT_CREATION_PANEL_PROMPT_DESC"));
+		Assert.NotNull(Find<LoginPanelScript>());
 	}
 
 	#endregion

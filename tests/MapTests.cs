@@ -75,12 +75,11 @@ public class MapTests
 		Assert.Equal(StageID.Stage1, TestScene.Model<StageController>().currentStage.stageID);
 
 		// The stage's boss goes with all he was doing (the timer of the line he greeted with).
-		List<string> errors = new List<string>();
-		Action<LogType, string> log = (type, text) => { if (type == LogType.Error) errors.Add(text); };
-		EngineHost.OnLog += log;
-		EngineHost.Press(TestScene.Model<HUD>().mapButton.gameObject);
-		EngineHost.RunSeconds(2f);
-		EngineHost.OnLog -= log;
+		List<string> errors = TestScene.ErrorsWhile(() =>
+		{
+			EngineHost.Press(TestScene.Model<HUD>().mapButton.gameObject);
+			EngineHost.RunSeconds(2f);
+		});
 
 		Assert.Empty(errors);
 		Assert.Equal(GameState.Map, game.currentGameState);
@@ -226,18 +225,17 @@ public class MapTests
 		}
 		Assert.True(Player.gold > gold);
 		gold = Player.gold;
-		List<string> errors = new List<string>();
-		Action<LogType, string> log = (type, text) => { if (type == LogType.Error) errors.Add(text); };
-		EngineHost.OnLog += log;
-		Touch(centre);
-		Touch(centre);
-		EngineHost.RunSeconds(1f);
-		Assert.True(finisher.isDoingFinisherSequence);
+		List<string> errors = TestScene.ErrorsWhile(() =>
+		{
+			Touch(centre);
+			Touch(centre);
+			EngineHost.RunSeconds(1f);
+			Assert.True(finisher.isDoingFinisherSequence);
 
-		// The mash pays per tap when its time is out (slowed by the kill cam), and its clip ends the
-		// sequence after that; then the reward coins fall and are collected.
-		EngineHost.RunSeconds(20f);
-		EngineHost.OnLog -= log;
+			// The mash pays per tap when its time is out (slowed by the kill cam), and its clip ends
+			// the sequence after that; then the reward coins fall and are collected.
+			EngineHost.RunSeconds(20f);
+		});
 		Assert.Empty(errors);
 		Assert.False(finisher.isDoingFinisherSequence);
 		Assert.Null(GameObject.Find("Blocker(Clone)"));
@@ -256,6 +254,37 @@ public class MapTests
 		UnityEngine.Random.InitState(2);
 		Touch(Camera.main.WorldToScreenPoint(thermostat.transform.position));
 		EngineHost.RunSeconds(20f);
+
+		Assert.True(Player.gold > gold);
+	}
+
+	/// <summary>
+	/// Stage1's trash can, shown with its second feature: each release shows one more paper ball, and
+	/// a release on the full can throws them at the boss for gold and empties it.
+	/// </summary>
+	[Fact]
+	public void TrashCan_ReleasesFillIt_TheNextThrowsPaperAtTheBossForGold()
+	{
+		ReturningPlayer(GameState.InGame);
+		TestScene.Model<StageModel>().GetStageInfo(StageID.Stage1).SetUnlockedFeatures(2);
+		TestScene.Model<SaveModel>().Save(true);
+		TestScene.Relaunch();
+		EngineHost.RunSeconds(2f);
+		Stage1TrashCan can = Find<Stage1TrashCan>();
+		Assert.True(can.gameObject.activeInHierarchy);
+		Vector3 at = Camera.main.WorldToScreenPoint(can.transform.position);
+		int gold = Player.gold;
+
+		foreach (GameObject ball in can.trashBalls)
+		{
+			Touch(at);
+			Assert.True(ball.activeSelf);
+		}
+		Assert.Null(Find<Stage1ThrownWeapon>());
+		Touch(at);
+		Assert.All(can.trashBalls, ball => Assert.False(ball.activeSelf));
+		Assert.Equal(can.trashBalls.Count, UnityEngine.Object.FindObjectsOfType(typeof(Stage1ThrownWeapon)).Length);
+		EngineHost.RunSeconds(5f);
 
 		Assert.True(Player.gold > gold);
 	}

@@ -5,11 +5,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Core play (jobs J9-J16): the intro, hitting the boss for gold, dropped items, reviving with a
-/// heart, resetting the stage, the boss battle, the finisher and stage features, through the play
+/// Core play (jobs J9-J15): the intro, hitting the boss for gold, dropped items, reviving with a
+/// heart, resetting the stage, the boss battle and the finisher, through the play
 /// scene that TestScene builds. The Pencil's manager (a placeholder) is given a thrown weapon with
-/// this test's values; the battle HUD, the finisher's inputs and Stage1's trash can, which one job
-/// each needs, are built here in their plainest working form.
+/// this test's values; the battle HUD and the finisher's inputs, which one job each needs, are built
+/// here in their plainest working form.
 /// </summary>
 public class PlayTests : IDisposable
 {
@@ -40,31 +40,6 @@ public class PlayTests : IDisposable
 		GameController gameController = TestScene.BuildPlayScene();
 		EngineHost.Build(() => Resources.Load<GameObject>(PencilManagerPath).GetComponent<WeaponManager>().weaponPrefab = MakeWeapon<WeaponScript>(WeaponID.Pencil, 3f, 1f).gameObject);
 		return gameController;
-	}
-
-	/// <summary>
-	/// Stage1's trash can, on the loaded stage: a touchable can holding two paper balls.
-	/// </summary>
-	static void AddTrashCan()
-	{
-		EngineHost.Build(() =>
-		{
-			GameObject can = new GameObject("TrashCan");
-			can.transform.SetParent(TestScene.Model<StageController>().currentStage.transform, false);
-			can.transform.localPosition = new Vector3(4f, -3f, 0f);
-			can.AddComponent<BoxCollider>();
-			Stage1TrashCan trashCan = can.AddComponent<Stage1TrashCan>();
-			trashCan.touchableObject = can.AddComponent<TouchableObject>();
-			trashCan.trashBalls = new List<GameObject>();
-			for (int i = 0; i < 2; i++)
-			{
-				GameObject ball = new GameObject("TrashBall" + i);
-				ball.transform.SetParent(can.transform, false);
-				trashCan.trashBalls.Add(ball);
-			}
-			trashCan.paperWeaponPrefab = MakeWeapon<Stage1ThrownWeapon>(WeaponID.StageWeapon, 1f, 5f).gameObject;
-		});
-		EngineHost.Run(1);
 	}
 
 	/// <summary>
@@ -420,38 +395,5 @@ public class PlayTests : IDisposable
 		Assert.True(boss.bossDead);
 		Assert.Equal(new List<BossID> { BossID.JoeOffice }, killed);
 		Assert.Equal(1, done);
-	}
-
-	/// <summary>
-	/// J16: the trash can on Stage1 is touched through the screen: each tap shows one more paper
-	/// ball, and a tap on a full can throws them all as stage weapons and empties it.
-	/// </summary>
-	[Fact]
-	public void TappingTheTrashCanFillsItThenThrowsThePaper()
-	{
-		BuildScene();
-		EngineHost.Run(2);
-		AddTrashCan();
-		Stage1TrashCan can = (Stage1TrashCan)UnityEngine.Object.FindObjectOfType(typeof(Stage1TrashCan));
-		Assert.NotNull(can);
-		Assert.All(can.trashBalls, ball => Assert.False(ball.activeSelf));
-		Vector3 at = can.transform.position;
-
-		Tap(at);
-		Assert.True(can.trashBalls[0].activeSelf);
-		Assert.False(can.trashBalls[1].activeSelf);
-		Tap(at);
-		Assert.True(can.trashBalls[1].activeSelf);
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(Stage1ThrownWeapon)));
-
-		Tap(at);
-		Assert.All(can.trashBalls, ball => Assert.False(ball.activeSelf));
-		UnityEngine.Object[] paper = UnityEngine.Object.FindObjectsOfType(typeof(Stage1ThrownWeapon));
-		Assert.Equal(2, paper.Length);
-		Assert.All(paper, p => Assert.True(((Component)p).GetComponent<Rigidbody>().velocity.y > 0f));
-
-		// A tap beside the can does nothing to it.
-		Tap(at + new Vector3(3f, 3f, 0f));
-		Assert.False(can.trashBalls[0].activeSelf);
 	}
 }

@@ -155,6 +155,40 @@ public class ScreensTests
 		Assert.Empty(EngineHost.LoggedExceptions);
 	}
 
+	/// <summary>
+	/// Closing the menu with an unbought paint previewed asks first: No stays on the paint panel,
+	/// Yes leaves it, and the weapon keeps the paint it had.
+	/// </summary>
+	[Fact]
+	public void WeaponPaint_ClosedWithAnUnboughtPaint_AsksFirst_YesLeavesWithoutIt()
+	{
+		OpenMenu();
+		Player.AddXP(100);
+		TestScene.Model<WeaponModel>().SetCustomization(WeaponID.Shotgun, WeaponCustomizationID.None);
+		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Shotgun);
+		EngineHost.Press(Hud.menuButton.gameObject);
+		EngineHost.Press(Hud.weaponCustomizationButton.gameObject);
+		EngineHost.Run(2);
+		WeaponCustomizationPanel paint = Hud.weaponCustomizationPanel;
+		EngineHost.Press(paint.scrollListCategory1.GetComponentsInChildren<WeaponCustomizationPanelListItem>(true)[0].clickAreaButton.gameObject);
+		GameObject closeButton = Hud.menuButton.transform.parent.Find("menuCloseButton").gameObject;
+
+		EngineHost.Press(closeButton);
+		EngineHost.Run(2);
+		EngineHost.Press(Find<CustomizationConfirmScript>().noButton.gameObject);
+		EngineHost.Run(30);
+		Assert.True(Hud.weaponCustomizationPanelShowing);
+		Assert.Null(Find<CustomizationConfirmScript>());
+
+		EngineHost.Press(closeButton);
+		EngineHost.Run(2);
+		EngineHost.Press(Find<CustomizationConfirmScript>().yesButton.gameObject);
+		EngineHost.Run(30);
+		Assert.False(Hud.weaponCustomizationPanelShowing);
+		Assert.Equal(WeaponCustomizationID.None, TestScene.Model<WeaponModel>().GetCustomization(WeaponID.Shotgun));
+		Assert.Empty(EngineHost.LoggedExceptions);
+	}
+
 	[Fact]
 	public void BloodPanel_OpensWithItsSwatches()
 	{

@@ -62,6 +62,21 @@ public class StartupTests
 		Assert.Equal(3, WeaponModel.instance.GetWeaponPartCount(WeaponPartID.JoeBadge));
 	}
 
+	// J2: a save asked for within the interval after the last one is written once it is over.
+	[Fact]
+	public void SaveAndLoad_ASaveAskedForTooSoonIsWrittenAfterTheInterval()
+	{
+		TestScene.BuildPlayScene();
+		EngineHost.Run(2);
+		SaveModel.instance.Save(true);
+		PlayerModel.instance.AddDiamond(7);
+		SaveModel.instance.Save();
+		EngineHost.RunSeconds(4f);
+
+		Relaunch();
+		Assert.Equal(7, (int)PlayerModel.instance.diamonds);
+	}
+
 	// J2: a save whose data was edited no longer matches its hash and loads as a new game.
 	[Fact]
 	public void SaveAndLoad_TamperedSaveLoadsAsNewGame()

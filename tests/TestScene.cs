@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,25 @@ public static class TestScene
 		game.ChangeGameState(state);
 		Model<SaveModel>().Save(true);
 		return Relaunch();
+	}
+
+	/// <summary>
+	/// The errors the engine logs while the action runs.
+	/// </summary>
+	public static List<string> ErrorsWhile(Action action)
+	{
+		List<string> errors = new List<string>();
+		Action<LogType, string> log = (type, text) => { if (type == LogType.Error) errors.Add(text); };
+		EngineHost.OnLog += log;
+		try
+		{
+			action();
+		}
+		finally
+		{
+			EngineHost.OnLog -= log;
+		}
+		return errors;
 	}
 
 	public static T Model<T>() where T : MonoBehaviour

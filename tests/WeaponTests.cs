@@ -241,6 +241,70 @@ public class WeaponTests : IDisposable
 		Assert.Equal(1, weapons.totalAssembleWeaponCount);
 	}
 
+	/// <summary>
+	/// An assembly whose time ran out while the game was closed finishes as the save loads: the
+	/// weapon is unlocked and its timer gone, and the rest of the save loads.
+	/// </summary>
+	[Fact]
+	public void AnAssemblyThatEndedWhileTheGameWasClosedFinishesOnTheNextLaunch()
+	{
+		BuildScene();
+		WeaponModel weapons = WeaponModel.instance;
+		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Gold, 2);
+		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Wood, 2);
+		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Hedge, 1);
+		PlayerModel.instance.AddGold(1000);
+		weapons.AssembleWeapon(WeaponID.SplatoonGun);
+		PlayerModel.instance.AddDiamond(7);
+		// Closed for longer than the assembly's 10 minutes: the game's clock is 11 minutes on.
+		SaveDict clock = new SaveDict();
+		clock.Add("timeOffset", TimeSpan.FromMinutes(11));
+		SecurityModel.instance.LoadSaveDict(clock);
+		SaveModel.instance.Save(true);
+
+		List<string> errors = TestScene.ErrorsWhile(() =>
+		{
+			TestScene.Relaunch();
+			EngineHost.Run(3);
+		});
+
+		Assert.Empty(errors);
+		Assert.Equal(WeaponLevel.Unlocked, WeaponModel.instance.GetWeaponLevel(WeaponID.SplatoonGun));
+		Assert.False(WeaponModel.instance.IsWeaponAssembling(WeaponID.SplatoonGun));
+		Assert.Equal(7, (int)PlayerModel.instance.diamonds);
+	}
+
+	/// <summary>
+	/// The favourite and the recently used weapons come back on the next launch (the weapon queues
+	/// are built before the save is loaded into them), and so does the favourites row, which shows
+	/// once a weapon is owned.
+	/// </summary>
+	[Fact]
+	public void FavouriteAndRecentWeaponsComeBackOnTheNextLaunch()
+	{
+		BuildScene();
+		Tap(OpenWeaponCell(WeaponID.Pencil));
+		Tap(OpenWeaponCell(WeaponID.Machete));
+		SaveModel.instance.Save(true);
+		TestScene.Relaunch();
+		EngineHost.Run(3);
+		Tap(OpenWeaponCell(WeaponID.Pencil));
+		Tap(OpenWeaponCell(WeaponID.Machete));
+		WeaponController.instance.AddFavouriteWeapon(WeaponID.Pencil);
+		SaveModel.instance.Save(true);
+
+		List<string> errors = TestScene.ErrorsWhile(() =>
+		{
+			TestScene.Relaunch();
+			EngineHost.Run(3);
+		});
+
+		Assert.Empty(errors);
+		Assert.Equal(new[] { WeaponID.Pencil }, WeaponController.instance.GetFavouriteWeapons().ToArray());
+		Assert.Equal(new[] { WeaponID.Machete }, WeaponController.instance.GetRecentlyUsedWeapons().ToArray());
+		Assert.Equal(2, HUD.instance.favouritesPanel.scrollList.Count);
+	}
+
 	[Fact]
 	public void InventoryBuysPartsWithDiamondsAndSellsThemForGold()
 	{
