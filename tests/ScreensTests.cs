@@ -126,21 +126,30 @@ public class ScreensTests
 	}
 
 	/// <summary>
+	/// A level-2 player with that many diamonds and the unpainted shotgun equipped opens its paint
+	/// panel from the menu.
+	/// </summary>
+	static WeaponCustomizationPanel OpenShotgunPaint(int diamonds)
+	{
+		OpenMenu();
+		Player.AddXP(100);
+		Player.AddDiamond(diamonds - Player.diamonds);
+		TestScene.Model<WeaponModel>().SetCustomization(WeaponID.Shotgun, WeaponCustomizationID.None);
+		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Shotgun);
+		EngineHost.Press(Hud.menuButton.gameObject);
+		EngineHost.Press(Hud.weaponCustomizationButton.gameObject);
+		EngineHost.Run(2);
+		return Hud.weaponCustomizationPanel;
+	}
+
+	/// <summary>
 	/// The shotgun's preview is loaded and the red paint, a diamond skin from level 2, is paid and
 	/// applied.
 	/// </summary>
 	[Fact]
 	public void WeaponPaint_ADiamondSkinIsPaidAndPainted()
 	{
-		OpenMenu();
-		Player.AddXP(100);
-		Player.AddDiamond(10 - Player.diamonds);
-		TestScene.Model<WeaponModel>().SetCustomization(WeaponID.Shotgun, WeaponCustomizationID.None);
-		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Shotgun);
-		EngineHost.Press(Hud.menuButton.gameObject);
-		EngineHost.Press(Hud.weaponCustomizationButton.gameObject);
-		EngineHost.Run(2);
-		WeaponCustomizationPanel paint = Hud.weaponCustomizationPanel;
+		WeaponCustomizationPanel paint = OpenShotgunPaint(10);
 		WeaponCustomizationWeaponPrefab preview = paint.customizationPrefabTransform.GetComponentInChildren<WeaponCustomizationWeaponPrefab>();
 		Assert.IsNotType<WeaponCustomizationPrefabNone>(preview);
 
@@ -162,14 +171,7 @@ public class ScreensTests
 	[Fact]
 	public void WeaponPaint_ClosedWithAnUnboughtPaint_AsksFirst_YesLeavesWithoutIt()
 	{
-		OpenMenu();
-		Player.AddXP(100);
-		TestScene.Model<WeaponModel>().SetCustomization(WeaponID.Shotgun, WeaponCustomizationID.None);
-		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Shotgun);
-		EngineHost.Press(Hud.menuButton.gameObject);
-		EngineHost.Press(Hud.weaponCustomizationButton.gameObject);
-		EngineHost.Run(2);
-		WeaponCustomizationPanel paint = Hud.weaponCustomizationPanel;
+		WeaponCustomizationPanel paint = OpenShotgunPaint(0);
 		EngineHost.Press(paint.scrollListCategory1.GetComponentsInChildren<WeaponCustomizationPanelListItem>(true)[0].clickAreaButton.gameObject);
 		GameObject closeButton = Hud.menuButton.transform.parent.Find("menuCloseButton").gameObject;
 
