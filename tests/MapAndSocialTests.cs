@@ -161,6 +161,30 @@ public class MapAndSocialTests : IDisposable
 		Assert.Equal(player.LevelUpXP, (int)player.xp);
 	}
 
+	/// <summary>
+	/// A player who reaches level 6 without ever using the reset button is pointed at it: the menu's
+	/// tutorial finds the menu's tabs and, on the weapons tab, tells of the reset button.
+	/// </summary>
+	[Fact]
+	public void LevelSix_ResetButtonNeverUsed_TheOpenedMenuPointsAtIt()
+	{
+		ReturningPlayer(5);
+		EngineHost.Run(2);
+		NarratorMessageInfo resetIntro = TestScene.Model<NarratorModel>().GetNarratorMessageInfo(NarratorMessageID.ResetButtonIntro);
+		PlayerModel player = TestScene.Model<PlayerModel>();
+
+		player.AddXP(player.LevelUpXP - player.xp);
+		EngineHost.Run(2);
+		Assert.Equal(6, (int)player.level);
+		Assert.Empty(EngineHost.LoggedExceptions);
+		EngineHost.Press(Find<LevelUpPanel>().okButton.gameObject);
+		EngineHost.RunSeconds(1f);
+		EngineHost.Press(TestScene.Model<HUD>().menuButton.gameObject);
+		EngineHost.RunSeconds(3f);
+
+		Assert.Contains(resetIntro.GetMessage(), TestScene.Model<HUD>().narrator.bubbleText.text);
+	}
+
 	#endregion
 
 	#region J33 objectives

@@ -138,8 +138,9 @@ public static partial class Scenes
 			toggle.AddComponent<tk2dUIToggleButton>();
 			Child(toggle, "NewIcon");
 		}
-		// The menu's tabs are radio buttons under their group, the weapons tab selected.
-		GameObject tabs = Child(hud.gameObject, "menuTabs");
+		// The menu's tabs are radio buttons under their group, the weapons tab selected; the main
+		// menu's tutorials find the group at "Top/Tabs" (Narrator.cs:1799, :1972).
+		GameObject tabs = Child(Child(hud.mainMenu.gameObject, "Top"), "Tabs");
 		foreach (tk2dUIToggleButton tab in new tk2dUIToggleButton[] { hud.weaponsTab, hud.bossTab, hud.storeTab })
 		{
 			tab.transform.SetParent(tabs.transform, false);
