@@ -230,6 +230,9 @@ public static partial class Scenes
 		foreach (KeyValuePair<WeaponID, Type[]> weapon in WeaponManagers)
 		{
 			WeaponID id = weapon.Key;
+			// A melee weapon stays where it is made (no launch, no gravity), for the player to drag it
+			// (itself) into the boss.
+			bool melee = typeof(MeleeWeaponScript).IsAssignableFrom(weapon.Value[1]);
 			List<Type> thrownParts = new List<Type> { typeof(Rigidbody), typeof(SphereCollider) };
 			thrownParts.AddRange(weapon.Value[1..]);
 			GameObject thrown = Prefab("Prefabs/Weapons/" + id + "Weapon", go =>
@@ -257,8 +260,7 @@ public static partial class Scenes
 				Rigidbody body = go.GetComponent<Rigidbody>();
 				body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 				body.drag = grenade != null ? 10f : 0f;
-				// A melee weapon stays where it is made, for the player to drag it (itself) into the boss.
-				body.useGravity = !(script is MeleeWeaponScript);
+				body.useGravity = !melee;
 				DraggableObject dragger = go.GetComponent<DraggableObject>();
 				if (dragger != null)
 				{
@@ -270,7 +272,7 @@ public static partial class Scenes
 				WeaponManager manager = go.GetComponent<WeaponManager>();
 				manager.weaponID = id;
 				manager.weaponPrefab = thrown;
-				if (!(thrown.GetComponent<WeaponScript>() is MeleeWeaponScript))
+				if (!melee)
 				{
 					manager.autoAim = true;
 					manager.minimumLaunchForce = WeaponLaunchSpeed;
