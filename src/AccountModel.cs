@@ -96,11 +96,15 @@ public class AccountModel: Singleton<AccountModel>, ISavable
         
     public static string GetAdvertisingID()
     {
-        string result = string.Empty;
+        string result = advertisingID;
         Application.RequestAdvertisingIdentifierAsync(
             delegate (string advertisingId, bool trackingEnabled, string errorMsg)
             {
                 result = advertisingId;
+                if (!string.IsNullOrEmpty(advertisingId))
+                {
+                    advertisingID = advertisingId;
+                }
             }
         );
         if (result == null || result.Length <= 4)
