@@ -96,7 +96,10 @@ public class AlertPanelScript : PanelScript
 
     public virtual void ShowSmallCloseButton(bool iShow)
     {
-        smallCloseButton.gameObject.SetActive(iShow);
+        if (smallCloseButton != null)
+        {
+            smallCloseButton.gameObject.SetActive(iShow);
+        }
     }
 
     public virtual void MakePanelNotClosable()
