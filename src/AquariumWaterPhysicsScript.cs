@@ -35,12 +35,12 @@ public class AquariumWaterPhysicsScript : MonoBehaviour
 	protected void OnTriggerEnter( Collider iCollider )
 	{
 		Rigidbody rb = iCollider.GetComponent< Rigidbody >();
-		if( rb != null && iCollider.gameObject.tag != "BodyPart" ) //don't set drag on boss, because its drag is set in HandleBossSpawned
+		if( rb != null && iCollider.gameObject.tag != "BodyPart" && !rigidBodies.Contains( rb ) ) //don't set drag on boss, because its drag is set in HandleBossSpawned
 		{
 			rigidBodies.Add( rb );
 			// Drag is multiplied rather than set, so every body entering the water keeps its
-			// relative drag; with waterDrag 3, a drag of 0.5 becomes 1.5. A body entering twice is
-			// listed and multiplied twice.
+			// relative drag; with waterDrag 3, a drag of 0.5 becomes 1.5. A body already listed is
+			// not listed or multiplied again.
 			rb.drag *= waterDrag;
 			rb.angularDrag *= waterDrag;
 		}
