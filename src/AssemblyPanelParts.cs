@@ -31,7 +31,8 @@ public class AssemblyPanelParts : MonoBehaviour
     }
     public void Initialize(WeaponPart weaponPart)
     {
-        // Subscribes on every Initialize and never unsubscribes.
+        // Subscribes once per row; the handler is removed again in OnDestroy.
+        Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
         Singleton<GameController>.instance.LanguageChangedDelegate += UpdateLanguage;
         weaponPartID = weaponPart.weaponPartID;
         partIcon.SetSprite("weaponPart" + weaponPart.weaponPartID);
@@ -52,5 +53,14 @@ public class AssemblyPanelParts : MonoBehaviour
         var localizationModel = Singleton<LocalizationModel>.instance;
         localizationModel.SetFont(ownedCountText, false);
         ownedCountText.text = localizationModel.GetLocalizedString("OWNED") + " " + OwnedCount;
+    }
+
+    private void OnDestroy()
+    {
+        // The controller may already be gone during scene teardown or on quit.
+        if (Singleton<GameController>.instance != null)
+        {
+            Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
+        }
     }
 }
