@@ -90,9 +90,9 @@ public class BeanSoupWeaponManagerScript : WeaponManager {
             beanPS.SetActive(false);
         }
 
-        // Invoke is scheduled on every touch event while not firable, so several cooldowns may
-        // queue.
-        if (!isFirable) {
+        // Invoke is scheduled once while not firable; further touch events wait for that
+        // cooldown.
+        if (!isFirable && !IsInvoking("CooldownWeapon")) {
             Invoke("CooldownWeapon", coolDownAutoFire[weaponLevel]);
         }
     }
