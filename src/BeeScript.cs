@@ -147,7 +147,7 @@ public class BeeScript : MonoBehaviour
 		
 		//Cap Velocity
 		if (theBody.velocity.magnitude > maxSpeed) {
-			theBody.velocity.Normalize();
+			theBody.velocity = theBody.velocity.normalized;
 			theBody.velocity *= maxSpeed;
 		}
 	}
@@ -191,7 +191,7 @@ public class BeeScript : MonoBehaviour
 		
 		//Cap Velocity
 		if (theBody.velocity.magnitude > maxSpeed) {
-			theBody.velocity.Normalize();
+			theBody.velocity = theBody.velocity.normalized;
 			theBody.velocity *= maxSpeed;
 		}
 	}
