@@ -22,7 +22,7 @@ public class BirdGameButton : MonoBehaviour
 
 	void Start() 
     {
-        // The ticket delegate is never removed in OnDestroy, unlike the video one.
+        // Both delegates are removed again in OnDestroy.
         Singleton<AdsModel>.instance.VideoWatchedDelegate += VideoWatchedHandler;
         Singleton<GameController>.instance.GameTicketUpdatedDelegate += AdjustPlayGameButtonText;
         AdjustPlayGameButtonText((int)Singleton<PlayerModel>.instance.gameTicket);
@@ -32,6 +32,7 @@ public class BirdGameButton : MonoBehaviour
     void OnDestroy()
     {
         Singleton<AdsModel>.instance.VideoWatchedDelegate -= VideoWatchedHandler;
+        Singleton<GameController>.instance.GameTicketUpdatedDelegate -= AdjustPlayGameButtonText;
     }
     #endregion
 
