@@ -16,6 +16,7 @@ public class BitGunWeaponManager : GunWeaponManager {
     /// 999 on every axis marks "no active touch"; the charge shot checks x &lt; 500 to detect it.
     /// </summary>
     private Vector3 lastTouchedPosition = 999 * Vector3.one;
+    private int touchesBegun;
 
     protected override void Awake() {
         base.Awake();
@@ -28,6 +29,7 @@ public class BitGunWeaponManager : GunWeaponManager {
         bool autoFire = false;
 
         if (touchType == TouchType.Began) {
+            touchesBegun++;
             Vector3 touchPosition = position;
             touchPosition.z = 0.0f;
 
@@ -89,9 +91,9 @@ public class BitGunWeaponManager : GunWeaponManager {
             // Charge shots only start with a full magazine: 25% chance at level 0, 50% above.
             if(ammoLeft == 1.0f) {
                 if (Random.value < (weaponLevel == 0 ? 0.25f : 0.5f)) {
-                    StartCoroutine(DoChargeShot());
+                    StartCoroutine(DoChargeShot(touchType == TouchType.Ended ? touchesBegun : -1));
                     // Returns early so the normal shot and cooldown are skipped; DoChargeShot sets
-                    // its own cooldown.
+                    // its own cooldown, and parks the gun after a charge that a released touch began.
                     return;
                 }
             }
@@ -114,7 +116,7 @@ public class BitGunWeaponManager : GunWeaponManager {
         }
     }
 
-    private IEnumerator DoChargeShot() {
+    private IEnumerator DoChargeShot(int parkAfterTouch) {
         float singleChargeTime = 0.15f;
         int charges = 5;
         // Blocks firing for the whole charge plus one auto-fire cooldown, e.g. 5 × 0.15 = 0.75 s
@@ -167,6 +169,15 @@ public class BitGunWeaponManager : GunWeaponManager {
         ammoLeft -= 1;
         if (ammoLeft <= 0 && ammoReloadTimer <= 0.0f) {
             ReloadWeapon();
+        }
+
+        // That touch is over, so the gun leaves the screen as at the end of any touch, unless a
+        // new touch has begun since.
+        if (parkAfterTouch == touchesBegun) {
+            transform.position = ObroVan.POS_OFF_SCREEN;
+            recoilStart = -1.0f;
+            shellCoverStart = -1.0f;
+            lastTouchedPosition = 999 * Vector3.one;
         }
     }
 
