@@ -85,11 +85,12 @@ public class BossBattleController : Singleton<BossBattleController>
 
         while (StageController.instance.currentStage == null) yield return new WaitForSeconds(0.1f);
 
-        // A defeated boss is not fought again; the flag stays set here, so later StartBossBattle
-        // calls are ignored.
+        // A defeated boss is not fought again; the flag is cleared here, so later StartBossBattle
+        // calls can start a battle.
         if (BossModel.instance.GetBossInfo(battleBossID).bossState == BossState.Defeated)
         {
             Debug.LogError("Boss " + battleBossID.ToString() + " already defeated");
+            isDoingBattleSequence = false;
             yield break;
         }
 
