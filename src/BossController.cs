@@ -112,7 +112,7 @@ public class BossController : Singleton<BossController> {
                 // many bosses exist. With the local boss in the dictionary, the second boss gets
                 // (2-2)%3 = Boss0 and the third gets Boss1. The choice is remembered per owner, so
                 // a respawn keeps the same sheet.
-                int position = (allBosses.Count - 2) % 3;
+                int position = (allBosses.Count - (allBosses.ContainsKey(AccountModel.instance.loginName) ? 2 : 1)) % 3;
                 string hw0BossPath = "LWFSprites/Boss" + position + "/";
                 iBossScript.ChangeAllTexturePathsTo(hw0BossPath);
                 ownerSheets[ownerPlayerID] = hw0BossPath;
@@ -366,10 +366,16 @@ public class BossController : Singleton<BossController> {
     }
 
     public void UpdateLocalBossID() {
-        // The local boss may have been registered under an empty owner before login. It is copied
-        // under the login name, and the empty key stays too.
+        // The local boss may have been registered under an empty owner before login. It is moved
+        // under the login name and takes that name as its owner, so lookups by its owner find it.
         if (allBosses.ContainsKey(string.Empty)) {
             allBosses[AccountModel.instance.loginName] = allBosses[string.Empty];
+            if (AccountModel.instance.loginName != string.Empty) {
+                allBosses.Remove(string.Empty);
+                if (allBosses[AccountModel.instance.loginName] != null) {
+                    allBosses[AccountModel.instance.loginName].ownerPlayerID = AccountModel.instance.loginName;
+                }
+            }
         }        
     }
 

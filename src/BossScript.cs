@@ -71,7 +71,7 @@ public class BossScript : MonoBehaviour {
 	private float DEAD_HP;
 	
 	//Accessor
-	public string ownerPlayerID { get; private set; }
+	public string ownerPlayerID { get; set; }
 	public bool bossDead { get; protected set; }
 	public BossInfo currentBossInfo { get; private set; }
 	
