@@ -178,11 +178,11 @@ public class BossLWFSprite : LWFSprite
 
     /// <summary>
     /// Copies the pixels of a freshly built Normal-size sheet into the live texture. The sizes must
-    /// match for SetPixels32. This uses Normal even when size says otherwise.
+    /// match for SetPixels32. This builds the sheet at the size this sprite uses.
     /// </summary>
     private void SetSheet(BossInfo iBossInfo) {
         Texture2D texture = GetComponentInChildren<MeshRenderer>().material.mainTexture as Texture2D;
-        Texture2D apply = (Texture2D)Singleton<BossController>.instance.CreateSheet(iBossInfo, BossSizeLWF.Normal);
+        Texture2D apply = (Texture2D)Singleton<BossController>.instance.CreateSheet(iBossInfo, size);
         Color32[] pixels =  apply.GetPixels32();
         texture.SetPixels32(pixels);
         texture.Apply();
