@@ -719,13 +719,13 @@ public class BossScript : MonoBehaviour {
 			return;
 		}
 		
-		// pinTo is stored even when the pin is refused by stopOtherPin, so a later PinRigSoon
-		// would connect to this body.
-		pinTo = iPinTo;
-		
 		if(stopOtherPin) {
 			return;
 		}
+		
+		// pinTo is stored only once the pin is accepted, so a later PinRigSoon
+		// connects to this body.
+		pinTo = iPinTo;
 		
 		Unpin();
 		if(iStopOtherPins) {
@@ -759,7 +759,8 @@ public class BossScript : MonoBehaviour {
 			Destroy(fj);
 		}
 		else {
-			StopCoroutine("PinSoon");
+			StopCoroutine("PinPosSoon");
+			StopCoroutine("PinRigSoon");
 			StartCoroutine("UnpinSoon");
 		}
 	}
