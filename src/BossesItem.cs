@@ -40,6 +40,15 @@ public class BossesItem: MonoBehaviour {
         GameController.instance.LanguageChangedDelegate -= UpdateLocalization;
     }
 
+    private void OnDestroy()
+    {
+        // The controller may already be gone during scene teardown or on quit.
+        if (GameController.instance != null)
+        {
+            Destroy();
+        }
+    }
+
     /// <summary>
     /// Init the item with necesaary info
     /// </summary>
