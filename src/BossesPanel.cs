@@ -1103,6 +1103,9 @@ public class BossesPanel : Singleton<BossesPanel> {
         BossCustomizationInfo iInfo = bcm.GetCustomizationInfo(iCategaory, iCustomization);
 
         if(iInfo.unlockType == CustomizationUnlockType.Trophy) {
+            if(!isInit) {
+                Init();
+            }
             allItems[iCategaory][iCustomization].ShowNewIcon(true);
         }
     }
