@@ -119,12 +119,17 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
         if (this.CheckCombo())
         {
             this.PerformCurrentFinisher();
+            this.ChooseNewCombo();
         }
     }
 
     private void PerformHammerCombo()
     {
         BoxingGloveWeaponScript boxingGloveWeaponScript = this.CreateBoxingWeapon(this.targetBoss.head.transform.position + Vector3.up * 12f, Quaternion.identity * Quaternion.AngleAxis(180f, Vector3.forward), true);
+        if (boxingGloveWeaponScript == null)
+        {
+            return;
+        }
         Rigidbody component = boxingGloveWeaponScript.GetComponent<Rigidbody>();
         if (component != null)
         {
@@ -148,6 +153,10 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
     private void PerformHookCombo()
     {
         BoxingGloveWeaponScript boxingGloveWeaponScript = this.CreateBoxingWeapon(this.targetBoss.head.transform.position + Vector3.right * 12f, Quaternion.identity * Quaternion.AngleAxis(90f, Vector3.forward), true);
+        if (boxingGloveWeaponScript == null)
+        {
+            return;
+        }
         Rigidbody component = boxingGloveWeaponScript.GetComponent<Rigidbody>();
         if (component != null)
         {
@@ -177,6 +186,10 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
                 f -= 360f;
             }
             BoxingGloveWeaponScript boxingGloveWeaponScript = this.CreateBoxingWeapon(this.targetBoss.head.transform.position + vector, Quaternion.AngleAxis(f, Vector3.forward), true);
+            if (boxingGloveWeaponScript == null)
+            {
+                continue;
+            }
             Rigidbody component = boxingGloveWeaponScript.GetComponent<Rigidbody>();
             if (component != null)
             {
@@ -210,6 +223,10 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
                 num -= 360f;
             }
             BoxingGloveWeaponScript boxingGloveWeaponScript = this.CreateBoxingWeapon(this.targetBoss.head.transform.position + vector, Quaternion.AngleAxis(num, Vector3.forward), true);
+            if (boxingGloveWeaponScript == null)
+            {
+                continue;
+            }
             Rigidbody component = boxingGloveWeaponScript.GetComponent<Rigidbody>();
             if (component != null)
             {
@@ -279,6 +296,10 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
     {
         WeaponScript weaponScript = base.CreateWeapon(spawnPos, rotation);
         BoxingGloveWeaponScript boxingGloveWeaponScript = weaponScript as BoxingGloveWeaponScript;
+        if (boxingGloveWeaponScript == null)
+        {
+            return weaponScript;
+        }
         boxingGloveWeaponScript.SetWeaponManager(this);
         // Facing is derived from spawn rotation: z above 180 degrees counts as a right punch,
         // otherwise left; AddCombo relies on this.
@@ -364,9 +385,13 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
 
     private void LaunchBigGlove(Vector3 position, Quaternion rotation, Vector3 launchDirection)
     {
-        // CreateBoxingWeapon can return null when the cap refuses creation; the next line would
-        // then throw.
+        // CreateBoxingWeapon can return null when the cap refuses creation; nothing is launched
+        // then.
         BoxingGloveWeaponScript boxingGloveWeaponScript = this.CreateBoxingWeapon(position, rotation, true);
+        if (boxingGloveWeaponScript == null)
+        {
+            return;
+        }
         Rigidbody component = boxingGloveWeaponScript.GetComponent<Rigidbody>();
         if (component != null)
         {
@@ -442,9 +467,8 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
             }
             if (this.currentCombo.Count == this.sequences[this.currentSequenceIndex].Count)
             {
-                // On completion a new combo is chosen before the finisher runs, so
-                // PerformCurrentFinisher uses the newly picked index, not the completed one.
-                this.ChooseNewCombo();
+                // On completion the finisher runs for the completed index; AddCombo then chooses
+                // a new combo.
                 return true;
             }
             return false;
