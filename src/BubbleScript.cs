@@ -17,6 +17,7 @@ public class BubbleScript : MonoBehaviour
 	
 	private bool isFadeingOut = false;
 	private bool isFadeingIn  = false;
+	private Coroutine fadeOutRoutine;
 	
 	private float autoHideTimer = 0;
 	
@@ -135,12 +136,14 @@ public class BubbleScript : MonoBehaviour
 	{
 		if(isFadeingIn){ return; }
 		
+		if(fadeOutRoutine != null){ StopCoroutine(fadeOutRoutine); fadeOutRoutine = null; }
 		StartCoroutine(DoFadeInText(iDur));
 	}
 	
 	private IEnumerator DoFadeInText(float iDur)
 	{
 		isShowing = true;
+		autoHideTimer = ObroVan.BOSS_DEFAULT_EXPRESSION_DUR;
 		// Sets the fade-out flag, not fade-in, so a fade-out cannot start until the fade-in ends.
 		isFadeingOut = true;
 		
@@ -187,7 +190,7 @@ public class BubbleScript : MonoBehaviour
 	{
 		if(isFadeingOut){ return; }
 		
-		StartCoroutine(DoFadeOutText(iDur));
+		fadeOutRoutine = StartCoroutine(DoFadeOutText(iDur));
 	}
 	
 	private IEnumerator DoFadeOutText(float iDur)
