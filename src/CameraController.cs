@@ -176,18 +176,22 @@ public class CameraController : Singleton<CameraController> {
 	/// Fades the last created flash from opaque to aValue over aTime seconds.
 	/// </summary>
 	private IEnumerator ReduceTransparency (float aValue, float aTime) {
-
+		tk2dSprite t_screen = whiteScreen;
+		Color t_color = transparencyColor;
 		float t = 0.0f;
 		while (t < 1.0f) {
-				transparencyColor.a = Mathf.Lerp(1f,aValue, t);
-				whiteScreen.color = transparencyColor;
+				t_color.a = Mathf.Lerp(1f,aValue, t);
+				t_screen.color = t_color;
 			
-			if (transparencyColor.a <= 0) {
+			if (t_color.a <= 0) {
 				StopCoroutine("ReduceTransparency");
 				break;
 			}
 			yield return null;
 			t += Time.deltaTime / aTime;
 		}
+		t_color.a = aValue;
+		t_screen.color = t_color;
+		Destroy(t_screen.gameObject);
 	}
 }
