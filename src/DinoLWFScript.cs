@@ -24,7 +24,7 @@ public class DinoLWFScript : MonoBehaviour {
             dinoSpriteBack.QueueAnimation("Idle", LWFAnimationClipType.Loop);
 
             dinoSpriteFront.PlayAnimation(newAnimation, LWFAnimationClipType.PlayOnce);
-            dinoSpriteFront.QueueAnimation("Idle", LWFAnimationClipType.PlayOnce);
+            dinoSpriteFront.QueueAnimation("Idle", LWFAnimationClipType.Loop);
             return true;
         }
         return false;
