@@ -43,6 +43,8 @@ public class DragonHeadScript : StageFeatureScript
 		yield return null;		
 		StopCoroutine("DelayStart");
 
+		CancelInvoke("StartBreathFire");
+
 		// The cycle must cover the away time plus each optional sleep, e.g. timeAway 4 and
 		// timeSleeping 2 with both sleeps give a 8 second repeat.
 		float repeatTime = timeAway;
