@@ -152,6 +152,12 @@ public class DroneWeaponScript : WeaponScript
 
 	public void ShootDown()
 	{
+		// A drone already shot down counts once and keeps its despawn time.
+		if ( shotDown )
+		{
+			return;
+		}
+
 		Singleton<ObjectiveController>.instance.TryAndAddProgress( ObjectiveID.objDroneShot, 1 );
 
 		endTime = Time.time + 5f;
