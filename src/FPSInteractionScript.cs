@@ -36,8 +36,8 @@ public class FPSInteractionScript : MonoBehaviour
 		if (!isActed)
 		{
 			currentHP -= attackValue;
-			// currentHP is never reset when healing, so a healed object breaks again on its very
-			// next hit.
+			// currentHP is reset when healing, so a healed object needs its full hp again to
+			// break.
 			if (currentHP <= 0f)
 			{
 				TriggerInteraction();
@@ -86,6 +86,7 @@ public class FPSInteractionScript : MonoBehaviour
 			yield return null;
 		}
 		// The object can be hit again only after the whole fade has finished.
+		currentHP = hp;
 		isActed = false;
 		spriteColor.a = 1f;
 		if (interactedSprite != null)
