@@ -212,6 +212,7 @@ public class FacebookController : Singleton<FacebookController> {
             }
 
             // No previous check failed, so if we get here, we should have all our required permissions.
+            permissionUpdated = false;
             if (successAction != null)
             {
                 successAction();
@@ -282,9 +283,16 @@ public class FacebookController : Singleton<FacebookController> {
                 // The 120x120 request matches the size GetPlayerSavedImage allocates.
                 WWW url = new WWW("http://graph.facebook.com/" + playerFacebookID + "/picture?width=120&height=120");
                 yield return url;
-                facebookPic = url.texture;
-                // The downloaded picture is saved as PNG so later runs load it from disk.
-                SavePlayerImage(playerFacebookID, facebookPic);
+                if (string.IsNullOrEmpty(url.error))
+                {
+                    facebookPic = url.texture;
+                    // The downloaded picture is saved as PNG so later runs load it from disk.
+                    SavePlayerImage(playerFacebookID, facebookPic);
+                }
+                else if (facebookPic == null)
+                {
+                    yield break;
+                }
             }
 
             facebookTexture.SetActive(true);
