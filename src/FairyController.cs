@@ -70,7 +70,13 @@ public class FairyController : Singleton<FairyController> {
         Singleton<AdsModel>.instance.VideoWatchedDelegate += VideoWatchedHandler;
 	}
     private void Destroy() {
-        Singleton<AdsModel>.instance.VideoWatchedDelegate -= VideoWatchedHandler;
+        // The ads model may already be gone during scene teardown or on quit.
+        if (Singleton<AdsModel>.instance != null) {
+            Singleton<AdsModel>.instance.VideoWatchedDelegate -= VideoWatchedHandler;
+        }
+    }
+    private void OnDestroy() {
+        Destroy();
     }
 
     private void VideoWatchedHandler(AdsModel.VideoTrigger trigger) {
