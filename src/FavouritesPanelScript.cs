@@ -84,7 +84,7 @@ public class FavouritesPanelScript : MonoBehaviour
 		
 		// Try finding the weapon using a cache
         FavouriteListItemScript weaponListItem = null;
-		// On a cache miss a new item is built for every call.
+		// On a cache miss a new item is built and cached.
 		if(weaponListCache.ContainsKey(weapon))
         {
 			weaponListItem = weaponListCache[weapon];
@@ -94,6 +94,7 @@ public class FavouritesPanelScript : MonoBehaviour
 			GameObject prefab = (GameObject) Instantiate(listItemPrefab);
 			weaponListItem = prefab.GetComponent<FavouriteListItemScript>();
 			weaponListItem.Initialize(weapon);
+			weaponListCache[weapon] = weaponListItem;
 		}
 		
 		// Grab the weapon
@@ -146,6 +147,7 @@ public class FavouritesPanelScript : MonoBehaviour
                 if(oldIndex < 0)
                 {        
                     // Inject a new weapon list item
+                    newIndex = Math.Min(newIndex, fullWeaponList.Count);
                     fullWeaponList.Insert(newIndex, weapon);
                     scrollList.InsertItem(weaponListItem.container, newIndex);
                     
@@ -165,6 +167,7 @@ public class FavouritesPanelScript : MonoBehaviour
                 {
                     // Move the weapon to the correct space
                     fullWeaponList.Remove(weapon);
+                    newIndex = Math.Min(newIndex, fullWeaponList.Count);
                     // The model list and the scroll list must stay in the same order, because list
                     // indices are used as scroll indices.
                     fullWeaponList.Insert(newIndex, weapon);
@@ -182,6 +185,11 @@ public class FavouritesPanelScript : MonoBehaviour
                     fullWeaponList.Remove(weapon);
                     scrollList.RemoveItem(oldIndex, true);
                     weaponListCache.Remove(weapon);
+                }
+                else
+                {
+                    weaponListCache.Remove(weapon);
+                    Destroy(weaponListItem.gameObject);
                 }
             }
         }
@@ -207,6 +215,7 @@ public class FavouritesPanelScript : MonoBehaviour
             GameObject prefab = (GameObject) Instantiate(listItemPrefab);
             FavouriteListItemScript listItem = prefab.GetComponent<FavouriteListItemScript>();
             listItem.Initialize(weapon);
+            weaponListCache[weapon] = listItem;
             // Items are added in saved order, which matches fullWeaponList index for index.
             scrollList.AddItem(prefab);
 		}
