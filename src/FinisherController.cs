@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Runs one boss finisher at a time: groups of timed inputs from the "FinisherQTEDesign" sheet are
@@ -590,8 +591,8 @@ public class FinisherController : Singleton<FinisherController>
 	{
 		Vector3 outVector = Vector3.zero;
 		int commaIndex = vectorString.IndexOf(",");
-		float x = float.Parse(vectorString.Substring(0,commaIndex));
-		float y = float.Parse(vectorString.Substring(commaIndex + 1));
+		float x = float.Parse(vectorString.Substring(0,commaIndex), CultureInfo.InvariantCulture);
+		float y = float.Parse(vectorString.Substring(commaIndex + 1), CultureInfo.InvariantCulture);
 		outVector.x = x;
 		outVector.y = y;
 		return outVector;
