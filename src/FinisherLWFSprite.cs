@@ -26,12 +26,18 @@ public class FinisherLWFSprite : LWFSprite
 	}
 	
 	/// <summary>
-	/// Enum.Parse throws on an unknown name instead of returning null, so the None branch is never
-	/// reached.
+	/// Enum.Parse throws on an unknown name instead of returning null, so such names yield None.
 	/// </summary>
 	protected FinisherAnimations GetEnum(string animString)
 	{
-		object returnVal = Enum.Parse(typeof(FinisherAnimations), animString);
+		object returnVal = null;
+		try
+		{
+			returnVal = Enum.Parse(typeof(FinisherAnimations), animString);
+		}
+		catch (ArgumentException)
+		{
+		}
 
 
 		if (returnVal != null)
