@@ -22,9 +22,9 @@ public class FireworksWeaponManagerScript : WeaponManager {
 		cameraHeight = Camera.main.orthographicSize * 2.0f;
 		cameraWidth = Camera.main.aspect * cameraHeight;
 
-		// Bounds size is built as (height, width), so the x extent is the camera height and the y
-		// extent the width.
-		cameraBounds = new Bounds(Camera.main.transform.position, new Vector3(cameraHeight, cameraWidth, 250));
+		// Bounds size is built as (width, height), so the x extent is the camera width and the y
+		// extent the height.
+		cameraBounds = new Bounds(Camera.main.transform.position, new Vector3(cameraWidth, cameraHeight, 250));
 	}
 	
 	public override void TouchAction (TouchableObject touchedObject, int touchIndex, TouchType touchType, Vector3 position) {
@@ -74,11 +74,11 @@ public class FireworksWeaponManagerScript : WeaponManager {
 			}
 			
 			// Steps backwards along the aim in 0.2 units until outside the camera bounds, so the
-			// rocket spawns off screen and flies in. A zero aim vector makes the step zero and
-			// this loop never ends.
+			// rocket spawns off screen and flies in. A zero aim vector makes the step zero, so
+			// the rocket then spawns at the touch position.
 			Vector3 addVector = aimVector.normalized * -0.2f;
 			Vector3 outsideVector = position;
-			while(cameraBounds.Contains(outsideVector))
+			while(addVector != Vector3.zero && cameraBounds.Contains(outsideVector))
 			{
 				outsideVector += addVector;
 			}
