@@ -20,6 +20,11 @@ public class FireworksWeaponScript : WeaponScript
 	private FireworksWeaponManagerScript fireworksManager;
 	public ParticleSystem ps;
 
+	private bool trailDetached;
+	private bool trailLoop;
+	private Vector3 trailLocalPosition;
+	private Quaternion trailLocalRotation;
+
 	// Use this for initialization
 	void Start () {
 
@@ -70,6 +75,16 @@ public class FireworksWeaponScript : WeaponScript
 	public override void InitWeapon (int weaponLevel)
 	{
 		base.InitWeapon(weaponLevel);
+
+		if (trailDetached && ps != null) {
+			ps.transform.parent = transform;
+			ps.transform.localPosition = trailLocalPosition;
+			ps.transform.localRotation = trailLocalRotation;
+			ps.loop = trailLoop;
+			ps.Clear();
+			ps.Play();
+			trailDetached = false;
+		}
 	}	
 
 	private void SetCollideWall() {
@@ -89,6 +104,12 @@ public class FireworksWeaponScript : WeaponScript
 	{
 		// The trail stops looping and is detached so it can fade out on its own after the rocket
 		// goes.
+		if (!trailDetached) {
+			trailLoop = ps.loop;
+			trailLocalPosition = ps.transform.localPosition;
+			trailLocalRotation = ps.transform.localRotation;
+			trailDetached = true;
+		}
 		ps.loop = false;
 		ps.transform.parent = null;
 
