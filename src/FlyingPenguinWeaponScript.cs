@@ -66,9 +66,9 @@ public class FlyingPenguinWeaponScript : WeaponScript {
         }
 
         // Diving state
-        if (currAtkState == ATTACK_STATE.DIVING)
+        if (currAtkState == ATTACK_STATE.DIVING && targetBoss != null)
         {
-            // A null boss at this point throws, since the search may find nothing.
+            // The dive waits until the search has found a boss.
             transform.position = Vector3.MoveTowards(transform.position, targetBoss.head.transform.position, Time.deltaTime * diveSpeed);
 
             // Set x-scale to match movement
@@ -78,8 +78,8 @@ public class FlyingPenguinWeaponScript : WeaponScript {
             }
             else
             {
-                // This constructor leaves z at 0.
-                transform.localScale = new Vector3(-1, 1);
+                // Flip x and keep y and z at 1.
+                transform.localScale = new Vector3(-1, 1, 1);
             }
         }
         // Dive and Return to height state
@@ -133,7 +133,7 @@ public class FlyingPenguinWeaponScript : WeaponScript {
             eyes.SetSprite("FlyingPenguin_normalEyes");
 
             // Rotate to face left/right
-            transform.localScale = (isMovingLeft) ? new Vector3(1, 1, 1) : new Vector3(-1, 1);
+            transform.localScale = (isMovingLeft) ? new Vector3(1, 1, 1) : new Vector3(-1, 1, 1);
             
             
             Invoke("DiveBoss", diveBossInterval);
