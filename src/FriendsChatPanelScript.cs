@@ -216,6 +216,7 @@ public class FriendsChatPanelScript : MonoBehaviour {
 		
 		chatSendButton.gameObject.SetActive(true);
 		partySelected = true;
+		selectedFriend = null;
 		if(chatScrollList != null){
 			chatScrollList.renderCamera = Singleton<HUD>.instance.hudCamera;
 			chatScrollList.ClearList(true);
@@ -380,7 +381,7 @@ public class FriendsChatPanelScript : MonoBehaviour {
 		l.SetFont(trophyText);
 		l.SetFont(mapsText);
 		l.SetFont(weaponsText);
-		l.SetFont(nameText);
+		l.SetFont(deleteText);
 		l.SetFont(sendText);
 		
 		offlineText.text = Singleton<LocalizationModel>.instance.GetLocalizedString("FRIENDS_OFFLINE");
