@@ -140,7 +140,13 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 
 	public static void UpdateFriendsList()
 	{
-		ServerAPI.FriendList(new RequestFinishedDelegate(Singleton<FriendsController>.instance.GetFriendsListSuccessful));
+		ServerAPI.FriendList(delegate(ServerResponse response)
+		{
+			if (response.IsSuccess)
+			{
+				Singleton<FriendsController>.instance.GetFriendsListSuccessful(response);
+			}
+		});
 	}
 
 	private void OnConnectedHelper()
@@ -1311,13 +1317,19 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 		if (friendsInfo != null)
 		{
 			Dictionary<string, object> data = message.GetData<Dictionary<string, object>>();
-			// The "name" field replaces loginName in UpdateFriend. The dictionary key stays the
-			// old name.
+			// The "name" field replaces loginName in UpdateFriend. The dictionary key follows the
+			// new name.
+			string oldLoginName = friendsInfo.loginName;
 			string stringFromDict = TeltaRel.GetStringFromDict("name", data);
 			string stringFromDict2 = TeltaRel.GetStringFromDict("facebook_id", data);
 			string stringFromDict3 = TeltaRel.GetStringFromDict("facebook_name", data);
 			int intFromDict = TeltaRel.GetIntFromDict("boss_trophies", data, 0);
 			friendsInfo.UpdateFriend(stringFromDict, stringFromDict2, stringFromDict3, intFromDict, friendsInfo.status);
+			if (!string.IsNullOrEmpty(friendsInfo.loginName) && friendsInfo.loginName != oldLoginName)
+			{
+				this.friendsDictionary.Remove(oldLoginName);
+				this.friendsDictionary[friendsInfo.loginName] = friendsInfo;
+			}
 			Singleton<FriendsController>.instance.UpdateFriend(friendsInfo);
 		}
 	}
