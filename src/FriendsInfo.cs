@@ -208,6 +208,11 @@ public class FriendsInfo
 											}
 										});
 									}
+									else
+									{
+										Singleton<HUD>.instance.HideLoadingScreen(null);
+										Singleton<FriendsController>.instance.OnCouldNotJoinRoom(activePartyInvite);
+									}
 								});
 						});
 				}
@@ -270,8 +275,8 @@ public class FriendsInfo
 			// not the first word.
 			if (splitName[i].Length > 1 && i == splitNameLength - 1 && i > 0)
 				fixedName += " " + splitName[i].ToCharArray()[0] + ".";
-			else if (i > 0)
-				fixedName += " " + splitName[i];
+			else
+				fixedName += (i > 0 ? " " : "") + splitName[i];
 		}
 		
 		char[] fixedNameCharArray = fixedName.ToCharArray();
@@ -315,10 +320,10 @@ public class FriendsInfo
 				return 1;
 			//3. Friends list next (regardless of whether or not they're online)
 			else if (isFriend && !compareInfo.isFriend)
-				return 1;
+				return -1;
 			//or all the pending friend requests and non-friends at the bottom
 			else if (!isFriend && compareInfo.isFriend)
-				return -1;
+				return 1;
 			//4. Then separated by who are actually playing online
 			else if (status != compareInfo.status)
 			{
