@@ -23,6 +23,8 @@ public class FrogMagicWeaponScript : ProjectileWeaponScript
 		{
             BossScript bossScript = other.GetComponent<BodyPart>().bossScript;
             if (bossScript == null) return;
+            if (!GetComponent<SphereCollider>().enabled) return;
+            GetComponent<SphereCollider>().enabled = false;
             transform.parent = bossScript.body.transform;
             // Eight units toward the camera keeps the spell drawn in front of the boss.
             transform.localPosition = Vector3.zero - Vector3.forward*8;
