@@ -9,6 +9,7 @@ public class GasGrenadeWeaponScript : GrenadeWeaponScript
     private bool emittingGas;
 
     private float gasDamageTimer;
+    private float gasDamageLastStep = -1f;
     private readonly float gasDamageCD = 1;
 
     /// <summary>
@@ -59,7 +60,11 @@ public class GasGrenadeWeaponScript : GrenadeWeaponScript
 
         // One timer for all colliders, so at most one hit per second across everything in the
         // cloud.
-        gasDamageTimer -= Time.deltaTime;
+        if (Time.fixedTime != gasDamageLastStep)
+        {
+            gasDamageLastStep = Time.fixedTime;
+            gasDamageTimer -= Time.deltaTime;
+        }
 
         if (gasDamageTimer <= 0 && collider.gameObject.tag == ObroVan.TAG_BODY_PART)
         {

@@ -31,6 +31,12 @@ namespace UnityEngine
 			get { return s_UnscaledDeltaTime; }
 		}
 
+		// The time of the latest fixed step.
+		public static float fixedTime
+		{
+			get { return s_FixedTime; }
+		}
+
 		public static float fixedDeltaTime
 		{
 			get { return s_FixedDeltaTime; }
