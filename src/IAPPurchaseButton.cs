@@ -60,4 +60,14 @@ public class IAPPurchaseButton : MonoBehaviour {
         Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
     }
 
+    void OnDestroy(){
+        // The controller may already be gone during scene teardown or on quit.
+        if (Singleton<GameController>.instance != null){
+            Destroy();
+        }
+        else {
+            IAPModel.iAPLoadedDelegate -= SetIAPPrice;
+        }
+    }
+
 }
