@@ -47,6 +47,7 @@ public class JellyFishScript : StageFeatureScript
 		yield return null;
 		yield return null;
 		StopCoroutine("DelayStart");
+		CancelInvoke("MoveAcross");
 		// The interval is drawn once, so crossings repeat at a fixed period until reset.
 		InvokeRepeating("MoveAcross", 0, Random.Range(minTimeBetweenMove, maxTimeBetweenMove));
 	}
