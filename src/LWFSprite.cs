@@ -128,6 +128,7 @@ public class LWFSprite : LWFObject
                         framePos = endFrame;
                     }
                     lwf.rootMovie.GotoFrame(framePos);
+                    lwf.rootMovie.Stop();
                     // A paused pose fires no events.
                     currentAnimationClip.eventQueue.Clear();
                 }
@@ -151,7 +152,8 @@ public class LWFSprite : LWFObject
         if (currentAnimationClip != null)
         {
             // check event list
-            while (currentAnimationClip.eventQueue.Count > 0
+            while (currentAnimationClip.clipType != LWFAnimationClipType.DelayStart
+                && currentAnimationClip.eventQueue.Count > 0
                 && currentAnimationClip.eventQueue.Peek().eventStart <= currentFrame)
             {
                 LWFEventInfo info = currentAnimationClip.eventQueue.Dequeue();
