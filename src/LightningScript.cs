@@ -47,10 +47,10 @@ public class LightningScript : MonoBehaviour
 		nodesA = new Vector3[numNodes];
 		nodesB = new Vector3[numNodes];
 		
-		// Uses half the world-space size as the random spread around the box's local center.
+		// Uses half the world-space size as the random spread around the box's world center.
 		boxAX = endBoxA.bounds.size.x/2.0f;
 		boxAY = endBoxA.bounds.size.y/2.0f;
-		boxACenter = endBoxA.center;
+		boxACenter = endBoxA.bounds.center;
 		startPointA = lightningA.gameObject.transform.position;
 		lightningA.SetVertexCount(numNodes);
 		branchA.SetVertexCount(numNodes-2);
@@ -60,7 +60,7 @@ public class LightningScript : MonoBehaviour
 		
 		boxBX = endBoxB.bounds.size.x/2.0f;
 		boxBY = endBoxB.bounds.size.y/2.0f;
-		boxBCenter = endBoxB.center;
+		boxBCenter = endBoxB.bounds.center;
 		startPointB = lightningB.gameObject.transform.position;
 		lightningB.SetVertexCount(numNodes);
 		branchB.SetVertexCount(numNodes-2);
