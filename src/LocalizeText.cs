@@ -25,6 +25,12 @@ public class LocalizeText : MonoBehaviour {
     private void Start() {
         UpdateLanguage(Singleton<LocalizationModel>.instance.currentLanguage);
     }
+    private void OnDestroy() {
+        // The controller may already be gone during scene teardown or on quit.
+        if (Singleton<GameController>.instance != null) {
+            Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
+        }
+    }
     
     private void UpdateLanguage(Language language) {
         StringBuilder stringBuilder = new StringBuilder(Singleton<LocalizationModel>.instance.GetLocalizedString(stringID));
