@@ -123,15 +123,15 @@ public class MainMenu : MonoBehaviour {
 
         if (GameModel.IsIPad()) {
 
-            // Uses the border's boss scale for the category background, not categoryBGScaleBoss.
-            categoryBG.scale = menuBodyBorderScaleBoss;
+            // The boss scale for the category background is the same on both devices.
+            categoryBG.scale = categoryBGScaleBoss;
             menuBodyBorder.scale = menuBodyBorderScaleBossIpad;
             menuBodyFill.dimensions = menuBodyFillDimensionsBossIpad;
             
         }
         else {
 
-            categoryBG.scale = menuBodyBorderScaleBoss;
+            categoryBG.scale = categoryBGScaleBoss;
             menuBodyBorder.scale = menuBodyBorderScaleBoss;
             menuBodyFill.dimensions = menuBodyFillDimensionsBoss;
             
