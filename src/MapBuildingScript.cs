@@ -41,8 +41,9 @@ public class MapBuildingScript : MonoBehaviour {
 			Information.transform.parent = mapButton.gameObject.transform;
 			Information.transform.localPosition = new Vector3(0,-.014f,0);
 			
-			// stageInfo is dereferenced here even though the check above allowed it to be null.
-			TeltaRel.ChangeSprite(stageIconSprite,"StageIcon" + stageInfo.stageID.ToString());
+			// stageInfo may be null here, as the check above allowed.
+			if(stageInfo != null)
+				TeltaRel.ChangeSprite(stageIconSprite,"StageIcon" + stageInfo.stageID.ToString());
 		}
 	}
 
@@ -103,8 +104,8 @@ public class MapBuildingScript : MonoBehaviour {
 	void OnDestroy() {
 		Singleton<GameController>.instance.XPUpdatedDelegate -= this.XPUpdatedHandler;
 		Singleton<WeaponModel>.instance.gotNewWeaponDelegate -= this.GotNewWeaponHandler;
-		// mapBossScripts is null if Start found no stage info, in which case this loop throws.
-		for(int i = 0; i < mapBossScripts.Length; i++) {
+		// mapBossScripts is null if Start found no stage info, in which case this loop is skipped.
+		for(int i = 0; mapBossScripts != null && i < mapBossScripts.Length; i++) {
 			if(mapBossScripts[i] != null) {
 				Destroy(mapBossScripts[i]);
 			}
