@@ -13,7 +13,7 @@ public class Message
         Room = null;
         Type = "default";
         // This format must match the ParseExact pattern in GetTimestamp; change both together.
-        Timestamp = GameController.instance.GetCurrentTimeUTC().ToString("yyyy-MM-ddTHH:mm:ssZ");
+        Timestamp = GameController.instance.GetCurrentTimeUTC().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
         Data = null;
     }
 
@@ -88,12 +88,12 @@ public class Message
 
     public DateTime GetTimestamp()
     {
-        return DateTime.ParseExact(Timestamp, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.CurrentCulture, DateTimeStyles.AdjustToUniversal);
+        return DateTime.ParseExact(Timestamp, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
     }
 
     public void SetTimestampNow()
     {
-        Timestamp = GameController.instance.GetCurrentTimeUTC().ToString("yyyy-MM-ddTHH:mm:ssZ");
+        Timestamp = GameController.instance.GetCurrentTimeUTC().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
     }
 
     public Dictionary<string, object> GetPayload()
