@@ -17,12 +17,11 @@ public class NailGunWeaponManager : GunWeaponManager {
 		WeaponScript weapon = base.FireGun(aimVector, isAutoFire);
 		if (weapon != null) {
 			frame1.SetActive(!frame1.activeSelf);
-			// Reads frame1 after it was toggled, so exactly one frame is shown after a shot; both
-			// are hidden when nothing fired.
+			// Reads frame1 after it was toggled, so exactly one frame is shown after a shot; the
+			// current frame stays shown when nothing fired.
 			frame2.SetActive(!frame1.activeSelf);
 		} else {
-			frame1.SetActive(false);
-			frame2.SetActive(false);
+			frame2.SetActive(!frame1.activeSelf);
 		}
 		return weapon;
 	}
