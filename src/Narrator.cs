@@ -592,7 +592,8 @@ public class Narrator: MonoBehaviour
 			}
 		}
 
-		StartCoroutine(SetTextsEnum(message));
+		StopCoroutine("SetTextsEnum");
+		StartCoroutine("SetTextsEnum", message);
 	}
 
 	IEnumerator SetTextsEnum(string iString)
