@@ -223,10 +223,10 @@ public class ObjectiveModel : Singleton<ObjectiveModel>, ISavable
         {
             Debug.LogError("Bad code, devon add try so game not break");
         }
-        // Unlike the progress lines below, these read the slots without a null check.
-        saveDict["objectiveALoop"] = objectiveA.loop;
-        saveDict["objectiveBLoop"] = objectiveB.loop;
-        saveDict["objectiveCLoop"] = objectiveC.loop;
+        // Like the progress lines below, a null slot saves loop 0.
+        saveDict["objectiveALoop"] = objectiveA == null ? 0 : objectiveA.loop;
+        saveDict["objectiveBLoop"] = objectiveB == null ? 0 : objectiveB.loop;
+        saveDict["objectiveCLoop"] = objectiveC == null ? 0 : objectiveC.loop;
         // A null slot saves progress 0.
         saveDict["progressA"] = objectiveA == null ? 0 : objectiveA.currentProgress;
         saveDict["progressB"] = objectiveB == null ? 0 : objectiveB.currentProgress;
@@ -351,7 +351,7 @@ public class ObjectiveModel : Singleton<ObjectiveModel>, ISavable
             loop++;
         }
         ctr += this.loopableOrder.Count;
-        while(nextIdx >= ctr)
+        while(this.loopableOrder.Count > 0 && nextIdx >= ctr)
         {
             loop++;
             ctr += this.loopableOrder.Count;
