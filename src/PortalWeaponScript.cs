@@ -38,10 +38,13 @@ public class PortalWeaponScript : GunWeaponScript
 
         // Chooses the side opposite the counter's current value, so consecutive portals alternate
         // between 1 and 0.
-        if (portalCounter == 0)
-            portalNum = 1;
-        else
-            portalNum = 0;
+        if (!attacedToWall)
+        {
+            if (portalCounter == 0)
+                portalNum = 1;
+            else
+                portalNum = 0;
+        }
         
         rig = GetComponent<Rigidbody>();
     }
@@ -130,6 +133,7 @@ public class PortalWeaponScript : GunWeaponScript
             portals[portalCounter].DestroyWeapon();
 
         portals[portalCounter] = this;
+        portalNum = portalCounter;
 
         if(onWall)
         {
