@@ -73,7 +73,7 @@ public class RandomCoinScript : MonoBehaviour
 		// array.
 		int area = Random.Range(0, coinAreas.Length);
 		
-		Vector3 shinePoint = coinAreas[area].center;
+		Vector3 shinePoint = coinAreas[area].transform.TransformPoint(coinAreas[area].center);
 		
 		coinAreas[area].enabled = true;
 
