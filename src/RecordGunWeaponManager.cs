@@ -307,6 +307,7 @@ public class RecordGunWeaponManager : WeaponManager {
       }
 
       fadingIn = true;
+      recordMusicSource.UnPause();
     }
     else {
       PlayMusic();
