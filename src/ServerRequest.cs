@@ -28,7 +28,7 @@ public class ServerRequest {
     }
 
     public ServerRequest(string endointPath, HTTPMethods httpMethod) : this(endointPath) {
-        requestMethod = HTTPMethods.Get;
+        requestMethod = httpMethod;
     }
 
     public byte[] rawData { get; private set; }
