@@ -158,7 +158,7 @@ public class ServerResponse {
 
         if (response != null && response.IsSuccess && !string.IsNullOrEmpty(response.DataAsText)) {
             try {
-                auxDic = Json.Decode(response.DataAsText) as Dictionary<string, object>;
+                auxDic = Json.Decode(response.DataAsText) as Dictionary<string, object> ?? new Dictionary<string, object>();
             }
             catch (Exception) {
             }
