@@ -332,10 +332,10 @@ public class ServerVarsModel : Singleton<ServerVarsModel>
 					// System.Enum.Parse accepts numeric string and also enum label
 					variable = (T)System.Enum.Parse (typeof(T), allServerVars [key].ToString ());
 				} else {
-					// Convert.ChangeType parses by the current culture, so a decimal value such as
-					// "0.5" depends on the device locale. Bool values must read "True" or "False"
+					// Convert.ChangeType parses by the invariant culture, so a decimal value such as
+					// "0.5" reads the same on every device locale. Bool values must read "True" or "False"
 					// in any letter case.
-					variable = (T)System.Convert.ChangeType (allServerVars [key], typeof(T));
+					variable = (T)System.Convert.ChangeType (allServerVars [key], typeof(T), System.Globalization.CultureInfo.InvariantCulture);
 				}
 			} catch (Exception e) {
 				// A failed conversion only logs a warning; the default stays in place and loading
