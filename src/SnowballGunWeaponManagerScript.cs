@@ -16,13 +16,24 @@ public class SnowballGunWeaponManagerScript : GunWeaponManager
 
     void Start()
     {
-        // Both HUD handlers are subscribed here and never removed in the code shown.
+        // Both HUD handlers are subscribed here and removed in OnDestroy.
         Singleton<HUD>.instance.menuButton.OnClick += MenuResetBoss;
         Singleton<HUD>.instance.bossTab.OnToggle += BossTabReset;
         totalFrames = wheelSpriteNames.Length;
         frame = 0;
 
         StartCoroutine("AnimateWheel");
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        // The HUD may already be gone during scene teardown or on quit.
+        if (Singleton<HUD>.instance != null)
+        {
+            Singleton<HUD>.instance.menuButton.OnClick -= MenuResetBoss;
+            Singleton<HUD>.instance.bossTab.OnToggle -= BossTabReset;
+        }
     }
 
     IEnumerator AnimateWheel()
