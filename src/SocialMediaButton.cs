@@ -55,6 +55,15 @@ public class SocialMediaButton : MonoBehaviour
 		Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
 	}
 
+	private void OnDestroy()
+	{
+		// The controller may already be gone during scene teardown or on quit.
+		if (Singleton<GameController>.instance != null)
+		{
+			Destroy();
+		}
+	}
+
 	private void CheckCompleted()
 	{
 		// A claimed entry is drawn at half alpha, shows the thank-you text and hides the reward
