@@ -20,6 +20,7 @@ public class SpeakerWeaponScript : WeaponScript
 	public float numOfTunes;
 	private float numOfTunesPlayed;
 	private float playTime;
+	private bool clipPending;
 
 	public float speakerRelaxFraction;
 	public float speakerRelaxTime;
@@ -36,6 +37,7 @@ public class SpeakerWeaponScript : WeaponScript
 		growing = true;
 		growTime = 0;
 		playTime = 0;
+		clipPending = true;
 		 StartCoroutine(ChooseMusicClip());
 		 playingClip = null;
 	}
@@ -82,7 +84,7 @@ public class SpeakerWeaponScript : WeaponScript
 			}
 		} else
 		{
-			if (speaker1.transform.localScale.x > 1)
+			if (!clipPending)
 			{
 				// Clear what is left of particles...
 				if (speakerParticleSystems[0].isPlaying
@@ -116,6 +118,7 @@ public class SpeakerWeaponScript : WeaponScript
 					speakerRelaxFraction = 0;
 					this.transform.localScale = Vector3.one;
 					// When the speakers have cooled down, play another music clip
+					clipPending = true;
 					StartCoroutine(ChooseMusicClip());
 				}
 			}
@@ -140,6 +143,7 @@ public class SpeakerWeaponScript : WeaponScript
 		int clipIndex = Random.Range(0, musicClips.Length);
 		playingClip = AudioController.instance.PlayWeaponSound(musicClips[clipIndex], transform.position);
 		playTime = musicClipLength[clipIndex];
+		clipPending = false;
 	}
 
 	void OnDestroy() {
