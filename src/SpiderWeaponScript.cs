@@ -206,6 +206,10 @@ public class SpiderWeaponScript : WeaponScript {
 		
 		Collider myCollider = this.gameObject.GetComponent<Collider>();
 		
+		if (myCollider != null) {
+			myCollider.isTrigger = false;
+		}
+		
 		gameObject.transform.parent = null;
 		
 		detached = true;
