@@ -29,6 +29,7 @@ public class Stage19CreeperDarkness : StageFeatureScript
 	public Stage19Rain rain;
 
 	private AudioSource creeperSound;
+	private Coroutine waitForNightRoutine;
 
 	public bool isNightSequence { get; private set; }
 
@@ -44,7 +45,7 @@ public class Stage19CreeperDarkness : StageFeatureScript
 
 	void Start ()
 	{
-		StartCoroutine(WaitForNight());
+		waitForNightRoutine = StartCoroutine(WaitForNight());
 		creeperGO.transform.localPosition = creeperOffscreenPositionLeft;
 		creeperSound = AudioController.instance.PlaySound(SoundEnum.HissLoop, creeperGO);
 		creeperSound.loop = true;
@@ -63,9 +64,9 @@ public class Stage19CreeperDarkness : StageFeatureScript
 		// hack: double yield to make sure the delegate finishes
 		yield return null;
 		yield return null;
-		// StopCoroutine is given a new enumerator here, not the running WaitForNight, so the
-		// pending wait still finishes later.
-		StopCoroutine(WaitForNight());
+		// The running WaitForNight is stopped so that only one night cycle runs.
+		if(waitForNightRoutine != null)
+			StopCoroutine(waitForNightRoutine);
 		StartCoroutine(Dusk());
 	}
 
@@ -75,7 +76,7 @@ public class Stage19CreeperDarkness : StageFeatureScript
 
 		// if it's raining, try again
 		if(rain.isRainSequence)
-			StartCoroutine(WaitForNight());
+			waitForNightRoutine = StartCoroutine(WaitForNight());
 		else
 			StartCoroutine(Dusk());
 	}
@@ -232,6 +233,6 @@ public class Stage19CreeperDarkness : StageFeatureScript
 
 		isNightSequence = false;
 		// The next night countdown only starts once dawn has finished.
-		StartCoroutine(WaitForNight());
+		waitForNightRoutine = StartCoroutine(WaitForNight());
 	}
 }
