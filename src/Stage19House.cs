@@ -13,6 +13,7 @@ public class Stage19House : StageFeatureScript
 
 	private bool houseBuilt;
 	private int houseHP = 150;
+	private Coroutine waitBuildHouseRoutine;
 
 	public ParticleSystem dustPS;
 	public ParticleSystem roofSparksPS;
@@ -29,7 +30,7 @@ public class Stage19House : StageFeatureScript
 		// Collider stays off until the last block is shown, so an unbuilt house cannot be touched.
 		houseTouchArea.gameObject.GetComponent<BoxCollider>().enabled = false;
 
-		StartCoroutine(WaitBuildHouse());
+		waitBuildHouseRoutine = StartCoroutine(WaitBuildHouse());
 	}
 
 	void OnDestroy()
@@ -41,7 +42,7 @@ public class Stage19House : StageFeatureScript
 	protected override void OnFeatureUnlocked()
 	{
 		base.OnFeatureUnlocked();
-		StopCoroutine(UnlockHelper());
+		StartCoroutine(UnlockHelper());
 	}
 
 	// unlocked by restore, one frame wait so it can rebuild
@@ -49,7 +50,8 @@ public class Stage19House : StageFeatureScript
 	{
 		yield return null;
 		yield return null;
-		StopCoroutine(WaitBuildHouse());
+		if(waitBuildHouseRoutine != null)
+			StopCoroutine(waitBuildHouseRoutine);
 		StartCoroutine(BuildHouse());
 	}
 	
@@ -152,7 +154,7 @@ public class Stage19House : StageFeatureScript
 		// Cleared before the rebuild is queued so touches during the explosion do no damage.
 		houseBuilt = false;
 
-		StartCoroutine(WaitBuildHouse());
+		waitBuildHouseRoutine = StartCoroutine(WaitBuildHouse());
 	}
 
 	private IEnumerator ExplodeSprite(tk2dSprite sprite, float explodiness)
