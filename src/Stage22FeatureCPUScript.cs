@@ -37,8 +37,11 @@ public class Stage22FeatureCPUScript : StageFeatureScript {
     protected override void OnFeatureUnlocked()
     {
         base.OnFeatureUnlocked();
-        // Cancels the pending idle-timer Heatup so unlocking does not start a second cycle.
+        // Cancels every pending cycle step so unlocking does not start a second cycle.
         CancelInvoke("Heatup");
+        CancelInvoke("Heated");
+        CancelInvoke("Cooldown");
+        CancelInvoke("Idle");
         Heatup();
     }
 
