@@ -100,9 +100,10 @@ public class Stage24BaseAntScript : MonoBehaviour {
 			newCoin.GetComponent<DroppedCoin>().Initialize(transform.position );
 			newCoin.GetComponent<DroppedCoin>().ItemTouched(transform.position );
 			newCoin.transform.localScale = coin.transform.localScale;
+			foreach (Stage24CoinCollect cloned in newCoin.GetComponents<Stage24CoinCollect>())
+				cloned.coinValue = 0;
 
-			// Copies get no coinValue, so their pay-out on destroy adds 0 gold unless the prefab
-			// sets one.
+			// Copies get no coinValue, so their pay-out on destroy adds 0 gold.
 			Stage24CoinCollect fs = newCoin.AddComponent <Stage24CoinCollect>();
 			fs.destroyTime = destroyTime;
 		} else {

@@ -154,6 +154,17 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		public T[] GetComponents<T>()
+		{
+			List<T> result = new List<T>();
+			foreach (Component c in m_Components)
+			{
+				if (c is T)
+					result.Add((T)(object)c);
+			}
+			return result.ToArray();
+		}
+
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);
