@@ -30,10 +30,13 @@ public class Stage26FloatingIslands : StageFeatureScript {
 			this.HoverIsland(this.islands[i]);
 		}
 
-		// Cancels first so that enabling again does not schedule a second shake cycle.
+		// Cancels first so that enabling again does not schedule a second shake cycle. A pending
+		// restore schedules the next shake itself.
 		CancelInvoke("ShakeIsland");
 
-		this.Invoke("ShakeIsland", UnityEngine.Random.Range(islandAttackWaitTimeMin, islandAttackWaitTimeMax));
+		if (!IsInvoking("RestoreAttackedIsland")) {
+			this.Invoke("ShakeIsland", UnityEngine.Random.Range(islandAttackWaitTimeMin, islandAttackWaitTimeMax));
+		}
 	}
 
 	private void HoverIsland(Stage26Script.Stage26FloatingObject island) {
