@@ -72,10 +72,11 @@ public class Stage27CoalChamber : StageFeatureScript
 			return;
 
 		if(collider.CompareTag(ObroVan.TAG_BODY_PART)) {
-			boss = collider.GetComponentInParent<BossScript>();
+			BossScript _boss = collider.GetComponentInParent<BossScript>();
 			// The hold timer only starts if the boss was being dragged as it entered. A boss that
-			// simply falls in is stored but never burned.
-			if(boss != null && boss.isBeingDragged) {
+			// simply falls in is not stored.
+			if(_boss != null && _boss.isBeingDragged) {
+				boss = _boss;
 				holdTimeLeft = holdTime;
 			}
 		}
