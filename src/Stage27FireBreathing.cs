@@ -74,6 +74,9 @@ public class Stage27FireBreathing : StageFeatureScript
 		breathPS.Stop();
 
 		StartEyeFlashing();
+
+		CancelInvoke("StartFireBreath");
+		Invoke("StartFireBreath", breathBreakTime + Random.Range(-breathBreakTimeVariation, breathBreakTimeVariation));
 	}
 
 	void OnTriggerStay(Collider collider) {
