@@ -115,6 +115,8 @@ public class Stage28RightBelt : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		
 
+		LeanTween.cancel(go);
+		Destroy(go);
 		StartCoroutine(PlayLights());
 	}
 
