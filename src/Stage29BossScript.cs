@@ -21,8 +21,12 @@ public class Stage29BossScript : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-		// This runs per frame rather than in FixedUpdate, so the total lift and pull on the head
-		// depend on the frame rate.
+	}
+	
+	// FixedUpdate is called once per physics step
+	void FixedUpdate () {
+		// This runs per physics step, so the total lift and pull on the head
+		// do not depend on the frame rate.
 		head.GetComponent<Rigidbody>().AddForce(Vector3.up * holdForce, ForceMode.Force);
 		// The Acceleration mode makes this extra gravity independent of the head's mass.
 		head.GetComponent<Rigidbody>().AddForce(Vector3.down * gravity, ForceMode.Acceleration);
