@@ -172,7 +172,19 @@ public class StageController : Singleton<StageController>, ISavable
 				Singleton<PanelModel>.instance.CreateConfirmationPanel(delegate(PanelScript panelScript)
 				{
 					Singleton<AssetBundleController>.instance.LoadAssetFromBundle(bundleID, bundleID, new Action<object>(this.LoadStageFromAssetBundle));
-				}, null, null, "dl?", "Download Stage", false);
+				}, delegate(PanelScript panelScript)
+				{
+					if (this.stageLoadedDelegate != null)
+					{
+						this.stageLoadedDelegate(false);
+					}
+				}, delegate(PanelScript panelScript)
+				{
+					if (this.stageLoadedDelegate != null)
+					{
+						this.stageLoadedDelegate(false);
+					}
+				}, "dl?", "Download Stage", false);
 			}
 		}
 		else
@@ -190,6 +202,10 @@ public class StageController : Singleton<StageController>, ISavable
 		if (stagePrefab == null)
 		{
 			Debug.LogError("stage prefab not found");
+			if (this.stageLoadedDelegate != null)
+			{
+				this.stageLoadedDelegate(false);
+			}
 			return;
 		}
 		this.LoadStageFromPrefab((GameObject)stagePrefab);
