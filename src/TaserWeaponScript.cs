@@ -68,7 +68,7 @@ public class TaserWeaponScript : ProjectileWeaponScript
         // rotate along the line between the pieces
         Vector3 diff = ropePiece1.transform.position - ropePiece2.transform.position;
         // Atan2(x, y) gives the angle from the up axis, so the sprite's long axis is its y axis.
-        ropeSprite.transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(diff.x, diff.y) * Mathf.Rad2Deg);
+        ropeSprite.transform.rotation = Quaternion.Euler(0, 0, -Mathf.Atan2(diff.x, diff.y) * Mathf.Rad2Deg);
 
         float distance = Vector3.Magnitude(ropePiece1.transform.position - ropePiece2.transform.position);
         // The y scale equals the gap; for example pieces 2 units apart give a scale of 2, which
