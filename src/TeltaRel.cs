@@ -32,8 +32,8 @@ public static class TeltaRel
 				else if (_parts[i].Substring(0, 1).Equals("\""))
 				{
 					// A piece that starts and ends with a quote is a complete quoted field. A lone
-					// "\"" piece of length 1 counts as complete and makes Substring(1, -1) throw.
-					if (_parts[i].Substring(_parts[i].Length - 1, 1) == "\"")
+					// "\"" piece of length 1 opens a quoted field instead.
+					if (_parts[i].Length > 1 && _parts[i].Substring(_parts[i].Length - 1, 1) == "\"")
 					{
 						_current = _parts[i].Substring(1, _parts[i].Length - 2);
 					}
