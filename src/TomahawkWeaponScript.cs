@@ -96,12 +96,12 @@ public class TomahawkWeaponScript : ProjectileWeaponScript
             
             Quaternion normal;
             BodyPart bodyPart = collision.gameObject.GetComponent<BodyPart>();
-            // Atan2 gives radians but the offsets of 225 and 45 are added as degrees; the two
-            // offsets differ by 270 so the blade lines up with the mirrored sprite.
-            float angle = Mathf.Atan2(collision.contacts[0].normal.y, collision.contacts[0].normal.x);
+            // Atan2 gives radians, converted to degrees and negated because AngleAxis turns about
+            // Vector3.back; the offsets differ by 90 so a hit from either side mirrors the other.
+            float angle = -Mathf.Atan2(collision.contacts[0].normal.y, collision.contacts[0].normal.x) * Mathf.Rad2Deg;
             if(spinDirection == -1)
             {
-                angle -= 225f;
+                angle -= 45f;
             }
             else
             {
