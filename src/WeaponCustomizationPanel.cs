@@ -274,6 +274,7 @@ public class WeaponCustomizationPanel : MonoBehaviour
 		}
 
 		LoadWeaponPrefab(weaponID);
+		startingCustomizationID = currentCustomization;
 	}
 	
 	public void ButtonPressed( WeaponCustomizationID customization )
