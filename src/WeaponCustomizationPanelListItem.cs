@@ -19,8 +19,7 @@ public class WeaponCustomizationPanelListItem : MonoBehaviour
 	
 	public void Initialize( WeaponCustomizationID weaponCustomizationID, WeaponCustomizationPanel ownerPanel )
 	{
-		// Subscribed on every Initialize; the removal is in a method named Destroy, which Unity
-		// does not call, so the subscription is left in place.
+		// Subscribed on every Initialize; the removal is in Destroy, which OnDestroy calls.
 		Singleton<GameController>.instance.LanguageChangedDelegate += LanguageChanged;
 
 		// Children are rescanned before input is wired so the list container knows this row's
@@ -84,6 +83,15 @@ public class WeaponCustomizationPanelListItem : MonoBehaviour
 	public void SetUnlockedStar()
 	{
 		upgradeStar.SetActive( true );
+	}
+
+	void OnDestroy()
+	{
+		// The controller may already be gone during scene teardown or on quit.
+		if (Singleton<GameController>.instance != null)
+		{
+			Destroy();
+		}
 	}
 
 	void Destroy()
