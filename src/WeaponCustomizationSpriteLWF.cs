@@ -34,7 +34,10 @@ public class WeaponCustomizationSpriteLWF : WeaponCustomizationSprite {
 		textureScale = newScale;
 		float xScale = gradientTexX/texture.width;
 		float yScale = gradientTexY/texture.height;
-		mat.SetTextureScale("_MainTex3",new Vector2(textureScale*xScale,textureScale*yScale));
+		if(factory != null) {
+			factory.SetMaterialProperty("_X", textureScale*xScale);
+			factory.SetMaterialProperty("_Y", textureScale*yScale);
+		}
 	}
 	
 	private void SetCustomization() {
