@@ -659,9 +659,9 @@ public class WeaponModel : Singleton<WeaponModel>, ISavable
             TimeSpan tsRemaining = weaponAssemblyTimers[iWeaponID] - GameController.instance.GetCurrentTimeUTC();
             float dRemaining = (float)tsRemaining.TotalMinutes;
             // The cost grows with log10 of the minutes left. For example, with 100 minutes left
-            // and a multiplier of 5 the cost is 2 × 5 = 10. Under one minute the log is negative,
-            // and at zero it is negative infinity.
-            float dCost = (Mathf.Log10(dRemaining)) * ServerVarsModel.speedUpCostMultiplier;
+            // and a multiplier of 5 the cost is 2 × 5 = 10. Under one minute the time left is
+            // treated as one minute, so the cost is zero.
+            float dCost = (Mathf.Log10(Mathf.Max(dRemaining, 1.0f))) * ServerVarsModel.speedUpCostMultiplier;
             int iCost = Mathf.RoundToInt(dCost);
             return iCost;
         }
