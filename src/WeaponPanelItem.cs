@@ -62,8 +62,9 @@ public class WeaponPanelItem : MonoBehaviour {
 		if (weaponLevel == WeaponLevel.Locked)
 		{
 			weaponIcon.color = new Color(0.45f, 0.45f, 0.45f);
-			// assemblyEndTime still holds the previous value here, because SetAssemblyTimer
-			// reloads it only further down.
+			// assemblyEndTime is cleared here; SetAssemblyTimer reloads it further down and
+			// swaps the assembly icon for the timer if an assembly is running.
+			assemblyEndTime = default(DateTime);
 			if (weaponInfo.RequireAssembly && assemblyEndTime == default(DateTime))
 			{
 				lockedIcon.SetActive(false);
