@@ -53,6 +53,11 @@ public class WormScript : MonoBehaviour
 		theTran.position = currentPos;
 	}
 	
+	private void OnDestroy()
+	{
+		Destroy();
+	}
+	
 	private void Destroy()
 	{
 		StopCoroutine("WormLifeCycle");
