@@ -53,8 +53,8 @@ public class AssemblyPanel : MonoBehaviour
 
     void SetWeaponNameAndIcon()
     {
-        // This subscribes again on every open and is never removed, so the handler count grows
-        // with each open.
+        // Subscribes once: the handler of an earlier open is removed first.
+        Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
         Singleton<GameController>.instance.LanguageChangedDelegate += UpdateLanguage;
 		UpdateLanguage(Language.English);
 
