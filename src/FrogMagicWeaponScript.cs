@@ -47,6 +47,17 @@ public class FrogMagicWeaponScript : ProjectileWeaponScript
         gameObject.SetActive(false);
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        // The HUD may already be gone during scene teardown or on quit.
+        if (Singleton<HUD>.instance != null)
+        {
+            Singleton<HUD>.instance.menuButton.OnClick -= MenuResetBoss;
+            Singleton<HUD>.instance.bossTab.OnToggle -= BossTabReset;
+        }
+    }
+
     private void MenuResetBoss() {
         // Menu resets happen only while the boss tab is on.
         if (Singleton<HUD>.instance.bossTab.IsOn) {
