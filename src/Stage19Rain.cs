@@ -37,6 +37,7 @@ public class Stage19Rain : StageFeatureScript
 	/// Created once on the first darken and reused; Clear only mutes it.
 	/// </summary>
 	private AudioSource rainSound;
+	private Coroutine waitForRainRoutine;
 
 	private float maxRainEmission = 50.0f;
 
@@ -51,7 +52,7 @@ public class Stage19Rain : StageFeatureScript
 		rainPS.Stop();
 		// Emission starts at zero so the darken ramp begins from no rain.
 		rainPS.emissionRate = 0.0f;
-		StartCoroutine(WaitForRain());
+		waitForRainRoutine = StartCoroutine(WaitForRain());
 	}
 
 	private IEnumerator WaitForRain()
@@ -63,7 +64,7 @@ public class Stage19Rain : StageFeatureScript
 		{
 			// At night the whole wait restarts instead of running rain, so rain never overlaps
 			// night.
-			StartCoroutine(WaitForRain());
+			waitForRainRoutine = StartCoroutine(WaitForRain());
 		}
 		else
 		{
@@ -74,7 +75,7 @@ public class Stage19Rain : StageFeatureScript
 	protected override void OnFeatureUnlocked()
 	{
 		base.OnFeatureUnlocked();
-		StopCoroutine(UnlockHelper());
+		StartCoroutine(UnlockHelper());
 	}
 
 	// unlocked by restore, one frame wait so it can rebuild
@@ -82,12 +83,13 @@ public class Stage19Rain : StageFeatureScript
 	{
 		yield return null;
 		yield return null;
-		StopCoroutine(WaitForRain());
+		if(waitForRainRoutine != null)
+			StopCoroutine(waitForRainRoutine);
 
 		// wait if it's night
 		if (darkness.isNightSequence)
 		{
-			StartCoroutine(WaitForRain());
+			waitForRainRoutine = StartCoroutine(WaitForRain());
 		}
 		else
 		{
@@ -243,7 +245,7 @@ public class Stage19Rain : StageFeatureScript
 
 		// Cleared before the next wait so other features see the rain ended.
 		isRainSequence = false;
-		StartCoroutine(WaitForRain());
+		waitForRainRoutine = StartCoroutine(WaitForRain());
 	}
 
 	public GameObject rainDropPrefab;
