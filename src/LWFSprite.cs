@@ -626,9 +626,9 @@ public class LWFSprite : LWFObject
 
             string[] values = TeltaRel.ParseRow(s);
             int frame = Convert.ToInt32(values[0]);
-            float xPos = (float)Convert.ToDouble(values[1]);
-            float yPos = (float)Convert.ToDouble(values[2]);
-            float radRot = (float)Convert.ToDouble(values[3]);
+            float xPos = (float)Convert.ToDouble(values[1], System.Globalization.CultureInfo.InvariantCulture);
+            float yPos = (float)Convert.ToDouble(values[2], System.Globalization.CultureInfo.InvariantCulture);
+            float radRot = (float)Convert.ToDouble(values[3], System.Globalization.CultureInfo.InvariantCulture);
 
             trackedItemPositions[frame] = new Vector3(xPos, yPos, 0);
             // Stored as a Z rotation in degrees.
