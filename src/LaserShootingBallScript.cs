@@ -31,6 +31,10 @@ public class LaserShootingBallScript : MonoBehaviour {
 		discoSound.volume = discoSoundVolume;
 	}
 
+	void OnDestroy() {
+		Destroy();
+	}
+
 	private void Destroy() {
 		if (discoSound != null) {
 			Destroy (discoSound);
