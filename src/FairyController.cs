@@ -336,7 +336,7 @@ public class FairyController : Singleton<FairyController> {
         	else {
         		currentFairyAdPanelScript.ForceRewardSoon();
                 // The small close button is hidden while the video runs.
-                currentFairyAdPanelScript.smallCloseButton.gameObject.SetActive(false);
+                currentFairyAdPanelScript.ShowSmallCloseButton(false);
         		Singleton<AdsModel>.instance.ShowRewardedVideo(AdsModel.VideoTrigger.Fairy);
         	}
         }
