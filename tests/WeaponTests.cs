@@ -275,6 +275,30 @@ public class WeaponTests : IDisposable
 	}
 
 	/// <summary>
+	/// In an assembly's last minute the speed-up finishes the weapon for nothing: the log of the
+	/// minutes left is negative there, and must not turn into diamonds given.
+	/// </summary>
+	[Fact]
+	public void SpeedingUpAnAssemblyInItsLastMinuteIsFreeAndGivesNoDiamonds()
+	{
+		BuildScene();
+		WeaponModel weapons = WeaponModel.instance;
+		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Gold, 2);
+		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Wood, 2);
+		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Hedge, 1);
+		PlayerModel.instance.AddGold(1000);
+		weapons.AssembleWeapon(WeaponID.SplatoonGun);
+		SaveDict clock = new SaveDict();
+		clock.Add("timeOffset", TimeSpan.FromSeconds(570));
+		SecurityModel.instance.LoadSaveDict(clock);
+
+		Tap(OpenWeaponCell(WeaponID.SplatoonGun));
+		EngineHost.Press(Find<AssemblyPanel>().speedupButton.gameObject);
+		Assert.Equal(0, (int)PlayerModel.instance.diamonds);
+		Assert.Equal(WeaponLevel.Unlocked, weapons.GetWeaponLevel(WeaponID.SplatoonGun));
+	}
+
+	/// <summary>
 	/// The favourite and the recently used weapons come back on the next launch (the weapon queues
 	/// are built before the save is loaded into them), and so does the favourites row, which shows
 	/// once a weapon is owned.
