@@ -174,6 +174,11 @@ public class MapTests
 		Assert.Equal(2, TestScene.Model<StageModel>().GetStageInfo(StageID.Stage1).unlockedFeatures);
 		Assert.True(GameObject.Find("Feature3TrashCan").activeInHierarchy);
 		Assert.False(TestScene.Model<BossBattleController>().isDoingBattleSequence);
+
+		// The beaten boss is not fought again, and that refusal leaves the next battle free to start.
+		TestScene.Model<BossBattleController>().StartBossBattle(boss, BossID.LennieSecurity);
+		EngineHost.RunSeconds(1f);
+		Assert.False(TestScene.Model<BossBattleController>().isDoingBattleSequence);
 	}
 
 	[Fact]
