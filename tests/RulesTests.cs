@@ -47,6 +47,8 @@ public class RulesTests
 		string[] fields = TeltaRel.ParseRow("a,\"b,c,d\",,\"e\",f");
 		Assert.Equal(250, fields.Length);
 		Assert.Equal(new[] { "a", "b,c,d", "", "e", "f", null }, fields[..6]);
+		// A quoted field that begins with a comma leaves a lone quote piece, which opens the field.
+		Assert.Equal(new[] { "a", ", b", "c" }, TeltaRel.ParseRow("a,\", b\",c")[..3]);
 
 		string[] full = TeltaRel.ParseRow("x" + new string(',', 249).Replace(",", ",x"));
 		Assert.Equal("x", full[249]);
