@@ -91,7 +91,7 @@ public class AirStrikeWeaponScript : WeaponScript
     
     protected override void OnCollisionEnter(Collision collision)
     {
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART)
         {            
             float forceAmount = collision.relativeVelocity.sqrMagnitude;
             // Only hits at least as fast as collisionBossVelocitySqr count; both sides of the test

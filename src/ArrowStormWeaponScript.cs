@@ -18,7 +18,7 @@ public class ArrowStormWeaponScript : ProjectileWeaponScript
 	{
 		// The arrow starts as a trigger so it can fall through walls. Once it leaves one, it turns
 		// solid, so the next wall it hits stops it.
-		if(iCollider.tag == ObroVan.TAG_WALL)
+		if(iCollider.tag == GameConstants.TAG_WALL)
         {
             arrowCol.isTrigger = false;
         }   

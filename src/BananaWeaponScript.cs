@@ -61,7 +61,7 @@ public class BananaWeaponScript : ProjectileWeaponScript {
     /// bump does nothing.
     /// </summary>
     protected override void OnCollisionEnter(Collision collision) {
-        if(collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+        if(collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 
             if(collision.relativeVelocity.sqrMagnitude < collisionBossVelocitySqr) {
                 return;
@@ -70,7 +70,7 @@ public class BananaWeaponScript : ProjectileWeaponScript {
             BodyPart bodyPart = collision.collider.GetComponent<BodyPart>();
 
             AttackBoss(bodyPart, collision.contacts[0].point, collision.contacts[0].normal);
-        } else if (collision.gameObject.tag == ObroVan.TAG_WALL) {
+        } else if (collision.gameObject.tag == GameConstants.TAG_WALL) {
             if (collision.relativeVelocity.sqrMagnitude < collisionWallVelocitySqr) {
                 return;
             }

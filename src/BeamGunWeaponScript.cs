@@ -30,7 +30,7 @@ public class BeamGunWeaponScript : WeaponScript {
     }
 
     protected virtual void OnTriggerEnter(Collider collider) {
-        if (collider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttack) {
+        if (collider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttack) {
             BodyPart hitBodyPart = collider.GetComponent<BodyPart>();
             Vector3 position = collider.transform.position;
 

@@ -15,7 +15,7 @@ public class BeamScript : MonoBehaviour {
 
 	public void OnTriggerStay(Collider iCollider){
 		if(canTeleport){
-			if(iCollider.tag == ObroVan.TAG_BODY_PART){
+			if(iCollider.tag == GameConstants.TAG_BODY_PART){
 				// This runs only while at least one tank is free; otherwise the boss is left alone
 				// in the beam.
 				if(!glassContainer.showBoss || !glassContainer2.showBoss){

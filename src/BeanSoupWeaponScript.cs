@@ -40,7 +40,7 @@ public class BeanSoupWeaponScript : WeaponScript {
             Ray ray = new Ray(manager.transform.position, manager.transform.up);
             // Send raycast along the facing direction
             if (Physics.Raycast(ray, out hit)) {
-                if (hit.collider.tag == ObroVan.TAG_BODY_PART) {
+                if (hit.collider.tag == GameConstants.TAG_BODY_PART) {
                     BodyPart bodyPart = hit.collider.GetComponent<BodyPart>();
                     AttackBoss(bodyPart, hit.point);
                     bodyPart.AddForce(Random.insideUnitCircle * 1000f, ForceMode.Impulse);

@@ -37,7 +37,7 @@ public class BeeHiveWeaponScript : MeleeWeaponScript {
     protected override void OnCollisionEnter(Collision collision) {
         // Bees spawn at most once per beeCreateCooldown seconds, measured from the last spawn,
         // however many contacts occur.
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART && Time.time - lastBeeCreateTime > beeCreateCooldown) {
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART && Time.time - lastBeeCreateTime > beeCreateCooldown) {
             lastBeeCreateTime = Time.time;
             CreateBee();
         }

@@ -75,7 +75,7 @@ public class BeeScript : MonoBehaviour
 	/// start position to wait for the next Spawn.
 	/// </summary>
 	public void OnTriggerEnter(Collider iCollider) {
-		if (iCollider.CompareTag(ObroVan.TAG_BODY_PART)) {
+		if (iCollider.CompareTag(GameConstants.TAG_BODY_PART)) {
 			gameObject.SetActive(false);
 			state = BeeState.Waiting;
 			

@@ -67,7 +67,7 @@ public class BeeWeaponScript : HomingWeaponScript {
     }
 
     protected override void OnCollisionEnter(Collision collision) {
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
             base.OnCollisionEnter(collision);
             // After a hit the bee stops homing, falls under gravity and is removed 3 seconds
             // later.

@@ -167,7 +167,7 @@ public class BigJoeController : MonoBehaviour {
 			// mask 16384.
 			RaycastHit[] hits = Physics.SphereCastAll(punchAttackPos.position, attackRadius, Vector3.forward, Mathf.Infinity, 16384);
 			foreach(RaycastHit hit in hits){
-				if(hit.collider.tag.Equals(ObroVan.TAG_BODY_PART)){
+				if(hit.collider.tag.Equals(GameConstants.TAG_BODY_PART)){
 					BodyPart bodyPart = hit.collider.gameObject.GetComponent<BodyPart>();
 					bodyPart.bossScript.AttackBoss(3f, 0f, WoundID.Bruise, WeaponID.None, bodyPart, BossActionStateID.Ouch);
 					break;

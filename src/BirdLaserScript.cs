@@ -36,14 +36,14 @@ public class BirdLaserScript : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        if(collider.tag.Equals(ObroVan.TAG_BODY_PART))
+        if(collider.tag.Equals(GameConstants.TAG_BODY_PART))
         {
             Singleton<BossController>.instance.GetLocalBoss().AttackBoss(bossDamageAmount, 0, WoundID.Burn, WeaponID.None, collider.GetComponent<BodyPart>(), BossActionStateID.Ouch);
 
             if(explosionPsPrefab!=null) Instantiate(explosionPsPrefab, transform.position, Quaternion.identity); // instantiate particle system
             Destroy(gameObject);
         }
-        else if(collider.tag.Equals(ObroVan.TAG_WALL))
+        else if(collider.tag.Equals(GameConstants.TAG_WALL))
         {
             if(explosionPsPrefab!=null) Instantiate(explosionPsPrefab, transform.position, Quaternion.identity); // instantiate particle system
             Destroy(gameObject);

@@ -108,7 +108,7 @@ public class BitGunWeaponManager : GunWeaponManager {
         lastTouchedPosition = position;
 
         if(touchType == TouchType.Ended) {
-            transform.position = ObroVan.POS_OFF_SCREEN;
+            transform.position = GameConstants.POS_OFF_SCREEN;
             recoilStart = -1.0f;
             shellCoverStart = -1.0f;
 
@@ -174,7 +174,7 @@ public class BitGunWeaponManager : GunWeaponManager {
         // That touch is over, so the gun leaves the screen as at the end of any touch, unless a
         // new touch has begun since.
         if (parkAfterTouch == touchesBegun) {
-            transform.position = ObroVan.POS_OFF_SCREEN;
+            transform.position = GameConstants.POS_OFF_SCREEN;
             recoilStart = -1.0f;
             shellCoverStart = -1.0f;
             lastTouchedPosition = 999 * Vector3.one;

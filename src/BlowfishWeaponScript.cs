@@ -160,7 +160,7 @@ public class BlowfishWeaponScript : WeaponScript {
     }
 
     protected override void OnCollisionEnter(Collision collision) {
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART && !hasPopped) {
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART && !hasPopped) {
             Vector3 lv = collision.relativeVelocity;
 
             // Slow touches are ignored entirely, so no damage or attachment occurs.
@@ -172,7 +172,7 @@ public class BlowfishWeaponScript : WeaponScript {
 
             AttackBoss(bp, collision.contacts [0].point);
 
-        } else if (collision.gameObject.tag == ObroVan.TAG_WALL) {
+        } else if (collision.gameObject.tag == GameConstants.TAG_WALL) {
             if (collision.relativeVelocity.sqrMagnitude < this.collisionWallVelocitySqr) {
                 return;
             }

@@ -68,7 +68,7 @@ public abstract class BodyPart : MonoBehaviour {
 
     public DraggableObject draggableObject { get; private set; }
 
-    protected GameObject[] currentWounds = new GameObject[ObroVan.WOUND_ID_COUNT];
+    protected GameObject[] currentWounds = new GameObject[GameConstants.WOUND_ID_COUNT];
 
     public bool isRegularBoss = true;
 
@@ -190,7 +190,7 @@ public abstract class BodyPart : MonoBehaviour {
 
     private void OnCollisionEnter(Collision collision)
     {
-        if (collision.gameObject.tag.Equals(ObroVan.TAG_WALL))
+        if (collision.gameObject.tag.Equals(GameConstants.TAG_WALL))
         {
             // Only impacts at or above the boss's wallDamageVelocity hurt it, and the boss can
             // further limit how often this happens through CanHitWall.
@@ -255,7 +255,7 @@ public abstract class BodyPart : MonoBehaviour {
                 woundGO.transform.parent = spritesContainer.transform;
                 woundGO.transform.localScale = new Vector3(1, 1, 1);
                 woundGO.transform.rotation = transform.rotation;
-                woundGO.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+                woundGO.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 
                 currentWounds[(int)woundID] = woundGO;
             }

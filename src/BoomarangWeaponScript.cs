@@ -68,7 +68,7 @@ public class BoomarangWeaponScript : ProjectileWeaponScript
 
     protected void OnTriggerEnter(Collider iCollider)
     {
-        if (iCollider.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if (iCollider.gameObject.tag == GameConstants.TAG_BODY_PART)
         {
             BodyPart component = iCollider.GetComponent<BodyPart>();
             Vector3 position = base.transform.position;

@@ -635,28 +635,28 @@ public class BossController : Singleton<BossController> {
             Color32[] colorPixels = texture.GetPixels32();
 
             if (isColored) {
-                Color nosePartColor = ObroVan.NOSE_COLOR_WHITE;
+                Color nosePartColor = GameConstants.NOSE_COLOR_WHITE;
                 switch(iSkin) {                    
                     case SkinID.Dark:
-                        nosePartColor = ObroVan.NOSE_COLOR_DARK;
+                        nosePartColor = GameConstants.NOSE_COLOR_DARK;
                         break;
                     case SkinID.Frankenstein:
-                        nosePartColor = ObroVan.NOSE_COLOR_FRANKENSTEIN;
+                        nosePartColor = GameConstants.NOSE_COLOR_FRANKENSTEIN;
                         break;
                     case SkinID.Pale:
-                        nosePartColor = ObroVan.NOSE_COLOR_PALE;
+                        nosePartColor = GameConstants.NOSE_COLOR_PALE;
                         break;
                     case SkinID.Purple:
-                        nosePartColor = ObroVan.NOSE_COLOR_PURPLE;
+                        nosePartColor = GameConstants.NOSE_COLOR_PURPLE;
                         break;
                     case SkinID.Robot:
-                        nosePartColor = ObroVan.NOSE_COLOR_ROBOT;
+                        nosePartColor = GameConstants.NOSE_COLOR_ROBOT;
                         break;
                     case SkinID.Tan:
-                        nosePartColor = ObroVan.NOSE_COLOR_TAN;
+                        nosePartColor = GameConstants.NOSE_COLOR_TAN;
                         break;
                     case SkinID.Yellow:
-                        nosePartColor = ObroVan.NOSE_COLOR_YELLOW;
+                        nosePartColor = GameConstants.NOSE_COLOR_YELLOW;
                         break;                    
                 }
                 for (int j = 0; j < colorPixels.Length; j++) {

@@ -77,7 +77,7 @@ public class BossScript : MonoBehaviour {
 	
 	public BodyPart RandomBodyPart {
 		get {
-			return allBodyParts[Random.Range(0, ObroVan.BODY_PART_TYPE_COUNT)];
+			return allBodyParts[Random.Range(0, GameConstants.BODY_PART_TYPE_COUNT)];
 		}
 	}
 	
@@ -128,7 +128,7 @@ public class BossScript : MonoBehaviour {
 		// The order of allBodyParts must match the BodyPartType numbering, because GetBodyPart and
 		// the other lookups index it with (int)type. allBodyPartsOrigRot uses the same indices,
 		// and CrushBoss restores rotations from it.
-		allBodyParts = new BodyPart[ObroVan.BODY_PART_TYPE_COUNT];
+		allBodyParts = new BodyPart[GameConstants.BODY_PART_TYPE_COUNT];
 		allBodyParts[0] = head;
 		allBodyParts[1] = body;
 		allBodyParts[2] = leftHand;
@@ -136,7 +136,7 @@ public class BossScript : MonoBehaviour {
 		allBodyParts[4] = leftFoot;
 		allBodyParts[5] = rightFoot;
 		
-		allBodyPartsOrigRot = new Vector3[ObroVan.BODY_PART_TYPE_COUNT];
+		allBodyPartsOrigRot = new Vector3[GameConstants.BODY_PART_TYPE_COUNT];
 		allBodyPartsOrigRot[0] = head.transform.localEulerAngles;
 		allBodyPartsOrigRot[1] = body.transform.localEulerAngles;
 		allBodyPartsOrigRot[2] = leftHand.transform.localEulerAngles;
@@ -153,7 +153,7 @@ public class BossScript : MonoBehaviour {
 		
 		// The head has no rip helper, so this array holds one slot fewer, and its order differs
 		// from allBodyParts.
-		bodyPartRipHelpers = new RipHelperScriptLWF[ObroVan.BODY_PART_TYPE_COUNT - 1];
+		bodyPartRipHelpers = new RipHelperScriptLWF[GameConstants.BODY_PART_TYPE_COUNT - 1];
 		bodyPartRipHelpers[0] = body.GetRipHelperLWF();
 		bodyPartRipHelpers[1] = leftHand.GetRipHelperLWF();
 		bodyPartRipHelpers[2] = rightHand.GetRipHelperLWF();
@@ -1174,7 +1174,7 @@ public class BossScript : MonoBehaviour {
 	
 	private IEnumerator HealContinuously() {
 		float updatesPerSecond = 10f;
-		float healPerLoop = (ObroVan.BOSS_HEAL_SPEED_PER_SECOND)/updatesPerSecond;
+		float healPerLoop = (GameConstants.BOSS_HEAL_SPEED_PER_SECOND)/updatesPerSecond;
 		
 		while(true) {
 			BossBattleHealByAmount(healPerLoop);
@@ -1724,7 +1724,7 @@ public class BossScript : MonoBehaviour {
 		tk2dSprite rightHandShocked = ((GameObject)GameObject.Instantiate(bossShockHandPrefab)).GetComponent<tk2dSprite>();
 		tk2dSprite leftFootShocked = ((GameObject)GameObject.Instantiate(bossShockFootPrefab)).GetComponent<tk2dSprite>();
 		tk2dSprite rightFootShocked = ((GameObject)GameObject.Instantiate(bossShockFootPrefab)).GetComponent<tk2dSprite>();
-		tk2dSprite[] allShockedSprite = new tk2dSprite[ObroVan.BODY_PART_TYPE_COUNT];
+		tk2dSprite[] allShockedSprite = new tk2dSprite[GameConstants.BODY_PART_TYPE_COUNT];
 		
 		allShockedSprite[((int)BodyPartType.Head)] = headShocked;
 		allShockedSprite[((int)BodyPartType.Body)] = bodyShocked;

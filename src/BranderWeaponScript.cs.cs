@@ -102,7 +102,7 @@ public class BranderWeaponScript : TouchHoldWeaponScript {
 				AudioController.instance.PlaySound(sizzlingEndSound, null, 1f );
 			if(boss != null && remainPrefabs.Length > 0){
 				Vector3 wallPosition = anchorTransform.position;
-				wallPosition.z = ObroVan.WOUND_Z;
+				wallPosition.z = GameConstants.WOUND_Z;
 				GameObject remainPS = StageController.instance.CreateManagedPS(remainPrefabs[0], wallPosition, Quaternion.identity);
 				BranderRemainScript remainScript = remainPS.GetComponent<BranderRemainScript>();
 				remainPS.transform.parent = boss.head.transform ;

@@ -143,7 +143,7 @@ public class BubbleScript : MonoBehaviour
 	private IEnumerator DoFadeInText(float iDur)
 	{
 		isShowing = true;
-		autoHideTimer = ObroVan.BOSS_DEFAULT_EXPRESSION_DUR;
+		autoHideTimer = GameConstants.BOSS_DEFAULT_EXPRESSION_DUR;
 		// Sets the fade-out flag, not fade-in, so a fade-out cannot start until the fade-in ends.
 		isFadeingOut = true;
 		
@@ -227,7 +227,7 @@ public class BubbleScript : MonoBehaviour
 		GetComponent<Collider>().enabled = false;
 		
 		// Timer reset here, so the next showing gets the full auto-hide time.
-		autoHideTimer = ObroVan.BOSS_DEFAULT_EXPRESSION_DUR;
+		autoHideTimer = GameConstants.BOSS_DEFAULT_EXPRESSION_DUR;
 		isFadeingOut = false;
 		isShowing = false;
 	}

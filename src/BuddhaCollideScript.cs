@@ -8,7 +8,7 @@ public class BuddhaCollideScript : MonoBehaviour {
 	bool collided = false;
 	
 	protected virtual void OnTriggerEnter(Collider collider){
-		if(collider.tag == ObroVan.TAG_BODY_PART){
+		if(collider.tag == GameConstants.TAG_BODY_PART){
 			// Only the first body part touched starts an attack, so one statue spawns one attack
 			// sequence.
 			if(!collided){

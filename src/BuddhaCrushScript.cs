@@ -5,7 +5,7 @@ public class BuddhaCrushScript : MonoBehaviour {
 	public bool hasCollided = false;
 
 	protected virtual void OnTriggerEnter(Collider collider){
-		if(collider.tag == ObroVan.TAG_BODY_PART){
+		if(collider.tag == GameConstants.TAG_BODY_PART){
 			// Crushes only once. BuddhaWeaponScript also sets this flag when the statue lands on
 			// the floor, so a statue that is leaving no longer crushes.
 			if(!hasCollided){

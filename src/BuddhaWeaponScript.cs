@@ -52,10 +52,10 @@ public class BuddhaWeaponScript : WeaponScript {
 	
 	protected virtual void OnTriggerEnter(Collider collider){
 		Vector3 newPosition = collider.transform.position;
-		if(collider.tag == ObroVan.TAG_WALL){
+		if(collider.tag == GameConstants.TAG_WALL){
 			CollideWall(collider, newPosition);
 		}
-		else if(collider.tag == ObroVan.TAG_BODY_PART){
+		else if(collider.tag == GameConstants.TAG_BODY_PART){
 		}
 	}
 	

@@ -50,7 +50,7 @@ public class C4WeaponManagerScript : WeaponManager {
 					if(touchedObject != null){
 						// Bombs tapped onto a body part are parented to it at half scale so they
 						// move with the ragdoll.
-						if(touchedObject.gameObject.tag == ObroVan.TAG_BODY_PART){
+						if(touchedObject.gameObject.tag == GameConstants.TAG_BODY_PART){
 							c4Weapon.transform.SetParent(touchedObject.transform);
 							c4Weapon.transform.localScale = new Vector3(0.5f,0.5f, 1);
 						}

@@ -60,7 +60,7 @@ public class CaltropsWeaponScript : WeaponScript {
 	}
 	
 	protected override void OnCollisionEnter(Collision collision){
-		if(collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if(collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			Vector3 relativeVelocity = collision.relativeVelocity;
 			// Slow contacts are ignored, so resting or sliding does not count as a hit.
 			if(relativeVelocity.sqrMagnitude < collisionBossVelocitySqr){
@@ -69,7 +69,7 @@ public class CaltropsWeaponScript : WeaponScript {
 			BodyPart bodyPart = collision.collider.GetComponent<BodyPart>();
 			AttackBoss(bodyPart, collision.contacts[0].point);
 		}
-		else if(collision.gameObject.tag == ObroVan.TAG_WALL) {
+		else if(collision.gameObject.tag == GameConstants.TAG_WALL) {
 			Vector3 relativeVelocity = collision.relativeVelocity;
 			if(relativeVelocity.sqrMagnitude < collisionWallVelocitySqr){
 				return;

@@ -91,7 +91,7 @@ public class ChainsawWeaponScript : HeldWeaponScript {
 	protected virtual void OnCollisionStay(Collision collision)
 	{
         if ( 
-            collision.gameObject.tag == ObroVan.TAG_BODY_PART &&
+            collision.gameObject.tag == GameConstants.TAG_BODY_PART &&
 			collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr && 
             hitCoolDown <= 0)
         {

@@ -26,11 +26,11 @@ public class ChatListItemScript : MonoBehaviour
 		instance.SetFont(containerText);
 		if (message.sender != Singleton<AccountModel>.instance.loginName)
 		{
-			messageString = ObroVan.COLOR_YELLOW_HEX;
+			messageString = GameConstants.COLOR_YELLOW_HEX;
 		}
 		else
 		{
-			messageString = ObroVan.COLOR_TEAL_HEX;
+			messageString = GameConstants.COLOR_TEAL_HEX;
 		}
 		// The sender color marks our own messages teal and others yellow; the text after the name
 		// is always white.

@@ -187,7 +187,7 @@ public class CloudSwordSmallScript : MonoBehaviour
 	
 	void OnTriggerEnter(Collider iCollider){
 		// canHitBoss is cleared on the first hit so one pass through a trigger deals damage once.
-		if (canHitBoss && iCollider.tag == ObroVan.TAG_BODY_PART){
+		if (canHitBoss && iCollider.tag == GameConstants.TAG_BODY_PART){
 			canHitBoss = false;
 			AudioController.instance.PlaySound(SoundEnum.Slash4);
 			

@@ -16,7 +16,7 @@ public class CloudSwordStickScript : MonoBehaviour
 	}
 	
 	void OnTriggerEnter(Collider iCollider){
-		if (iCollider.tag == ObroVan.TAG_WALL){
+		if (iCollider.tag == GameConstants.TAG_WALL){
 			// Only walls below y = 0, taken as the ground, pin the sword upright and enable
 			// dragging.
 			if (iCollider.gameObject.transform.position.y < 0){

@@ -270,7 +270,7 @@ public class CloudWeaponScript : WeaponScript
 	
 	private void OnTriggerStay(Collider collider)
 	{
-		if (damageTimer <= 0 && collider.gameObject.tag == ObroVan.TAG_BODY_PART){
+		if (damageTimer <= 0 && collider.gameObject.tag == GameConstants.TAG_BODY_PART){
 			
 			BodyPart bodyPart;
 			// Caches the BodyPart per collider to avoid a GetComponent on every stay frame.

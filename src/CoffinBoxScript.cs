@@ -109,7 +109,7 @@ public class CoffinBoxScript : MonoBehaviour
 	
 	public void OnTriggerEnter(Collider iCollider)
 	{
-		if(iCollider.CompareTag(ObroVan.TAG_BODY_PART))
+		if(iCollider.CompareTag(GameConstants.TAG_BODY_PART))
 		{
 			boss = iCollider.GetComponentInParent<BossScript>();
 			
@@ -124,7 +124,7 @@ public class CoffinBoxScript : MonoBehaviour
 	
 	public void OnTriggerStay(Collider iCollider)
 	{
-		if(currentHoldTimer > 0.0f && iCollider.CompareTag(ObroVan.TAG_BODY_PART))
+		if(currentHoldTimer > 0.0f && iCollider.CompareTag(GameConstants.TAG_BODY_PART))
 		{
 			currentHoldTimer -= Time.deltaTime;
 			

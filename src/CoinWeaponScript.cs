@@ -45,7 +45,7 @@ public class CoinWeaponScript : WeaponScript
 	override protected void OnCollisionEnter(Collision collision)
 	{
 		base.OnCollisionEnter(collision);
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART || collision.gameObject.tag == ObroVan.TAG_WALL)
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART || collision.gameObject.tag == GameConstants.TAG_WALL)
         {
             hasCollided = true;
         }

@@ -37,7 +37,7 @@ public class CornBombWeaponScript : MeleeWeaponScript {
 	
 	override protected void OnCollisionEnter(Collision collision)
 	{
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			Vector3 rv = collision.relativeVelocity;
 			// Only hits fast enough count; each hit is then limited per boss owner by HitBoss's
@@ -51,7 +51,7 @@ public class CornBombWeaponScript : MeleeWeaponScript {
 				HitBoss(bodyPart);
 			}
 		}
-		else if (collision.gameObject.tag == ObroVan.TAG_WALL) {
+		else if (collision.gameObject.tag == GameConstants.TAG_WALL) {
 			Vector3 rv = collision.relativeVelocity;
 			if (rv.sqrMagnitude >= collisionWallVelocitySqr)
 			{

@@ -41,7 +41,7 @@ public class CrossbowWeaponManager : GunWeaponManager
 		oldClipT.rotation = clipT.rotation;
 		// The clip model stays attached and is parked off screen while the copy made above plays
 		// the ejected clip.
-		clipT.position = ObroVan.POS_OFF_SCREEN; //Hide new one off screen
+		clipT.position = GameConstants.POS_OFF_SCREEN; //Hide new one off screen
 		// At a reload time of 1 second the copy stays in place for 0.1 s, then falls, and the clip
 		// returns at 0.6 s.
 		yield return new WaitForSeconds(reloadTime[weaponLevel] * 0.1f);

@@ -18,7 +18,7 @@ public class DKBarrelsWeaponScript : WeaponScript
 
 	void OnTriggerEnter( Collider collider )
 	{
-		if ( collider.gameObject.tag == ObroVan.TAG_BODY_PART && canCollide )
+		if ( collider.gameObject.tag == GameConstants.TAG_BODY_PART && canCollide )
 		{
 			// Only the first body-part hit counts; canCollide is never reset here.
 			canCollide = false;

@@ -165,7 +165,7 @@ public class DanglingSpiderWeaponScript : WeaponScript
     void OnTriggerEnter(Collider collidedObject) {
         // Only a head hit while dropping attaches; after the drop, any body-part contact starts
         // the swing once.
-        if (collidedObject.gameObject.tag == ObroVan.TAG_BODY_PART && dropping) {
+        if (collidedObject.gameObject.tag == GameConstants.TAG_BODY_PART && dropping) {
             BodyPart collidedBodyPart = collidedObject.GetComponent<BodyPart>();
             if (!isAttached && collidedBodyPart.bodyPartType.Equals(BodyPartType.Head)) {
             	AttachSpider(collidedBodyPart);
@@ -175,7 +175,7 @@ public class DanglingSpiderWeaponScript : WeaponScript
             	hasCollided = true;
             }
         }
-		else if (collidedObject.gameObject.tag == ObroVan.TAG_BODY_PART && !isSwinging)
+		else if (collidedObject.gameObject.tag == GameConstants.TAG_BODY_PART && !isSwinging)
         { 
 			// Every 0.01 s the spider turns 0.05 degrees around the dangling point, and the
 			// direction flips each second.

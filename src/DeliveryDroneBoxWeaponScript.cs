@@ -11,7 +11,7 @@ public class DeliveryDroneBoxWeaponScript : WeaponScript
 		// After the package opens, all collisions are ignored until the box is recycled.
 		if(canCollide){
 			// Opens only while the player drags it onto the boss; other hits take the base path.
-			if(collision.gameObject.tag == ObroVan.TAG_BODY_PART && isBeingDragged){
+			if(collision.gameObject.tag == GameConstants.TAG_BODY_PART && isBeingDragged){
 				OpenPacakge();
 			}else{
 				base.OnCollisionEnter(collision);

@@ -19,7 +19,7 @@ public class DiarrheaGunPuddleScript: MonoBehaviour {
 	}
 
 	private void OnTriggerEnter(Collider collider) {
-		if(collider.tag.Equals(ObroVan.TAG_BODY_PART)){
+		if(collider.tag.Equals(GameConstants.TAG_BODY_PART)){
 			Vector3 splatPos = this.transform.position;
 			// Splat sits at the puddle's height under the touching part, nudged toward the camera.
 			splatPos.x = collider.transform.position.x;

@@ -104,7 +104,7 @@ public class DiarrheaGunWeaponManager : GunWeaponManager
 		
 		if(touchType == TouchType.Ended){
 			// Parked off screen and recoil/shell animation flags cleared until the next touch.
-			transform.position = ObroVan.POS_OFF_SCREEN;
+			transform.position = GameConstants.POS_OFF_SCREEN;
 			recoilStart = -1;
 			shellCoverStart = -1;
 		}

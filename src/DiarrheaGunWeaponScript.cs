@@ -10,7 +10,7 @@ public class DiarrheaGunWeaponScript : WeaponScript
 		// A hidden sprite marks the extra projectile from the manager: it only makes puddles,
 		// never attacks.
 		bool canDestroyWallScript = sprite.gameObject.GetComponent<Renderer>().enabled;
-		if (collision.collider.tag.Equals(ObroVan.TAG_WALL) && !canDestroyWallScript)
+		if (collision.collider.tag.Equals(GameConstants.TAG_WALL) && !canDestroyWallScript)
 		{
 			WallScript wallScript = collision.collider.GetComponent<WallScript>();
 

@@ -35,7 +35,7 @@ public class DinoRunFeatureScript : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider collider) {
-        if (collider.gameObject.tag == ObroVan.TAG_BODY_PART) {
+        if (collider.gameObject.tag == GameConstants.TAG_BODY_PART) {
             BodyPart bp = collider.GetComponent<BodyPart>();
             if (bp != null) {
                 if (bp.bossScript != null) {

@@ -51,7 +51,7 @@ public class DiscBlasterWeaponScript : WeaponScript
 		Debug.Log("Tag: " + collision.gameObject.tag + ", first boss hit: " + firstBossHit);
 		// The first boss contact bounces like a wall; any later boss contact attacks, explodes and
 		// ends the disc.
-		if(collision.gameObject.tag == ObroVan.TAG_BODY_PART && !firstBossHit)
+		if(collision.gameObject.tag == GameConstants.TAG_BODY_PART && !firstBossHit)
 		{
 			AttackBoss(collision.gameObject.GetComponent<BodyPart>(), transform.position);
 			DoExplosion();
@@ -63,7 +63,7 @@ public class DiscBlasterWeaponScript : WeaponScript
 			DoExplosion();
 			bounces++;
             // First boss contact still damages but the disc keeps bouncing.
-            if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+            if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
                 firstBossHit = false;
 
 				AttackBoss(collision.gameObject.GetComponent<BodyPart>(), transform.position);

@@ -7,7 +7,7 @@ public class DragonBulletScript : MonoBehaviour
 	void OnTriggerEnter(Collider iCollider )
 	{
 		// Only boss body parts take burn damage; the bullet survives hits on anything else.
-		if(iCollider.tag == ObroVan.TAG_BODY_PART)
+		if(iCollider.tag == GameConstants.TAG_BODY_PART)
 		{
 			BossScript boss = iCollider.GetComponentInParent<BossScript>();
 			BodyPart bodyPart = iCollider.GetComponent<BodyPart>();

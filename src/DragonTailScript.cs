@@ -124,7 +124,7 @@ public class DragonTailScript : StageFeatureScript
 
 	void OnTriggerStay(Collider iCollider )
 	{
-		if(canHit && iCollider.tag == ObroVan.TAG_BODY_PART)
+		if(canHit && iCollider.tag == GameConstants.TAG_BODY_PART)
 		{
 			BodyPart bodyPart = iCollider.GetComponent<BodyPart>();
 			BossScript boss = iCollider.GetComponentInParent<BossScript>();

@@ -34,7 +34,7 @@ public class DrillWeaponScript : HeldWeaponScript
 	{
 		// Attaches to at most one body part at a time; canAttach stays false until the drill is
 		// released or the drill-in finishes.
-		if ( iCollider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttach && currentFixedJoint == null )
+		if ( iCollider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttach && currentFixedJoint == null )
 		{
 			canAttach = false;
 			currentFixedJoint = joint.AddComponent<FixedJoint>();

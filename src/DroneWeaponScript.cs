@@ -42,7 +42,7 @@ public class DroneWeaponScript : WeaponScript
 		endPos = startPos;
 		// Mirroring x is only symmetric while the camera sits at x = 0.
 		endPos.x = endPos.x * -1f;
-		package = (GameObject)GameObject.Instantiate( allPackages[Random.Range( 0, allPackages.Length )], ObroVan.POS_OFF_SCREEN, Quaternion.identity );
+		package = (GameObject)GameObject.Instantiate( allPackages[Random.Range( 0, allPackages.Length )], GameConstants.POS_OFF_SCREEN, Quaternion.identity );
 		AttachPackage( package );
 		transform.position = startPos;
 

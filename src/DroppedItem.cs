@@ -142,7 +142,7 @@ public class DroppedItem : MonoBehaviour
 		forceCollectTimer = forceCollectTime;
 		collecting = false;
 
-		transform.position = new Vector3(startingPosition.x, startingPosition.y, ObroVan.DROPPED_ITEM_Z);
+		transform.position = new Vector3(startingPosition.x, startingPosition.y, GameConstants.DROPPED_ITEM_Z);
 
 		if (rigidBody != null)
 		{

@@ -175,7 +175,7 @@ public class DubstepGunWeaponManagerScript : GunWeaponManager
 		{
 			// Any release hides the gun off-screen and clears the recoil and shell timers.
 			bowSqueeWubWubWub = true;
-			transform.position = ObroVan.POS_OFF_SCREEN;
+			transform.position = GameConstants.POS_OFF_SCREEN;
 			recoilStart = -1f;
 			shellCoverStart = -1f;
 		}

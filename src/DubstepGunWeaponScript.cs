@@ -6,7 +6,7 @@ public class DubstepGunWeaponScript : GunWeaponScript
 	protected override void OnCollisionEnter( Collision iCollision )
 	{
 		base.OnCollisionEnter( iCollision );
-		if ( iCollision.gameObject.tag == ObroVan.TAG_BODY_PART )
+		if ( iCollision.gameObject.tag == GameConstants.TAG_BODY_PART )
 		{
 			BossScript boss = Singleton<BossController>.instance.GetLocalBoss();
 			if ( boss != null )
@@ -14,7 +14,7 @@ public class DubstepGunWeaponScript : GunWeaponScript
 
 			}
 		}
-		else if ( iCollision.gameObject.tag == ObroVan.TAG_WALL && Random.value > 0.6f )
+		else if ( iCollision.gameObject.tag == GameConstants.TAG_WALL && Random.value > 0.6f )
 		{
 			BossScript boss = Singleton<BossController>.instance.GetLocalBoss();
 			// Sometimes, about 40% of wall hits, redirects the bullet toward the boss head.

@@ -331,7 +331,7 @@ public class ExplodingWhaleWeaponScript : LWFWeaponScript
 		}
 		
 		// Moved off screen instead of destroyed, so the Invoke calls on this object still run.
-		transform.position = ObroVan.POS_OFF_SCREEN;
+		transform.position = GameConstants.POS_OFF_SCREEN;
 		lwfSprite.PlayAnimation(ExplodingWhaleAnim.Enter, LWFAnimationClipType.Stop, 0);
 		
 		lastTapFromDubstepGun = false;

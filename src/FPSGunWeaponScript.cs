@@ -44,7 +44,7 @@ public class FPSGunWeaponScript : FPSWeaponScript {
 		Collider[] nearbyColliders = Physics.OverlapSphere (midAttackPosition, attackRadius);
 
 		for (int i = 0; i < nearbyColliders.Length; i ++) {
-			if (nearbyColliders[i].tag == ObroVan.TAG_BODY_PART) {
+			if (nearbyColliders[i].tag == GameConstants.TAG_BODY_PART) {
 				BodyPart bodyPart = nearbyColliders[i].GetComponent<BodyPart>();
                 
                 // Every body part in range is attacked. Only whether any of those attacks

@@ -11,7 +11,7 @@ public class FPSSwatterWeaponScript : FPSWeaponScript {
 		for(int i = 0; i < colliders.Length; i++) {
 			FPSSwatterFlyScript flyScript = colliders[i].GetComponent<FPSSwatterFlyScript>();
 			// Only the first body part that takes damage counts; flies are squished regardless.
-			if (colliders[i].tag == ObroVan.TAG_BODY_PART && !affectedBoss) {
+			if (colliders[i].tag == GameConstants.TAG_BODY_PART && !affectedBoss) {
 				BodyPart bodyPart = colliders[i].GetComponent<BodyPart>();
 				affectedBoss = AttackBoss(bodyPart, transform.position);
 			} else if (flyScript != null) {

@@ -50,7 +50,7 @@ public class FPSWeaponManager : WeaponManager
 	{
 		base.DeselectWeapon ();
 		enabled = false;
-		transform.position = ObroVan.POS_OFF_SCREEN;
+		transform.position = GameConstants.POS_OFF_SCREEN;
 	}
 
 	protected virtual void LateUpdate()

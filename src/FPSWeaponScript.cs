@@ -52,7 +52,7 @@ public class FPSWeaponScript : WeaponScript
 		attackWorldPosition.z = 0;
 		Collider[] colliders = Physics.OverlapSphere(attackWorldPosition, attackRadius);
 		for(int i = 0; i < colliders.Length; i++) {
-			if (colliders[i].tag == ObroVan.TAG_BODY_PART) {
+			if (colliders[i].tag == GameConstants.TAG_BODY_PART) {
 				
 				BodyPart bodyPart = colliders[i].GetComponent<BodyPart>();
 				bool bombAffectedBoss = AttackBoss(bodyPart, transform.position);

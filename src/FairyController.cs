@@ -103,7 +103,7 @@ public class FairyController : Singleton<FairyController> {
             // high enough when the wait ends; otherwise that cycle is skipped.
             yield return new WaitForSeconds(UnityEngine.Random.Range(ServerVarsModel.minFairySeconds, ServerVarsModel.maxFairySeconds));
             if (Singleton<GameController>.instance.currentGameState == GameState.InGame &&
-                Singleton<PlayerModel>.instance.level >= ObroVan.LEVEL_UNLOCK_FAIRY) {
+                Singleton<PlayerModel>.instance.level >= GameConstants.LEVEL_UNLOCK_FAIRY) {
                 CreateAndMoveFairy(FairyType.Normal);
             }
         }

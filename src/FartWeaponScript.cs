@@ -53,7 +53,7 @@ public class FartWeaponScript : WeaponScript
 
 	//------------------------------------------------------------------------
 	protected void OnTriggerEnter(Collider collider) {
-		if(collider.tag == ObroVan.TAG_BODY_PART && allBodyPartDict.ContainsKey(collider) == false)
+		if(collider.tag == GameConstants.TAG_BODY_PART && allBodyPartDict.ContainsKey(collider) == false)
 		{
 			allBodyPartDict[collider] = collider.GetComponent<BodyPart>();
 		}
@@ -62,7 +62,7 @@ public class FartWeaponScript : WeaponScript
 	//------------------------------------------------------------------------
 	protected void OnTriggerStay(Collider collider)
 	{
-		if(collider.tag == ObroVan.TAG_BODY_PART)
+		if(collider.tag == GameConstants.TAG_BODY_PART)
 		{
 			// The indexer throws if Enter never recorded this collider, so OnTriggerEnter must add
 			// every body part first.

@@ -11,7 +11,7 @@ public class FeatherTipScript : MonoBehaviour
 	//--------------------------------------------------------------------------
 	private void OnTriggerStay(Collider collider)
 	{
-		if(collider.tag == ObroVan.TAG_BODY_PART && isCoolingDown == false)
+		if(collider.tag == GameConstants.TAG_BODY_PART && isCoolingDown == false)
 		{
 			BodyPart bodyPart = collider.GetComponent<BodyPart>();
 			if(bodyPart.bossScript.bossActionMachine != null)

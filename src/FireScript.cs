@@ -41,7 +41,7 @@ public class FireScript : MonoBehaviour
 
     void OnTriggerEnter(Collider iCollider)
     {
-        if (iCollider.tag == ObroVan.TAG_BODY_PART)
+        if (iCollider.tag == GameConstants.TAG_BODY_PART)
         {
             BodyPart bodyPart = iCollider.gameObject.GetComponent<BodyPart>();
             if (bodyPart != null)

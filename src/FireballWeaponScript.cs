@@ -38,7 +38,7 @@ public class FireballWeaponScript : WeaponScript
 	private void OnCollisionEnter(Collision collision)
 	{
 		Collider collider = collision.collider;
-		if (collider.tag.Equals(ObroVan.TAG_WALL))
+		if (collider.tag.Equals(GameConstants.TAG_WALL))
 		{
 			WallScript wallScript = collider.GetComponent<WallScript>();
 			
@@ -61,7 +61,7 @@ public class FireballWeaponScript : WeaponScript
 				}
 			}
 		}
-		else if (collider.tag.Equals(ObroVan.TAG_BODY_PART))
+		else if (collider.tag.Equals(GameConstants.TAG_BODY_PART))
 		{
 			// A boss hit bounces the fireball up as if it struck the floor and reverses its
 			// direction.

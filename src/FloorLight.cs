@@ -30,14 +30,14 @@ public class FloorLight : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider collision) {
-		if (collision.gameObject.CompareTag(ObroVan.TAG_BODY_PART) && OnBossTouch != null && !alreadyCollided) {
+		if (collision.gameObject.CompareTag(GameConstants.TAG_BODY_PART) && OnBossTouch != null && !alreadyCollided) {
 			alreadyCollided = true;
 			OnBossTouch (this);
 		}
 	}
 
 	void OnTriggerExit(Collider collision) {
-		if (collision.gameObject.CompareTag(ObroVan.TAG_BODY_PART) && OnBossLeave != null && alreadyCollided) {
+		if (collision.gameObject.CompareTag(GameConstants.TAG_BODY_PART) && OnBossLeave != null && alreadyCollided) {
 			alreadyCollided = false;
 			OnBossLeave (this);
 		}

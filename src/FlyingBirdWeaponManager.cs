@@ -102,7 +102,7 @@ public class FlyingBirdWeaponManager : WeaponManager {
 			createBirdBool = true;
 
             // Parks the aiming bird off screen once it has been released.
-            theTransform.position = ObroVan.POS_OFF_SCREEN;
+            theTransform.position = GameConstants.POS_OFF_SCREEN;
         }
 
 		if (createBirdBool) {

@@ -33,7 +33,7 @@ public class FragCannonWeaponScript : GunWeaponScript
 			explode += 0.25f;
 
 
-			if (collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+			if (collision.gameObject.tag == GameConstants.TAG_BODY_PART)
 			{
 				if (collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr)
 				{

@@ -33,7 +33,7 @@ public class FriendNotificationContainer : CenterNotificationContainer
 			if (friendsInfo != null)
 			{
 				LocalizationModel instance = Singleton<LocalizationModel>.instance;
-				nameColour = ObroVan.COLOR_YELLOW_HEX;
+				nameColour = GameConstants.COLOR_YELLOW_HEX;
 				string text = nameColour + friendsInfo.loginName + ": ";
 				if (containerNotification.notificationType == FriendNotificationType.FriendRequest)
 				{

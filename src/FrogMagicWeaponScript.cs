@@ -19,7 +19,7 @@ public class FrogMagicWeaponScript : ProjectileWeaponScript
 
     private void OnTriggerEnter(Collider other)
 	{
-		if (other.tag == ObroVan.TAG_BODY_PART)
+		if (other.tag == GameConstants.TAG_BODY_PART)
 		{
             BossScript bossScript = other.GetComponent<BodyPart>().bossScript;
             if (bossScript == null) return;

@@ -514,7 +514,7 @@ public class GameController : Singleton<GameController>
 		LocalNotificationController.instance.ClearAllLocalNotifications();
 
         // The crown boss reminder is independent of the push notification option checked below.
-        if ((int)PlayerModel.instance.level >= ObroVan.LEVEL_UNLOCK_CROWN_BOSS
+        if ((int)PlayerModel.instance.level >= GameConstants.LEVEL_UNLOCK_CROWN_BOSS
         && CrownBossModel.instance.crownBossNotificationsEnabled
         && !CrownBossModel.instance.IsCrownBossAvailable())
 		{

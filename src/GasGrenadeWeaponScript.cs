@@ -66,7 +66,7 @@ public class GasGrenadeWeaponScript : GrenadeWeaponScript
             gasDamageTimer -= Time.deltaTime;
         }
 
-        if (gasDamageTimer <= 0 && collider.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if (gasDamageTimer <= 0 && collider.gameObject.tag == GameConstants.TAG_BODY_PART)
         {
             BodyPart bodyPart;
 

@@ -116,7 +116,7 @@ public class GlassContainerScript : MonoBehaviour {
 				}
 			}
 			
-			if(iCollision.collider.tag == ObroVan.TAG_WALL){
+			if(iCollision.collider.tag == GameConstants.TAG_WALL){
 				// Only hard wall impacts above 10 units/s chip the glass, by 10 HP each.
 				if(iCollision.relativeVelocity.magnitude > 10){
 					currentHitPoints -= 10;

@@ -35,13 +35,13 @@ public class GrenadeWeaponScript : WeaponScript {
 	protected override void OnCollisionEnter( Collision collision ) {
 		// Squared magnitudes avoid a square root. Thresholds must be squared speeds, so a speed of
 		// 3 needs 9.
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			Vector3 vec = collision.relativeVelocity;
 			if (vec.sqrMagnitude >= collisionBossVelocitySqr) {
 				AudioController.instance.PlayWeaponSound(collideBossSounds, transform.position, 1.0f);
 			}
 		}
-		else if (collision.gameObject.tag == ObroVan.TAG_WALL) {
+		else if (collision.gameObject.tag == GameConstants.TAG_WALL) {
 			Vector3 vec = collision.relativeVelocity;
 			if (vec.sqrMagnitude >= collisionWallVelocitySqr) {
 				AudioController.instance.PlayWeaponSound(collideWallSounds, transform.position, 1.0f);

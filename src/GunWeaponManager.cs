@@ -234,7 +234,7 @@ public class GunWeaponManager : WeaponManager
 		if (touchType == TouchType.Ended)
 		{
 			// Parking the gun off screen also signals a running burst coroutine to stop firing.
-			transform.position = ObroVan.POS_OFF_SCREEN;// move the launcher off screen
+			transform.position = GameConstants.POS_OFF_SCREEN;// move the launcher off screen
 			recoilStart = -1; // also cancel any recoil
 			shellCoverStart = -1;
 		}
@@ -320,7 +320,7 @@ public class GunWeaponManager : WeaponManager
 			yield return new WaitForSeconds(timeBetweenBurstShots[weaponLevel]);
 
 			// If the touch has ended, the gun is off screen and the rest of the burst is dropped.
-			if (transform.position != ObroVan.POS_OFF_SCREEN)
+			if (transform.position != GameConstants.POS_OFF_SCREEN)
 			{
 				WeaponScript bullet = null;
 
@@ -571,7 +571,7 @@ public class GunWeaponManager : WeaponManager
 		oldClipT.localScale = clipT.localScale;
 		oldClipT.localPosition = clipT.localPosition;
 		oldClipT.rotation = clipT.rotation;
-		clipT.position = ObroVan.POS_OFF_SCREEN;
+		clipT.position = GameConstants.POS_OFF_SCREEN;
 		
 		// The ejected clip hangs at the gun for 10% of the reload before it drops. For example, a
 		// 1s reload gives a 0.1s hang, then the new clip appears 0.5s after that.

@@ -269,7 +269,7 @@ public class HUD : Singleton<HUD>
             SetHeartButtonHidden(true);
         }
 
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_MAP)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_MAP)
         {
             SetMapButtonHidden(true);
         }
@@ -283,7 +283,7 @@ public class HUD : Singleton<HUD>
         {
             SetMultiplayerButtonHidden(true);
         }
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_OBJECTIVES)
         {
             SetObjectiveButtonHidden(true);
         }
@@ -861,7 +861,7 @@ public class HUD : Singleton<HUD>
 
 	public void UpdateStorePanelNewIcon()
     {
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_MAP)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_MAP)
 		{
 			storePanelNewIcon.SetActive(false);
 			return;

@@ -58,13 +58,13 @@ public class HadokenWeaponScript : WeaponScript
 	void OnTriggerEnter(Collider collider) 
 	{
 		// if we hit a boss then attack it
-		if (collider.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (collider.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			BodyPart bodyPart = collider.GetComponent<BodyPart>();
 			
 			bool hit = AttackBoss(bodyPart, gameObject.transform.position);
 		}
-		else if (collider.gameObject.tag == ObroVan.TAG_WALL)
+		else if (collider.gameObject.tag == GameConstants.TAG_WALL)
 		{
 			CollideWall(collider, gameObject.transform.position);
 		}
@@ -79,7 +79,7 @@ public class HadokenWeaponScript : WeaponScript
 	void OnTriggerStay(Collider collider)
 	{
 		// if we hit a boss then attack it
-		if (collider.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (collider.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			BodyPart bodyPart = collider.GetComponent<BodyPart>();
 			

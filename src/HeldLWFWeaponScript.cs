@@ -102,7 +102,7 @@ public class HeldLWFWeaponScript : LWFWeaponScript {
 	protected virtual void StopAttack(){
 		lwfSprite.Stop();
 		// Parks the weapon off screen instead of destroying it, so the manager can reuse it.
-		UpdateWeaponPosition(ObroVan.POS_OFF_SCREEN);
+		UpdateWeaponPosition(GameConstants.POS_OFF_SCREEN);
 	}
 
 	

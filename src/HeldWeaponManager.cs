@@ -10,7 +10,7 @@ public class HeldWeaponManager : WeaponManager {
 	public override void SelectWeapon(){
 		base.SelectWeapon();
 		// Created off screen so it only shows once a touch places it.
-		if(heldWeapon == null) heldWeapon = CreateWeapon(ObroVan.POS_OFF_SCREEN, Quaternion.identity) as HeldWeaponScript;
+		if(heldWeapon == null) heldWeapon = CreateWeapon(GameConstants.POS_OFF_SCREEN, Quaternion.identity) as HeldWeaponScript;
 	}
 
 	protected override void OnDestroy(){
@@ -22,7 +22,7 @@ public class HeldWeaponManager : WeaponManager {
 		//Here we make sure that there is a heldweapon when the player starts to drag
 		if(heldWeapon == null){
 			// Recreated on any touch if it was destroyed after selection.
-			heldWeapon = CreateWeapon(ObroVan.POS_OFF_SCREEN, Quaternion.identity) as HeldWeaponScript;
+			heldWeapon = CreateWeapon(GameConstants.POS_OFF_SCREEN, Quaternion.identity) as HeldWeaponScript;
 		}
 		heldWeapon.TouchAction(touchedObject, touchIndex, touchType, position);
 	}

@@ -61,7 +61,7 @@ public class HeldWeaponScript : WeaponScript {
 		
 		// Ending a touch stops at once and parks the weapon off screen, unlike the LWF version
 		// which waits for the animation.
-		transform.position = ObroVan.POS_OFF_SCREEN;
+		transform.position = GameConstants.POS_OFF_SCREEN;
 		isAttacking = false;
 		StopAttack();
 

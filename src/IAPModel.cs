@@ -16,7 +16,7 @@ public class IAPModel : Singleton<IAPModel>, ISavable, IStoreListener
 	public System.Action<IAPProduct, Dictionary<string, object>> IAPPurchasedDelegate;
 	public System.Action<IAPProduct> IAPPurchaseFailedDelegate;
 
-	private string[] allIAPProductIdentifiers = new string[ObroVan.IAP_TYPE_COUNT];
+	private string[] allIAPProductIdentifiers = new string[GameConstants.IAP_TYPE_COUNT];
 	private Dictionary<IAPItem, int> allRewardedIAPs = new Dictionary<IAPItem, int> (); // key: iap item, value: rewarded times
 	private bool backUpIAPChecked = false;
 	PurchaseType lastIAPConvertType = PurchaseType.Bank;
@@ -350,7 +350,7 @@ public class IAPModel : Singleton<IAPModel>, ISavable, IStoreListener
 		}
 
 		// process purchases either override local or compensate locally lost purchases
-		for (int i = 0; i < ObroVan.IAP_TYPE_COUNT; i++) {
+		for (int i = 0; i < GameConstants.IAP_TYPE_COUNT; i++) {
 			IAPItem tIAPItem = (IAPItem)i;
 			int tServerTimes = 0;
 			if (tServerPurchases.ContainsKey (tIAPItem)) {

@@ -9,7 +9,7 @@ public class InflatedBlowfishCollisionDestroyer : MonoBehaviour {
 	private void OnTriggerEnter(Collider collision){
 		// Only an inflated blowfish reacts to triggers.
 		if(blowScript.getIsInflated()){
-			if(collision.gameObject.tag == ObroVan.TAG_WALL && collision.gameObject.name == "Top" && blowScript.getIsInflated()){
+			if(collision.gameObject.tag == GameConstants.TAG_WALL && collision.gameObject.name == "Top" && blowScript.getIsInflated()){
 				// Hitting the wall named Top removes the blowfish without counting the objective.
 				Destroy(blowScript.gameObject);
 			}

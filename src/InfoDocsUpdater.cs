@@ -21,8 +21,8 @@ public class InfoDocsUpdater
 				string fileHashLocal;
 				string listChangedFiles = string.Empty;
 				ServerResponse serverSingleResponsed;
-				for (int i = 0; i < ObroVan.SERVER_INFO_FILES.Length; i++) {
-					fileResponseInfoName = ObroVan.SERVER_INFO_FILES [i];
+				for (int i = 0; i < GameConstants.SERVER_INFO_FILES.Length; i++) {
+					fileResponseInfoName = GameConstants.SERVER_INFO_FILES [i];
 					serverSingleResponsed = response.GetServerResponse (fileResponseInfoName);
 					fileHashLocal = GHEncryption.Md5Sum (InfoDocs.LoadAsText (fileResponseInfoName));
 

@@ -82,7 +82,7 @@ public class JavelinLauncherWeaponManager : WeaponManager
 	{
 		base.DeselectWeapon();
 		base.enabled = false;
-		base.transform.position = ObroVan.POS_OFF_SCREEN;
+		base.transform.position = GameConstants.POS_OFF_SCREEN;
 	}
 
 	protected override void Update()

@@ -119,7 +119,7 @@ public class JellyFishScript : StageFeatureScript
 
 	void OnTriggerEnter(Collider iCollider )
 	{
-		if(currentCoolDown <= 0 && iCollider.tag == ObroVan.TAG_BODY_PART)
+		if(currentCoolDown <= 0 && iCollider.tag == GameConstants.TAG_BODY_PART)
 		{
 			BodyPart bodyPart = iCollider.GetComponent<BodyPart>();
 			BossScript boss = iCollider.GetComponentInParent<BossScript>();

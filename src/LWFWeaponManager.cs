@@ -10,7 +10,7 @@ public class LWFWeaponManager : WeaponManager
 		if (lwfWeapon == null)
 		{
 			// One animated weapon is created off screen on first selection and reused afterwards.
-			lwfWeapon = CreateWeapon(ObroVan.POS_OFF_SCREEN, Quaternion.identity) as LWFWeaponScript;
+			lwfWeapon = CreateWeapon(GameConstants.POS_OFF_SCREEN, Quaternion.identity) as LWFWeaponScript;
 		}
 	}
 

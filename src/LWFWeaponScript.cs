@@ -61,7 +61,7 @@ public class LWFWeaponScript : WeaponScript
 
 	protected virtual void OnTriggerEnter(Collider collider)
 	{
-		if (collider.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (collider.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			BodyPart bodyPart = collider.GetComponent<BodyPart>();
 			AttackBoss(bodyPart, collider.transform.position);

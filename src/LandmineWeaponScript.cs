@@ -8,7 +8,7 @@ public class LandmineWeaponScript : GrenadeWeaponScript
 
 	protected override void OnCollisionEnter(Collision collision)
 	{
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			// Once triggered, further boss hits are ignored so the explosion is scheduled only
 			// once.
@@ -28,7 +28,7 @@ public class LandmineWeaponScript : GrenadeWeaponScript
 			}
 			return;
 		}
-		if (collision.gameObject.tag == ObroVan.TAG_WALL)
+		if (collision.gameObject.tag == GameConstants.TAG_WALL)
 		{
 			Vector3 wallVelocity = collision.relativeVelocity;
 			if (wallVelocity.sqrMagnitude >= collisionWallVelocitySqr)

@@ -52,7 +52,7 @@ public class LaserGridLineWeaponScript : WeaponScript
 
 	private void OnTriggerEnter(Collider collision)
 	{
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			BodyPart bodyPart = collision.GetComponent<Collider>().GetComponent<BodyPart>();
 			AttackBoss(bodyPart, bodyPart.transform.position);

@@ -35,12 +35,12 @@ public class LaserScript : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider collision) {
-		if (collision.CompareTag(ObroVan.TAG_BODY_PART) && move) {
+		if (collision.CompareTag(GameConstants.TAG_BODY_PART) && move) {
 			var body = collision.gameObject.GetComponent<BodyPart>();
 			if (body != null) {
 				body.bossScript.AttackBoss(15, 0, WoundID.Burn, WeaponID.StageWeapon, body, BossActionStateID.Ouch);
 			}
-		} else if (collision.CompareTag(ObroVan.TAG_WALL) && move) {
+		} else if (collision.CompareTag(GameConstants.TAG_WALL) && move) {
 			
 		}
 		

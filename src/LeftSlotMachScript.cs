@@ -72,7 +72,7 @@ public class LeftSlotMachScript : MonoBehaviour {
 		
 		// Boss contact deals 1 damage; weapons deal their own damage through
 		// LeftSlotMachHitScript.
-		if(iCollider.tag == ObroVan.TAG_BODY_PART){
+		if(iCollider.tag == GameConstants.TAG_BODY_PART){
 			GotHit(1f);
 		}
 	}

@@ -29,7 +29,7 @@ public class MagicWandTipScript : MonoBehaviour
 	protected void OnCollisionEnter(Collision collision)
 	{
 		// Only boss body parts trigger, and only after the level's cooldown has passed.
-		if (!(collision.gameObject.tag == ObroVan.TAG_BODY_PART) || !(Time.time > lastTouchTime + customizationCooldown[(int)weaponLevel]))
+		if (!(collision.gameObject.tag == GameConstants.TAG_BODY_PART) || !(Time.time > lastTouchTime + customizationCooldown[(int)weaponLevel]))
 		{
 			return;
 		}

@@ -16,7 +16,7 @@ public class MarioPlantBiteScript : MonoBehaviour {
 
 	void OnTriggerStay(Collider iCollider) {
 		if(plant != null) {
-			if(iCollider.tag == ObroVan.TAG_BODY_PART) {
+			if(iCollider.tag == GameConstants.TAG_BODY_PART) {
 				BodyPart part = iCollider.GetComponent<BodyPart>();
 				plant.DoBiteDamage(part, iCollider.transform.position);
 			}

@@ -33,7 +33,7 @@ public class MineScript : MonoBehaviour
 
 	void OnTriggerEnter( Collider collider )
 	{
-		if (collider.tag.Equals(ObroVan.TAG_BODY_PART))
+		if (collider.tag.Equals(GameConstants.TAG_BODY_PART))
 		{
 			Instantiate(explosionPs, transform.position, Quaternion.identity);
 			// Damage goes to the local boss body, whichever body part touched the mine.

@@ -86,11 +86,11 @@ public class MiniBombsWeaponScript : WeaponScript {
 	}
 
 	protected override void OnCollisionEnter(Collision collision) {
-		if(collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if(collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			if(collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr) {
 				AudioController.instance.PlayWeaponSound(collideBossSounds, transform.position);
 			}
-		} else if(collision.gameObject.tag == ObroVan.TAG_WALL) {
+		} else if(collision.gameObject.tag == GameConstants.TAG_WALL) {
 			if(collision.relativeVelocity.sqrMagnitude >= collisionWallVelocitySqr) {
 				AudioController.instance.PlayWeaponSound(collideWallSounds, transform.position);
 			}

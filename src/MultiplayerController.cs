@@ -739,7 +739,7 @@ public class MultiplayerController : MessagingMonoBehavior
         // owner and object name so the receiver can find the same part.
         if (touchType == TouchType.Began && touchedObject != null)
         {
-            if (touchedObject.tag == ObroVan.TAG_BODY_PART)
+            if (touchedObject.tag == GameConstants.TAG_BODY_PART)
             {
                 BodyPart part = touchedObject.GetComponent<BodyPart>();
                 if (part != null)

@@ -64,7 +64,7 @@ public class Narrator: MonoBehaviour
 	private GameObject tutorialArrow;
 	private GameObject tapToStartGO;
 	private GameObject introLWFGO;
-	private Vector3 highlightedObjectOriginalPos = ObroVan.POS_OFF_SCREEN;
+	private Vector3 highlightedObjectOriginalPos = GameConstants.POS_OFF_SCREEN;
 
 	private bool runningTutorial = false;
 	private bool introMenuOpened = true;
@@ -94,7 +94,7 @@ public class Narrator: MonoBehaviour
 		}
 
 		// START POSITIONING
-		inFrontZ = ObroVan.NARRATOR_Z;
+		inFrontZ = GameConstants.NARRATOR_Z;
 		normalZ = inFrontZ;
 		// The tablet layout uses a lower bottom position, a lower normal position and a centred x.
 		if (GameModel.IsIPad())
@@ -140,12 +140,12 @@ public class Narrator: MonoBehaviour
 
 		//Soft Tutorials - Bird Game, Reset
 		if (!Singleton<NarratorModel>.instance.HasUsedResetButton()
-			&& (int)Singleton<PlayerModel>.instance.level >= ObroVan.LEVEL_TO_VERIFY_RESET_BUTTON_USED)
+			&& (int)Singleton<PlayerModel>.instance.level >= GameConstants.LEVEL_TO_VERIFY_RESET_BUTTON_USED)
 		{
 			PrimeResetButtonSoftTutorial();
 		}
 		if (!Singleton<NarratorModel>.instance.HasPlayerPlayedBirdgame()
-			&& (int)Singleton<PlayerModel>.instance.level >= ObroVan.LEVEL_TO_VERIFY_BIRD_GAME_PLAYED)
+			&& (int)Singleton<PlayerModel>.instance.level >= GameConstants.LEVEL_TO_VERIFY_BIRD_GAME_PLAYED)
 		{
 			Debug.Log("try and prime bird game from start");
 			PrimeBirdGameSoftTutorial();
@@ -180,7 +180,7 @@ public class Narrator: MonoBehaviour
 				isShowingIcon = false;
 
 				// move narrator offscreen
-				bubbleGO.transform.localPosition = ObroVan.POS_OFF_SCREEN;
+				bubbleGO.transform.localPosition = GameConstants.POS_OFF_SCREEN;
 				if (GameModel.isTestMode) Debug.Log("Narrator moved offscreen");
 
 				doHideThis = false;
@@ -248,15 +248,15 @@ public class Narrator: MonoBehaviour
 		{
 			ShowFirstLevelUpUI();
 		}
-		if (hasLevelUp && level == ObroVan.LEVEL_UNLOCK_OBJECTIVES)
+		if (hasLevelUp && level == GameConstants.LEVEL_UNLOCK_OBJECTIVES)
 		{
 			DoObjectiveButtonTutorial();
 		}
-		if (hasLevelUp && level == ObroVan.LEVEL_UNLOCK_MAP)
+		if (hasLevelUp && level == GameConstants.LEVEL_UNLOCK_MAP)
 		{
 			StartStageTutorial();
 		}
-		if (hasLevelUp && level == ObroVan.LEVEL_UNLOCK_WORKSHOP)
+		if (hasLevelUp && level == GameConstants.LEVEL_UNLOCK_WORKSHOP)
 		{
 			bool canShow = true;
 			// The workshop tutorial is skipped if any assembly weapon is already unlocked,
@@ -294,13 +294,13 @@ public class Narrator: MonoBehaviour
 
 		//Soft Tutorials - Bird Game, Reset
 		if (hasLevelUp
-			&& level == ObroVan.LEVEL_TO_VERIFY_RESET_BUTTON_USED
+			&& level == GameConstants.LEVEL_TO_VERIFY_RESET_BUTTON_USED
 			&& !Singleton<NarratorModel>.instance.HasUsedResetButton())
 		{
 			PrimeResetButtonSoftTutorial();
 		}
 		if (hasLevelUp
-			&& level == ObroVan.LEVEL_TO_VERIFY_BIRD_GAME_PLAYED
+			&& level == GameConstants.LEVEL_TO_VERIFY_BIRD_GAME_PLAYED
 			&& !Singleton<NarratorModel>.instance.HasPlayerPlayedBirdgame())
 		{
 			Debug.Log("bird game primed from xp delegate");
@@ -308,7 +308,7 @@ public class Narrator: MonoBehaviour
 		}
 
 		//Check primary tutorial
-		if (level >= ObroVan.LEVEL_TO_VERIFY_ACCOUNT
+		if (level >= GameConstants.LEVEL_TO_VERIFY_ACCOUNT
 			&& !runningTutorial)
 		{
 			// didn't do create account tutorial yet
@@ -340,7 +340,7 @@ public class Narrator: MonoBehaviour
 	private void WeaponLevelChangedDelegate(WeaponID weaponID, WeaponLevel weaponLevel)
 	{
 		if (weaponLevel != WeaponLevel.Locked &&
-			Singleton<WeaponModel>.instance.numUnlockedWeapon >= ObroVan.NUMBER_OF_WEAPONS_TO_VERIFY_FAV_MENU_USED &&
+			Singleton<WeaponModel>.instance.numUnlockedWeapon >= GameConstants.NUMBER_OF_WEAPONS_TO_VERIFY_FAV_MENU_USED &&
 			!Singleton<NarratorModel>.instance.HasOpenedFavMenu())
 		{
 			DoFavMenuTutorial();
@@ -726,7 +726,7 @@ public class Narrator: MonoBehaviour
 
 	void HideThis(float time)
 	{
-		bubbleGO.transform.localPosition = ObroVan.POS_OFF_SCREEN;
+		bubbleGO.transform.localPosition = GameConstants.POS_OFF_SCREEN;
 
 		isShowingBubble = false;
 		isShowingIcon = false;
@@ -1906,7 +1906,7 @@ public class Narrator: MonoBehaviour
 
 		// edge case -- go to reset button if use has not reseted and just finished/cancelled bird game soft tut
 		if (!Singleton<NarratorModel>.instance.HasUsedResetButton()
-			&& (int)Singleton<PlayerModel>.instance.level >= ObroVan.LEVEL_TO_VERIFY_RESET_BUTTON_USED)
+			&& (int)Singleton<PlayerModel>.instance.level >= GameConstants.LEVEL_TO_VERIFY_RESET_BUTTON_USED)
 		{
 			PrimeResetButtonSoftTutorial();
 		}
@@ -2038,7 +2038,7 @@ public class Narrator: MonoBehaviour
 
 		// edge case -- go to bird game if use has not reseted and just finished/cancelled bird game soft tut
 		if (!Singleton<NarratorModel>.instance.HasPlayerPlayedBirdgame()
-			&& (int)Singleton<PlayerModel>.instance.level >= ObroVan.LEVEL_TO_VERIFY_BIRD_GAME_PLAYED)
+			&& (int)Singleton<PlayerModel>.instance.level >= GameConstants.LEVEL_TO_VERIFY_BIRD_GAME_PLAYED)
 		{
 			Debug.Log("bird game primed from end of reset");
 			PrimeBirdGameSoftTutorial();

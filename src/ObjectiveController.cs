@@ -102,7 +102,7 @@ public class ObjectiveController : Singleton<ObjectiveController>
     public bool TryAndSetProgress(ObjectiveID iObjectiveID, int iProgress)
     {
         // Below the unlock level no progress is recorded at all, and the caller sees false.
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_OBJECTIVES)
             return false;
 
         bool changed = false;
@@ -128,7 +128,7 @@ public class ObjectiveController : Singleton<ObjectiveController>
 
     public bool TryAndAddProgress(ObjectiveID iObjectiveID, int iProgress = 1)
     {
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_OBJECTIVES)
             return false;
 
         bool changed = false;
@@ -156,7 +156,7 @@ public class ObjectiveController : Singleton<ObjectiveController>
     /// </summary>
     public bool TryAndSetGroupProgress(ObjectiveCategory iCategory, int iProgress)
     {
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_OBJECTIVES)
             return false;
 
         bool changed = false;
@@ -194,7 +194,7 @@ public class ObjectiveController : Singleton<ObjectiveController>
     /// </summary>
     public bool TryAndAddGroupProgress(ObjectiveCategory iCategory, int iProgress = 1)
     {
-        if (Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_OBJECTIVES)
+        if (Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_OBJECTIVES)
             return false;
 
         bool changed = false;

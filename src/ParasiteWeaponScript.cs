@@ -58,7 +58,7 @@ public class ParasiteWeaponScript : WeaponScript {
 	}
 
 	protected override void OnCollisionEnter(Collision collision) {
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			BodyPart bodyPart = collision.gameObject.GetComponent<BodyPart>();
 			BossScript boss = collision.gameObject.GetComponentInParent<BossScript>();
 			
@@ -71,7 +71,7 @@ public class ParasiteWeaponScript : WeaponScript {
 					GetEatenByBoss(boss);
 				}
 			}
-		} else if (collision.gameObject.tag == ObroVan.TAG_WALL) {
+		} else if (collision.gameObject.tag == GameConstants.TAG_WALL) {
 			WallScript wall = collision.gameObject.GetComponent<WallScript>();
 			if (wall.wallId == WallID.Bottom) {
 				isOnGround = true;
@@ -88,7 +88,7 @@ public class ParasiteWeaponScript : WeaponScript {
 	}
 
 	protected virtual void OnCollisionExit(Collision collision) {
-		if (collision.gameObject.tag.Equals(ObroVan.TAG_WALL)) {
+		if (collision.gameObject.tag.Equals(GameConstants.TAG_WALL)) {
 			WallScript wall = collision.gameObject.GetComponent<WallScript>();
 			if (wall.wallId == WallID.Bottom) {
 				isOnGround = false;

@@ -25,7 +25,7 @@ public class PencilWeaponScript : ProjectileWeaponScript {
 		base.OnCollisionEnter(collision);
 
 		bool createExplosion = true;
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			BodyPart bodypart = collision.collider.GetComponent<BodyPart>();
 			if (bodypart != null && pencilManager != null) {
 				// During the 15 second display window the trail is kept; otherwise it is made

@@ -55,7 +55,7 @@ public class PlayerInfoButton : MonoBehaviour
 		// played.
 		finisherKillCount++;
 
-		if (finisherKillCount >= ObroVan.KILLS_FOR_FINISHER)
+		if (finisherKillCount >= GameConstants.KILLS_FOR_FINISHER)
 		{
 			var bossesInRoom = BossController.instance.GetAllBosses().Length;
 			if(StageModel.instance.GetStageInfo(StageController.instance.currentStage.stageID).unlockedFeatures >= 3){

@@ -447,8 +447,8 @@ public class PlayerModel : Singleton<PlayerModel>, ISavable
 	/// </summary>
 	private void GiveLevelUpRewards(float oldBonusEarnRate, int diamondRewardTotal, int heartRewardTotal)
 	{
-		int diamondRewardDropped = Math.Min(diamondRewardTotal, ObroVan.MAX_DROPPED_DIAMOND_COUNT);
-		int heartRewardDropped = Math.Min(heartRewardTotal, ObroVan.MAX_DROPPED_HEART_COUNT);
+		int diamondRewardDropped = Math.Min(diamondRewardTotal, GameConstants.MAX_DROPPED_DIAMOND_COUNT);
+		int heartRewardDropped = Math.Min(heartRewardTotal, GameConstants.MAX_DROPPED_HEART_COUNT);
 
 		PanelModel panelModel = Singleton<PanelModel>.instance;
 		LevelUpPanel levelUpPanel = null;
@@ -474,7 +474,7 @@ public class PlayerModel : Singleton<PlayerModel>, ISavable
 
 	private void BossKilledHandler(BossID bossID)
 	{
-		AddXP(ObroVan.XP_PER_BOSS_KILL);
+		AddXP(GameConstants.XP_PER_BOSS_KILL);
 	}
 
 	#endregion
@@ -569,7 +569,7 @@ public class PlayerModel : Singleton<PlayerModel>, ISavable
 		xp = saveDict.GetValueOrDefault<int>("xp", 0);
 		goldRewards = saveDict.GetValueOrDefault<int>("goldRewards", 0);
 		diamondRewards = saveDict.GetValueOrDefault<int>("diamondRewards", 0);
-		starterPackExpireTime = new DateTime(saveDict.GetValueOrDefault<long>("starterPackExpireTime", DateTime.UtcNow.AddHours(ObroVan.STARTER_PACK_AVAILABLE_HOURS).Ticks));
+		starterPackExpireTime = new DateTime(saveDict.GetValueOrDefault<long>("starterPackExpireTime", DateTime.UtcNow.AddHours(GameConstants.STARTER_PACK_AVAILABLE_HOURS).Ticks));
 		freeVideoTime = saveDict.GetValueOrDefault<long>("freeVideoTime", 0);
 		videoCount = saveDict.GetValueOrDefault<int>("videoCount", 0);
 		birdGamePlayCount = saveDict.GetValueOrDefault<int>("birdGamePlayCount", 0);

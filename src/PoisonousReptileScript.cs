@@ -48,7 +48,7 @@ public class PoisonousReptileScript : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider collider) {
-        if (collider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttack) {
+        if (collider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttack) {
             BodyPart bodyPartScript = collider.GetComponent<BodyPart>();
             if (bodyPartScript != null && bodyPartScript.bossScript != null) {
                 StartCoroutine(Attack(bodyPartScript));

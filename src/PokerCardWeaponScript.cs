@@ -88,7 +88,7 @@ public class PokerCardWeaponScript : ProjectileWeaponScript {
 			transform.position = lastPosition;
 			transform.parent = parentGO.transform;
 
-			if (parentGO.tag == ObroVan.TAG_BODY_PART) {
+			if (parentGO.tag == GameConstants.TAG_BODY_PART) {
 				isAttachedToBoss = true;
 				++numCardsAttachedToBoss;
 			}

@@ -183,7 +183,7 @@ public class PortalWeaponScript : GunWeaponScript
     {
         // isPortaling blocks re-entry while the boss is still inside the destination portal's
         // trigger.
-        if (iCollider.gameObject.tag == ObroVan.TAG_BODY_PART && !isPortaling)
+        if (iCollider.gameObject.tag == GameConstants.TAG_BODY_PART && !isPortaling)
         {
             boss = BossController.instance.GetLocalBoss();
             if (boss.bossDead)

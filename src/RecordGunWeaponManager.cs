@@ -156,7 +156,7 @@ public class RecordGunWeaponManager : WeaponManager {
     // The launcher is parked off screen after release, after any release shot has used its
     // position.
     if (touchType == TouchType.Ended) {
-      transform.position = ObroVan.POS_OFF_SCREEN;
+      transform.position = GameConstants.POS_OFF_SCREEN;
     }
   }
 

@@ -105,7 +105,7 @@ public class RecordGunWeaponScript : WeaponScript
     Singleton<StageController>.instance.CreateManagedPS(bouncePS, transform.position, Quaternion.identity);
 
     // Begin drilling
-    if (iCollider.gameObject.tag == ObroVan.TAG_BODY_PART && iCollider.gameObject.name == "head"
+    if (iCollider.gameObject.tag == GameConstants.TAG_BODY_PART && iCollider.gameObject.name == "head"
         && UnityEngine.Random.value < drillChance[weaponLevel] && bounces >= 5) {
       // decided to drill on a hit
       Transform bossHeadT = iCollider.gameObject.transform;
@@ -124,7 +124,7 @@ public class RecordGunWeaponScript : WeaponScript
       StartCoroutine(Drill(iCollider));
     }
     // Collided with boss body part, ricoshet back.
-    else if (iCollider.gameObject.tag == ObroVan.TAG_BODY_PART && !hasCollided) {
+    else if (iCollider.gameObject.tag == GameConstants.TAG_BODY_PART && !hasCollided) {
       AudioController.instance.PlayWeaponSound(collideBossSounds, transform.position);
       
       BodyPart bodyPart = iCollider.gameObject.GetComponent<BodyPart>();
@@ -147,7 +147,7 @@ public class RecordGunWeaponScript : WeaponScript
       bounces++;
     }
     // hit wall, turn towards the direction opposite to wall collision.
-    else if (iCollider.gameObject.tag == ObroVan.TAG_WALL) {
+    else if (iCollider.gameObject.tag == GameConstants.TAG_WALL) {
       Vector3 velocity = weaponRigidbody.velocity;
 
       // turn horizontally

@@ -52,7 +52,7 @@ public class RecycleObject : MonoBehaviour
             }
 
             gameObject.SetActive(false);
-            transform.position = ObroVan.POS_OFF_SCREEN;
+            transform.position = GameConstants.POS_OFF_SCREEN;
             transform.rotation = Quaternion.identity;
         }
         else

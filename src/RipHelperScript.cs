@@ -16,7 +16,7 @@ public class RipHelperScript : MonoBehaviour
     {
         // Upper bound is exclusive, so ids run from 1 to one less than the count, two digits with
         // a leading zero.
-        ripId = Random.Range(1, ObroVan.RIP_TEXTURE_COUNT).ToString().PadLeft(2, '0');
+        ripId = Random.Range(1, GameConstants.RIP_TEXTURE_COUNT).ToString().PadLeft(2, '0');
     }
 
     private Texture GetRipTexture(ClothesType type)

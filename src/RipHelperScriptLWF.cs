@@ -56,7 +56,7 @@ public class RipHelperScriptLWF : MonoBehaviour
 
     private void GenerateRandomRip()
     {
-        ripId = UnityEngine.Random.Range(1, ObroVan.RIP_TEXTURE_COUNT).ToString().PadLeft(2, '0');
+        ripId = UnityEngine.Random.Range(1, GameConstants.RIP_TEXTURE_COUNT).ToString().PadLeft(2, '0');
     }
 
     private Texture2D GetRipTexture(ClothesType type)

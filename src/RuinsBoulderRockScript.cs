@@ -7,7 +7,7 @@ public class RuinsBoulderRockScript : MonoBehaviour {
 	public RuinsBoulderScript ruinsBoulderScript;
 	
 	void OnCollisionEnter(Collision collision) {	
-		if (collision.collider.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collision.collider.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			BodyPart bodyPart = collision.collider.GetComponent<BodyPart>();
 			if (bodyPart != null && ruinsBoulderScript != null) {
 				ruinsBoulderScript.AttackBoss(bodyPart);

@@ -91,7 +91,7 @@ public class RuinsGorillaScript : MonoBehaviour {
 	void OnTriggerEnter(Collider collider) {
 		// Every boss part touched in a window is knocked upward, but damage and coins are given
 		// only once per visit.
-		if (collider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttack) {
+		if (collider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttack) {
 			BodyPart bodyPart = collider.GetComponent<BodyPart>();
 			if (bodyPart != null && bodyPart.bossScript != null) {
 				bodyPart.bossScript.body.AddForce(new Vector3(0, 1000f, 0), ForceMode.Impulse);

@@ -56,7 +56,7 @@ public class RuinsSnakeScript : MonoBehaviour {
     void OnTriggerEnter(Collider collider) {
         // canAttack is cleared on any body-part contact, even one with no usable BodyPart, so each
         // entrance allows at most one strike.
-        if(collider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttack) {
+        if(collider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttack) {
 
             BodyPart bodyPartScript = collider.GetComponent<BodyPart>();
             if(bodyPartScript!= null && bodyPartScript.bossScript != null) {

@@ -42,7 +42,7 @@ public class ServerVarsModel : Singleton<ServerVarsModel>
 	/// <summary>
 	/// All slots stay zero until the first load fills them.
 	/// </summary>
-	public static int[] iapRewards = new int[ObroVan.IAP_TYPE_COUNT];
+	public static int[] iapRewards = new int[GameConstants.IAP_TYPE_COUNT];
 	public static int[] specialIAPRewards = new int[2];
 	public static int[] specialIAPCoinRewards = new int[2];
 	public static int[] specialIAPHeartRewards = new int[2];
@@ -152,7 +152,7 @@ public class ServerVarsModel : Singleton<ServerVarsModel>
 	void InfoDocUpdatedHandler (string docName)
 	{
 		// Only a ServerVarsInfo update triggers a reload; other sheet names are ignored.
-		if (docName == ObroVan.INFO_DOC.ServerVarsInfo.ToString ()) {
+		if (docName == GameConstants.INFO_DOC.ServerVarsInfo.ToString ()) {
 			if (GameModel.isTestMode) {
 				Debug.Log ("ServerVarsInfo Updated. Refreshing server vars...");
 			}
@@ -169,7 +169,7 @@ public class ServerVarsModel : Singleton<ServerVarsModel>
 	// Load all server vars
 	void LoadServerVarsFromInfoDoc ()
 	{
-		InfoDoc infoDoc = InfoDocs.GetInfoDoc (ObroVan.INFO_DOC.ServerVarsInfo.ToString ());
+		InfoDoc infoDoc = InfoDocs.GetInfoDoc (GameConstants.INFO_DOC.ServerVarsInfo.ToString ());
 
 		string key = "";
 		string value = "";

@@ -22,7 +22,7 @@ public class SlapWheelWeaponScript : HeldWeaponScript
     }
 
   protected virtual void OnCollisionStay(Collision collision) {
-    if(collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+    if(collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
       if(collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr) {
         BodyPart bodyPart = collision.collider.GetComponent<BodyPart>();
         AttackBoss(bodyPart, collision.contacts[0].point);

@@ -247,7 +247,7 @@ public class SpiderWeaponScript : WeaponScript {
 	}
 	
 	protected override void OnCollisionEnter(Collision iCollision) {
-		if (iCollision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (iCollision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			BodyPart bodyPart = iCollision.collider.GetComponent<BodyPart>();
 			
 			// Before detaching, any body-part contact attaches; after, contacts deal damage at

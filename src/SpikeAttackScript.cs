@@ -12,7 +12,7 @@ public class SpikeAttackScript : MonoBehaviour
 	
 	public void OnTriggerEnter(Collider iCollider)
 	{
-		if(iCollider.CompareTag(ObroVan.TAG_BODY_PART))
+		if(iCollider.CompareTag(GameConstants.TAG_BODY_PART))
 		{
 			BossScript boss = iCollider.GetComponentInParent<BossScript>();
 			

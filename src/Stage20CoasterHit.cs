@@ -52,7 +52,7 @@ public class Stage20CoasterHit : MonoBehaviour
 		{
 				// Any body-part touch closes the window, even one without a BodyPart or boss, so
 				// one pass hits at most once.
-				if (collider.gameObject.tag == ObroVan.TAG_BODY_PART && this.canAttack == true) {
+				if (collider.gameObject.tag == GameConstants.TAG_BODY_PART && this.canAttack == true) {
 						BodyPart bodyPart = collider.GetComponent <BodyPart> ();
 			if (bodyPart != null && bodyPart.bossScript != null) {
 				AudioController.instance.PlaySound (SoundEnum.Impact11);

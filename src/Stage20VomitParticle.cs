@@ -6,7 +6,7 @@ public class Stage20VomitParticle : MonoBehaviour
 
 		private void OnParticleCollision (GameObject other)
 		{
-		if (other.tag == ObroVan.TAG_BODY_PART && vomitScript != null) {
+		if (other.tag == GameConstants.TAG_BODY_PART && vomitScript != null) {
 			vomitScript.VomitOnBoss (other);
 		}
 		// Plays for every particle collision, not only hits on bosses.

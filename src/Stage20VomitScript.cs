@@ -35,7 +35,7 @@ public class Stage20VomitScript : MonoBehaviour
 
 		public void VomitOnBoss (GameObject collider)
 		{
-		if (collider.gameObject.tag == ObroVan.TAG_BODY_PART && this.canHitBoss) {
+		if (collider.gameObject.tag == GameConstants.TAG_BODY_PART && this.canHitBoss) {
 			BodyPart bodyPart = collider.GetComponent <BodyPart> ();
 			if (bodyPart != null && bodyPart.bossScript != null) {
 				// NoWound; hurts the boss and can drop coins without adding a wound.

@@ -110,7 +110,7 @@ public class Stage22FeatureCPUScript : StageFeatureScript {
     void OnTriggerStay(Collider collision)
     {
         // Damage is dealt at most once per damageInterval and only while heated.
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART && damageTimer > damageInterval && heated)
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART && damageTimer > damageInterval && heated)
         {
             damageTimer = 0f;
             BodyPart bodyPart = collision.gameObject.GetComponent<BodyPart>();

@@ -46,7 +46,7 @@ public class Stage25MeteorScript : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider collider) {
-		if (collider.tag.Equals (ObroVan.TAG_BODY_PART)) {
+		if (collider.tag.Equals (GameConstants.TAG_BODY_PART)) {
 			BodyPart part = collider.GetComponent<BodyPart>();
 			part.bossScript.AttackBoss(5f, 0, WoundID.Burn, WeaponID.None, part, BossActionStateID.Ouch);
 
@@ -56,7 +56,7 @@ public class Stage25MeteorScript : MonoBehaviour {
 				AudioController.instance.PlaySound(SoundEnum.Explosion6);
 				Destroy(this.gameObject);
 			}
-		} else if (collider.tag.Equals (ObroVan.TAG_WALL)) {
+		} else if (collider.tag.Equals (GameConstants.TAG_WALL)) {
 			WallScript wall = collider.GetComponent<WallScript>();
 			if (wall.wallId == WallID.Bottom) {
 				if (explodePS != null) {

@@ -50,7 +50,7 @@ public class Stage26Harp : MonoBehaviour {
 	}
 
 	private void OnTriggerEnter(Collider collider) {
-		if (collider.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collider.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			this.harpSprite.SetSprite("Stage26_Harp2");
 			// Alternates two frames for 0.3 s, then returns to the rest frame.
 			LeanTween.delayedCall(0.03f, () => this.harpSprite.SetSprite("Stage26_Harp3"));

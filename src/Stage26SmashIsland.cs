@@ -42,7 +42,7 @@ public class Stage26SmashIsland : MonoBehaviour {
 
 	private void OnCollisionEnter(Collision collision) {
 		if (this.canDamage) {
-			if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+			if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 				BodyPart bodyPart = collision.collider.GetComponent<BodyPart>();
 				
 				bodyPart.bossScript.AttackBoss(this.damage, this.coin, WoundID.Bruise, WeaponID.StageWeapon, bodyPart, 5f, BossActionStateID.Ouch);

@@ -71,7 +71,7 @@ public class Stage27CoalChamber : StageFeatureScript
 		if(boss != null)
 			return;
 
-		if(collider.CompareTag(ObroVan.TAG_BODY_PART)) {
+		if(collider.CompareTag(GameConstants.TAG_BODY_PART)) {
 			BossScript _boss = collider.GetComponentInParent<BossScript>();
 			// The hold timer only starts if the boss was being dragged as it entered. A boss that
 			// simply falls in is not stored.
@@ -85,7 +85,7 @@ public class Stage27CoalChamber : StageFeatureScript
 	void OnTriggerStay(Collider collider) {
 		// Any body-part collider staying inside counts down the same timer, so the boss must stay
 		// for about five seconds of total trigger time.
-		if(holdTimeLeft > 0 && collider.CompareTag(ObroVan.TAG_BODY_PART)) {
+		if(holdTimeLeft > 0 && collider.CompareTag(GameConstants.TAG_BODY_PART)) {
 			holdTimeLeft -= Time.deltaTime;
 
 			if(holdTimeLeft <= 0 && boss != null) {

@@ -80,7 +80,7 @@ public class Stage27FireBreathing : StageFeatureScript
 	}
 
 	void OnTriggerStay(Collider collider) {
-		if(breathDamageTimer <= 0 && collider.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if(breathDamageTimer <= 0 && collider.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			BodyPart bodyPart;
 			// The BodyPart lookup is cached per collider, so GetComponent runs once per collider.
 			if(!bossColliderPartMap.TryGetValue(collider, out bodyPart)) {

@@ -32,7 +32,7 @@ public class Stage2SecurityGate : MonoBehaviour
 	}
 
 	void OnTriggerEnter(Collider iCollider) {
-		if (iCollider.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (iCollider.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			if (isDoingSequence == false) {
 				StartSequence ();
 			}

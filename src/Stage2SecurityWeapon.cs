@@ -16,7 +16,7 @@ public class Stage2SecurityWeapon : MonoBehaviour
 
 	void OnTriggerStay(Collider iCollider) {
 		
-		if (coolDownTimer < 0f && iCollider.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (coolDownTimer < 0f && iCollider.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			BodyPart bodyPart = iCollider.gameObject.GetComponent<BodyPart>();
 			
 			if (bodyPart != null) {

@@ -12,7 +12,7 @@ public class Stage2WireFeature : MonoBehaviour
 	
 	void OnCollisionEnter(Collision iCollision)
 	{
-		if (!doingSequence && iCollision.gameObject.tag == ObroVan.TAG_BODY_PART)
+		if (!doingSequence && iCollision.gameObject.tag == GameConstants.TAG_BODY_PART)
 		{
 			StartCoroutine(DoSequence(iCollision));
 		}

@@ -47,7 +47,7 @@ public class Stage6Car : MonoBehaviour {
     void OnTriggerEnter(Collider other) {
         // The body-part bump is checked first. Other colliders, or body parts during the rock
         // cooldown, fall through to the taser check.
-        if (canMoveCar && other.gameObject.tag == ObroVan.TAG_BODY_PART) {
+        if (canMoveCar && other.gameObject.tag == GameConstants.TAG_BODY_PART) {
             canMoveCar = false;
             StartCoroutine(RotateCar());
         }

@@ -85,7 +85,7 @@ public class Stage6DinoFoot : MonoBehaviour {
     }
 
     protected virtual void OnTriggerEnter(Collider collider) {
-        if (collider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttack) {
+        if (collider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttack) {
             BodyPart bodyPartScript = collider.GetComponent<BodyPart>();
             if (bodyPartScript != null && bodyPartScript.bossScript != null) {
                 bodyPartScript.bossScript.AttackBoss(damage, 0.0f, WoundID.Swollen, WeaponID.StageWeapon, bodyPartScript, dropCoins);

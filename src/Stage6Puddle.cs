@@ -74,7 +74,7 @@ public class Stage6Puddle : MonoBehaviour
 	
 	protected virtual void OnTriggerEnter(Collider collider)
 	{
-		if(collider.gameObject.tag == ObroVan.TAG_BODY_PART && canAttack)
+		if(collider.gameObject.tag == GameConstants.TAG_BODY_PART && canAttack)
 		{
 			BodyPart part = collider.GetComponent<BodyPart>();
 			if(part != null && part.bossScript != null)

@@ -73,7 +73,7 @@ public class StageController : Singleton<StageController>, ISavable
 			}
 			// Dead zone: while both tilt axes lie inside ±TILT_THRESHOLD, gravity keeps its last
 			// direction.
-			if (Input.acceleration.x < ObroVan.TILT_THRESHOLD && Input.acceleration.x > -ObroVan.TILT_THRESHOLD && Input.acceleration.y < ObroVan.TILT_THRESHOLD && Input.acceleration.y > -ObroVan.TILT_THRESHOLD)
+			if (Input.acceleration.x < GameConstants.TILT_THRESHOLD && Input.acceleration.x > -GameConstants.TILT_THRESHOLD && Input.acceleration.y < GameConstants.TILT_THRESHOLD && Input.acceleration.y > -GameConstants.TILT_THRESHOLD)
 			{
 				return;
 			}

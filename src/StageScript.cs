@@ -12,7 +12,7 @@ public class StageScript : MonoBehaviour
 		if (GameModel.IsIPad())
 		{
 			// On iPad the whole stage is shifted by a fixed offset before Start runs.
-			base.transform.position += ObroVan.IPAD_STAGE_POS;
+			base.transform.position += GameConstants.IPAD_STAGE_POS;
 		}
 	}
 
@@ -54,10 +54,10 @@ public class StageScript : MonoBehaviour
 		wallScript3.wallId = WallID.Top;
 		WallScript wallScript4 = this.bottomWallGO.AddComponent<WallScript>();
 		wallScript4.wallId = WallID.Bottom;
-		this.leftWallGO.tag = ObroVan.TAG_WALL;
-		this.rightWallGO.tag = ObroVan.TAG_WALL;
-		this.topWallGO.tag = ObroVan.TAG_WALL;
-		this.bottomWallGO.tag = ObroVan.TAG_WALL;
+		this.leftWallGO.tag = GameConstants.TAG_WALL;
+		this.rightWallGO.tag = GameConstants.TAG_WALL;
+		this.topWallGO.tag = GameConstants.TAG_WALL;
+		this.bottomWallGO.tag = GameConstants.TAG_WALL;
 	}
 
 	/// <summary>

@@ -19,7 +19,7 @@ public class StickyBombWeaponScript : GrenadeWeaponScript
             return;
         }
 
-        if (collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if (collision.gameObject.tag == GameConstants.TAG_BODY_PART)
         {
             if (collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr)
             {
@@ -28,7 +28,7 @@ public class StickyBombWeaponScript : GrenadeWeaponScript
                 AttachToObject(collision.gameObject);
             }
         }
-        else if (collision.gameObject.tag == ObroVan.TAG_WALL)
+        else if (collision.gameObject.tag == GameConstants.TAG_WALL)
         {
             if (collision.relativeVelocity.sqrMagnitude >= collisionWallVelocitySqr)
             {

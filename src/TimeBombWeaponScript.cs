@@ -74,7 +74,7 @@ public class TimeBombWeaponScript : GrenadeWeaponScript
             // has.
             torquePos.z = 0;
 
-            Collider[] colliders = Physics.OverlapSphere(torquePos, iRadius, ObroVan.MASK_NO_EXPLOSION);
+            Collider[] colliders = Physics.OverlapSphere(torquePos, iRadius, GameConstants.MASK_NO_EXPLOSION);
             for (int i = 0; i < colliders.Length; i++)
             {
                 Rigidbody body = colliders[i].GetComponent<Rigidbody>();
@@ -84,7 +84,7 @@ public class TimeBombWeaponScript : GrenadeWeaponScript
                     body.AddExplosionForce(iForce, torquePos, iRadius, iUpwardMult, iForceMode);
                 }
 
-                if (damagesBoss && colliders[i].tag == ObroVan.TAG_BODY_PART)
+                if (damagesBoss && colliders[i].tag == GameConstants.TAG_BODY_PART)
                 {
                     BodyPart bodyPart = colliders[i].GetComponent<BodyPart>();
                     // Each boss collider inside the radius is attacked, so one blast can hit

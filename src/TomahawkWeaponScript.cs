@@ -85,7 +85,7 @@ public class TomahawkWeaponScript : ProjectileWeaponScript
 
     protected virtual void OnCollisionEnter(Collision collision)
     {
-        if(collision.gameObject.tag == ObroVan.TAG_BODY_PART)
+        if(collision.gameObject.tag == GameConstants.TAG_BODY_PART)
         {
             Vector3 bodyPartVelocity = collision.rigidbody.velocity;
 

@@ -18,7 +18,7 @@ public class TouchHoldWeaponManager : WeaponManager
         if(weapon == null)
         {
             // Created off screen up front so the first touch only has to move it.
-            weapon = CreateWeapon(ObroVan.POS_OFF_SCREEN, Quaternion.identity) as TouchHoldWeaponScript;
+            weapon = CreateWeapon(GameConstants.POS_OFF_SCREEN, Quaternion.identity) as TouchHoldWeaponScript;
         }
     }
 

@@ -59,6 +59,6 @@ public class TouchHoldWeaponScript : WeaponScript
 
     public virtual void HideWeapon()
     {
-        transform.position = ObroVan.POS_OFF_SCREEN;
+        transform.position = GameConstants.POS_OFF_SCREEN;
     }
 }

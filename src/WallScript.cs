@@ -10,7 +10,7 @@ public class WallScript : MonoBehaviour
 	
 	private void OnCollisionEnter(Collision collision)
 	{
-		if( collision.gameObject.tag.Equals(ObroVan.TAG_BODY_PART) == true && hitCooldown == false )
+		if( collision.gameObject.tag.Equals(GameConstants.TAG_BODY_PART) == true && hitCooldown == false )
 		{
 			// Get the collision speed
 			if( collisionSpeed < 0 )

@@ -55,8 +55,8 @@ public class WaterVolumeScript : MonoBehaviour
         {
         	// Tilt applies only when an axis reaches the threshold; otherwise the last angle is
         	// held.
-        	if (Input.acceleration.x >= ObroVan.TILT_THRESHOLD || Input.acceleration.x <= -ObroVan.TILT_THRESHOLD ||
-        		Input.acceleration.y >= ObroVan.TILT_THRESHOLD ||  Input.acceleration.y <= -ObroVan.TILT_THRESHOLD)
+        	if (Input.acceleration.x >= GameConstants.TILT_THRESHOLD || Input.acceleration.x <= -GameConstants.TILT_THRESHOLD ||
+        		Input.acceleration.y >= GameConstants.TILT_THRESHOLD ||  Input.acceleration.y <= -GameConstants.TILT_THRESHOLD)
             {
                 // 57.29578 converts radians to degrees; x = 0, y = -1 gives 0 and x = 1, y = 0
                 // gives 90.
@@ -76,7 +76,7 @@ public class WaterVolumeScript : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        if (collider.tag.Equals(ObroVan.TAG_BODY_PART))
+        if (collider.tag.Equals(GameConstants.TAG_BODY_PART))
         {
             // The boss has several body-part colliders, so it counts as in water until the last
             // one leaves.
@@ -117,7 +117,7 @@ public class WaterVolumeScript : MonoBehaviour
 
     void OnTriggerExit(Collider collider)
     {
-        if (collider.tag.Equals(ObroVan.TAG_BODY_PART))
+        if (collider.tag.Equals(GameConstants.TAG_BODY_PART))
         {
             bossTouchCount--;
             if (bossTouchCount <= 0)

@@ -12,14 +12,14 @@ public class WatermelonWeaponScript : WeaponScript {
 	/// other surfaces.
 	/// </summary>
 	protected override void OnCollisionEnter(Collision collision) {
-		if(collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if(collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			if(collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr) {
 				CalculateDamageCondition(collision.relativeVelocity.sqrMagnitude, collisionBossVelocitySqr);
 				
 				BodyPart bodyPart = collision.collider.GetComponent<BodyPart>();
 				AttackBoss(bodyPart, collision.contacts[0].point);
 			}
-		} else if(collision.gameObject.tag == ObroVan.TAG_WALL) { 
+		} else if(collision.gameObject.tag == GameConstants.TAG_WALL) { 
 			if(collision.relativeVelocity.sqrMagnitude >= collisionWallVelocitySqr) {
 				CalculateDamageCondition(collision.relativeVelocity.sqrMagnitude, collisionWallVelocitySqr);
 

@@ -100,7 +100,7 @@ public class WeaponManager : MonoBehaviour {
 	}
 	
 	public virtual void SelectWeapon() {
-		transform.position = ObroVan.POS_OFF_SCREEN;
+		transform.position = GameConstants.POS_OFF_SCREEN;
 	}
 	
 	public virtual void ReselectWeapon() {

@@ -829,7 +829,7 @@ public class WeaponModel : Singleton<WeaponModel>, ISavable
     {
         // Parts never drop below the workshop unlock level. Above it, the chance grows linearly
         // with level and never falls below the minimum.
-        if ((int)Singleton<PlayerModel>.instance.level < ObroVan.LEVEL_UNLOCK_WORKSHOP)
+        if ((int)Singleton<PlayerModel>.instance.level < GameConstants.LEVEL_UNLOCK_WORKSHOP)
         {
             return 0.0f;
         }
@@ -1010,7 +1010,7 @@ public class WeaponModel : Singleton<WeaponModel>, ISavable
     /// <summary>
     /// One slot for each part id, indexed by the enum value. Slot 0 is None.
     /// </summary>
-    private float[] dropChanceArray = new float[ObroVan.WEAPON_PART_COUNT];
+    private float[] dropChanceArray = new float[GameConstants.WEAPON_PART_COUNT];
     private Dictionary<WeaponPartID, int> weaponPartNeedCount = new Dictionary<WeaponPartID, int>();
 
     private void InitDropChanceArray()

@@ -310,7 +310,7 @@ public class WeaponScript : MonoBehaviour {
 
 		// Hits are routed by tag. Each branch needs the matching squared speed threshold and at
 		// least one contact point, because contacts[0] gives the hit position.
-		if (collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 
 			// The comparison is on squared magnitudes, so no square root is taken. With the
 			// default boss velocity of 20, the threshold is 400.
@@ -319,7 +319,7 @@ public class WeaponScript : MonoBehaviour {
 				AttackBoss(bodyPart, collision.contacts[0].point);
 			}
 
-		} else if (collision.gameObject.tag == ObroVan.TAG_WALL) {
+		} else if (collision.gameObject.tag == GameConstants.TAG_WALL) {
 
 			if (collision.relativeVelocity.sqrMagnitude >= collisionWallVelocitySqr && collision.contacts.Length > 0) {
 				CollideWall(collision.collider, collision.contacts[0].point);
@@ -521,7 +521,7 @@ public class WeaponScript : MonoBehaviour {
 			// Get GameObjects within the explosion's radius
 			Collider[] withinRadius = Physics.OverlapSphere(explosionRBPosition,
 			                                               iRadius,
-			                                               ObroVan.MASK_NO_EXPLOSION);
+			                                               GameConstants.MASK_NO_EXPLOSION);
 
 			// Go through all GameObjects and apply the forces and torques
 			for (int i = 0; i < withinRadius.Length; i++) {
@@ -534,7 +534,7 @@ public class WeaponScript : MonoBehaviour {
 				}
 
 				// Update the health bar if the other collider is a body part
-				if (damagesBoss && withinRadius[i].tag == ObroVan.TAG_BODY_PART) {
+				if (damagesBoss && withinRadius[i].tag == GameConstants.TAG_BODY_PART) {
 					BodyPart bodyPart = withinRadius[i].GetComponent<BodyPart>();
 					// This nested AttackBoss call is subject to the per-owner cooldown that the
 					// direct hit has just set. In practice it adds damage only for bosses owned by

@@ -117,7 +117,7 @@ public class Wisp2Script : MonoBehaviour {
             Vector3 temp = transform.position;
             temp.z = 0;
 
-            Collider[] hits = Physics.OverlapSphere(temp, radius, ObroVan.MASK_NO_EXPLOSION);
+            Collider[] hits = Physics.OverlapSphere(temp, radius, GameConstants.MASK_NO_EXPLOSION);
             for (int i = 0; i < hits.Length; i++)
             {
                 Rigidbody rigidBody = hits[i].GetComponent<Rigidbody>();
@@ -127,7 +127,7 @@ public class Wisp2Script : MonoBehaviour {
                     rigidBody.AddExplosionForce(force, temp, radius, upwardMult);
                 }
 
-                if (damage > 0 && hits[i].tag == ObroVan.TAG_BODY_PART)
+                if (damage > 0 && hits[i].tag == GameConstants.TAG_BODY_PART)
                 {
                     // Every collider tagged as a body part must have a BodyPart component.
                     BodyPart part = hits[i].GetComponent<BodyPart>();

@@ -51,7 +51,7 @@ public class WoodenBoxWeaponScript : WeaponScript {
 
 		// A box hit counts only if it is a boss-speed body part hit. The base attack cooldown does
 		// not apply to this count, so every such hit increments it.
-		if (collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr && collision.gameObject.tag == ObroVan.TAG_BODY_PART) {
+		if (collision.relativeVelocity.sqrMagnitude >= collisionBossVelocitySqr && collision.gameObject.tag == GameConstants.TAG_BODY_PART) {
 			currentHits += 1;
 
 			// The check uses == rather than >=, so the box breaks exactly on hit number totalHits.

@@ -46,7 +46,7 @@ public class ElectrocuteActionState : BossActionState
 			// Rotation is copied in world space after parenting, so the wound lines up with the
 			// limb.
 			selectedWound.transform.rotation = ownerBossScript.head.transform.rotation;
-			selectedWound.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+			selectedWound.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 			selectedWound.GetComponentInChildren<tk2dSprite>().SetSprite("Wound_Electrified_Head_0");
 			
 			spawnedWounds.Add(selectedWound);
@@ -58,7 +58,7 @@ public class ElectrocuteActionState : BossActionState
 			selectedWound.transform.parent = ownerBossScript.rightHand.spritesContainer.transform;
 			selectedWound.transform.localScale = Vector3.one * 1.20f;
 			selectedWound.transform.rotation = ownerBossScript.rightHand.transform.rotation;
-			selectedWound.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+			selectedWound.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 			selectedWound.GetComponentInChildren<tk2dSprite>().SetSprite("Wound_Electrified_RightHand_0");
 			
 			spawnedWounds.Add(selectedWound);
@@ -70,7 +70,7 @@ public class ElectrocuteActionState : BossActionState
 			selectedWound.transform.parent = ownerBossScript.rightFoot.spritesContainer.transform;
 			selectedWound.transform.localScale = Vector3.one * 1.20f;
 			selectedWound.transform.rotation = ownerBossScript.rightFoot.transform.rotation;
-			selectedWound.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+			selectedWound.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 			selectedWound.GetComponentInChildren<tk2dSprite>().SetSprite("Wound_Electrified_RightFoot_0");
 			
 			spawnedWounds.Add(selectedWound);
@@ -82,7 +82,7 @@ public class ElectrocuteActionState : BossActionState
 			selectedWound.transform.parent = ownerBossScript.leftFoot.spritesContainer.transform;
 			selectedWound.transform.localScale = Vector3.one * 1.20f;
 			selectedWound.transform.rotation = ownerBossScript.leftFoot.transform.rotation;
-			selectedWound.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+			selectedWound.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 			selectedWound.GetComponentInChildren<tk2dSprite>().SetSprite("Wound_Electrified_RightFoot_0");
 			
 			spawnedWounds.Add(selectedWound);
@@ -94,7 +94,7 @@ public class ElectrocuteActionState : BossActionState
 			selectedWound.transform.parent = ownerBossScript.leftHand.spritesContainer.transform;
 			selectedWound.transform.localScale = Vector3.one * 1.20f;
 			selectedWound.transform.rotation = ownerBossScript.leftHand.transform.rotation;
-			selectedWound.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+			selectedWound.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 			selectedWound.GetComponentInChildren<tk2dSprite>().SetSprite("Wound_Electrified_RightHand_0");
 			
 			spawnedWounds.Add(selectedWound);
@@ -106,7 +106,7 @@ public class ElectrocuteActionState : BossActionState
 			selectedWound.transform.parent = ownerBossScript.body.spritesContainer.transform;
 			selectedWound.transform.localScale = new Vector3(1.1f, 1.2f, 1f);
 			selectedWound.transform.rotation = ownerBossScript.body.transform.rotation;
-			selectedWound.transform.localPosition = new Vector3(0, 0, ObroVan.WOUND_Z);
+			selectedWound.transform.localPosition = new Vector3(0, 0, GameConstants.WOUND_Z);
 			selectedWound.GetComponentInChildren<tk2dSprite>().SetSprite("Wound_Electrified_Body_0");
 			
 			spawnedWounds.Add(selectedWound);

@@ -200,7 +200,7 @@ public class PlayTests : IDisposable
 		Assert.True(boss.bossDead);
 		Assert.Equal(new List<BossID> { BossID.JoeOffice }, killed);
 		Assert.Equal(kills + 1, bossModel.bossKills);
-		Assert.Equal(xp + ObroVan.XP_PER_BOSS_KILL, (int)player.xp);
+		Assert.Equal(xp + GameConstants.XP_PER_BOSS_KILL, (int)player.xp);
 
 		// A dead boss ignores hits.
 		EngineHost.Run(10);

@@ -443,7 +443,7 @@ public static partial class Scenes
 	{
 		// Named as the boss's fields are, as the code finds the parts ("head", "leftHand"...).
 		GameObject go = Child(root, char.ToLowerInvariant(type.ToString()[0]) + type.ToString().Substring(1));
-		go.tag = ObroVan.TAG_BODY_PART;
+		go.tag = GameConstants.TAG_BODY_PART;
 		go.layer = LayerMask.NameToLayer("BodyPart");
 		go.transform.localPosition = localPosition;
 		// The ragdoll stands on the stage floor, held by joints, which the plain physics does not simulate: it does not

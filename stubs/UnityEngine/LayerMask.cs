@@ -6,7 +6,7 @@ namespace UnityEngine
 		int m_Mask;
 
 		// Built-in layers as in the engine; the game's own layers where the code gives their number
-		// (HUD = 8 and FPS = 16 in ObroVan, 11 and 12 in FireworksWeaponScript); the rest take free slots.
+		// (HUD = 8 and FPS = 16 in GameConstants, 11 and 12 in FireworksWeaponScript); the rest take free slots.
 		static readonly string[] s_Names = BuildNames();
 
 		static string[] BuildNames()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class ObroVan
+public static class GameConstants
 {
     public const string SERVER_API_VERSION = "1.0";
     public const string SERVER_URL = @"https://api.example";
