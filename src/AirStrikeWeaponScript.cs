@@ -55,7 +55,7 @@ public class AirStrikeWeaponScript : WeaponScript
 
         Vector3 destinationPosition = transform.localPosition;
 		destinationPosition.y = yValue;
-		TeltaRel.MoveTo (gameObject, destinationPosition, moveTime);
+		Utils.MoveTo (gameObject, destinationPosition, moveTime);
 		yield return new WaitForSeconds(moveTime);
         if (collider != null)
         {

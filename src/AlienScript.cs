@@ -76,29 +76,29 @@ public class AlienScript : MonoBehaviour {
 			// Tilt back 25, shake ±10 three times, then return 25 and snap to identity to clear
 			// any drift.
 			newRot.z = 25;
-			TeltaRel.RotateBy(head.gameObject, -newRot, 1f);
+			Utils.RotateBy(head.gameObject, -newRot, 1f);
 			yield return new WaitForSeconds(1f);
 			
 			AudioController.instance.PlaySound(SoundEnum.EvilLaugh1, null, 1f);
 			
 			newRot.z = 10;
-			TeltaRel.RotateBy(head.gameObject, newRot, 0.1f);
+			Utils.RotateBy(head.gameObject, newRot, 0.1f);
 			yield return new WaitForSeconds(0.1f);
-			TeltaRel.RotateBy(head.gameObject, -newRot, 0.1f);
-			yield return new WaitForSeconds(0.1f);
-
-			TeltaRel.RotateBy(head.gameObject, newRot, 0.1f);
-			yield return new WaitForSeconds(0.1f);
-			TeltaRel.RotateBy(head.gameObject, -newRot, 0.1f);
+			Utils.RotateBy(head.gameObject, -newRot, 0.1f);
 			yield return new WaitForSeconds(0.1f);
 
-			TeltaRel.RotateBy(head.gameObject, newRot, 0.1f);
+			Utils.RotateBy(head.gameObject, newRot, 0.1f);
 			yield return new WaitForSeconds(0.1f);
-			TeltaRel.RotateBy(head.gameObject, -newRot, 0.1f);
+			Utils.RotateBy(head.gameObject, -newRot, 0.1f);
+			yield return new WaitForSeconds(0.1f);
+
+			Utils.RotateBy(head.gameObject, newRot, 0.1f);
+			yield return new WaitForSeconds(0.1f);
+			Utils.RotateBy(head.gameObject, -newRot, 0.1f);
 			yield return new WaitForSeconds(0.1f);
 			
 			newRot.z = 25;
-			TeltaRel.RotateBy(head.gameObject, newRot, 1f);
+			Utils.RotateBy(head.gameObject, newRot, 1f);
 			yield return new WaitForSeconds(1f);
 
 			head.gameObject.transform.rotation = Quaternion.identity;

@@ -26,7 +26,7 @@ public class AquariumWaterPhysicsScript : MonoBehaviour
 
 	protected void Start()
 	{
-		TeltaRel.SetGravity(1.2f);
+		Utils.SetGravity(1.2f);
 		BossScript.IsInWater(true);
 		// First wave fires after waveUpdateFrequency seconds, then repeats at that interval.
 		InvokeRepeating("ApplyRandomDirectionalForce", waveUpdateFrequency, waveUpdateFrequency);
@@ -76,7 +76,7 @@ public class AquariumWaterPhysicsScript : MonoBehaviour
 	{
 		// Gravity and the boss water flag are set in Start and undone here, so leaving the stage
 		// restores normal physics.
-		TeltaRel.ResetGavity();
+		Utils.ResetGavity();
 		BossScript.IsInWater(false);
 		Singleton<GameController>.instance.BossSpawnedDelegate -= HandleBossSpawned;
 		Singleton<GameController>.instance.BossAttackedDelegate -= HandleBossAttacked;	

@@ -37,8 +37,8 @@ public class ArrowStormWeaponScript : ProjectileWeaponScript
 		}
 		// Resets the sprites because an earlier use may have left the broken arrow showing.
 		// Customization is applied again after each sprite change.
-		TeltaRel.ChangeSprite(image, "CrossbowArrow1");
-		TeltaRel.ChangeSprite(grad, "CrossbowArrow1_gradient");
+		Utils.ChangeSprite(image, "CrossbowArrow1");
+		Utils.ChangeSprite(grad, "CrossbowArrow1_gradient");
 		ApplyCustomization(currentCustomization);
 	}
 
@@ -69,8 +69,8 @@ public class ArrowStormWeaponScript : ProjectileWeaponScript
 		// About 30% of wall hits show a broken arrow, and half of those are mirrored.
 		if (Random.value > 0.7)
 		{
-			TeltaRel.ChangeSprite(image, "CrossbowArrowBroken");
-			TeltaRel.ChangeSprite(grad, "CrossbowArrowBroken_gradient");
+			Utils.ChangeSprite(image, "CrossbowArrowBroken");
+			Utils.ChangeSprite(grad, "CrossbowArrowBroken_gradient");
 			ApplyCustomization(currentCustomization);
 			if (Random.value > 0.5f)
 			{

@@ -70,10 +70,10 @@ public class AutoDestroyObject : MonoBehaviour {
 	IEnumerator fadeOutAndDestroy() {
 		if (fadeChildren) {
 			for (int i=0; i < transform.childCount; i++) {
-				TeltaRel.FadeTo(transform.GetChild(i).gameObject, 0, fadeOutTime);
+				Utils.FadeTo(transform.GetChild(i).gameObject, 0, fadeOutTime);
 			}
 		}
-		TeltaRel.FadeTo(gameObject, 0, fadeOutTime);
+		Utils.FadeTo(gameObject, 0, fadeOutTime);
 		yield return new WaitForSeconds(fadeOutTime);
 		Destroy(gameObject);
 	}

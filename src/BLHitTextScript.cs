@@ -42,7 +42,7 @@ public class BLHitTextScript : MonoBehaviour
 		if(text)
 		{
 			// Hidden and frozen until the next PopOut.
-			TeltaRel.FadeTo(text.gameObject, 0.0f, 0.0f);
+			Utils.FadeTo(text.gameObject, 0.0f, 0.0f);
 		}
 		if(rig)
 		{
@@ -65,7 +65,7 @@ public class BLHitTextScript : MonoBehaviour
 			
 			if(text)
 			{
-				TeltaRel.FadeTo(text.gameObject, 1.0f, 0.0f);
+				Utils.FadeTo(text.gameObject, 1.0f, 0.0f);
 			}
 			Invoke("Fade", 0.5f);
 		}
@@ -90,6 +90,6 @@ public class BLHitTextScript : MonoBehaviour
 	
 	void Fade()
 	{
-		TeltaRel.FadeTo(text.gameObject, 0.0f, 0.25f);
+		Utils.FadeTo(text.gameObject, 0.0f, 0.25f);
 	}
 }

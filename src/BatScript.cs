@@ -136,11 +136,11 @@ public class BatScript : MonoBehaviour
 			{
 				if(goingRight)
 				{
-					TeltaRel.RotateTo(gameObject, flyAngleRight, 0.3f);
+					Utils.RotateTo(gameObject, flyAngleRight, 0.3f);
 				}
 				else
 				{
-					TeltaRel.RotateTo(gameObject, flyAngleLeft, 0.3f);
+					Utils.RotateTo(gameObject, flyAngleLeft, 0.3f);
 				}
 			}
 		}
@@ -165,7 +165,7 @@ public class BatScript : MonoBehaviour
 	
 	private void StartFlap()
 	{
-		TeltaRel.ChangeSprite(gameObject, "Stage7BatBase");
+		Utils.ChangeSprite(gameObject, "Stage7BatBase");
 		wingJointRight.SetActive(true);
 		wingJointLeft.SetActive(true);
 		wingJointLeft.transform.rotation = Quaternion.identity;
@@ -174,8 +174,8 @@ public class BatScript : MonoBehaviour
 		Vector3 eulerAngle = new Vector3(0,0,wingAngle);
 		// The first stroke covers only half the arc, one wingAngle over wingTime/2, so the
 		// full-arc strokes in Flap then swing evenly about the rest pose.
-		TeltaRel.RotateBy(wingJointLeft, eulerAngle, wingTime/2.0f);
-		TeltaRel.RotateBy(wingJointRight, -1.0f*eulerAngle, wingTime/2.0f); 
+		Utils.RotateBy(wingJointLeft, eulerAngle, wingTime/2.0f);
+		Utils.RotateBy(wingJointRight, -1.0f*eulerAngle, wingTime/2.0f); 
 		
 		StartCoroutine("Flap");
 	}
@@ -192,8 +192,8 @@ public class BatScript : MonoBehaviour
 			{
 				eulerAngle *= -1.0f;
 			}
-			TeltaRel.RotateBy(wingJointLeft, eulerAngle, wingTime);
-			TeltaRel.RotateBy(wingJointRight, -1.0f*eulerAngle, wingTime);
+			Utils.RotateBy(wingJointLeft, eulerAngle, wingTime);
+			Utils.RotateBy(wingJointRight, -1.0f*eulerAngle, wingTime);
 			goingUp = !goingUp;
 			
 			yield return new WaitForSeconds(wingTime);
@@ -207,9 +207,9 @@ public class BatScript : MonoBehaviour
 		wingJointRight.transform.rotation = Quaternion.identity;
 		wingJointRight.SetActive(false);
 		wingJointLeft.SetActive(false);
-		TeltaRel.ChangeSprite(gameObject, "Stage7BatHang");
+		Utils.ChangeSprite(gameObject, "Stage7BatHang");
 		
-		TeltaRel.RotateTo(gameObject, Quaternion.identity.eulerAngles, 0.1f);
+		Utils.RotateTo(gameObject, Quaternion.identity.eulerAngles, 0.1f);
 	}
 	
 	public IEnumerator PlayFlyCycle()
@@ -219,8 +219,8 @@ public class BatScript : MonoBehaviour
 		goingRight = true;
 		
 		StartFlap();
-		TeltaRel.MoveTo(gameObject, flySpot.localPosition, flyToPointTime);
-		TeltaRel.RotateTo(gameObject, flyAngleRight, 0.5f);
+		Utils.MoveTo(gameObject, flySpot.localPosition, flyToPointTime);
+		Utils.RotateTo(gameObject, flyAngleRight, 0.5f);
 		yield return new WaitForSeconds(flyToPointTime);
 		
 		negSinX = 1;
@@ -240,8 +240,8 @@ public class BatScript : MonoBehaviour
 		yield return new WaitForSeconds(flyAroundTime);
 		
 		isFlying = false;
-		TeltaRel.MoveTo(gameObject, origin, flyToPointTime);
-		TeltaRel.RotateTo(gameObject, flyAngleLeft, 0.5f);
+		Utils.MoveTo(gameObject, origin, flyToPointTime);
+		Utils.RotateTo(gameObject, flyAngleLeft, 0.5f);
 		yield return new WaitForSeconds(flyToPointTime);
 		
 		StopFlap();

@@ -61,32 +61,32 @@ public class BeeHiveScript : MonoBehaviour
         Vector3 origin = transform.rotation.eulerAngles;
         Vector3 destination = origin;
         destination.z += 5;
-        TeltaRel.Rotate(this.gameObject, origin, destination, 0.1f);
+        Utils.Rotate(this.gameObject, origin, destination, 0.1f);
         yield return new WaitForSeconds(0.1f);
 
         origin = destination;
         destination.z -= 10;
-        TeltaRel.Rotate(this.gameObject, origin, destination, 0.2f);
+        Utils.Rotate(this.gameObject, origin, destination, 0.2f);
         yield return new WaitForSeconds(0.2f);
 
         origin = destination;
         destination.z += 10;
-        TeltaRel.Rotate(this.gameObject, origin, destination, 0.2f);
+        Utils.Rotate(this.gameObject, origin, destination, 0.2f);
         yield return new WaitForSeconds(0.2f);
 
         origin = destination;
         destination.z -= 10;
-        TeltaRel.Rotate(this.gameObject, origin, destination, 0.2f);
+        Utils.Rotate(this.gameObject, origin, destination, 0.2f);
         yield return new WaitForSeconds(0.2f);
 
         origin = destination;
         destination.z += 10;
-        TeltaRel.Rotate(this.gameObject, origin, destination, 0.2f);
+        Utils.Rotate(this.gameObject, origin, destination, 0.2f);
         yield return new WaitForSeconds(0.2f);
 
         origin = destination;
         destination.z -= 5;
-        TeltaRel.Rotate(this.gameObject, origin, destination, 0.1f);
+        Utils.Rotate(this.gameObject, origin, destination, 0.1f);
         yield return new WaitForSeconds(0.1f);
 
         isShaking = false;

@@ -30,7 +30,7 @@ public class BeeHiveWeaponScript : MeleeWeaponScript {
         hitCount = 0;
         hiveSpriteCount = 1;
         // Resets the sprite to stage 1 so a recycled hive does not keep a worn look.
-        TeltaRel.ChangeSprite(hiveSprite, hiveSpriteName + hiveSpriteCount.ToString());
+        Utils.ChangeSprite(hiveSprite, hiveSpriteName + hiveSpriteCount.ToString());
         base.InitWeapon(weaponLevel);
     }
 
@@ -56,8 +56,8 @@ public class BeeHiveWeaponScript : MeleeWeaponScript {
                     DestroyWeapon();
                 }
                 else {
-                    TeltaRel.ChangeSprite(hiveSprite, hiveSpriteName + hiveSpriteCount.ToString());
-					TeltaRel.ChangeSprite(hiveSpriteCust, hiveSpriteName + hiveSpriteCount.ToString() + "_gradient");
+                    Utils.ChangeSprite(hiveSprite, hiveSpriteName + hiveSpriteCount.ToString());
+					Utils.ChangeSprite(hiveSpriteCust, hiveSpriteName + hiveSpriteCount.ToString() + "_gradient");
 					// Reapplied because the gradient sprite was just swapped and would otherwise
 					// lose the player's colours.
 					ApplyCustomization(currentCustomization);

@@ -78,7 +78,7 @@ public class BigJoeController : MonoBehaviour {
 
 		Singleton<BossController>.instance.GetLocalBoss().bossActionMachine.PlayState(BossActionStateID.Dizzy);
 
-		TeltaRel.RotateBy(ceilingSprite.gameObject, Vector3.back * 100f, 0.5f);
+		Utils.RotateBy(ceilingSprite.gameObject, Vector3.back * 100f, 0.5f);
 
 		totalTime = 0f;
 		// Flings the ceiling up and right at 30 units per second for half a second, about 15

@@ -194,7 +194,7 @@ public class BirdGame : PanelScript
 			show = Singleton<PlayerModel> .instance.HaveEnoughDiamond (newSpinDiamondCost);
 		}
 
-		TeltaRel.SetEnableWithAlpha (newSpinButton, show);
+		Utils.SetEnableWithAlpha (newSpinButton, show);
 	}
 
 	void ShowCenterPlayCost()
@@ -252,7 +252,7 @@ public class BirdGame : PanelScript
 
 		// Shuffled order is later used to spread the remaining prizes over the slots after each
 		// pick.
-		TeltaRel.Shuffle(allPrizes);
+		Utils.Shuffle(allPrizes);
 	}
 
 	void RevealAllSlots()
@@ -464,8 +464,8 @@ public class BirdGame : PanelScript
 	void ShowGotPrize()
 	{
 		string s = Singleton<LocalizationModel>.instance.GetLocalizedString("BIRDGAME_GOT_PRIZE");
-		s = TeltaRel.ReplaceStringInString(s, "[XXX]", pickedSlot.PrizeName);
-		s = TeltaRel.ReplaceStringInString(s, "[YYY]", pickedSlot.birdGamePrize.prizeCount.ToString());
+		s = Utils.ReplaceStringInString(s, "[XXX]", pickedSlot.PrizeName);
+		s = Utils.ReplaceStringInString(s, "[YYY]", pickedSlot.birdGamePrize.prizeCount.ToString());
 
 		bossDialogueText.transform.parent.gameObject.SetActive (false);
 		gotPrizeText.transform.parent.gameObject.SetActive (true);

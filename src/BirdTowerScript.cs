@@ -158,11 +158,11 @@ public class BirdTowerScript : MonoBehaviour
     }
     public void HideTowers()
     {
-        TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, birdDownYPosition, transform.localPosition.z), 0.5f);
+        Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, birdDownYPosition, transform.localPosition.z), 0.5f);
     }
     public void ShowTowers()
     {
-        TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, birdUpYPosition, transform.localPosition.z), 0.5f);
+        Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, birdUpYPosition, transform.localPosition.z), 0.5f);
     }
 
 

@@ -18,7 +18,7 @@ public class BloodCustomizationModel : Singleton<BloodCustomizationModel>, ISava
         {
             return;
         }
-        bloodCustomizationInfo = new Dictionary<BloodID, BloodCustomizationInfo>(LanleTia.BloodIDComparer);
+        bloodCustomizationInfo = new Dictionary<BloodID, BloodCustomizationInfo>(Comparers.BloodIDComparer);
         initialized = true;
     }
 

@@ -112,7 +112,7 @@ public class BlowfishWeaponScript : WeaponScript {
             dragger.EnableDrag();
         }
 
-        TeltaRel.ChangeSprite (grad, grad1);
+        Utils.ChangeSprite (grad, grad1);
         ApplyCustomization (currentCustomization);
 
         // Started by name so Pop can stop them with StopCoroutine by name.
@@ -251,7 +251,7 @@ public class BlowfishWeaponScript : WeaponScript {
 
         weaponSprite.SetSprite(inflatedSprite);
 
-        TeltaRel.ChangeSprite(grad, grad2);
+        Utils.ChangeSprite(grad, grad2);
         ApplyCustomization (currentCustomization);
 
         // Once inflated, the fish lasts 4 more seconds before being destroyed.

@@ -25,8 +25,8 @@ public class BoomarangWeaponScript : ProjectileWeaponScript
             // Random.Range with ints excludes the upper bound, so i is always a valid index; an
             // empty boomNames would make it 0 and the lookup would throw.
             int i = UnityEngine.Random.Range(0, this.boomNames.Length);
-            TeltaRel.ChangeSprite(this.image, this.boomNames[i]);
-            TeltaRel.ChangeSprite(this.imageCust, this.boomNames[i] + "_gradient");
+            Utils.ChangeSprite(this.image, this.boomNames[i]);
+            Utils.ChangeSprite(this.imageCust, this.boomNames[i] + "_gradient");
         }
     }
 

@@ -48,7 +48,7 @@ public class BossActionMachine : MonoBehaviour
 	{
 		// The custom comparer is used for the enum key, so lookups do not go through the default
 		// enum comparer.
-		bossActionStates = new Dictionary<BossActionStateID, BossActionState>(LanleTia.BossActionStateIDComparer);
+		bossActionStates = new Dictionary<BossActionStateID, BossActionState>(Comparers.BossActionStateIDComparer);
 		// Idle is entered on Awake, so CurrentState is never null once Awake has run.
 		SwitchToState(BossActionStateID.Idle);
 	}

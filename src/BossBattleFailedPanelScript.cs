@@ -12,17 +12,17 @@ public class BossBattleFailedPanelScript : AlertPanelScript
         base.UpdateLanguage(language);
 
         SetTitle("BOSS_BATTLE_FAILED_TITLE");
-        TeltaRel.SizeTextToMaxWidth(title, 6);
+        Utils.SizeTextToMaxWidth(title, 6);
         SetDescription("BOSS_BATTLE_FAILED_DESCRIPTION", true);
 
         LocalizationModel.instance.SetFont(speechBubbleText, false);
         speechBubbleText.text = LocalizationModel.instance.GetLocalizedString("NICE_TRY");
-        TeltaRel.SizeTextToMaxWidth(speechBubbleText, 2.2f);
+        Utils.SizeTextToMaxWidth(speechBubbleText, 2.2f);
 
         SetYesButtonText(LocalizationModel.instance.GetLocalizedString("RETRY"));
-        TeltaRel.SizeTextToMaxWidth(yesButtonText, 4.4f);
+        Utils.SizeTextToMaxWidth(yesButtonText, 4.4f);
 
         SetNoButtonText(LocalizationModel.instance.GetLocalizedString("RETURN_TO_MAP"));
-        TeltaRel.SizeTextToMaxWidth(noButtonText, 3.5f);
+        Utils.SizeTextToMaxWidth(noButtonText, 3.5f);
     }
 }

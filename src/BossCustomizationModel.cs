@@ -23,9 +23,9 @@ public class BossCustomizationModel : Singleton<BossCustomizationModel>, ISavabl
 	#region Methods
 	void Start()
 	{
-		allCustomizationInfo = new Dictionary<BossCustomizationCategory, Dictionary<int, BossCustomizationInfo>>(LanleTia.BossCustomizationCategoryComparer);
-		customizationMenuOrder = new Dictionary<BossCustomizationCategory, List<int>>(LanleTia.BossCustomizationCategoryComparer);
-		allCustomizationLayout = new Dictionary<BossCustomizationCategory, Dictionary<string, BossCustomizationLayout>>(LanleTia.BossCustomizationCategoryComparer);
+		allCustomizationInfo = new Dictionary<BossCustomizationCategory, Dictionary<int, BossCustomizationInfo>>(Comparers.BossCustomizationCategoryComparer);
+		customizationMenuOrder = new Dictionary<BossCustomizationCategory, List<int>>(Comparers.BossCustomizationCategoryComparer);
+		allCustomizationLayout = new Dictionary<BossCustomizationCategory, Dictionary<string, BossCustomizationLayout>>(Comparers.BossCustomizationCategoryComparer);
 
 		//Load our info - First Info, then Layout
 		LoadCustomizationInfo();
@@ -291,7 +291,7 @@ public class BossCustomizationModel : Singleton<BossCustomizationModel>, ISavabl
 	public SaveDict GetSaveDict()
 	{
 		SaveDict tSaveDict = new SaveDict();
-		Dictionary<BossCustomizationCategory, List<int>> tAllSavedCustomizations = new Dictionary<BossCustomizationCategory, List<int>>(LanleTia.BossCustomizationCategoryComparer);
+		Dictionary<BossCustomizationCategory, List<int>> tAllSavedCustomizations = new Dictionary<BossCustomizationCategory, List<int>>(Comparers.BossCustomizationCategoryComparer);
 		foreach(KeyValuePair<BossCustomizationCategory, Dictionary<int, BossCustomizationInfo>> pair1 in allCustomizationInfo)
 		{
 			foreach(KeyValuePair<int, BossCustomizationInfo> pair2 in pair1.Value)
@@ -316,7 +316,7 @@ public class BossCustomizationModel : Singleton<BossCustomizationModel>, ISavabl
 		if(allSavedCustomizations != null)
 		{
 			// Rebuilds the dictionary with the category comparer the rest of the model uses.
-			allSavedCustomizations = new Dictionary<BossCustomizationCategory, List<int>>(allSavedCustomizations, LanleTia.BossCustomizationCategoryComparer);
+			allSavedCustomizations = new Dictionary<BossCustomizationCategory, List<int>>(allSavedCustomizations, Comparers.BossCustomizationCategoryComparer);
 		}
 	}
 
@@ -381,16 +381,16 @@ public class BossCustomizationModel : Singleton<BossCustomizationModel>, ISavabl
 		object tObject = null;
 		switch (iCategory)
 		{
-			case BossCustomizationCategory.Beard:			tObject = TeltaRel.GetEnum(typeof(BeardID), iCustomization); 		break;
-			case BossCustomizationCategory.Clothes:		tObject = TeltaRel.GetEnum(typeof(ClothingID), iCustomization); 		break;
-			case BossCustomizationCategory.Eye:			tObject = TeltaRel.GetEnum(typeof(EyeID), iCustomization); 		break;
-			case BossCustomizationCategory.Glasses:		tObject = TeltaRel.GetEnum(typeof(GlassesID), iCustomization); 	break;
-			case BossCustomizationCategory.Hair:			tObject = TeltaRel.GetEnum(typeof(HairID), iCustomization); 		break;
-			case BossCustomizationCategory.Hat:			tObject = TeltaRel.GetEnum(typeof(HatID), iCustomization); 		break;
-			case BossCustomizationCategory.Mouth:			tObject = TeltaRel.GetEnum(typeof(MouthID), iCustomization); 		break;
-			case BossCustomizationCategory.Nose:			tObject = TeltaRel.GetEnum(typeof(NoseID), iCustomization); 		break;
-			case BossCustomizationCategory.Shoe:			tObject = TeltaRel.GetEnum(typeof(ShoeID), iCustomization); 		break;
-			case BossCustomizationCategory.Skin:			tObject = TeltaRel.GetEnum(typeof(SkinID), iCustomization); 		break;
+			case BossCustomizationCategory.Beard:			tObject = Utils.GetEnum(typeof(BeardID), iCustomization); 		break;
+			case BossCustomizationCategory.Clothes:		tObject = Utils.GetEnum(typeof(ClothingID), iCustomization); 		break;
+			case BossCustomizationCategory.Eye:			tObject = Utils.GetEnum(typeof(EyeID), iCustomization); 		break;
+			case BossCustomizationCategory.Glasses:		tObject = Utils.GetEnum(typeof(GlassesID), iCustomization); 	break;
+			case BossCustomizationCategory.Hair:			tObject = Utils.GetEnum(typeof(HairID), iCustomization); 		break;
+			case BossCustomizationCategory.Hat:			tObject = Utils.GetEnum(typeof(HatID), iCustomization); 		break;
+			case BossCustomizationCategory.Mouth:			tObject = Utils.GetEnum(typeof(MouthID), iCustomization); 		break;
+			case BossCustomizationCategory.Nose:			tObject = Utils.GetEnum(typeof(NoseID), iCustomization); 		break;
+			case BossCustomizationCategory.Shoe:			tObject = Utils.GetEnum(typeof(ShoeID), iCustomization); 		break;
+			case BossCustomizationCategory.Skin:			tObject = Utils.GetEnum(typeof(SkinID), iCustomization); 		break;
 		}
 
 		return tObject;

@@ -73,15 +73,15 @@ public class BossDefendActionState : BossActionState
 		leftFootBody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 		rightFootBody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 
-		TeltaRel.RotateTo(ownerBossScript.head.gameObject, Vector3.zero, 0.2f);
-		TeltaRel.RotateTo(ownerBossScript.body.gameObject, Vector3.zero, 0.2f);
+		Utils.RotateTo(ownerBossScript.head.gameObject, Vector3.zero, 0.2f);
+		Utils.RotateTo(ownerBossScript.body.gameObject, Vector3.zero, 0.2f);
 
-		TeltaRel.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.forward * 270, 0.2f);
-		TeltaRel.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.forward * 90, 0.2f);
+		Utils.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.forward * 270, 0.2f);
+		Utils.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.forward * 90, 0.2f);
 
 
-		TeltaRel.RotateTo(ownerBossScript.leftFoot.gameObject, Vector3.zero, 0.2f);
-		TeltaRel.RotateTo(ownerBossScript.rightFoot.gameObject, Vector3.zero, 0.2f);
+		Utils.RotateTo(ownerBossScript.leftFoot.gameObject, Vector3.zero, 0.2f);
+		Utils.RotateTo(ownerBossScript.rightFoot.gameObject, Vector3.zero, 0.2f);
 
 		shieldGo = (GameObject) GameObject.Instantiate(Resources.Load("ShieldSphere/SheildSphereParent"));
 		shieldGo.transform.position = ownerBossScript.body.transform.position + shieldOffset;
@@ -143,8 +143,8 @@ public class BossDefendActionState : BossActionState
 		leftFootBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezePositionZ;
 		rightFootBody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezePositionZ;
 
-		TeltaRel.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.zero, 0.2f);
-		TeltaRel.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.zero, 0.2f);
+		Utils.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.zero, 0.2f);
+		Utils.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.zero, 0.2f);
 
 		ownerBossScript.body.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezePositionZ;
 		ownerBossScript.head.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezePositionZ;

@@ -190,55 +190,55 @@ public class BossInfo
     {
         if (dict.ContainsKey("BossID"))
         {
-            this.bossID = (BossID)TeltaRel.GetEnum(typeof(BossID), (string)dict["BossID"]);
+            this.bossID = (BossID)Utils.GetEnum(typeof(BossID), (string)dict["BossID"]);
         }
         if (dict.ContainsKey("SkinID"))
         {
-            this.skinID = (SkinID)TeltaRel.GetEnum(typeof(SkinID), (string)dict["SkinID"]);
+            this.skinID = (SkinID)Utils.GetEnum(typeof(SkinID), (string)dict["SkinID"]);
         }
         if (dict.ContainsKey("ClothingID"))
         {
-            this.clothingID = (ClothingID)TeltaRel.GetEnum(typeof(ClothingID), (string)dict["ClothingID"]);
+            this.clothingID = (ClothingID)Utils.GetEnum(typeof(ClothingID), (string)dict["ClothingID"]);
         }
         if (dict.ContainsKey("ShoeID"))
         {
-            this.shoeID = (ShoeID)TeltaRel.GetEnum(typeof(ShoeID), (string)dict["ShoeID"]);
+            this.shoeID = (ShoeID)Utils.GetEnum(typeof(ShoeID), (string)dict["ShoeID"]);
         }
         if (dict.ContainsKey("BeardID"))
         {
-            this.beardID = (BeardID)TeltaRel.GetEnum(typeof(BeardID), (string)dict["BeardID"]);
+            this.beardID = (BeardID)Utils.GetEnum(typeof(BeardID), (string)dict["BeardID"]);
         }
         if (dict.ContainsKey("EyeID"))
         {
-            this.eyeID = (EyeID)TeltaRel.GetEnum(typeof(EyeID), (string)dict["EyeID"]);
+            this.eyeID = (EyeID)Utils.GetEnum(typeof(EyeID), (string)dict["EyeID"]);
         }
         if (dict.ContainsKey("HairID"))
         {
-            this.hairID = (HairID)TeltaRel.GetEnum(typeof(HairID), (string)dict["HairID"]);
+            this.hairID = (HairID)Utils.GetEnum(typeof(HairID), (string)dict["HairID"]);
         }
         if (dict.ContainsKey("NoseID"))
         {
-            this.noseID = (NoseID)TeltaRel.GetEnum(typeof(NoseID), (string)dict["NoseID"]);
+            this.noseID = (NoseID)Utils.GetEnum(typeof(NoseID), (string)dict["NoseID"]);
         }
         if (dict.ContainsKey("FaceBlemishID"))
         {
-            this.faceBlemishID = (FaceBlemishID)TeltaRel.GetEnum(typeof(FaceBlemishID), (string)dict["FaceBlemishID"]);
+            this.faceBlemishID = (FaceBlemishID)Utils.GetEnum(typeof(FaceBlemishID), (string)dict["FaceBlemishID"]);
         }
         if (dict.ContainsKey("HatID"))
         {
-            this.hatID = (HatID)TeltaRel.GetEnum(typeof(HatID), (string)dict["HatID"]);
+            this.hatID = (HatID)Utils.GetEnum(typeof(HatID), (string)dict["HatID"]);
         }
         if (dict.ContainsKey("GlassesID"))
         {
-            this.glassesID = (GlassesID)TeltaRel.GetEnum(typeof(GlassesID), (string)dict["GlassesID"]);
+            this.glassesID = (GlassesID)Utils.GetEnum(typeof(GlassesID), (string)dict["GlassesID"]);
         }
         if (dict.ContainsKey("MouthID"))
         {
-            this.mouthID = (MouthID)TeltaRel.GetEnum(typeof(MouthID), (string)dict["MouthID"]);
+            this.mouthID = (MouthID)Utils.GetEnum(typeof(MouthID), (string)dict["MouthID"]);
         }
         if (dict.ContainsKey("BossVoiceID"))
         {
-            this.bossVoiceID = (BossVoiceID)TeltaRel.GetEnum(typeof(BossVoiceID), (string)dict["BossVoiceID"]);
+            this.bossVoiceID = (BossVoiceID)Utils.GetEnum(typeof(BossVoiceID), (string)dict["BossVoiceID"]);
         }
         if (dict.ContainsKey("BossName"))
         {
@@ -290,7 +290,7 @@ public class BossInfo
             WeaponID weaponID;
             // If unlockID does not convert, the out value is used as it comes back, and that
             // weapon is what gets checked.
-            TeltaRel.TryConvert<WeaponID>(unlockID, out weaponID);
+            Utils.TryConvert<WeaponID>(unlockID, out weaponID);
             if (Singleton<WeaponModel>.instance.GetWeaponLevel(weaponID) != WeaponLevel.Locked)
             {
                 bossState = BossState.Unlocked;
@@ -307,7 +307,7 @@ public class BossInfo
         else if (unlockRequirement == BossUnlockRequirement.WeaponCategoryCount)
         {
             WeaponCategory weaponCategory;
-            TeltaRel.TryConvert<WeaponCategory>(unlockID, out weaponCategory);
+            Utils.TryConvert<WeaponCategory>(unlockID, out weaponCategory);
             if (Singleton<WeaponModel>.instance.GetWeaponCategoryCount(weaponCategory) >= unlockCount)
             {
                 bossState = BossState.Unlocked;

@@ -703,7 +703,7 @@ public class BossScript : MonoBehaviour {
 		
 		Vector3 pos = iPosition;
 		pos.z = body.gameObject.transform.position.z;	
-		TeltaRel.MoveTo(body.gameObject, pos, 0.5f);
+		Utils.MoveTo(body.gameObject, pos, 0.5f);
 		StopCoroutine("UnpinSoon");
 		StartCoroutine("PinPosSoon", pos);
 	}
@@ -734,7 +734,7 @@ public class BossScript : MonoBehaviour {
 		
 		Vector3 pos = iPinTo.transform.position;
 		pos.z = body.gameObject.transform.position.z;	
-		TeltaRel.MoveTo(body.gameObject, pos, 0.5f);
+		Utils.MoveTo(body.gameObject, pos, 0.5f);
 		StopCoroutine("UnpinSoon");
 		StartCoroutine("PinRigSoon", pos);
 	}

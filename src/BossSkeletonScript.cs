@@ -14,7 +14,7 @@ public class BossSkeletonScript : BossScript
 		// Repeat kills are ignored, so the delegates below fire once per death.
 		if(bossDead){ return; }
 		
-		if(headImage != null){ TeltaRel.ChangeSprite(headImage, "Wound_Skeleton_HeadBroke_0"); }
+		if(headImage != null){ Utils.ChangeSprite(headImage, "Wound_Skeleton_HeadBroke_0"); }
 		
 		currentHP = 0;
 		lastKillTime = Time.time;
@@ -67,7 +67,7 @@ public class BossSkeletonScript : BossScript
 	{
 		base.WakeUpBoss(iIsRevived);
 		
-		if(headImage != null){ TeltaRel.ChangeSprite(headImage, "Wound_Skeleton_Head_0"); }
+		if(headImage != null){ Utils.ChangeSprite(headImage, "Wound_Skeleton_Head_0"); }
 	}
 	
 	/// <summary>

@@ -14,14 +14,14 @@ public class BossSnowmanScript : BossScript
 		// Base handles the death first; the head sprite is set afterwards.
 		base.KillBoss(playDeadEffects);
 		
-		if(headImage != null){ TeltaRel.ChangeSprite(headImage, "SnowmanBossHeadDead"); }
+		if(headImage != null){ Utils.ChangeSprite(headImage, "SnowmanBossHeadDead"); }
 	}
 	
 	public override void WakeUpBoss(bool iIsRevived)
 	{
 		base.WakeUpBoss(iIsRevived);
 		
-		if(headImage != null){ TeltaRel.ChangeSprite(headImage, "SnowmanBossHead"); }
+		if(headImage != null){ Utils.ChangeSprite(headImage, "SnowmanBossHead"); }
 	}
 	
 	public override void ApplyWound(float iDamageAmount, WoundID iWoundID, WeaponID iWeaponID, BodyPart iBodyPart, BossActionStateID iActionStateID = BossActionStateID.Ouch)

@@ -122,7 +122,7 @@ public class BossesItem: MonoBehaviour {
                 break;
         }
 
-        TeltaRel.ChangeSprite(buyButtonCostIcon, icon);
+        Utils.ChangeSprite(buyButtonCostIcon, icon);
         buyButtonCost.text = cost;
     }
 

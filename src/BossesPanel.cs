@@ -82,7 +82,7 @@ public class BossesPanel : Singleton<BossesPanel> {
         allItems = new Dictionary<BossCustomizationCategory, Dictionary<int, BossesItem>>();
         // Uses a custom comparer for the enum keys, which avoids the default comparer for enum
         // dictionaries.
-        currentSelector = new Dictionary<BossCustomizationCategory, BossesItem>(LanleTia.BossCustomizationCategoryComparer);
+        currentSelector = new Dictionary<BossCustomizationCategory, BossesItem>(Comparers.BossCustomizationCategoryComparer);
         currentWantToBuy = null;
         tabs = new BossesTab[tabButtons.Length];
         showingCustomizationPanel = false;
@@ -837,10 +837,10 @@ public class BossesPanel : Singleton<BossesPanel> {
 
             switch(iInfo.unlockType) {
                 case CustomizationUnlockType.Coin:
-                    TeltaRel.ChangeSprite(bigBuyIcon, "goldIcon");
+                    Utils.ChangeSprite(bigBuyIcon, "goldIcon");
                     break;
                 case CustomizationUnlockType.Diamond:
-                    TeltaRel.ChangeSprite(bigBuyIcon, "diamondIcon");
+                    Utils.ChangeSprite(bigBuyIcon, "diamondIcon");
                     break;
             }
             // For When They Click
@@ -929,7 +929,7 @@ public class BossesPanel : Singleton<BossesPanel> {
         // +3.0 over 0.25 seconds.
         toPosition.x = iShow ? -3.8f : +3.0f;
 
-        TeltaRel.MoveTo(customizationPanel.gameObject, toPosition, 0.25f, 0f, EZAnimation.EASING_TYPE.QuadraticOut);
+        Utils.MoveTo(customizationPanel.gameObject, toPosition, 0.25f, 0f, EZAnimation.EASING_TYPE.QuadraticOut);
 
         // Pin / Unpin boss
         BossScript boss =  Singleton<BossController>.instance.GetLocalBoss();

@@ -520,7 +520,7 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
         {
             // On a new combo (last true) the sprite is swapped only at the peak of the grow,
             // hiding the change behind the pop.
-            TeltaRel.ChangeSprite(slot, sprite);
+            Utils.ChangeSprite(slot, sprite);
         }
         float growTime = 0f;
         float translation = 0.4f;
@@ -533,7 +533,7 @@ public class BoxingGloveWeaponManagerScript : WeaponManager
             slot.gameObject.transform.localScale = Vector3.one + Vector3.one * (growTime + translation) * (growTime + translation) * (growTime + translation) * growRate;
             yield return null;
         }
-        TeltaRel.ChangeSprite(slot, sprite);
+        Utils.ChangeSprite(slot, sprite);
         while (growTime + translation > 0f)
         {
             growTime -= Time.deltaTime;

@@ -113,7 +113,7 @@ public class BubbleScript : MonoBehaviour
 		bubbleText.text = iText;
 		
 		// Bound to a width of 2.7 so long text fits the bubble.
-		TeltaRel.BoundText(bubbleText, 2.7f);
+		Utils.BoundText(bubbleText, 2.7f);
 		followBoss = true;
 		// Restarting resets the ten-second follow window on every new text.
 		StopCoroutine("StopFollowingBoss");

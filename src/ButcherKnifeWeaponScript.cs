@@ -66,15 +66,15 @@ public class ButcherKnifeWeaponScript : MeleeWeaponScript {
 			if(newBloodLevel == 0){
 			}
 			else if(newBloodLevel == 1){
-				TeltaRel.ChangeSprite(bloodImage, "butcherKnifeBlood1");
+				Utils.ChangeSprite(bloodImage, "butcherKnifeBlood1");
 				
 			}
 			else if(newBloodLevel == 2){
-				TeltaRel.ChangeSprite(bloodImage, "butcherKnifeBlood2");
+				Utils.ChangeSprite(bloodImage, "butcherKnifeBlood2");
 				
 			}
 			else if(newBloodLevel == 3){
-				TeltaRel.ChangeSprite(bloodImage, "butcherKnifeBlood3");
+				Utils.ChangeSprite(bloodImage, "butcherKnifeBlood3");
 			}
 			currentBloodLevel = newBloodLevel;
 		}

@@ -100,8 +100,8 @@ public class CannonWeaponManager : WeaponManager
 			leftSide = false;
 		}
 		cannonMoving = true;
-		TeltaRel.Move(cannon, outPosition, inPosition, cannonMoveTime);
-		TeltaRel.RotateBy(cannonWheel, new Vector3(0, 0, rotateAmount), cannonMoveTime);
+		Utils.Move(cannon, outPosition, inPosition, cannonMoveTime);
+		Utils.RotateBy(cannonWheel, new Vector3(0, 0, rotateAmount), cannonMoveTime);
 		yield return new WaitForSeconds(cannonMoveTime);
 		cannonMoving = false;
 		cannonOnScreen = true;
@@ -121,8 +121,8 @@ public class CannonWeaponManager : WeaponManager
 			// Mirroring reverses the roll direction, so the wheel spin is reversed too.
 			rotateAmount *= -1;
 		}
-		TeltaRel.Move(cannon, inPosition, outPosition, cannonMoveTime);
-		TeltaRel.RotateBy(cannonWheel, new Vector3(0, 0, rotateAmount), cannonMoveTime);
+		Utils.Move(cannon, inPosition, outPosition, cannonMoveTime);
+		Utils.RotateBy(cannonWheel, new Vector3(0, 0, rotateAmount), cannonMoveTime);
 		yield return new WaitForSeconds(cannonMoveTime);
 		cannonMoving = false;
 		cannonOnScreen = false;
@@ -212,7 +212,7 @@ public class CannonWeaponManager : WeaponManager
         cannonFuseSpark.SetActive(true);
         AudioController.instance.PlaySound(fuseSound);
 		cannonFuse.transform.localPosition = fuseUpPos;
-		TeltaRel.MoveTo(cannonFuse, fuseDownPos, cannonFireTime);
+		Utils.MoveTo(cannonFuse, fuseDownPos, cannonFireTime);
 		yield return new WaitForSeconds(cannonFireTime);
 		cannonFuseSpark.SetActive(false);
 		WeaponScript weapon = CreateWeapon(muzzle.transform.position, Quaternion.identity);

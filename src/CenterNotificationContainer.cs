@@ -69,8 +69,8 @@ public class CenterNotificationContainer : MonoBehaviour
 	protected virtual IEnumerator FadeAndDestroySoon()
 	{
 		yield return new WaitForSeconds(timeToFade);
-		TeltaRel.FadeTo(containerText.gameObject, 0f, fadeTime);
-		TeltaRel.FadeTo(bgSprite.gameObject, 0f, fadeTime);
+		Utils.FadeTo(containerText.gameObject, 0f, fadeTime);
+		Utils.FadeTo(bgSprite.gameObject, 0f, fadeTime);
 		yield return new WaitForSeconds(fadeTime);
 		doneShowing = true;
 	}

@@ -62,11 +62,11 @@ public class ChainsawWeaponScript : HeldWeaponScript {
 		{
 			if (blade1)
 			{
-				TeltaRel.ChangeSprite(blade, "ChainsawBlade2");
+				Utils.ChangeSprite(blade, "ChainsawBlade2");
 			}
 			else
 			{
-				TeltaRel.ChangeSprite(blade, "ChainsawBlade1");
+				Utils.ChangeSprite(blade, "ChainsawBlade1");
 			}
 
 			blade1 = !blade1;

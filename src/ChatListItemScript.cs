@@ -57,11 +57,11 @@ public class ChatListItemScript : MonoBehaviour
 		}
 		else if (sinceUpdate.TotalHours < 1.0)
 		{
-			timeString = TeltaRel.ReplaceStringInString(timeString, "[XXX]", Mathf.RoundToInt((float)sinceUpdate.TotalMinutes) + "m");
+			timeString = Utils.ReplaceStringInString(timeString, "[XXX]", Mathf.RoundToInt((float)sinceUpdate.TotalMinutes) + "m");
 		}
 		else if (sinceUpdate.TotalDays < 1.0)
 		{
-			timeString = TeltaRel.ReplaceStringInString(timeString, "[XXX]", Mathf.RoundToInt((float)sinceUpdate.TotalHours) + "h");
+			timeString = Utils.ReplaceStringInString(timeString, "[XXX]", Mathf.RoundToInt((float)sinceUpdate.TotalHours) + "h");
 		}
 		else
 		{

@@ -132,32 +132,32 @@ public class ChestScript : MonoBehaviour
 		Vector3 destination = origin;
 
 		destination.z += swing / 2;
-		TeltaRel.Rotate(lockGO, origin, destination, 0.1f);
+		Utils.Rotate(lockGO, origin, destination, 0.1f);
 		yield return new WaitForSeconds(0.1f);
 		origin = destination;
 
 		destination.z -= swing;
-		TeltaRel.Rotate(lockGO, origin, destination, 0.2f);
+		Utils.Rotate(lockGO, origin, destination, 0.2f);
 		yield return new WaitForSeconds(0.2f);
 		origin = destination;
 
 		destination.z += swing;
-		TeltaRel.Rotate(lockGO, origin, destination, 0.2f);
+		Utils.Rotate(lockGO, origin, destination, 0.2f);
 		yield return new WaitForSeconds(0.2f);
 		origin = destination;
 
 		destination.z -= swing;
-		TeltaRel.Rotate(lockGO, origin, destination, 0.2f);
+		Utils.Rotate(lockGO, origin, destination, 0.2f);
 		yield return new WaitForSeconds(0.2f);
 		origin = destination;
 
 		destination.z += swing;
-		TeltaRel.Rotate(lockGO, origin, destination, 0.2f);
+		Utils.Rotate(lockGO, origin, destination, 0.2f);
 		yield return new WaitForSeconds(0.2f);
 		origin = destination;
 		
 		destination.z -= swing / 2;
-		TeltaRel.Rotate(lockGO, origin, destination, 0.1f);
+		Utils.Rotate(lockGO, origin, destination, 0.1f);
 		yield return new WaitForSeconds(0.1f);
 		
 		isShaking = false;

@@ -51,6 +51,6 @@ public class CloudScript : MonoBehaviour {
 		temp.y = Random.Range(startYMin, startYMax);
 		transform.position = temp;
 
-		TeltaRel.MoveBy(gameObject, new Vector3(-26, 0, 0f), cloudDuration+Random.Range(-cloudPlusMinus, cloudPlusMinus));
+		Utils.MoveBy(gameObject, new Vector3(-26, 0, 0f), cloudDuration+Random.Range(-cloudPlusMinus, cloudPlusMinus));
 	}
 }

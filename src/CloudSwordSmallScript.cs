@@ -143,7 +143,7 @@ public class CloudSwordSmallScript : MonoBehaviour
 			angle*=-1;
 		}
 		Vector3 rotTo = new Vector3(0, 0, angle);
-		TeltaRel.RotateTo(gameObject, rotTo, rotationSpeed, 0f, EZAnimation.EASING_TYPE.QuarticIn, null, Shoot);
+		Utils.RotateTo(gameObject, rotTo, rotationSpeed, 0f, EZAnimation.EASING_TYPE.QuarticIn, null, Shoot);
 		
 		
 	}
@@ -157,7 +157,7 @@ public class CloudSwordSmallScript : MonoBehaviour
 		Vector2 shotDirection = shotDir.normalized;
 		shotDirection *= 50;
 		
-		TeltaRel.MoveBy(gameObject, (Vector3)shotDirection, shotSpeed);
+		Utils.MoveBy(gameObject, (Vector3)shotDirection, shotSpeed);
 		AudioController.instance.PlayWeaponSound(shots, gameObject, 1f);
 		Invoke("Return", shotSpeed);
 	}
@@ -180,7 +180,7 @@ public class CloudSwordSmallScript : MonoBehaviour
 		trail.SetActive(false);
 		transform.parent = mainSword.transform;
 		transform.localPosition = localPostion;
-		TeltaRel.RotateTo(gameObject, Vector3.zero, 0.5f, 0f, EZAnimation.EASING_TYPE.QuarticIn, null, null);
+		Utils.RotateTo(gameObject, Vector3.zero, 0.5f, 0f, EZAnimation.EASING_TYPE.QuarticIn, null, null);
 		// Back in the pool so the main sword can launch it again.
 		mainSword.smallSwords.Add(this);
 	}

@@ -200,7 +200,7 @@ public class CloudWeaponScript : WeaponScript
 		cloudPS.emissionRate = emissionRate;
 		// Keeps the collider's padding beyond the emission box constant in world units while the
 		// particle transform scales; the division undoes the scale applied by the transform.
-		cloudCollider.size = TeltaRel.DivideBy(Vector3.Scale(emissionBoxSize, scale) + cloudColliderSizeDiff, scale);
+		cloudCollider.size = Utils.DivideBy(Vector3.Scale(emissionBoxSize, scale) + cloudColliderSizeDiff, scale);
 		
 		damageAreaSize.x = cloudCollider.size.x * scale.x;
 		damageCollider.size = damageAreaSize;

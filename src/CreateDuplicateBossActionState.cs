@@ -78,12 +78,12 @@ public class CreateDuplicateBossActionState : BossActionState
 
             // Rotations tween over 0.2 seconds; the hands turn to 270 and 90 degrees about Z so
             // they point to either side of the pinned pose.
-            TeltaRel.RotateTo(ownerBossScript.head.gameObject, Vector3.zero, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.body.gameObject, Vector3.zero, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.forward * 270f, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.forward * 90f, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.leftFoot.gameObject, Vector3.zero, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.rightFoot.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.head.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.body.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.forward * 270f, 0.2f);
+            Utils.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.forward * 90f, 0.2f);
+            Utils.RotateTo(ownerBossScript.leftFoot.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.rightFoot.gameObject, Vector3.zero, 0.2f);
 
             ownerBossScript.MoveBossCollidersForwardZ();
             this.ownerBossScript.SetBossInvincible();
@@ -143,8 +143,8 @@ public class CreateDuplicateBossActionState : BossActionState
         leftFootRb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;
         rightFootRb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;
 
-        TeltaRel.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.zero, 0.2f);
-        TeltaRel.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.zero, 0.2f);
+        Utils.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.zero, 0.2f);
+        Utils.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.zero, 0.2f);
 
         this.ownerBossScript.body.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;
         this.ownerBossScript.head.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;

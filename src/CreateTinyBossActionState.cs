@@ -70,12 +70,12 @@ public class CreateTinyBossActionState : BossActionState
             Rigidbody rightFootRb = this.ownerBossScript.rightFoot.gameObject.GetComponent<Rigidbody>();
             rightFootRb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 
-            TeltaRel.RotateTo(ownerBossScript.head.gameObject, Vector3.zero, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.body.gameObject, Vector3.zero, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.forward * 270f, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.forward * 90f, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.leftFoot.gameObject, Vector3.zero, 0.2f);
-            TeltaRel.RotateTo(ownerBossScript.rightFoot.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.head.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.body.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.forward * 270f, 0.2f);
+            Utils.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.forward * 90f, 0.2f);
+            Utils.RotateTo(ownerBossScript.leftFoot.gameObject, Vector3.zero, 0.2f);
+            Utils.RotateTo(ownerBossScript.rightFoot.gameObject, Vector3.zero, 0.2f);
 
             ownerBossScript.MoveBossCollidersForwardZ();
             this.ownerBossScript.SetBossInvincible();
@@ -133,8 +133,8 @@ public class CreateTinyBossActionState : BossActionState
         leftFootRb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;
         rightFootRb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;
 
-        TeltaRel.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.zero, 0.2f);
-        TeltaRel.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.zero, 0.2f);
+        Utils.RotateTo(ownerBossScript.leftHand.gameObject, Vector3.zero, 0.2f);
+        Utils.RotateTo(ownerBossScript.rightHand.gameObject, Vector3.zero, 0.2f);
 
         this.ownerBossScript.body.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;
         this.ownerBossScript.head.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationX;

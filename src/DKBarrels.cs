@@ -42,7 +42,7 @@ public class DKBarrels : MonoBehaviour{
 		Vector3 lookRotation = Quaternion.LookRotation(Vector3.forward, diff).eulerAngles;
 		
 		lookRotation.z -= 90;	// since unity angles are FAKED (since the lookrotation is 0 is always at the angle of the object
-		TeltaRel.RotateTo(gameObject, lookRotation, rotateTime);
+		Utils.RotateTo(gameObject, lookRotation, rotateTime);
 		// Aiming stops the spin so Update no longer overrides the rotation.
 		this.isSpinning = false;
 
@@ -56,8 +56,8 @@ public class DKBarrels : MonoBehaviour{
 	}
 
 	private IEnumerator GrowShrinkBarrel(){
-		TeltaRel.ScaleTo(gameObject, new Vector3(1.2f,1.2f,1f),0.1f);
+		Utils.ScaleTo(gameObject, new Vector3(1.2f,1.2f,1f),0.1f);
 		yield return new WaitForSeconds(0.1f);
-		TeltaRel.ScaleTo(gameObject, Vector3.one, 0.1f);
+		Utils.ScaleTo(gameObject, Vector3.one, 0.1f);
 	}
 }

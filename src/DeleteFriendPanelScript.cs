@@ -39,7 +39,7 @@ public class DeleteFriendPanelScript : AlertPanelScript
 			instance.SetFont(title);
 			instance.SetFont(description);
 			title.text = instance.GetLocalizedString("DELETE_FRIEND");
-			description.text = TeltaRel.ReplaceStringInString(instance.GetLocalizedString("DELETE_PANEL_TEXT"), "[XXX]", deleteFriend.loginName);
+			description.text = Utils.ReplaceStringInString(instance.GetLocalizedString("DELETE_PANEL_TEXT"), "[XXX]", deleteFriend.loginName);
 		}
 	}
 }

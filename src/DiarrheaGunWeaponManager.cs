@@ -124,7 +124,7 @@ public class DiarrheaGunWeaponManager : GunWeaponManager
 		// 0.3 s before shaking, 0.65 s of shaking, then the flush and spray.
 		yield return new WaitForSeconds(0.3f);
 		
-		TeltaRel.Shake(rotContainer,3f*Vector3.forward,15f,0.65f,0f);
+		Utils.Shake(rotContainer,3f*Vector3.forward,15f,0.65f,0f);
 		AudioController.instance.PlaySound(SoundEnum.Shaking,0.7f);
 		yield return new WaitForSeconds(0.65f);
 		
@@ -142,13 +142,13 @@ public class DiarrheaGunWeaponManager : GunWeaponManager
 	}
 
 	private IEnumerator FlapLid(){
-		TeltaRel.RotateTo(lid, Vector3.forward*90, 0.1f);
+		Utils.RotateTo(lid, Vector3.forward*90, 0.1f);
 		yield return new WaitForSeconds(0.1f);
 		// Runs until stopped by name on touch end.
 		while(true){
-			TeltaRel.RotateTo(lid, Vector3.forward*75, 0.2f);
+			Utils.RotateTo(lid, Vector3.forward*75, 0.2f);
 			yield return new WaitForSeconds(0.2f);
-			TeltaRel.RotateTo(lid, Vector3.forward*90, 0.08f);
+			Utils.RotateTo(lid, Vector3.forward*90, 0.08f);
 			yield return new WaitForSeconds(0.08f);
 		}
 	}

@@ -12,7 +12,7 @@ public class DiceScript : MonoBehaviour {
 	}
 
 	void RotateDiceJoint() {
-		TeltaRel.RotateBy (gameObject, new Vector3(0,degree,0), travelTime);
+		Utils.RotateBy (gameObject, new Vector3(0,degree,0), travelTime);
 	}
 
 }

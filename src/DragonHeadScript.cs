@@ -95,11 +95,11 @@ public class DragonHeadScript : StageFeatureScript
 		if(sleepBeforeBreath)
 		{
 			yield return new WaitForSeconds(timeSleeping);
-			TeltaRel.MoveTo(gameObject, Vector3.zero, 1f);
+			Utils.MoveTo(gameObject, Vector3.zero, 1f);
 		}
 		else
 		{
-			TeltaRel.MoveTo(gameObject, Vector3.zero, 0.5f);
+			Utils.MoveTo(gameObject, Vector3.zero, 0.5f);
 		}
 
 		lwf.PlayAnimation("AttackHead_Head", LWFAnimationClipType.PlayOnce);
@@ -131,11 +131,11 @@ public class DragonHeadScript : StageFeatureScript
 		{
 			yield return new WaitForSeconds(timeSleeping);
 			// Moves back out to x 7, the off-screen resting spot.
-			TeltaRel.MoveTo(gameObject, new Vector3(7,0,0), 1f);
+			Utils.MoveTo(gameObject, new Vector3(7,0,0), 1f);
 		}
 		else
 		{
-			TeltaRel.MoveTo(gameObject, new Vector3(7,0,0), 0.5f);
+			Utils.MoveTo(gameObject, new Vector3(7,0,0), 0.5f);
 		}		
 	}
 }

@@ -99,12 +99,12 @@ public class DragonTailScript : StageFeatureScript
 	{
 		lwf.PlayAnimation("AttackTail_Tail", LWFAnimationClipType.PlayOnce);
 		lwf.QueueAnimation("Idle_Tail", LWFAnimationClipType.Loop);
-		TeltaRel.MoveTo(gameObject, Vector3.zero, 0.5f);
+		Utils.MoveTo(gameObject, Vector3.zero, 0.5f);
 	}
 
 	public void GoOut()
 	{
-		TeltaRel.MoveTo(gameObject, new Vector3(-4,0,0), 0.5f);
+		Utils.MoveTo(gameObject, new Vector3(-4,0,0), 0.5f);
 	}
 
 	public void Attack()

@@ -21,11 +21,11 @@ public class DrillWeaponScript : HeldWeaponScript
 	{
 		if ( bit1 )
 		{
-			TeltaRel.ChangeSprite( bit, "DrillBit2" );
+			Utils.ChangeSprite( bit, "DrillBit2" );
 		}
 		else
 		{
-			TeltaRel.ChangeSprite( bit, "DrillBit1" );
+			Utils.ChangeSprite( bit, "DrillBit1" );
 		}
 		bit1 = !bit1;
 	}
@@ -73,7 +73,7 @@ public class DrillWeaponScript : HeldWeaponScript
 		// over (n - 1) * 0.5 s.
 		for ( int i = 1; i < jointSpots.Length; i++ )
 		{
-			TeltaRel.MoveTo( joint, jointSpots[i].localPosition, 0.5f );
+			Utils.MoveTo( joint, jointSpots[i].localPosition, 0.5f );
 			yield return new WaitForSeconds( 0.5f );
 			AudioController.instance.PlaySound( collideBossSounds, this.gameObject, 1f );
 			AttackBoss( iBodyPart, jointSpots[i].position );

@@ -20,7 +20,7 @@ public class EnergySwordWeaponScript : MeleeWeaponScript
 	//------------------------------------------------------------------------
 	protected void Start()
 	{
-		TeltaRel.ScaleTo(mainBeam, Vector3.zero, 0.01f);
+		Utils.ScaleTo(mainBeam, Vector3.zero, 0.01f);
 		box = GetComponent<BoxCollider>();
 		// centerT is the active collider position. centerF is 2 units lower and is used while the
 		// sword is not held.
@@ -41,7 +41,7 @@ public class EnergySwordWeaponScript : MeleeWeaponScript
 
 		box.enabled = true;
 		box.center = centerT;
-		TeltaRel.ScaleTo(mainBeam, Vector3.one, 0.5f);
+		Utils.ScaleTo(mainBeam, Vector3.one, 0.5f);
 		// Level 0 draws only from the first half of beamColors. The clamp to 1 keeps Range valid
 		// when there is only one color, where half would be 0.
 		int randomIndex = beamColors.Length;
@@ -58,7 +58,7 @@ public class EnergySwordWeaponScript : MeleeWeaponScript
 		
 		box.center = centerF;
 		box.enabled = false;
-		TeltaRel.ScaleTo(mainBeam, Vector3.zero, 0.5f);
+		Utils.ScaleTo(mainBeam, Vector3.zero, 0.5f);
 	}
 	
 	//------------------------------------------------------------------------

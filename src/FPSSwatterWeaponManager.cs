@@ -68,7 +68,7 @@ public class FPSSwatterWeaponManager : FPSWeaponManager {
 		base.TouchAction(touchedObject, touchIndex, touchType, touchPosition);
 
 		if (touchType == TouchType.Began) {
-			TeltaRel.ScaleTo(weaponSprite.gameObject, Vector3.one * 1.2f, 0.1f);
+			Utils.ScaleTo(weaponSprite.gameObject, Vector3.one * 1.2f, 0.1f);
 		}
 	}
 
@@ -109,13 +109,13 @@ public class FPSSwatterWeaponManager : FPSWeaponManager {
 
 	IEnumerator AttackAtPosition(Vector3 position) {
 
-		TeltaRel.MoveTo(gameObject, startSmackPos, 0.1f);
-		TeltaRel.RotateTo(gameObject, -Vector3.forward * 80f, 0.1f);
+		Utils.MoveTo(gameObject, startSmackPos, 0.1f);
+		Utils.RotateTo(gameObject, -Vector3.forward * 80f, 0.1f);
 		yield return new WaitForSeconds(0.1f);
 
-		TeltaRel.MoveTo(gameObject, position + Vector3.down * 2.5f, 0.05f);
-		TeltaRel.RotateTo(gameObject, Vector3.zero, 0.05f);
-		TeltaRel.ScaleTo(weaponSprite.gameObject, Vector3.one * 0.9f, 0.05f);
+		Utils.MoveTo(gameObject, position + Vector3.down * 2.5f, 0.05f);
+		Utils.RotateTo(gameObject, Vector3.zero, 0.05f);
+		Utils.ScaleTo(weaponSprite.gameObject, Vector3.one * 0.9f, 0.05f);
 		yield return new WaitForSeconds(0.05f);
 
 		// A swat that squished nothing breaks the streak, so the count restarts.
@@ -125,7 +125,7 @@ public class FPSSwatterWeaponManager : FPSWeaponManager {
 		lastHitSwats = 0;
 
 		FireWeapon(muzzle.transform.position, true);
-		TeltaRel.ScaleTo(weaponSprite.gameObject, Vector3.one, 0.1f);
+		Utils.ScaleTo(weaponSprite.gameObject, Vector3.one, 0.1f);
 
 		// A new swat can be queued after this point, but isSmacking still blocks it for 0.2 s.
 		isCancelable = true;

@@ -49,7 +49,7 @@ public class FairyChestScript : MonoBehaviour
 		transform.parent = null;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		
-		TeltaRel.MoveTo(gameObject, new Vector3(transform.position.x, groundY, transform.position.z), dropTime);
+		Utils.MoveTo(gameObject, new Vector3(transform.position.x, groundY, transform.position.z), dropTime);
 		yield return new WaitForSeconds(dropTime);
 		
         // Only the Fairy type grants a power-up.
@@ -77,13 +77,13 @@ public class FairyChestScript : MonoBehaviour
 		float rotateTime = dropTime/3;
 		float halfRotateTime = rotateTime/2;
 		
-		TeltaRel.RotateTo(gameObject, new Vector3(0, 0, rotateAngle), halfRotateTime);
+		Utils.RotateTo(gameObject, new Vector3(0, 0, rotateAngle), halfRotateTime);
 		yield return new WaitForSeconds(halfRotateTime);
-		TeltaRel.RotateTo(gameObject, new Vector3(0, 0, -rotateAngle), rotateTime);
+		Utils.RotateTo(gameObject, new Vector3(0, 0, -rotateAngle), rotateTime);
 		yield return new WaitForSeconds(rotateTime);
-		TeltaRel.RotateTo(gameObject, new Vector3(0, 0, rotateAngle), rotateTime);
+		Utils.RotateTo(gameObject, new Vector3(0, 0, rotateAngle), rotateTime);
 		yield return new WaitForSeconds(rotateTime);
-		TeltaRel.RotateTo(gameObject, new Vector3(0, 0, 0), halfRotateTime);
+		Utils.RotateTo(gameObject, new Vector3(0, 0, 0), halfRotateTime);
 		yield return new WaitForSeconds(halfRotateTime);
 	}
 }

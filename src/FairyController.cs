@@ -37,7 +37,7 @@ public class FairyController : Singleton<FairyController> {
     /// Maps each timed boost to its UTC expiry; a key present here blocks the same boost from being
     /// rolled again.
     /// </summary>
-    private Dictionary<FairyBonusID, DateTime> activePowerUps = new Dictionary<FairyBonusID, DateTime>(LanleTia.FairyBonusIDComparer);
+    private Dictionary<FairyBonusID, DateTime> activePowerUps = new Dictionary<FairyBonusID, DateTime>(Comparers.FairyBonusIDComparer);
 
     public bool canShowVideos = false;
     private FairyBonusInfo videoFairyPowerUp = null;
@@ -423,7 +423,7 @@ public class FairyController : Singleton<FairyController> {
                 float v = (fairyInfo.magnitude * 100);
                 // The [XXX] placeholder in the localized text is replaced by the name of the
                 // currently rolled category.
-                fairyBonus = v + "% " + TeltaRel.ReplaceStringInString(localizationModel.GetLocalizedString("FAIRY_ID_" + fairyBonusID.ToString()), "[XXX]", localizationModel.GetLocalizedString(bonusCategory.ToString()));
+                fairyBonus = v + "% " + Utils.ReplaceStringInString(localizationModel.GetLocalizedString("FAIRY_ID_" + fairyBonusID.ToString()), "[XXX]", localizationModel.GetLocalizedString(bonusCategory.ToString()));
             }
             else if (fairyBonusID == FairyBonusID.Coins) {
                 fairyBonus = "+" + fairyInfo.magnitude.ToString() + " " +localizationModel.GetLocalizedString("COINS");

@@ -19,7 +19,7 @@ public class FairyModel : Singleton<FairyModel> {
     /// the rest.
     /// </summary>
     void LoadFairyInfo() {
-        allFairyInfo = new Dictionary<FairyBonusID, FairyBonusInfo>(LanleTia.FairyBonusIDComparer);
+        allFairyInfo = new Dictionary<FairyBonusID, FairyBonusInfo>(Comparers.FairyBonusIDComparer);
 
         InfoDoc infoDoc =  InfoDocs.GetInfoDoc("FairyInfo");        
         foreach (InfoDocRow row in infoDoc) {

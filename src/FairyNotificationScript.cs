@@ -54,7 +54,7 @@ public class FairyNotificationScript : MonoBehaviour {
 
         transform.localPosition = new Vector3(0f, yPosition, notificationPosition.z);
         transform.localScale = new Vector3(1, .5f, 1);
-        TeltaRel.ScaleTo(this.gameObject, Vector3.one, 0.3f);
+        Utils.ScaleTo(this.gameObject, Vector3.one, 0.3f);
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public class FairyNotificationScript : MonoBehaviour {
         newYPosition = GetYPosition(newYPosition);
 
         Vector3 newPosition = new Vector3(otherNotification.transform.localPosition.x, newYPosition, otherNotification.transform.localPosition.z);
-        TeltaRel.MoveTo(otherNotification, newPosition, 0.2f);
+        Utils.MoveTo(otherNotification, newPosition, 0.2f);
     }
 
     /// <summary>
@@ -125,18 +125,18 @@ public class FairyNotificationScript : MonoBehaviour {
     private IEnumerator FadeSoon() {
         yield return new WaitForSeconds(4f);
 
-        TeltaRel.FadeTo(fairyText.gameObject, 0f, 2f);
-        TeltaRel.FadeTo(fairyIcon.gameObject, 0f, 2f);
-        TeltaRel.FadeTo(fairyNotificationBG, 0f, 2f);
-        TeltaRel.FadeTo(fairyNotificationGlow, 0f, 2f);
+        Utils.FadeTo(fairyText.gameObject, 0f, 2f);
+        Utils.FadeTo(fairyIcon.gameObject, 0f, 2f);
+        Utils.FadeTo(fairyNotificationBG, 0f, 2f);
+        Utils.FadeTo(fairyNotificationGlow, 0f, 2f);
 
         yield return new WaitForSeconds(2f);
         Singleton<NotificationModel>.instance.DestroyFairyNotification(this);
     }
 
     private IEnumerator FadeNow() {
-        TeltaRel.FadeTo(fairyIcon.gameObject, 0f, 2f);
-        TeltaRel.FadeTo(fairyText.gameObject, 0f, 2f);
+        Utils.FadeTo(fairyIcon.gameObject, 0f, 2f);
+        Utils.FadeTo(fairyText.gameObject, 0f, 2f);
 
 
 

@@ -135,7 +135,7 @@ public class FairyScript : MonoBehaviour {
         fairyCircling = false;
         float cameraHeight = Camera.main.orthographicSize;
         
-        TeltaRel.MoveTo(gameObject, new Vector3(0, cameraHeight + 2, -0.5f), enterFairyTime);
+        Utils.MoveTo(gameObject, new Vector3(0, cameraHeight + 2, -0.5f), enterFairyTime);
         yield return new WaitForSeconds(enterFairyTime);
         Destroy(gameObject);
     }

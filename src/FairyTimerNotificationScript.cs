@@ -44,7 +44,7 @@ public class FairyTimerNotificationScript : MonoBehaviour {
 
         // Starts above the view at y 8 and slides down to its stacked slot over one second.
         transform.localPosition = new Vector3(0f, 8, notificationPosition.z);
-        TeltaRel.MoveTo(this.gameObject, new Vector3(0f, yPosition, notificationPosition.z), 1f);
+        Utils.MoveTo(this.gameObject, new Vector3(0f, yPosition, notificationPosition.z), 1f);
        
     }
 
@@ -78,7 +78,7 @@ public class FairyTimerNotificationScript : MonoBehaviour {
         newYPosition = GetYPosition(newYPosition);
 
         Vector3 newPosition = new Vector3(otherNotification.transform.localPosition.x, newYPosition, otherNotification.transform.localPosition.z);
-        TeltaRel.MoveTo(otherNotification, newPosition, 0.2f);
+        Utils.MoveTo(otherNotification, newPosition, 0.2f);
     }
 
     /// <summary>
@@ -108,10 +108,10 @@ public class FairyTimerNotificationScript : MonoBehaviour {
 
 
     private IEnumerator FadeNow() {
-        TeltaRel.FadeTo(fairyIcon.gameObject, 0f, 2f);
-        TeltaRel.FadeTo(fairyText.gameObject, 0f, 2f);
+        Utils.FadeTo(fairyIcon.gameObject, 0f, 2f);
+        Utils.FadeTo(fairyText.gameObject, 0f, 2f);
 
-        TeltaRel.FadeTo(fairyNotificationBG, 0f, 2f);
+        Utils.FadeTo(fairyNotificationBG, 0f, 2f);
 
         yield return new WaitForSeconds(2f);
         Singleton<NotificationModel>.instance.DestroyFairyTimeNotification(this);

@@ -41,13 +41,13 @@ public class FairyVideoPanel : AlertPanelScript
 		{
 			yesButtonText.text = loc.GetLocalizedString("WATCH_INTERSTITIAL");
 			string descriptionText = loc.GetLocalizedString("FAIRY_PANEL_INTERSTITIAL");
-			descriptionText = TeltaRel.ReplaceStringInString(descriptionText, "[XXX]", Singleton<FairyController>.instance.GetFairyBonusString(panelInfo));
+			descriptionText = Utils.ReplaceStringInString(descriptionText, "[XXX]", Singleton<FairyController>.instance.GetFairyBonusString(panelInfo));
 			description.text = descriptionText;
 		}
 		else
 		{
 			string descriptionText = loc.GetLocalizedString("FAIRY_PANEL_DESCRIPTION");
-			descriptionText = TeltaRel.ReplaceStringInString(descriptionText,"[XXX]", Singleton<FairyController>.instance.GetFairyBonusString(panelInfo));
+			descriptionText = Utils.ReplaceStringInString(descriptionText,"[XXX]", Singleton<FairyController>.instance.GetFairyBonusString(panelInfo));
 			description.text = descriptionText;
 			if (videoWatched)
 			{

@@ -107,7 +107,7 @@ public class FavouriteListItemScript : MonoBehaviour
         {
             // The sprite name is "weaponIcon" followed by the enum member name, so renaming a
             // WeaponID member needs a matching sprite.
-            TeltaRel.ChangeSprite(weaponIcon, "weaponIcon" + weapon.ToString());
+            Utils.ChangeSprite(weaponIcon, "weaponIcon" + weapon.ToString());
         }
 		UpdateIcon();
 	}

@@ -64,11 +64,11 @@ public class FavouritesPanelScript : MonoBehaviour
 		// isMovedIn flips right away, so a second tap during the 0.2 s tween reverses the slide.
 		if(isMovedIn) 
         {
-			TeltaRel.MoveTo(gameObject, MOVE_OUT_POS, EZAnimation.EASING_TYPE.Linear, 0.2f, 0f);
+			Utils.MoveTo(gameObject, MOVE_OUT_POS, EZAnimation.EASING_TYPE.Linear, 0.2f, 0f);
 		} 
         else 
         {
-			TeltaRel.MoveTo(gameObject, MOVE_IN_POS, EZAnimation.EASING_TYPE.Linear, 0.2f, 0f);
+			Utils.MoveTo(gameObject, MOVE_IN_POS, EZAnimation.EASING_TYPE.Linear, 0.2f, 0f);
             // Recorded only when the panel opens.
             Singleton<NarratorModel>.instance.MarkFavMenuOpen();
 		}

@@ -28,7 +28,7 @@ public class FinisherController : Singleton<FinisherController>
 	/// that type.
 	/// </summary>
 	private Dictionary<FinisherActionType, FinisherActionInput> allActionInputs =
-		new Dictionary<FinisherActionType, FinisherActionInput>(LanleTia.FinisherActionTypeComparer);
+		new Dictionary<FinisherActionType, FinisherActionInput>(Comparers.FinisherActionTypeComparer);
 	private Queue<FinisherActionInputInfo> activeActionQueue = new Queue<FinisherActionInputInfo>();
 	private int scenesInFinisher;
 	private bool failable = true;
@@ -605,7 +605,7 @@ public class FinisherController : Singleton<FinisherController>
 
 	protected FinisherSwipeDirection ParseFinisherSwipeDirection(string enumString)
 	{
-		return (FinisherSwipeDirection) TeltaRel.GetEnum(typeof(FinisherSwipeDirection), enumString);
+		return (FinisherSwipeDirection) Utils.GetEnum(typeof(FinisherSwipeDirection), enumString);
 	}
 
 	public void LoadBossFinisherCustomization(BossInfo bossInfo, bool newBoss = true)

@@ -64,6 +64,6 @@ public class FlowerScript : MonoBehaviour
 		}
 
 
-		TeltaRel.Rotate(gameObject, originalDegrees, goalDegrees, rndDuration);		
+		Utils.Rotate(gameObject, originalDegrees, goalDegrees, rndDuration);		
 	}
 }

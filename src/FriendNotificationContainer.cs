@@ -53,15 +53,15 @@ public class FriendNotificationContainer : CenterNotificationContainer
 			{
 				// Marks the container as finished so it can be cleared right away.
 				doneShowing = true;
-				TeltaRel.FadeTo(containerText.gameObject, 0f, 0.1f);
-				TeltaRel.FadeTo(bgSprite.gameObject, 0f, 0.1f);
+				Utils.FadeTo(containerText.gameObject, 0f, 0.1f);
+				Utils.FadeTo(bgSprite.gameObject, 0f, 0.1f);
 			}
 		}
 		else
 		{
 			doneShowing = true;
-			TeltaRel.FadeTo(containerText.gameObject, 0f, 0.1f);
-			TeltaRel.FadeTo(bgSprite.gameObject, 0f, 0.1f);
+			Utils.FadeTo(containerText.gameObject, 0f, 0.1f);
+			Utils.FadeTo(bgSprite.gameObject, 0f, 0.1f);
 		}
 	}
 
@@ -100,9 +100,9 @@ public class FriendNotificationContainer : CenterNotificationContainer
 	protected override IEnumerator FadeAndDestroySoon()
 	{
 		yield return new WaitForSeconds(timeToFade);
-		TeltaRel.FadeTo(containerText.gameObject, 0f, fadeTime);
-		TeltaRel.FadeTo(bgSprite.gameObject, 0f, fadeTime);
-		TeltaRel.FadeTo(yesButton.gameObject, 0f, fadeTime);
+		Utils.FadeTo(containerText.gameObject, 0f, fadeTime);
+		Utils.FadeTo(bgSprite.gameObject, 0f, fadeTime);
+		Utils.FadeTo(yesButton.gameObject, 0f, fadeTime);
 		// Turned off before the fade ends, so a tap during the fade does nothing.
 		yesButton.enabled = false;
 		yield return new WaitForSeconds(fadeTime);

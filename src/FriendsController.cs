@@ -1004,9 +1004,9 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 		if (data != null)
 		{
 			AudioController.instance.PlaySound(SoundEnum.Click, null, 1f);
-			string stringFromDict = TeltaRel.GetStringFromDict("facebook_id", data);
-			string stringFromDict2 = TeltaRel.GetStringFromDict("facebook_name", data);
-			int intFromDict = TeltaRel.GetIntFromDict("boss_trophies", data, 0);
+			string stringFromDict = Utils.GetStringFromDict("facebook_id", data);
+			string stringFromDict2 = Utils.GetStringFromDict("facebook_name", data);
+			int intFromDict = Utils.GetIntFromDict("boss_trophies", data, 0);
 			FriendStatus status = FriendStatus.PendingRecieved;
 			FriendsInfo friendInfo = new FriendsInfo(sender, stringFromDict, stringFromDict2, intFromDict, status);
 			this.AddFriend(friendInfo);
@@ -1021,7 +1021,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 		Dictionary<string, object> data = message.GetData<Dictionary<string, object>>();
 		if (data != null)
 		{
-			string stringFromDict = TeltaRel.GetStringFromDict("status", data);
+			string stringFromDict = Utils.GetStringFromDict("status", data);
 			FriendStatus friendStatus = FriendStatus.Offline;
 			if (stringFromDict == "online")
 			{
@@ -1038,9 +1038,9 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 			}
 			else
 			{
-				string facebookID = TeltaRel.GetStringFromDict ("facebook_id", data);
-				string facebookName = TeltaRel.GetStringFromDict ("facebook_name", data);
-				int bossTrophies = TeltaRel.GetIntFromDict ("boss_trophies", data, 0);
+				string facebookID = Utils.GetStringFromDict ("facebook_id", data);
+				string facebookName = Utils.GetStringFromDict ("facebook_name", data);
+				int bossTrophies = Utils.GetIntFromDict ("boss_trophies", data, 0);
 				FriendsInfo friendInfo = new FriendsInfo (sender,
 					facebookID,
 					facebookName,
@@ -1052,7 +1052,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 			friendsInfo = this.GetFriendsInfo(sender);
 			string text = Singleton<LocalizationModel>.instance.GetLocalizedString("NEW_FRIEND_MSG");
 			// friendsInfo is fetched again, because AddFriend may have just created it.
-			text = TeltaRel.ReplaceStringInString(text, "[XXX]", friendsInfo.loginName);
+			text = Utils.ReplaceStringInString(text, "[XXX]", friendsInfo.loginName);
 			Singleton<NotificationModel>.instance.CreateNotification(text);
 			this.UpdateNewNotification();
 		}
@@ -1117,7 +1117,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 				FriendsInfo friendsInfo = this.GetFriendsInfo(text2);
 				if (friendsInfo != null)
 				{
-					text = TeltaRel.ReplaceStringInString(text, "[XXX]", friendsInfo.loginName);
+					text = Utils.ReplaceStringInString(text, "[XXX]", friendsInfo.loginName);
 				}
 				Singleton<PanelModel>.instance.CreateAlertPanel(instance.GetLocalizedString("FRIENDS_PANEL_ADD"), text, AlertPanelSize.Normal);
 			}
@@ -1203,7 +1203,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 						FriendsInfo friendsInfo2 = this.GetFriendsInfo(@string2);
 						if (friendsInfo2 != null)
 						{
-							text = TeltaRel.ReplaceStringInString(text, "[XXX]", friendsInfo2.loginName);
+							text = Utils.ReplaceStringInString(text, "[XXX]", friendsInfo2.loginName);
 						}
 						Singleton<PanelModel>.instance.CreateAlertPanel(instance.GetLocalizedString("FRIENDS_PANEL_ADD"), text, AlertPanelSize.Normal);
 					}
@@ -1274,7 +1274,7 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 			Dictionary<string, object> data = message.GetData<Dictionary<string, object>>();
 			if (data != null && data.ContainsKey("stage"))
 			{
-				stage = (StageID)TeltaRel.GetEnum(typeof(StageID), data["stage"].ToString());
+				stage = (StageID)Utils.GetEnum(typeof(StageID), data["stage"].ToString());
 			}
 			this.GameInviteReceivedHelper(sender, message.Room, stage, message);
 		}
@@ -1320,10 +1320,10 @@ public class FriendsController : Singleton<FriendsController>, ISavable
 			// The "name" field replaces loginName in UpdateFriend. The dictionary key follows the
 			// new name.
 			string oldLoginName = friendsInfo.loginName;
-			string stringFromDict = TeltaRel.GetStringFromDict("name", data);
-			string stringFromDict2 = TeltaRel.GetStringFromDict("facebook_id", data);
-			string stringFromDict3 = TeltaRel.GetStringFromDict("facebook_name", data);
-			int intFromDict = TeltaRel.GetIntFromDict("boss_trophies", data, 0);
+			string stringFromDict = Utils.GetStringFromDict("name", data);
+			string stringFromDict2 = Utils.GetStringFromDict("facebook_id", data);
+			string stringFromDict3 = Utils.GetStringFromDict("facebook_name", data);
+			int intFromDict = Utils.GetIntFromDict("boss_trophies", data, 0);
 			friendsInfo.UpdateFriend(stringFromDict, stringFromDict2, stringFromDict3, intFromDict, friendsInfo.status);
 			if (!string.IsNullOrEmpty(friendsInfo.loginName) && friendsInfo.loginName != oldLoginName)
 			{

@@ -145,9 +145,9 @@ public class FriendsListItemScript : MonoBehaviour
 	{
 		Vector3 originalScale = iGO.transform.localScale;
 		float DUR = 0.1f;
-		TeltaRel.ScaleTo(iGO, new Vector3(1.1f, 1.1f, 1.1f), DUR);
+		Utils.ScaleTo(iGO, new Vector3(1.1f, 1.1f, 1.1f), DUR);
 		yield return new WaitForSeconds(DUR);
-		TeltaRel.ScaleTo(iGO, originalScale, DUR);
+		Utils.ScaleTo(iGO, originalScale, DUR);
 		
 	}
 	

@@ -683,7 +683,7 @@ public class FriendsPanelScript : MonoBehaviour
     public void MovePanelOut()
     {
         isVisible = false;
-        TeltaRel.MoveTo(gameObject, outPosition, 0.2f);
+        Utils.MoveTo(gameObject, outPosition, 0.2f);
     }
 
     /// <summary>
@@ -696,7 +696,7 @@ public class FriendsPanelScript : MonoBehaviour
         {
             Singleton<FriendsController>.instance.SortFriendsInfoList();
         }
-        TeltaRel.MoveTo(gameObject, inPosition, 0.2f);
+        Utils.MoveTo(gameObject, inPosition, 0.2f);
         Singleton<HUD>.instance.CloseMainMenu(false);
         ResyncData();
     }
@@ -812,9 +812,9 @@ public class FriendsPanelScript : MonoBehaviour
         }
 
         addFriendText.text = Singleton<LocalizationModel>.instance.GetLocalizedString("FRIENDS_PANEL_ADD");
-        TeltaRel.SizeTextToMaxWidth(addFriendText, 2.7f);
+        Utils.SizeTextToMaxWidth(addFriendText, 2.7f);
         publicMatchText.text = localizationModel.GetLocalizedString("PUBLIC_MATCH");
-        TeltaRel.SizeTextToMaxWidth(publicMatchText, 2.2f);
+        Utils.SizeTextToMaxWidth(publicMatchText, 2.2f);
         if (MultiplayerController.instance.randomMatchingEnabled)
         {
             // The prefix is an inline color code for the text mesh; enabled is drawn brighter than

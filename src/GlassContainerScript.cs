@@ -163,16 +163,16 @@ public class GlassContainerScript : MonoBehaviour {
 			DropGlass();
 		}
 		if(hp > 0.9){
-			TeltaRel.ChangeSprite(glassGO, "Stage18_Glass");
+			Utils.ChangeSprite(glassGO, "Stage18_Glass");
 		}
 		else if(hp > 0.6){
-			TeltaRel.ChangeSprite(glassGO, "Stage18_Glass_Crack1");
+			Utils.ChangeSprite(glassGO, "Stage18_Glass_Crack1");
 		}
 		else if(hp > 0.3){
-			TeltaRel.ChangeSprite(glassGO, "Stage18_Glass_Crack2");
+			Utils.ChangeSprite(glassGO, "Stage18_Glass_Crack2");
 		}
 		else if(hp > 0){
-			TeltaRel.ChangeSprite(glassGO, "Stage18_Glass_Crack3");
+			Utils.ChangeSprite(glassGO, "Stage18_Glass_Crack3");
 		}
 	}
 	
@@ -234,9 +234,9 @@ public class GlassContainerScript : MonoBehaviour {
 		if(box != null){
 			box.enabled = true;
 		}
-		TeltaRel.MoveTo(gameObject, locGlassOriginIn, 3f, 0f, EZAnimation.EASING_TYPE.QuadraticOut, null, null);
+		Utils.MoveTo(gameObject, locGlassOriginIn, 3f, 0f, EZAnimation.EASING_TYPE.QuadraticOut, null, null);
 		yield return new WaitForSeconds(3f);
-		TeltaRel.MoveTo(bossGO, locBossOriginIn, 1f, 0f, EZAnimation.EASING_TYPE.SinusoidalOut, null, null);
+		Utils.MoveTo(bossGO, locBossOriginIn, 1f, 0f, EZAnimation.EASING_TYPE.SinusoidalOut, null, null);
 		yield return new WaitForSeconds(1f);
 		
 		// Hits and taps count only from here, after the 4s slide-in is done.

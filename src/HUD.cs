@@ -158,9 +158,9 @@ public class HUD : Singleton<HUD>
 		menuButton.OnClick += MenuButtonClicked;
 		menuCloseButton.OnClick += CloseMainMenuForOnClickButton;
 		
-		TeltaRel.MoveIn(topLeftGO);
-		TeltaRel.MoveIn(topRightGO);
-		TeltaRel.MoveIn(leftGO);
+		Utils.MoveIn(topLeftGO);
+		Utils.MoveIn(topRightGO);
+		Utils.MoveIn(leftGO);
 
         Vector3 HUDTopLeftButtonsPos = HUDTopLeftButtons.transform.localPosition;
         // The top-left buttons are pushed to z -15 so they draw in front of the other HUD layers.
@@ -317,12 +317,12 @@ public class HUD : Singleton<HUD>
             if (mainMenuOpen)
             {
                 currentGold.transform.localPosition = currentGoldMenuInPos + 5 * Vector3.up;
-                TeltaRel.MoveTo(currentGold, currentGoldMenuInPos, animTime);
+                Utils.MoveTo(currentGold, currentGoldMenuInPos, animTime);
             }
             else
             {
                 currentGold.transform.localPosition = currentGoldMenuOutPos + 5 * Vector3.up;
-                TeltaRel.MoveTo(currentGold, currentGoldMenuOutPos, animTime);
+                Utils.MoveTo(currentGold, currentGoldMenuOutPos, animTime);
             }
         }
 
@@ -342,12 +342,12 @@ public class HUD : Singleton<HUD>
             if (mainMenuOpen)
             {
                 currentDiamond.transform.localPosition = currentGoldMenuInPos + 5 * Vector3.up;
-                TeltaRel.MoveTo(currentDiamond, currentDiamondInPos, animTime);
+                Utils.MoveTo(currentDiamond, currentDiamondInPos, animTime);
             }
             else
             {
                 currentDiamond.transform.localPosition = currentGoldMenuOutPos + 5 * Vector3.up;
-                TeltaRel.MoveTo(currentDiamond, currentDiamondOutPos, animTime);
+                Utils.MoveTo(currentDiamond, currentDiamondOutPos, animTime);
             }
         }
 
@@ -367,12 +367,12 @@ public class HUD : Singleton<HUD>
             if (mainMenuOpen)
             {
                 currentDiamond.transform.localPosition = currentGoldMenuInPos + 5 * Vector3.up;
-                TeltaRel.MoveTo(currentDiamond, currentDiamondOutPos, animTime);
+                Utils.MoveTo(currentDiamond, currentDiamondOutPos, animTime);
             }
             else
             {
                 currentDiamond.transform.localPosition = currentGoldMenuOutPos + 5 * Vector3.up;
-                TeltaRel.MoveTo(currentDiamond, currentDiamondOutPos, animTime);
+                Utils.MoveTo(currentDiamond, currentDiamondOutPos, animTime);
             }
         }
 
@@ -396,7 +396,7 @@ public class HUD : Singleton<HUD>
         else
         {
             menuButton.transform.localPosition = menuButtonInPosition + 10 * Vector3.right;
-            TeltaRel.MoveTo(menuButton.gameObject, menuButtonInPosition, animTime);
+            Utils.MoveTo(menuButton.gameObject, menuButtonInPosition, animTime);
         }
 
         hideMenuButton = hidden;
@@ -413,7 +413,7 @@ public class HUD : Singleton<HUD>
         else
         {
             optionsButton.gameObject.transform.localPosition = OPTION_POS_IN + 5 * Vector3.up;
-            TeltaRel.MoveTo(optionsButton.gameObject, OPTION_POS_IN, animTime);
+            Utils.MoveTo(optionsButton.gameObject, OPTION_POS_IN, animTime);
         }
 
         hideOptionsButton = hidden;
@@ -430,7 +430,7 @@ public class HUD : Singleton<HUD>
         else
         {
             heartButton.gameObject.transform.localPosition = HEART_POS_OUT + 5 * Vector3.up;
-            TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_IN, animTime);
+            Utils.MoveTo(heartButton.gameObject, HEART_POS_IN, animTime);
         }
 
         hideHeartButton = hidden;
@@ -451,7 +451,7 @@ public class HUD : Singleton<HUD>
         {
             objectivesButton.gameObject.SetActive(true);
             objectivesButton.gameObject.transform.localPosition = OBJECTIVE_POS_OUT + 5 * Vector3.up;
-            TeltaRel.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_IN, animTime);
+            Utils.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_IN, animTime);
         }
 
         hideObjectivesButton = hidden;
@@ -468,7 +468,7 @@ public class HUD : Singleton<HUD>
         else
         {
             multiplayerButton.gameObject.transform.localPosition = MULTI_POS_OUT + 5 * Vector3.up;
-            TeltaRel.MoveTo(multiplayerButton.gameObject, MULTI_POS_IN, animTime);
+            Utils.MoveTo(multiplayerButton.gameObject, MULTI_POS_IN, animTime);
         }
 
         hideMultiplayerButton = hidden;
@@ -476,7 +476,7 @@ public class HUD : Singleton<HUD>
 
     public void MoveMultiplayerButtonOut()
     {
-        TeltaRel.MoveTo(multiplayerButton.gameObject, MULTI_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur/2);
+        Utils.MoveTo(multiplayerButton.gameObject, MULTI_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur/2);
     }
 
     public void SetPlayerInfoButtonHidden(bool hidden, float animTime = 0f)
@@ -490,7 +490,7 @@ public class HUD : Singleton<HUD>
         else
         {
             playerInfoButton.gameObject.transform.localPosition = PLAYER_STAT_POS_OUT + 5 * Vector3.up;
-            TeltaRel.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_IN, animTime);
+            Utils.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_IN, animTime);
         }
 
         hidePlayerInfoButton = hidden;
@@ -498,7 +498,7 @@ public class HUD : Singleton<HUD>
 
     public void MovePlayerInfoButtonOut()
     {
-        TeltaRel.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+        Utils.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
     }
 
     public void SetMapButtonHidden(bool hidden)
@@ -567,16 +567,16 @@ public class HUD : Singleton<HUD>
         OPTION_POS_OUT = new Vector3(optionsButton.transform.localPosition.x, topLeftOut_y, 0f);
 
 		if(!hideObjectivesButton)
-            TeltaRel.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_OUT, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+            Utils.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_OUT, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
         if (!hideHeartButton)
-            TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur/2);
+            Utils.MoveTo(heartButton.gameObject, HEART_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur/2);
 
         if (!hideMultiplayerButton && !hideMultiplayerButton)
-            TeltaRel.MoveTo(multiplayerButton.gameObject, MULTI_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+            Utils.MoveTo(multiplayerButton.gameObject, MULTI_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
 
         if (!hidePlayerInfoButton)
-            TeltaRel.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+            Utils.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
 
         // Aspect ratios of 1.55 or less, e.g. 4:3 ≈ 1.33 or 3:2 = 1.5, have too little width for
         // the row. There the options button moves to a fixed spot 1.3 below and right of the
@@ -584,12 +584,12 @@ public class HUD : Singleton<HUD>
         if (!GameModel.IsIPad() && HUD.GetAspectRatio() <= 1.55f)
         {
             if (!hideOptionsButton)
-                TeltaRel.MoveTo(optionsButton.gameObject, new Vector3(1.3f, topLeftButtonOutY - 1.3f, 0f), EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+                Utils.MoveTo(optionsButton.gameObject, new Vector3(1.3f, topLeftButtonOutY - 1.3f, 0f), EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
         }
         else
         {
             if (!hideOptionsButton)
-                TeltaRel.MoveTo(optionsButton.gameObject, OPTION_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+                Utils.MoveTo(optionsButton.gameObject, OPTION_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
         }
 	}
 	
@@ -606,13 +606,13 @@ public class HUD : Singleton<HUD>
 
         UpdateStorePanelNewIcon();
 		
-		TeltaRel.MoveTo(menuPosGO, menuInPos, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+		Utils.MoveTo(menuPosGO, menuInPos, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
 		if(!hideGold)
-			TeltaRel.MoveTo(currentGold, currentGoldMenuInPos, menuShowHideAnimDur / 2);
+			Utils.MoveTo(currentGold, currentGoldMenuInPos, menuShowHideAnimDur / 2);
 
 		if(!hideDiamond)
-			TeltaRel.MoveTo(currentDiamond, currentDiamondOutPos, menuShowHideAnimDur / 2);
+			Utils.MoveTo(currentDiamond, currentDiamondOutPos, menuShowHideAnimDur / 2);
 
         // On iPad the menu button stays visible next to the open menu; on phones the close button
         // takes its place.
@@ -622,26 +622,26 @@ public class HUD : Singleton<HUD>
 		menuCloseButton.gameObject.SetActive(true);
 
 		if(!hideObjectivesButton)
-            TeltaRel.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+            Utils.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
         if (!hideHeartButton)
-            TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+            Utils.MoveTo(heartButton.gameObject, HEART_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
         if (!hideMultiplayerButton)
-            TeltaRel.MoveTo(multiplayerButton.gameObject, MULTI_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+            Utils.MoveTo(multiplayerButton.gameObject, MULTI_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
         if (!hidePlayerInfoButton)
-            TeltaRel.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+            Utils.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
         if (!GameModel.IsIPad() && HUD.GetAspectRatio() <= 1.55f)
         {
             if (!hideOptionsButton)
-                TeltaRel.MoveTo(optionsButton.gameObject, new Vector3(1.3f, topLeftButtonInY - 1.3f, 0f), EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+                Utils.MoveTo(optionsButton.gameObject, new Vector3(1.3f, topLeftButtonInY - 1.3f, 0f), EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
         }
         else
         {
             if (!hideOptionsButton)
-                TeltaRel.MoveTo(optionsButton.gameObject, OPTION_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+                Utils.MoveTo(optionsButton.gameObject, OPTION_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
         }
 
         // An already visible friends panel is re-shown so it matches the newly opened menu.
@@ -735,10 +735,10 @@ public class HUD : Singleton<HUD>
 
         mainMenuOpen = false;
             
-		TeltaRel.MoveTo(menuPosGO, menuOutPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur/2);
+		Utils.MoveTo(menuPosGO, menuOutPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur/2);
 
         if (!hideGold)
-		    TeltaRel.MoveTo(currentGold, currentGoldMenuOutPos, menuShowHideAnimDur / 2);
+		    Utils.MoveTo(currentGold, currentGoldMenuOutPos, menuShowHideAnimDur / 2);
 
         if (!GameModel.IsIPad() && Singleton<BossBattleController>.instance.isDoingBattleSequence)
             Singleton<BossBattleController>.instance.DisplayBossHud(true);
@@ -753,26 +753,26 @@ public class HUD : Singleton<HUD>
         }
 		
 		if(!hideObjectivesButton)
-            TeltaRel.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_OUT, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+            Utils.MoveTo(objectivesButton.gameObject, OBJECTIVE_POS_OUT, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 
         if (!hideHeartButton)
-            TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+            Utils.MoveTo(heartButton.gameObject, HEART_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
 
         if (!hidePlayerInfoButton)
-            TeltaRel.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+            Utils.MoveTo(playerInfoButton.gameObject, PLAYER_STAT_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
 
         if (!multiplayerButtonAlwaysShow && !hideMultiplayerButton)
-            TeltaRel.MoveTo(multiplayerButton.gameObject, MULTI_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+            Utils.MoveTo(multiplayerButton.gameObject, MULTI_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
 
         if (!GameModel.IsIPad() && HUD.GetAspectRatio() <= 1.55f)
         {
             if (!hideOptionsButton)
-                TeltaRel.MoveTo(optionsButton.gameObject, new Vector3(1.3f, topLeftButtonOutY - 1.3f, 0f), EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+                Utils.MoveTo(optionsButton.gameObject, new Vector3(1.3f, topLeftButtonOutY - 1.3f, 0f), EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
 		}
         else
         {
             if (!hideOptionsButton)
-                TeltaRel.MoveTo(optionsButton.gameObject, OPTION_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+                Utils.MoveTo(optionsButton.gameObject, OPTION_POS_OUT, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
         }
 
         // To fix the problem that all tooltips are hidden
@@ -1234,7 +1234,7 @@ public class HUD : Singleton<HUD>
         if (!weaponCustomizationPanelShowing)
         {
             // On iPad the panel sits 1.85 lower, e.g. y = -1.4 - 1.85 = -3.25.
-            TeltaRel.MoveTo(weaponCustomizationPanel.gameObject, GameModel.IsIPad() ? 
+            Utils.MoveTo(weaponCustomizationPanel.gameObject, GameModel.IsIPad() ? 
                 weaponCustomizationPanelShowPos + (Vector3.up * -1.85f) : weaponCustomizationPanelShowPos, 
                 EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
         }
@@ -1258,7 +1258,7 @@ public class HUD : Singleton<HUD>
 
     public void ForceHideCustomizationPanel()
     {
-        TeltaRel.MoveTo(weaponCustomizationPanel.gameObject, GameModel.IsIPad() ? 
+        Utils.MoveTo(weaponCustomizationPanel.gameObject, GameModel.IsIPad() ? 
             weaponCustomizationPanelShowPos + (Vector3.up * -1.85f) + (Vector3.right * 10) : weaponCustomizationPanelShowPos, 
             EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
         // The slide goes to the show position, and the panel is snapped off screen only after a
@@ -1331,11 +1331,11 @@ public class HUD : Singleton<HUD>
 			    // On the map the panel gets a z of -31.6 so it draws in front of map content. In
 			    // game it keeps the z of assemblyPanelShowPos, which is 0.
 			    mapAssemblyPanelShowPos.z = -31.6f;
-                TeltaRel.MoveTo(assemblyPanel.gameObject, mapAssemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+                Utils.MoveTo(assemblyPanel.gameObject, mapAssemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
             }
             else
             {
-                TeltaRel.MoveTo(assemblyPanel.gameObject, assemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+                Utils.MoveTo(assemblyPanel.gameObject, assemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
             }
         }
         assemblyPanel.Initialize(weapon, updateAssemblyTimerAction);
@@ -1358,11 +1358,11 @@ public class HUD : Singleton<HUD>
             {
                 Vector3 mapAssemblyPanelShowPos = assemblyPanelShowPos;
                 mapAssemblyPanelShowPos.z = -31.6f;
-                TeltaRel.MoveTo(assemblyPanel.gameObject, mapAssemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+                Utils.MoveTo(assemblyPanel.gameObject, mapAssemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
             }
             else
             {
-                TeltaRel.MoveTo(assemblyPanel.gameObject, assemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+                Utils.MoveTo(assemblyPanel.gameObject, assemblyPanelShowPos, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
             }
         }
 
@@ -1372,7 +1372,7 @@ public class HUD : Singleton<HUD>
 
     public void HideAssemblyPanel()
     {
-        TeltaRel.MoveTo(assemblyPanel.gameObject, Vector3.zero, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
+        Utils.MoveTo(assemblyPanel.gameObject, Vector3.zero, EZAnimation.EASING_TYPE.Linear, menuShowHideAnimDur / 2);
         // The panel is moved to hide position after 0.3s, i.e. after the 0.15s slide to its parent
         // origin completes. Calling Show within that window is followed by the delayed move-out.
         Invoke("MoveAssemblyPanelOut", menuShowHideAnimDur);
@@ -1405,7 +1405,7 @@ public class HUD : Singleton<HUD>
 		if(coinIcon == null)
 			coinIcon = currentGold.transform.Find("goldIcon").gameObject;
 		
-		TeltaRel.Pulsate(coinIcon, scaleUp, scaleNormal, scaleTime);
+		Utils.Pulsate(coinIcon, scaleUp, scaleNormal, scaleTime);
 	}
 	
 	
@@ -1420,7 +1420,7 @@ public class HUD : Singleton<HUD>
 		// while new pickups arrive.
 		if(collectingDiamondCount == 0 && !hideDiamond)
 		{
-			TeltaRel.MoveTo(currentDiamond, currentDiamondInPos, menuShowHideAnimDur);
+			Utils.MoveTo(currentDiamond, currentDiamondInPos, menuShowHideAnimDur);
 		}
 		
 		collectingDiamondCount ++;
@@ -1433,7 +1433,7 @@ public class HUD : Singleton<HUD>
 		if(diamondIcon == null)
 			diamondIcon = currentDiamond.transform.Find("diamondsIcon").gameObject;
 		
-		TeltaRel.Pulsate(diamondIcon, scaleUp, scaleNormal, scaleTime);
+		Utils.Pulsate(diamondIcon, scaleUp, scaleNormal, scaleTime);
 		
 		// The counter slides back out only after the last pickup in progress lands, with a 2
 		// second delay. The delay restarts if another pickup finishes first.
@@ -1447,7 +1447,7 @@ public class HUD : Singleton<HUD>
 	private void MoveDiamondOut()
 	{
 		if(!hideDiamond)
-			TeltaRel.MoveTo(currentDiamond, currentDiamondOutPos, menuShowHideAnimDur);
+			Utils.MoveTo(currentDiamond, currentDiamondOutPos, menuShowHideAnimDur);
 	}
 
     private GameObject heartIcon;
@@ -1460,7 +1460,7 @@ public class HUD : Singleton<HUD>
         CancelInvoke("MoveHeartOut");
         if (collectingHeartCount == 0 && !hideHeartButton)
         {
-            TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_IN, menuShowHideAnimDur);
+            Utils.MoveTo(heartButton.gameObject, HEART_POS_IN, menuShowHideAnimDur);
         }
 
         collectingHeartCount++;
@@ -1473,7 +1473,7 @@ public class HUD : Singleton<HUD>
         if (heartIcon == null)
             heartIcon = heartButton.transform.Find("heartIcon").gameObject;
 
-        TeltaRel.Pulsate(heartIcon, scaleUp, scaleNormal, scaleTime);
+        Utils.Pulsate(heartIcon, scaleUp, scaleNormal, scaleTime);
 
         // The heart slides back out 2 seconds after the count returns to zero. A later
         // CollectingHeart call cancels that timer.
@@ -1491,7 +1491,7 @@ public class HUD : Singleton<HUD>
             return;
         }
 
-        TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_OUT, menuShowHideAnimDur);
+        Utils.MoveTo(heartButton.gameObject, HEART_POS_OUT, menuShowHideAnimDur);
     }
 
     private void MoveHeartIn()
@@ -1501,7 +1501,7 @@ public class HUD : Singleton<HUD>
             return;
         }
 
-        TeltaRel.MoveTo(heartButton.gameObject, HEART_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
+        Utils.MoveTo(heartButton.gameObject, HEART_POS_IN, EZAnimation.EASING_TYPE.Spring, menuShowHideAnimDur);
     }
 
 	private void UpdateLanguage(Language language)

@@ -52,7 +52,7 @@ public class HadokenWeaponScript : WeaponScript
 		if (!flipped)
 			moveTo = moveTo * -1;
 		// Only x is animated. The spawn height and depth are kept.
-		TeltaRel.MoveTo(gameObject, new Vector3(moveTo, transform.localPosition.y, transform.localPosition.z), moveTime);
+		Utils.MoveTo(gameObject, new Vector3(moveTo, transform.localPosition.y, transform.localPosition.z), moveTime);
 	}
 	
 	void OnTriggerEnter(Collider collider) 

@@ -61,15 +61,15 @@ public class HandAxeWeaponScript : MeleeWeaponScript {
 			}
 
 			else if(newBloodLevel == 1){
-				TeltaRel.ChangeSprite(bloodImage,"HandAxeBlood1");
+				Utils.ChangeSprite(bloodImage,"HandAxeBlood1");
 			}
 
 			else if(newBloodLevel == 2){
-				TeltaRel.ChangeSprite(bloodImage,"HandAxeBlood2");
+				Utils.ChangeSprite(bloodImage,"HandAxeBlood2");
 			}
 
 			else if(newBloodLevel == 3){
-				TeltaRel.ChangeSprite(bloodImage,"HandAxeBlood3");
+				Utils.ChangeSprite(bloodImage,"HandAxeBlood3");
 			}
 
 			currentBloodLevel = newBloodLevel;

@@ -28,14 +28,14 @@ public class HeroTubeScript : MonoBehaviour {
 		
 		// The 0.3 second wait below matches this move time, so the sprite swap happens while the
 		// hero is out of view.
-		TeltaRel.MoveBy (gameObject, Vector3.up * moveAmount, 0.3f, 0, EZAnimation.EASING_TYPE.BackIn, null, null);
+		Utils.MoveBy (gameObject, Vector3.up * moveAmount, 0.3f, 0, EZAnimation.EASING_TYPE.BackIn, null, null);
 		
 		yield return new WaitForSeconds(0.3f);
 		
 		heroSprite.SetSprite ("Stage15Hero" + UnityEngine.Random.Range(1, 9));
 		
 		yield return new WaitForSeconds(3);
-		TeltaRel.MoveBy (gameObject, Vector3.down * moveAmount, 0.3f, 0, EZAnimation.EASING_TYPE.BackOut, null, null);
+		Utils.MoveBy (gameObject, Vector3.down * moveAmount, 0.3f, 0, EZAnimation.EASING_TYPE.BackOut, null, null);
 		
 		if (UnityEngine.Random.value > 1 - attackChance && attackLine != null) {
 			StartCoroutine ("AttackBoss");

@@ -336,7 +336,7 @@ public class IAPModel : Singleton<IAPModel>, ISavable, IStoreListener
 		// diamonds1 twice and special1 once. Entries that do not parse as an IAPItem are skipped.
 		string[] tDataArray = iServerListString.Split (',');
 		for (int i = 0; i < tDataArray.Length; i++) {
-			var obj = TeltaRel.GetEnum (typeof(IAPItem), tDataArray [i]);
+			var obj = Utils.GetEnum (typeof(IAPItem), tDataArray [i]);
 			if (obj == null) {
 				Debug.LogError (tDataArray [i] + " is not a valid iap item");
 				continue;
@@ -554,7 +554,7 @@ public class IAPModel : Singleton<IAPModel>, ISavable, IStoreListener
 		int tIAPValue = GetIAPAmount (iIAPItem);
 		string tTitle = LocalizationModel.instance.GetLocalizedString ("IAP_PURCHASED_TITLE");
 		string tDescription = LocalizationModel.instance.GetLocalizedString ("IAP_PURCHASED_DESCRIPTION");
-		tDescription = TeltaRel.ReplaceStringInString (tDescription, "[XXX]", string.Empty + tIAPValue);
+		tDescription = Utils.ReplaceStringInString (tDescription, "[XXX]", string.Empty + tIAPValue);
 		
 		// Fifteen diamonds of the pack are taken out of the direct grant and dropped on the stage
 		// instead, so the player still gets the full pack amount in total.
@@ -620,7 +620,7 @@ public class IAPModel : Singleton<IAPModel>, ISavable, IStoreListener
 		// name, as built by GetIAPIdentifier.
 		string tProductName = iIdentifier.Substring (tLength + 1);
 		
-		return (IAPItem)TeltaRel.GetEnum (typeof(IAPItem), tProductName);
+		return (IAPItem)Utils.GetEnum (typeof(IAPItem), tProductName);
 	}
 	
 	private void VerifyReceiptHander (ServerResponse result)

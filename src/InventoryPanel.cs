@@ -22,7 +22,7 @@ public class InventoryPanel : PanelScript
     /// <summary>
     /// Keyed by part ID with a custom comparer; holds the 25 grid cells built in Initialize.
     /// </summary>
-    private Dictionary<WeaponPartID, InventoryPanelItem>  allItems = new Dictionary<WeaponPartID, InventoryPanelItem>(LanleTia.WeaponPartIDComparer);
+    private Dictionary<WeaponPartID, InventoryPanelItem>  allItems = new Dictionary<WeaponPartID, InventoryPanelItem>(Comparers.WeaponPartIDComparer);
     private WeaponPartID                 selectedPartID;
     /// <summary>
     /// Distance between cell centres in local units, both across and down.
@@ -100,7 +100,7 @@ public class InventoryPanel : PanelScript
 
         // This part can never be bought. Affordability is checked only on selection, so it is not
         // checked again after a purchase.
-        TeltaRel.SetEnableWithAlpha(this.buyButton, selectedPartID != WeaponPartID.JoeBadge && Singleton<PlayerModel>.instance.HaveEnoughDiamond(currentItemBuyPrice));
+        Utils.SetEnableWithAlpha(this.buyButton, selectedPartID != WeaponPartID.JoeBadge && Singleton<PlayerModel>.instance.HaveEnoughDiamond(currentItemBuyPrice));
  
         this.UpdateSellButtonStatus();
     }
@@ -108,7 +108,7 @@ public class InventoryPanel : PanelScript
     private void UpdateSellButtonStatus()
     {
         // Selling is allowed only while at least one of the part is owned.
-        TeltaRel.SetEnableWithAlpha(this.sellButton, Singleton<WeaponModel>.instance.GetWeaponPartCount(selectedPartID) > 0);
+        Utils.SetEnableWithAlpha(this.sellButton, Singleton<WeaponModel>.instance.GetWeaponPartCount(selectedPartID) > 0);
     }
 
     private void BuyButtonClicked()

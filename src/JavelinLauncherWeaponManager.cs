@@ -237,12 +237,12 @@ public class JavelinLauncherWeaponManager : WeaponManager
 		if (launcher != null)
 		{
 			// Recoil: the launcher drops by launcherShotDist and returns after 0.05 seconds.
-			TeltaRel.MoveBy(launcher, new Vector3(0f, 0f - launcherShotDist, 0f), launcherShotTime);
+			Utils.MoveBy(launcher, new Vector3(0f, 0f - launcherShotDist, 0f), launcherShotTime);
 		}
 		yield return new WaitForSeconds(0.05f);
 		if (launcher != null)
 		{
-			TeltaRel.MoveBy(launcher, new Vector3(0f, launcherShotDist, 0f), 0.05f);
+			Utils.MoveBy(launcher, new Vector3(0f, launcherShotDist, 0f), 0.05f);
 		}
 	}
 

@@ -114,7 +114,7 @@ public class JellyFishScript : StageFeatureScript
 			origin.x = -12f;
 		}
 		
-		TeltaRel.MoveTo(gameObject, origin, moveTime);
+		Utils.MoveTo(gameObject, origin, moveTime);
 	}
 
 	void OnTriggerEnter(Collider iCollider )

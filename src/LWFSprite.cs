@@ -327,7 +327,7 @@ public class LWFSprite : LWFObject
                 continue;
             }
 
-            string[] values = TeltaRel.ParseRow(s);
+            string[] values = Utils.ParseRow(s);
             string animation = values[0].Trim();
             int value1 = Convert.ToInt32(values[1]);
             int value2 = Convert.ToInt32(values[2]);
@@ -624,7 +624,7 @@ public class LWFSprite : LWFObject
                 continue;
             }
 
-            string[] values = TeltaRel.ParseRow(s);
+            string[] values = Utils.ParseRow(s);
             int frame = Convert.ToInt32(values[0]);
             float xPos = (float)Convert.ToDouble(values[1], System.Globalization.CultureInfo.InvariantCulture);
             float yPos = (float)Convert.ToDouble(values[2], System.Globalization.CultureInfo.InvariantCulture);

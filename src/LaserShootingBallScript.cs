@@ -23,7 +23,7 @@ public class LaserShootingBallScript : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		TeltaRel.FadeTo (background.gameObject, 0.3f, 0.5f);
+		Utils.FadeTo (background.gameObject, 0.3f, 0.5f);
 		// First laser after 1 second, then every 1 to 10 seconds while the lights are on.
 		StartCoroutine ("ShootLaserSoon", 1f);
 		discoSound = AudioController.instance.PlaySound (SoundEnum.soundStage16Disco, null, 1f);
@@ -58,21 +58,21 @@ public class LaserShootingBallScript : MonoBehaviour {
 			return;
 		}
 		if (enabled) {
-			TeltaRel.FadeTo (background.gameObject, 1f, 0.5f);
+			Utils.FadeTo (background.gameObject, 1f, 0.5f);
 			discoLights.SetActive(false);
 			// Must match the name used to start it, or lasers keep firing while the lights are
 			// off.
 			StopCoroutine("ShootLaserSoon");
 			enabled = false;
-			TeltaRel.MoveBy(gameObject, Vector3.up * 4f, 0.4f);
+			Utils.MoveBy(gameObject, Vector3.up * 4f, 0.4f);
 			StartCoroutine("CooldownLightToggle");
 		
 		} else {
-			TeltaRel.FadeTo (background.gameObject, 0.3f, 0.5f);
+			Utils.FadeTo (background.gameObject, 0.3f, 0.5f);
 			discoLights.SetActive(true);
 			StartCoroutine("ShootLaserSoon", UnityEngine.Random.Range(1f, 10f));
 			enabled = true;
-			TeltaRel.MoveBy(gameObject, Vector3.down * 4f, 0.4f);
+			Utils.MoveBy(gameObject, Vector3.down * 4f, 0.4f);
 			StartCoroutine("CooldownLightToggle");
 		}
 	}

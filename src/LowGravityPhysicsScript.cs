@@ -8,13 +8,13 @@ public class LowGravityPhysicsScript : MonoBehaviour {
 	/// Gravity is lowered for as long as this object exists.
 	/// </summary>
 	protected void Start () {
-		TeltaRel.SetGravity(gravity);
+		Utils.SetGravity(gravity);
 	}
 
 	/// <summary>
 	/// Puts the default gravity back when this object is destroyed.
 	/// </summary>
 	protected void OnDestroy () {
-		TeltaRel.ResetGavity();
+		Utils.ResetGavity();
 	}
 }

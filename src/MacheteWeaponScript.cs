@@ -61,15 +61,15 @@ public class MacheteWeaponScript : MeleeWeaponScript
 		}
 		if (newBloodLevel == 1)
 		{
-			TeltaRel.ChangeSprite(bloodImage, "MacheteBlood1");
+			Utils.ChangeSprite(bloodImage, "MacheteBlood1");
 		}
 		else if (newBloodLevel == 2)
 		{
-			TeltaRel.ChangeSprite(bloodImage, "MacheteBlood2");
+			Utils.ChangeSprite(bloodImage, "MacheteBlood2");
 		}
 		else if (newBloodLevel == 3)
 		{
-			TeltaRel.ChangeSprite(bloodImage, "MacheteBlood3");
+			Utils.ChangeSprite(bloodImage, "MacheteBlood3");
 		}
 		currentBloodLevel = newBloodLevel;
 	}

@@ -124,7 +124,7 @@ public class MapBossInfoPanelScript : AlertPanelScript
     IEnumerator MoveDownAndDestroy()
     {
         //move down
-        TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z), destroyTime);
+        Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z), destroyTime);
         // Waits the same time the move takes, so destruction happens after the panel is fully
         // down.
         yield return new WaitForSeconds(destroyTime);
@@ -135,7 +135,7 @@ public class MapBossInfoPanelScript : AlertPanelScript
     {
         // Starts at downY so the panel always rises from below the screen, whatever position it
         // was spawned at.
-        TeltaRel.Move(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z), new Vector3(transform.localPosition.x, upY, transform.localPosition.z), destroyTime);
+        Utils.Move(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z), new Vector3(transform.localPosition.x, upY, transform.localPosition.z), destroyTime);
     }
 
     public void UpdateLanguage()

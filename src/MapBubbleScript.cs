@@ -83,8 +83,8 @@ public class MapBubbleScript : MonoBehaviour
 		{
 			isFading = true;
 
-			TeltaRel.FadeTo(gameObject, 0, 0.5f);
-			TeltaRel.FadeTo(bubbleText.gameObject, 0, 0.5f);
+			Utils.FadeTo(gameObject, 0, 0.5f);
+			Utils.FadeTo(bubbleText.gameObject, 0, 0.5f);
 			
 			yield return new WaitForSeconds(0.5f);
 			

@@ -147,7 +147,7 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		
 		arrowMovetime = 0.15f;
 
-		TeltaRel.ChangeSprite(stageIcon,"StageIcon" + panelStage.ToString());
+		Utils.ChangeSprite(stageIcon,"StageIcon" + panelStage.ToString());
 		isInit = true;
 	}
 	
@@ -165,7 +165,7 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 			WeaponID weaponID;
 			// The TryConvert result is not checked. An unparsable unlockID leaves weaponID at its
 			// default value.
-			TeltaRel.TryConvert<WeaponID>(panelBoss.unlockID, out weaponID);
+			Utils.TryConvert<WeaponID>(panelBoss.unlockID, out weaponID);
 			WeaponInfo weaponInfo = Singleton<WeaponModel>.instance.GetWeaponInfo(weaponID);
 			
 			WeaponPanelItem[] weaponPanelItems = weaponPanel.weaponScrollLists[(int)weaponInfo.weaponCategory].gameObject.transform.GetComponentsInChildren<WeaponPanelItem>(true);
@@ -183,7 +183,7 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		}
 		else if(panelBoss.unlockRequirement == BossUnlockRequirement.WeaponCategoryCount) {
 			WeaponCategory weaponCategory;
-			TeltaRel.TryConvert<WeaponCategory>(panelBoss.unlockID, out weaponCategory);
+			Utils.TryConvert<WeaponCategory>(panelBoss.unlockID, out weaponCategory);
 			categoryNum = (int)weaponCategory;
 		}
 		
@@ -213,7 +213,7 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 			Vector3 senderlocal = sender.transform.localPosition;
 			x = senderlocal.x;
 			selectedBossBG.transform.localPosition = new Vector3(x,selectedBossBG.transform.localPosition.y,selectedBossBG.transform.localPosition.z);
-			TeltaRel.MoveTo(selectedBossArrow,new Vector3(x,selectedBossArrow.transform.localPosition.y,selectedBossArrow.transform.localPosition.z),arrowMovetime);
+			Utils.MoveTo(selectedBossArrow,new Vector3(x,selectedBossArrow.transform.localPosition.y,selectedBossArrow.transform.localPosition.z),arrowMovetime);
 			panelBoss = Singleton<BossModel>.instance.GetBossInfo(bossButtonDic[sender]);
 			if(panelBoss != null) {
 				if (panelBoss.bossState == BossState.Locked) {
@@ -372,8 +372,8 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		// Text starts with the black color tag, so the boss name in green does not bleed into the
 		// rest of the line. [XXX] is the weapon name and [YYY] is the boss name.
 		string requirementMessage = "^C000000ff" + localizationModel.GetLocalizedString("BOSS_REQUIREMENT_OWN");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[XXX]",localizationModel.GetLocalizedString(requiredWeapon + "_WEAPON"));
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[XXX]",localizationModel.GetLocalizedString(requiredWeapon + "_WEAPON"));
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
 		localizationModel.SetFont(requirementString);
 		requirementString.text = requirementMessage;
 	}
@@ -385,9 +385,9 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		requirementImageWeapon.SetSprite("weaponIconDefault");
 		
 		string requirementMessage = "^C000000ff" + localizationModel.GetLocalizedString("BOSS_REQUIREMENT_OWN_MULT");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[ZZZ]",requiredWeaponNum.ToString());
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[XXX]",localizationModel.GetLocalizedString("WEAPONS2"));
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[ZZZ]",requiredWeaponNum.ToString());
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[XXX]",localizationModel.GetLocalizedString("WEAPONS2"));
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
 		
 		// Adds the owned count, for example "(OWN: 3/5)" with 3 weapons unlocked out of 5
 		// required.
@@ -404,15 +404,15 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		requirementImageHUD.SetSprite("weaponCategory" + requiredWeaponCategory + "Icon");
 		
 		string requirementMessage = "^C000000ff" + localizationModel.GetLocalizedString("BOSS_REQUIREMENT_OWN_MULT");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[ZZZ]",count.ToString());
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[ZZZ]",count.ToString());
 		
 		string localizedCount = localizationModel.GetLocalizedString(requiredWeaponCategory + "_CATEGORY_WEAPONS");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[XXX]",localizedCount);
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[XXX]",localizedCount);
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
 		
 		// The count suffix is added only when unlockID parses as a WeaponCategory name, and
 		// otherwise it is omitted.
-		object weaponCategoryEnum = TeltaRel.GetEnum(typeof(WeaponCategory), requiredWeaponCategory);
+		object weaponCategoryEnum = Utils.GetEnum(typeof(WeaponCategory), requiredWeaponCategory);
 		if(weaponCategoryEnum != null) {
 			WeaponCategory weaponCategory = (WeaponCategory)weaponCategoryEnum;
 			requirementMessage += "(" + localizationModel.GetLocalizedString("OWN") + ": " + Singleton<WeaponModel>.instance.GetWeaponCategoryCount(weaponCategory) + "/" + count + ")";
@@ -433,8 +433,8 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		requirementImageHUD.gameObject.transform.localScale = new Vector3(.6f, .6f, 1f);
 		
 		string requirementMessage = "^C000000ff" + localizationModel.GetLocalizedString("BOSS_REQUIREMENT_LEVEL");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[XXX]",requiredLevel.ToString());
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[XXX]",requiredLevel.ToString());
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
 		localizationModel.SetFont(requirementString);
 		requirementString.text = requirementMessage;
 	}
@@ -448,11 +448,11 @@ public class MapBuildingInfoPanelScript : AlertPanelScript {
 		requirementImageHUD.gameObject.transform.localScale = new Vector3(.6f, .6f, 1f);
 		
 		string requirementMessage = "^C000000ff" + localizationModel.GetLocalizedString("BOSS_REQUIREMENT_OWN_MULT");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[ZZZ]",bossTrophyRequired.ToString());
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[ZZZ]",bossTrophyRequired.ToString());
 		
 		string localizedCount = localizationModel.GetLocalizedString("BOSS_TROPHIES");
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[XXX]",localizedCount);
-		requirementMessage = TeltaRel.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[XXX]",localizedCount);
+		requirementMessage = Utils.ReplaceStringInString(requirementMessage,"[YYY]","^C1a7415ff" + localizationModel.GetLocalizedString(panelBoss.bossID.ToString(), Language.English)) + "^C000000ff";
 		
 		localizationModel.SetFont(requirementString);
 		requirementString.text = requirementMessage;

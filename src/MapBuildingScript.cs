@@ -43,7 +43,7 @@ public class MapBuildingScript : MonoBehaviour {
 			
 			// stageInfo may be null here, as the check above allowed.
 			if(stageInfo != null)
-				TeltaRel.ChangeSprite(stageIconSprite,"StageIcon" + stageInfo.stageID.ToString());
+				Utils.ChangeSprite(stageIconSprite,"StageIcon" + stageInfo.stageID.ToString());
 		}
 	}
 

@@ -102,7 +102,7 @@ public class MapCustomSelectorScript : MonoBehaviour
 		}
 
 		// MoveTo is given a position relative to the parent and runs over 0.2 seconds.
-		TeltaRel.MoveTo (this.gameObject, fixedPosition - this.gameObject.transform.parent.position, .2f);
+		Utils.MoveTo (this.gameObject, fixedPosition - this.gameObject.transform.parent.position, .2f);
 	}
 
 	#region Events

@@ -61,7 +61,7 @@ public class MapLockedPanelScript : AlertPanelScript
 
             // The ^C codes colour the text: the description in one colour and the progress in
             // another. [XXX] is replaced by the number of badges required.
-            string tempString = "^C000000ff" + TeltaRel.ReplaceStringInString(Singleton<LocalizationModel>.instance.GetLocalizedString("LOCKED_MAP_DESCRIPTION"), "[XXX]", panelMapInfo.badgesRequired.ToString());
+            string tempString = "^C000000ff" + Utils.ReplaceStringInString(Singleton<LocalizationModel>.instance.GetLocalizedString("LOCKED_MAP_DESCRIPTION"), "[XXX]", panelMapInfo.badgesRequired.ToString());
             // Adds progress as "(have/need)"; for example 3 of 5 shows as "(3/5)".
             tempString = tempString + " ^Cd1410Cff(" + Singleton<PlayerModel>.instance.bossTrophies + "/" + panelMapInfo.badgesRequired.ToString() + ")";
 

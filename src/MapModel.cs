@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MapModel : Singleton<MapModel>, ISavable
 {
-	Dictionary<MapID, MapInfo> allMapInfo = new Dictionary<MapID, MapInfo> (LanleTia.MapIDComparer);
+	Dictionary<MapID, MapInfo> allMapInfo = new Dictionary<MapID, MapInfo> (Comparers.MapIDComparer);
 
 	public bool isMapSelectorShowing;
 
@@ -35,7 +35,7 @@ public class MapModel : Singleton<MapModel>, ISavable
 	{
 		// Rows with a bad MapID or BadgesRequired are logged and skipped. A repeated MapID makes
 		// Add throw.
-		allMapInfo = new Dictionary<MapID, MapInfo> (LanleTia.MapIDComparer);
+		allMapInfo = new Dictionary<MapID, MapInfo> (Comparers.MapIDComparer);
 		var infoDoc = InfoDocs.GetInfoDoc ("MapInfo");
 		foreach (var row in infoDoc) {
 			MapID mapID;

@@ -72,9 +72,9 @@ public class MapSelectorButtonScript : MonoBehaviour
 	{
 		Vector3 originalScale = iGO.transform.localScale;
 		float DUR = .1f;
-		TeltaRel.ScaleTo (iGO, new Vector3 (1.1f, 1.1f, 1.1f), DUR);
+		Utils.ScaleTo (iGO, new Vector3 (1.1f, 1.1f, 1.1f), DUR);
 		yield return new WaitForSeconds (DUR);
-		TeltaRel.ScaleTo (iGO, originalScale, DUR);
+		Utils.ScaleTo (iGO, originalScale, DUR);
 	}
 	#endregion Input and Animation
 }

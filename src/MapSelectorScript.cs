@@ -34,7 +34,7 @@ public class MapSelectorScript : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		mapButtonDic = new Dictionary<MapID, MapSelectorButtonScript>(LanleTia.MapIDComparer);
+		mapButtonDic = new Dictionary<MapID, MapSelectorButtonScript>(Comparers.MapIDComparer);
 		
 		float camSize = HUD.instance.hudCamera.orthographicSize;
 		// Both rest heights are measured up from the bottom edge of the HUD camera, so they follow
@@ -203,8 +203,8 @@ public class MapSelectorScript : MonoBehaviour
 	void HideMapSelector()
 	{
 		// Uses the same off-screen height of -50 that parks a hidden scroll list.
-		TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, -50.0f, transform.localPosition.z),moveTime);
-		TeltaRel.RotateTo(toggleArrow, new Vector3(0,0,0), moveTime);
+		Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, -50.0f, transform.localPosition.z),moveTime);
+		Utils.RotateTo(toggleArrow, new Vector3(0,0,0), moveTime);
 	}
 	
 	/// <summary>
@@ -214,13 +214,13 @@ public class MapSelectorScript : MonoBehaviour
 	{
 		if(iNeedAnimation)
 		{
-			TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z),moveTime);
-			TeltaRel.RotateTo(toggleArrow, new Vector3(0,0,180.0f),moveTime);
+			Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z),moveTime);
+			Utils.RotateTo(toggleArrow, new Vector3(0,0,180.0f),moveTime);
 		}
 		else
 		{
-			TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z),0.0f);
-			TeltaRel.RotateTo(toggleArrow, new Vector3(0,0,180.0f),0.0f);
+			Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, downY, transform.localPosition.z),0.0f);
+			Utils.RotateTo(toggleArrow, new Vector3(0,0,180.0f),0.0f);
 		}
 		
 		// Hidden on both moves, and nothing here turns it back on.
@@ -237,8 +237,8 @@ public class MapSelectorScript : MonoBehaviour
 	/// </summary>
 	void MoveMapSelectorUp()
 	{
-		TeltaRel.MoveTo(gameObject, new Vector3(transform.localPosition.x, upY, transform.localPosition.z),moveTime);
-		TeltaRel.RotateTo(toggleArrow, new Vector3(0,0,0),moveTime);
+		Utils.MoveTo(gameObject, new Vector3(transform.localPosition.x, upY, transform.localPosition.z),moveTime);
+		Utils.RotateTo(toggleArrow, new Vector3(0,0,0),moveTime);
 		mirrorButton.gameObject.SetActive(false);
 		
 		if(MapModel.instance!=null)

@@ -112,7 +112,7 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 			pos.y = -6.5f;
 		}
 
-		TeltaRel.MoveTo(gameObject, pos, 1);
+		Utils.MoveTo(gameObject, pos, 1);
 		yield return new WaitForSeconds(1);
 		transform.position = pos;
 		// The plant becomes kinematic once it is in place, so physics no longer moves it while it
@@ -122,12 +122,12 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 		pos = stem.transform.localPosition;
 		pos.y = 2f;
 
-		TeltaRel.MoveTo(stem, pos, 1);
+		Utils.MoveTo(stem, pos, 1);
 		yield return new WaitForSeconds(0.5f);
 		AudioController.instance.PlaySound(growSound, gameObject);
-		TeltaRel.ScaleTo(headJoint, Vector3.one, 1);
-		TeltaRel.ScaleTo(leafJointLeft, Vector3.one, 1);
-		TeltaRel.ScaleTo(leafJointRight, Vector3.one, 1);
+		Utils.ScaleTo(headJoint, Vector3.one, 1);
+		Utils.ScaleTo(leafJointLeft, Vector3.one, 1);
+		Utils.ScaleTo(leafJointRight, Vector3.one, 1);
 
 		yield return new WaitForSeconds(1f);
 		StartCoroutine("ShackLeaf", leafJointRight);
@@ -144,13 +144,13 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 		yield return new WaitForSeconds(attackTime[weaponLevel]);
 		doneGrow = false;
 
-		TeltaRel.ScaleTo(headJoint, Vector3.zero, 1);
-		TeltaRel.ScaleTo(leafJointLeft, Vector3.zero, 1);
-		TeltaRel.ScaleTo(leafJointRight, Vector3.zero, 1);
+		Utils.ScaleTo(headJoint, Vector3.zero, 1);
+		Utils.ScaleTo(leafJointLeft, Vector3.zero, 1);
+		Utils.ScaleTo(leafJointRight, Vector3.zero, 1);
 		Vector3 pos = stem.transform.localPosition;
 		pos.y = 0f;
 
-		TeltaRel.MoveTo(stem, pos, 1);
+		Utils.MoveTo(stem, pos, 1);
 
 		yield return new WaitForSeconds(0.5f);
 
@@ -159,7 +159,7 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 
 		pos = gameObject.transform.position;
 		pos.y = -10f;
-		TeltaRel.MoveTo(gameObject, pos, 1);
+		Utils.MoveTo(gameObject, pos, 1);
 
 		yield return new WaitForSeconds(1);
 
@@ -169,15 +169,15 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 	IEnumerator ShackLeaf(GameObject iLeafJoint) {
 		Vector3 degree = new Vector3(0, 0, 20f);
 
-		TeltaRel.RotateBy(iLeafJoint, degree / 2, 0.5f);
+		Utils.RotateBy(iLeafJoint, degree / 2, 0.5f);
 		yield return new WaitForSeconds(0.5f);
 		// Sways the leaf forever between +10 and -10 degrees; it stops only when the object is
 		// destroyed.
 		while(true) {
-			TeltaRel.RotateBy(iLeafJoint, -degree, 1, 0);
+			Utils.RotateBy(iLeafJoint, -degree, 1, 0);
 			yield return new WaitForSeconds(1);
 
-			TeltaRel.RotateBy(iLeafJoint, degree, 1, 0);
+			Utils.RotateBy(iLeafJoint, degree, 1, 0);
 			yield return new WaitForSeconds(1);
 		}
 	}
@@ -196,8 +196,8 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 			theTime = biteTime[weaponLevel];
 		}
 
-		TeltaRel.RotateBy(rightMouth, -biteDegree, theTime / 2);
-		TeltaRel.RotateBy(leftMouth, biteDegree, theTime / 2);
+		Utils.RotateBy(rightMouth, -biteDegree, theTime / 2);
+		Utils.RotateBy(leftMouth, biteDegree, theTime / 2);
 		// The two head layers are hidden in steps while the mouth closes, which reads as a bite.
 		yield return new WaitForSeconds(theTime / 4);
 		
@@ -214,8 +214,8 @@ public class MarioPlantWeaponScript : MeleeWeaponScript {
 		// Bite damage is possible only in the window after the mouth shuts until it reopens.
 		canBite = true;
 
-		TeltaRel.RotateBy(rightMouth, biteDegree, theTime / 2);
-		TeltaRel.RotateBy(leftMouth, -biteDegree, theTime / 2);
+		Utils.RotateBy(rightMouth, biteDegree, theTime / 2);
+		Utils.RotateBy(leftMouth, -biteDegree, theTime / 2);
 
 		headLevel2.SetActive(true);
 		yield return new WaitForSeconds(theTime / 4);

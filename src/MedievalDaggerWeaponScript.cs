@@ -83,15 +83,15 @@ public class MedievalDaggerWeaponScript : MeleeWeaponScript {
 			} else if(newBloodLevel == 1) {
 				// 1st level
 				bloodImage.gameObject.SetActive(true);
-				TeltaRel.ChangeSprite(bloodImage, "MedievalDaggerBlood1");
+				Utils.ChangeSprite(bloodImage, "MedievalDaggerBlood1");
 			} else if(newBloodLevel == 2) {
 				// 2nd level
 				bloodImage.gameObject.SetActive(true);
-				TeltaRel.ChangeSprite(bloodImage, "MedievalDaggerBlood2");
+				Utils.ChangeSprite(bloodImage, "MedievalDaggerBlood2");
 			} else if(newBloodLevel == 3) {
 				// last level
 				bloodImage.gameObject.SetActive(true);
-				TeltaRel.ChangeSprite(bloodImage, "MedievalDaggerBlood3");
+				Utils.ChangeSprite(bloodImage, "MedievalDaggerBlood3");
 			}
 			
 			currentBloodLevel = newBloodLevel;

@@ -88,7 +88,7 @@ public class MeteorAttackScript : MonoBehaviour {
 
 	IEnumerator FadeCrack (GameObject gO){
 		yield return new WaitForSeconds(1);			
-		TeltaRel.FadeTo(gO, 0, 5);
+		Utils.FadeTo(gO, 0, 5);
 	}
 				
 	void DestroySoon(){

@@ -32,7 +32,7 @@ public class MeteorScript : StageFeatureScript
 		alarm.SetActive(true);
 		// The alarm stays active but fully transparent so RedLight can fade it in without enabling
 		// it again.
-		TeltaRel.FadeTo(alarm, 0f, 0f);
+		Utils.FadeTo(alarm, 0f, 0f);
 	}
 
 	void Destroy()
@@ -66,8 +66,8 @@ public class MeteorScript : StageFeatureScript
 		AudioController.instance.PlaySound(SoundEnum.Alarm0);
 		StartCoroutine("RedLight");
 
-		TeltaRel.ChangeSprite(AlienHeadLeft, "Stage18_AHeadEye");
-		TeltaRel.ChangeSprite(AlienHeadRight, "Stage18_AHeadEye");
+		Utils.ChangeSprite(AlienHeadLeft, "Stage18_AHeadEye");
+		Utils.ChangeSprite(AlienHeadRight, "Stage18_AHeadEye");
 
 		int numMeteors = 0;
 		// Spawns exactly maxMeteors meteors; zero or less skips straight to the two second wait.
@@ -86,12 +86,12 @@ public class MeteorScript : StageFeatureScript
 		// RedLight loops forever, so it must be stopped by name here or the alarm keeps flashing.
 		StopCoroutine("RedLight");
 
-		TeltaRel.ChangeSprite(AlienHeadLeft, "Stage18_AHead");
-		TeltaRel.ChangeSprite(AlienHeadRight, "Stage18_AHead");
+		Utils.ChangeSprite(AlienHeadLeft, "Stage18_AHead");
+		Utils.ChangeSprite(AlienHeadRight, "Stage18_AHead");
 
 		// it's just to make sure tweens are completed
 		if(alarm.GetComponent<tk2dSprite>().color.a > 0)
-			TeltaRel.FadeTo(alarm, 0f, (alarmCycleTime / 2f));
+			Utils.FadeTo(alarm, 0f, (alarmCycleTime / 2f));
 
 		// The countdown is only reset once the shower has ended, so the time between showers is
 		// counted from its end.
@@ -104,10 +104,10 @@ public class MeteorScript : StageFeatureScript
 		{
 			// Each half of the cycle takes alarmCycleTime / 2, so with 2 seconds the alarm fades
 			// to 0.4 alpha in 1 second and back out in 1 second.
-			TeltaRel.FadeTo(alarm, 0.4f, (alarmCycleTime / 2f));
+			Utils.FadeTo(alarm, 0.4f, (alarmCycleTime / 2f));
 			yield return new WaitForSeconds((alarmCycleTime / 2f));
 
-			TeltaRel.FadeTo(alarm, 0f, (alarmCycleTime / 2f));
+			Utils.FadeTo(alarm, 0f, (alarmCycleTime / 2f));
 			yield return new WaitForSeconds((alarmCycleTime / 2f));
 		}
 	}

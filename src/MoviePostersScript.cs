@@ -73,7 +73,7 @@ public class MoviePostersScript : MonoBehaviour {
 				pos.y += heightDifference;
 				pos.z -= 0.01f;
 			
-				TeltaRel.MoveTo(scrollPoster[i], pos, scrollTime);
+				Utils.MoveTo(scrollPoster[i], pos, scrollTime);
 
 			}
 			

@@ -19,7 +19,7 @@ public class MultiPrefabWeaponManager : WeaponManager {
     public int upgradedOnlyIndexStart = 0; // Set to enable weaponPrefabs[upgradedOnlyIndexStart..weaponPrefabs.length - 1] array indexes' only upgraded looks
 
     protected int currentIndex = 0;
-    protected Dictionary<GameObject, Queue<RecycleObject>> allRecycleQueues = new Dictionary<GameObject, Queue<RecycleObject>>(LanleTia.GameObjectComparer);
+    protected Dictionary<GameObject, Queue<RecycleObject>> allRecycleQueues = new Dictionary<GameObject, Queue<RecycleObject>>(Comparers.GameObjectComparer);
 
     public override WeaponScript CreateWeapon(Vector3 spawnPos, Quaternion rotation) {
         // A negative maximum means no limit; otherwise the oldest active weapon is removed or

@@ -146,7 +146,7 @@ public class NotificationModel : Singleton<NotificationModel> {
     void MoveInNotification(GameObject notificationGO, Vector3 notificationPosition) {
         Vector3 fromPosition = notificationPosition;
         fromPosition.y = notificationPosition.y + notificationGO.transform.Find("BG").GetComponent<Renderer>().bounds.size.y;
-        TeltaRel.SimpleMoveGUI(notificationGO, fromPosition, notificationPosition, 0.2f);
+        Utils.SimpleMoveGUI(notificationGO, fromPosition, notificationPosition, 0.2f);
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ public class NotificationModel : Singleton<NotificationModel> {
     /// </summary>
     void PushAllNotificaiontsUp(float moveAmount) {
         foreach(CenterNotificationContainer notification in this.allCenterNotificationContainers) {
-            TeltaRel.StopAnimation(notification.gameObject, true);
+            Utils.StopAnimation(notification.gameObject, true);
 
             Vector3 currentPos = notification.transform.localPosition;
             currentPos.y -= moveAmount;

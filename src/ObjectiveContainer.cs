@@ -71,7 +71,7 @@ public class ObjectiveContainer : MonoBehaviour
 		bool flag = true;
 		if (iInfo.rewardCoin != 0)
 		{
-			TeltaRel.ChangeSprite(this.rewardIcon1, "goldIcon");
+			Utils.ChangeSprite(this.rewardIcon1, "goldIcon");
 			this.rewardAmout1.text = iInfo.rewardCoin + string.Empty;
 			flag = false;
 		}
@@ -79,13 +79,13 @@ public class ObjectiveContainer : MonoBehaviour
 		{
 			if (flag)
 			{
-				TeltaRel.ChangeSprite(this.rewardIcon1, "diamondIcon");
+				Utils.ChangeSprite(this.rewardIcon1, "diamondIcon");
 				this.rewardAmout1.text = iInfo.rewardDiamond + string.Empty;
 				flag = false;
 			}
 			else
 			{
-				TeltaRel.ChangeSprite(this.rewardIcon2, "diamondIcon");
+				Utils.ChangeSprite(this.rewardIcon2, "diamondIcon");
 				this.rewardAmout2.text = iInfo.rewardDiamond + string.Empty;
 			}
 		}
@@ -93,19 +93,19 @@ public class ObjectiveContainer : MonoBehaviour
 		{
 			if (flag)
 			{
-				TeltaRel.ChangeSprite(this.rewardIcon1, "heartIcon");
+				Utils.ChangeSprite(this.rewardIcon1, "heartIcon");
 				this.rewardAmout1.text = iInfo.rewardHeart + string.Empty;
 				flag = false;
 			}
 			else
 			{
-				TeltaRel.ChangeSprite(this.rewardIcon2, "heartIcon");
+				Utils.ChangeSprite(this.rewardIcon2, "heartIcon");
 				this.rewardAmout2.text = iInfo.rewardHeart + string.Empty;
 			}
 		}
 		if (iInfo.rewardXP != 0)
 		{
-			TeltaRel.ChangeSprite(this.rewardIcon2, "xpIcon");
+			Utils.ChangeSprite(this.rewardIcon2, "xpIcon");
 			this.rewardAmout2.text = iInfo.rewardXP + string.Empty;
 		}
 		// Collectable cards show only the collect label; others show the skip cost in diamonds.
@@ -128,55 +128,55 @@ public class ObjectiveContainer : MonoBehaviour
 		switch (this.objInfo.objectiveCategory)
 		{
 		case ObjectiveCategory.BossKill:
-			TeltaRel.ChangeSprite(this.categoryIcon, "BossKill");
+			Utils.ChangeSprite(this.categoryIcon, "BossKill");
 			break;
 		case ObjectiveCategory.WeaponKill:
-			TeltaRel.ChangeSprite(this.categoryIcon, "BossKill");
+			Utils.ChangeSprite(this.categoryIcon, "BossKill");
 			break;
 		case ObjectiveCategory.WeaponCategoryKill:
-			TeltaRel.ChangeSprite(this.categoryIcon, "BossKill");
+			Utils.ChangeSprite(this.categoryIcon, "BossKill");
 			break;
 		case ObjectiveCategory.CrownKill:
-			TeltaRel.ChangeSprite(this.categoryIcon, "CrownKill");
+			Utils.ChangeSprite(this.categoryIcon, "CrownKill");
 			break;
 		case ObjectiveCategory.MultiplierYouJoin:
-			TeltaRel.ChangeSprite(this.categoryIcon, "Multiplayer");
+			Utils.ChangeSprite(this.categoryIcon, "Multiplayer");
 			break;
 		case ObjectiveCategory.MultiplierTheyJoin:
-			TeltaRel.ChangeSprite(this.categoryIcon, "Multiplayer");
+			Utils.ChangeSprite(this.categoryIcon, "Multiplayer");
 			break;
 		case ObjectiveCategory.BirdSpin:
-			TeltaRel.ChangeSprite(this.categoryIcon, "BirdSpin");
+			Utils.ChangeSprite(this.categoryIcon, "BirdSpin");
 			break;
 		case ObjectiveCategory.BirdSecondSpin:
-			TeltaRel.ChangeSprite(this.categoryIcon, "BirdSpin");
+			Utils.ChangeSprite(this.categoryIcon, "BirdSpin");
 			break;
 		case ObjectiveCategory.Money:
-			TeltaRel.ChangeSprite(this.categoryIcon, "Money");
+			Utils.ChangeSprite(this.categoryIcon, "Money");
 			break;
 		case ObjectiveCategory.BossWakeUp:
-			TeltaRel.ChangeSprite(this.categoryIcon, "BossWakeUp");
+			Utils.ChangeSprite(this.categoryIcon, "BossWakeUp");
 			break;
 		case ObjectiveCategory.Stage:
-			TeltaRel.ChangeSprite(this.categoryIcon, "Stage_Map");
+			Utils.ChangeSprite(this.categoryIcon, "Stage_Map");
 			break;
 		case ObjectiveCategory.Weapon:
-			TeltaRel.ChangeSprite(this.categoryIcon, "weapon");
+			Utils.ChangeSprite(this.categoryIcon, "weapon");
 			break;
 		case ObjectiveCategory.WeaponCustomization:
-			TeltaRel.ChangeSprite(this.categoryIcon, "weaponCustomization");
+			Utils.ChangeSprite(this.categoryIcon, "weaponCustomization");
 			break;
 		case ObjectiveCategory.BossCustomization:
-			TeltaRel.ChangeSprite(this.categoryIcon, "bossCustomization");
+			Utils.ChangeSprite(this.categoryIcon, "bossCustomization");
 			break;
 		case ObjectiveCategory.WeaponUpgrade:
-			TeltaRel.ChangeSprite(this.categoryIcon, "weaponUpgrade");
+			Utils.ChangeSprite(this.categoryIcon, "weaponUpgrade");
 			break;
 		case ObjectiveCategory.Map:
-			TeltaRel.ChangeSprite(this.categoryIcon, "Stage_Map");
+			Utils.ChangeSprite(this.categoryIcon, "Stage_Map");
 			break;
 		case ObjectiveCategory.Level:
-			TeltaRel.ChangeSprite(this.categoryIcon, "LevelBoss");
+			Utils.ChangeSprite(this.categoryIcon, "LevelBoss");
 			break;
 		}
 	}
@@ -227,12 +227,12 @@ public class ObjectiveContainer : MonoBehaviour
 
 	public IEnumerator AnimateRewardsEnum()
 	{
-		TeltaRel.FadeTo(this.rewardIcon1, 0f, 0.5f);
-		TeltaRel.FadeTo(this.rewardIcon2, 0f, 0.5f);
-		TeltaRel.FadeTo(this.rewardAmout1.gameObject, 0f, 0.5f);
-		TeltaRel.FadeTo(this.rewardAmout2.gameObject, 0f, 0.5f);
-		TeltaRel.MoveBy(this.rewardIcon1, new Vector3(0f, 1f, 0f), 0.5f);
-		TeltaRel.MoveBy(this.rewardIcon2, new Vector3(0f, 1f, 0f), 0.5f);
+		Utils.FadeTo(this.rewardIcon1, 0f, 0.5f);
+		Utils.FadeTo(this.rewardIcon2, 0f, 0.5f);
+		Utils.FadeTo(this.rewardAmout1.gameObject, 0f, 0.5f);
+		Utils.FadeTo(this.rewardAmout2.gameObject, 0f, 0.5f);
+		Utils.MoveBy(this.rewardIcon1, new Vector3(0f, 1f, 0f), 0.5f);
+		Utils.MoveBy(this.rewardIcon2, new Vector3(0f, 1f, 0f), 0.5f);
 		yield return new WaitForSeconds(1f);
 	}
 

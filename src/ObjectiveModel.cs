@@ -37,7 +37,7 @@ public class ObjectiveModel : Singleton<ObjectiveModel>, ISavable
     protected override void Awake()
     {
         base.Awake();
-        allObjectiveInfo = new Dictionary<ObjectiveID, ObjectiveInfo>(LanleTia.ObjectiveIDComparer);
+        allObjectiveInfo = new Dictionary<ObjectiveID, ObjectiveInfo>(Comparers.ObjectiveIDComparer);
         objectiveMenuOrder = new List<ObjectiveID>();
         loopableOrder = new List<ObjectiveID>();
     }

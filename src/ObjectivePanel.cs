@@ -205,7 +205,7 @@ public class ObjectivePanel : AlertPanelScript
         {
             if (shifting && containers[i] != null)
             {
-                TeltaRel.MoveTo(containers[i].gameObject, spots[i - 1].localPosition, newContainerTime);
+                Utils.MoveTo(containers[i].gameObject, spots[i - 1].localPosition, newContainerTime);
                 // Array entries move with the tween so that containers[i] keeps matching spots[i].
                 containers[i-1] = containers[i];
                 containers[i] = null;

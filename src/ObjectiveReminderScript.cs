@@ -22,13 +22,13 @@ public class ObjectiveReminderScript : MonoBehaviour
     public void MoveInReminder()
     {
         if (!Singleton<HUD>.instance.hideObjectivesButton && UpdateReminder())
-            TeltaRel.MoveTo(gameObject, new Vector3(-1f, 1f, -0.25f), 1f);
+            Utils.MoveTo(gameObject, new Vector3(-1f, 1f, -0.25f), 1f);
     }
 
     public void MoveOutReminder()
     {
         CancelInvoke("MoveInReminder");
-        TeltaRel.MoveTo(gameObject, new Vector3(-1f, 5f, -0.25f), 1f);
+        Utils.MoveTo(gameObject, new Vector3(-1f, 5f, -0.25f), 1f);
     }
 
     public bool UpdateReminder()
@@ -54,7 +54,7 @@ public class ObjectiveReminderScript : MonoBehaviour
         title.text = localMod.GetLocalizedString(objInfo.objectiveCategory.ToString());
         
         title.text += "  ( " + objInfo.currentProgress + " / " + objInfo.totalProgress + " )";
-        TeltaRel.SizeTextToMaxWidth(title, 7.7f);
+        Utils.SizeTextToMaxWidth(title, 7.7f);
 
         //Reward:
         localMod.SetFont(reward, false);
@@ -65,7 +65,7 @@ public class ObjectiveReminderScript : MonoBehaviour
         bool isFirst = true;    // is the first reward we are displaying
         if (objInfo.rewardCoin != 0)
         {
-            TeltaRel.ChangeSprite(rewardIcon1, "goldIcon");
+            Utils.ChangeSprite(rewardIcon1, "goldIcon");
             reward1.text = objInfo.rewardCoin + "";
             isFirst = false;
         }
@@ -73,13 +73,13 @@ public class ObjectiveReminderScript : MonoBehaviour
         {
             if (isFirst)
             {
-                TeltaRel.ChangeSprite(rewardIcon1, "diamondIcon");
+                Utils.ChangeSprite(rewardIcon1, "diamondIcon");
                 reward1.text = objInfo.rewardDiamond + "";
                 isFirst = false;
             }
             else
             {
-                TeltaRel.ChangeSprite(rewardIcon2, "diamondIcon");
+                Utils.ChangeSprite(rewardIcon2, "diamondIcon");
                 reward2.text = objInfo.rewardDiamond + "";
             }
         }
@@ -87,13 +87,13 @@ public class ObjectiveReminderScript : MonoBehaviour
         {
             if (isFirst)
             {
-                TeltaRel.ChangeSprite(rewardIcon1, "heartIcon");
+                Utils.ChangeSprite(rewardIcon1, "heartIcon");
                 reward1.text = objInfo.rewardHeart + "";
                 isFirst = false;
             }
             else
             {
-                TeltaRel.ChangeSprite(rewardIcon2, "heartIcon");
+                Utils.ChangeSprite(rewardIcon2, "heartIcon");
                 reward2.text = objInfo.rewardHeart + "";
             }
         }
@@ -101,7 +101,7 @@ public class ObjectiveReminderScript : MonoBehaviour
         // Slots left unfilled keep whatever sprite and text they already had.
         if (objInfo.rewardXP != 0)// im assuming this will always be displayed second
         {
-            TeltaRel.ChangeSprite(rewardIcon2, "xpIcon");
+            Utils.ChangeSprite(rewardIcon2, "xpIcon");
             reward2.text = objInfo.rewardXP + "";
         }
 

@@ -40,7 +40,7 @@ public class PanelModel : Singleton<PanelModel>
         base.Awake();
         // Membership set guarding the stack: a panel is pushed at most once and unregistered at
         // most once, so repeated Show or Hide calls are no-ops.
-        allPanels = new HashSet<GameObject>(LanleTia.GameObjectComparer);
+        allPanels = new HashSet<GameObject>(Comparers.GameObjectComparer);
         panelStack = new Stack<GameObject>();
 
         if (alertPanelPrefab == null)

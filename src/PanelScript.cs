@@ -70,26 +70,26 @@ public class PanelScript : MonoBehaviour
             float end = c.a;
             c.a = 0;
             darkScreen.color = c;
-            TeltaRel.FadeTo(darkScreen.gameObject, end, 0.1f);
+            Utils.FadeTo(darkScreen.gameObject, end, 0.1f);
         }
 
         Vector3 originalScale = transform.localScale;
         // Pops from 95% to 105% of the current scale over 0.1 s, then settles back to 100%. Z
         // scale is untouched.
-        TeltaRel.Scale(gameObject, new Vector3( 0.95f * originalScale.x, 0.95f * originalScale.y, originalScale.z), new Vector3(1.05f * originalScale.x, 1.05f * originalScale.y, originalScale.z), 0.1f);
+        Utils.Scale(gameObject, new Vector3( 0.95f * originalScale.x, 0.95f * originalScale.y, originalScale.z), new Vector3(1.05f * originalScale.x, 1.05f * originalScale.y, originalScale.z), 0.1f);
         yield return new WaitForSeconds(0.1f);
-        TeltaRel.ScaleTo(gameObject, new Vector3(originalScale.x, originalScale.y, originalScale.z), 0.1f);
+        Utils.ScaleTo(gameObject, new Vector3(originalScale.x, originalScale.y, originalScale.z), 0.1f);
     }
 
     protected virtual IEnumerator HideAnimated(bool destroyPanel)
     {
         if (darkScreen != null)
         {
-            TeltaRel.FadeTo(darkScreen.gameObject, 0, 0.1f);
+            Utils.FadeTo(darkScreen.gameObject, 0, 0.1f);
         }
 
         Vector3 originalScale = transform.localScale;
-        TeltaRel.ScaleTo(gameObject, new Vector3(0.8f * originalScale.x, 0.8f * originalScale.y, originalScale.z), 0.1f);
+        Utils.ScaleTo(gameObject, new Vector3(0.8f * originalScale.x, 0.8f * originalScale.y, originalScale.z), 0.1f);
         yield return new WaitForSeconds(0.1f);
 
         // Unregistered only after the 0.1 s shrink, so a panel opened meanwhile stacks above this
@@ -106,9 +106,9 @@ public class PanelScript : MonoBehaviour
             // stack.
             if (darkScreen != null)
             {
-                TeltaRel.FadeTo(darkScreen.gameObject, 1, 0.2f);
+                Utils.FadeTo(darkScreen.gameObject, 1, 0.2f);
             }
-            TeltaRel.ScaleTo(gameObject, new Vector3(originalScale.x, originalScale.y, originalScale.z), 0.1f);
+            Utils.ScaleTo(gameObject, new Vector3(originalScale.x, originalScale.y, originalScale.z), 0.1f);
         }
     }
 }

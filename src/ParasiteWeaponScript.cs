@@ -188,7 +188,7 @@ public class ParasiteWeaponScript : WeaponScript {
 			if (!isBeingDragged && isOnGround) {
 				Vector3 eulerAngles = transform.localEulerAngles;
 				if (eulerAngles.z != 0) {
-					TeltaRel.RotateTo(gameObject, Vector3.zero, 0.1f);
+					Utils.RotateTo(gameObject, Vector3.zero, 0.1f);
 					yield return new WaitForSeconds(.1f);
 				}
 
@@ -202,10 +202,10 @@ public class ParasiteWeaponScript : WeaponScript {
 				if (moveRight) {
 					// faceRight mirrors the sprite on x.
 					transform.localScale = faceRight;
-					TeltaRel.MoveBy(gameObject, Vector3.right * Random.value, 0.2f);
+					Utils.MoveBy(gameObject, Vector3.right * Random.value, 0.2f);
 				} else {
 					transform.localScale = Vector3.one;
-					TeltaRel.MoveBy(gameObject, Vector3.left * Random.value, 0.2f);
+					Utils.MoveBy(gameObject, Vector3.left * Random.value, 0.2f);
 				}
 				lwfSprite.PlayAnimation("ParasiteWalk", LWFAnimationClipType.Loop);
 				yield return new WaitForSeconds(.2f);

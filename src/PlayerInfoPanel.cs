@@ -95,33 +95,33 @@ public class PlayerInfoPanel : PanelScript
 		// translation is drawn.
 		if (instance.currentLanguage == Language.Danish)
 		{
-			TeltaRel.BoundText(bossKillsLabel, 0.4f);
+			Utils.BoundText(bossKillsLabel, 0.4f);
 		}
 		instance.SetFont(bossKillsLabel);
 		bossKillsLabel.text = instance.GetLocalizedString("BOSS_KILLS");
 		if (instance.currentLanguage == Language.Danish)
 		{
-			TeltaRel.BoundText(bonusEarnRateLabel, 0.3f);
+			Utils.BoundText(bonusEarnRateLabel, 0.3f);
 		}
 		else if (instance.currentLanguage == Language.German)
 		{
-			TeltaRel.BoundText(bonusEarnRateLabel, 0.3f);
+			Utils.BoundText(bonusEarnRateLabel, 0.3f);
 		}
 		else if (instance.currentLanguage == Language.Spanish)
 		{
-			TeltaRel.BoundText(bonusEarnRateLabel, 0.3f);
+			Utils.BoundText(bonusEarnRateLabel, 0.3f);
 		}
 		instance.SetFont(bonusEarnRateLabel);
 		bonusEarnRateLabel.text = instance.GetLocalizedString("BONUS_EARN_RATE");
 		if (instance.currentLanguage == Language.Russian)
 		{
-			TeltaRel.BoundText(mapsUnlockedLabel, 0.33f);
+			Utils.BoundText(mapsUnlockedLabel, 0.33f);
 		}
 		instance.SetFont(mapsUnlockedLabel);
 		mapsUnlockedLabel.text = instance.GetLocalizedString("MAPS_UNLOCKED");
 		if (instance.currentLanguage == Language.Russian)
 		{
-			TeltaRel.BoundText(weaponsUnlockedLabel, 0.33f);
+			Utils.BoundText(weaponsUnlockedLabel, 0.33f);
 		}
 		instance.SetFont(weaponsUnlockedLabel);
 		weaponsUnlockedLabel.text = instance.GetLocalizedString("WEAPONS_UNLOCKED");
@@ -129,7 +129,7 @@ public class PlayerInfoPanel : PanelScript
 		editAccountLabel.text = instance.GetLocalizedString("EDIT_ACCOUNT");
 		if (instance.currentLanguage == Language.Japanese || instance.currentLanguage == Language.Dutch || instance.currentLanguage == Language.German || instance.currentLanguage == Language.Russian)
 		{
-			TeltaRel.BoundText(createAccountLabel, 0.4f);
+			Utils.BoundText(createAccountLabel, 0.4f);
 		}
 		instance.SetFont(createAccountLabel);
 		createAccountLabel.text = instance.GetLocalizedString("CREATE_ACCOUNT_BUTTON");
@@ -238,7 +238,7 @@ public class PlayerInfoPanel : PanelScript
 		facebookIcon.SetActive(true);
 		if (instance.currentLanguage == Language.Danish || instance.currentLanguage == Language.Italian)
 		{
-			TeltaRel.BoundText(facebookText, 0.3f);
+			Utils.BoundText(facebookText, 0.3f);
 		}
 		instance.SetFont(facebookText);
 		facebookText.text = instance.GetLocalizedString("FACEBOOK_UNLINK");
@@ -251,7 +251,7 @@ public class PlayerInfoPanel : PanelScript
 		facebookIcon.SetActive(false);
 		if (instance.currentLanguage == Language.Danish || instance.currentLanguage == Language.Italian)
 		{
-			TeltaRel.BoundText(facebookText, 0.3f);
+			Utils.BoundText(facebookText, 0.3f);
 		}
 		instance.SetFont(facebookText);
 		facebookText.text = instance.GetLocalizedString("FACEBOOK_LINK");

@@ -38,7 +38,7 @@ public class PoopOnStickWeaponManager : FPSWeaponManager {
     base.TouchAction(touchedObject, touchIndex, touchType, touchPosition);
 
     if (touchType == TouchType.Began) {
-      TeltaRel.ScaleTo(weaponSprite.gameObject, Vector3.one * 1.2f, 0.1f);
+      Utils.ScaleTo(weaponSprite.gameObject, Vector3.one * 1.2f, 0.1f);
     }
   }
   
@@ -69,23 +69,23 @@ public class PoopOnStickWeaponManager : FPSWeaponManager {
   /// <param name="position">Position.</param>
   private IEnumerator AttackAtPosition(Vector3 position) {
     // move to start position (top right)
-    TeltaRel.MoveTo(gameObject, startSmackPos, 0.1f);
-    TeltaRel.RotateTo(gameObject, Vector3.forward * 80f, 0.1f);
+    Utils.MoveTo(gameObject, startSmackPos, 0.1f);
+    Utils.RotateTo(gameObject, Vector3.forward * 80f, 0.1f);
     
     // Each wait matches the tween duration before it, so the next move starts from the finished
     // pose.
     yield return new WaitForSeconds(0.1f);
     
-    TeltaRel.MoveTo(gameObject, position + Vector3.down * 2.5f, 0.05f);
-    TeltaRel.RotateTo(gameObject, Vector3.zero, 0.05f);
-    TeltaRel.ScaleTo(weaponSprite.gameObject, Vector3.one * 0.9f, 0.05f);
+    Utils.MoveTo(gameObject, position + Vector3.down * 2.5f, 0.05f);
+    Utils.RotateTo(gameObject, Vector3.zero, 0.05f);
+    Utils.ScaleTo(weaponSprite.gameObject, Vector3.one * 0.9f, 0.05f);
     
     yield return new WaitForSeconds(0.05f);
 
     FireWeapon(muzzle.transform.position, true);
     smackPS1.Emit(5);
     
-    TeltaRel.ScaleTo(weaponSprite.gameObject, Vector3.one, 0.1f);
+    Utils.ScaleTo(weaponSprite.gameObject, Vector3.one, 0.1f);
     
     // A new smack may be queued once the hit lands, but isSmacking stays true for another 0.2
     // seconds, so FireWeapon still refuses it until then.

@@ -108,7 +108,7 @@ public class PortalWeaponScript : GunWeaponScript
                 angle.z = 180;
         }
 
-        TeltaRel.RotateTo (gameObject, angle, 0);
+        Utils.RotateTo (gameObject, angle, 0);
         
         // Start may not have run yet when the portal hits a wall, so the body is fetched here too.
         if(rig == null)

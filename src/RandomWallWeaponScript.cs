@@ -56,7 +56,7 @@ public class RandomWallWeaponScript : StageFeatureScript
 	IEnumerator FireLeftWall(){
 		// The wall blocker opens first, and the turret appears 1.5 seconds later once the gap is
 		// clear.
-		TeltaRel.MoveBy(leftWallBlocker, Vector3.left, 1f);
+		Utils.MoveBy(leftWallBlocker, Vector3.left, 1f);
 
 		yield return new WaitForSeconds(1.5f);
 		
@@ -67,7 +67,7 @@ public class RandomWallWeaponScript : StageFeatureScript
 		
 		// Slides in 2.5 units over one second, fires for three seconds, then slides back out the
 		// same distance.
-		TeltaRel.MoveBy(script.gameObject, Vector3.right * 2.5f, 1f);
+		Utils.MoveBy(script.gameObject, Vector3.right * 2.5f, 1f);
 		
 		yield return new WaitForSeconds(1f);
 
@@ -77,19 +77,19 @@ public class RandomWallWeaponScript : StageFeatureScript
 		
 		yield return new WaitForSeconds(0.3f);
 
-		TeltaRel.MoveBy(script.gameObject, Vector3.left * 2.5f, 1f);
+		Utils.MoveBy(script.gameObject, Vector3.left * 2.5f, 1f);
 		yield return new WaitForSeconds(1f);
 		
 		Destroy(script.gameObject);
 		
 		// The blocker closes only after the turret has been destroyed.
-		TeltaRel.MoveBy(leftWallBlocker, Vector3.right, 1f);
+		Utils.MoveBy(leftWallBlocker, Vector3.right, 1f);
 		
 		yield return null;
 	}
 
 	IEnumerator FireRightWall(){
-		TeltaRel.MoveBy(rightWallBlocker, Vector3.right, 1f);
+		Utils.MoveBy(rightWallBlocker, Vector3.right, 1f);
 		
 		yield return new WaitForSeconds(1.5f);
 		
@@ -97,7 +97,7 @@ public class RandomWallWeaponScript : StageFeatureScript
 		script.gameObject.transform.parent = transform;
 		script.bigJoe = bigJoe;
 		
-		TeltaRel.MoveBy(script.gameObject, Vector3.left * 2.5f, 1f);
+		Utils.MoveBy(script.gameObject, Vector3.left * 2.5f, 1f);
 		
 		yield return new WaitForSeconds(1f);
 
@@ -107,12 +107,12 @@ public class RandomWallWeaponScript : StageFeatureScript
 		
 		yield return new WaitForSeconds(0.3f);
 
-		TeltaRel.MoveBy(script.gameObject, Vector3.right * 2.5f, 1f);
+		Utils.MoveBy(script.gameObject, Vector3.right * 2.5f, 1f);
 		yield return new WaitForSeconds(1f);
 		
 		Destroy(script.gameObject);
 		
-		TeltaRel.MoveBy(rightWallBlocker, Vector3.left, 1f);
+		Utils.MoveBy(rightWallBlocker, Vector3.left, 1f);
 		
 		yield return null;
 	}

@@ -205,7 +205,7 @@ public class RecordGunWeaponManager : WeaponManager {
         // sliding.
         holderWeapon.gameObject.transform.position = new Vector3(discSpotHolder.position.x, discSpotHolder.position.y,
                                                                discSpotHolder.position.z - 0.01f);
-        TeltaRel.MoveTo(holderWeapon.gameObject, discSpotShooter.localPosition, moveTime);
+        Utils.MoveTo(holderWeapon.gameObject, discSpotShooter.localPosition, moveTime);
         
         
         shooterWeapon = holderWeapon;

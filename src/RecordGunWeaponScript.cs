@@ -201,7 +201,7 @@ public class RecordGunWeaponScript : WeaponScript
       newLocalPos.z = transform.localPosition.z;
       
       // The sink spans drillTime * drillCount, matching the drill hits below.
-      TeltaRel.MoveTo(gameObject, newLocalPos, drillTime * drillCount);
+      Utils.MoveTo(gameObject, newLocalPos, drillTime * drillCount);
       gameObject.transform.parent = bossHeadT;
       
       if (drillSound != null) {

@@ -78,9 +78,9 @@ public class RightSlotMachScript : MonoBehaviour {
 	private IEnumerator PlaySlotMach(){
 		AudioController.instance.PlaySound(SoundEnum.stage17Slot, null, 0.5f);
 		
-		TeltaRel.RotateBy(handle, new Vector3(0f, 0f, 90f), 0.3f, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
+		Utils.RotateBy(handle, new Vector3(0f, 0f, 90f), 0.3f, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
 		yield return new WaitForSeconds(0.3f);
-		TeltaRel.RotateBy(handle, new Vector3(0f, 0f, -90f), 0.5f);
+		Utils.RotateBy(handle, new Vector3(0f, 0f, -90f), 0.5f);
 		
 		for(int i=0; i < rollerLWFs.Length; i++){
 			StartCoroutine(PlaySpinner(i));

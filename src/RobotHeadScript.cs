@@ -34,7 +34,7 @@ public class RobotHeadScript : MonoBehaviour {
 		yield return new WaitForSeconds(0.3f);
 		// The 4 second turn fits inside the following 0.1 + 3.9 second wait, so it ends just as
 		// the steam stops.
-		TeltaRel.RotateBy (gameObject, Vector3.forward * 40 * (lastRotatedLeft ? 1 : -1), 4f, 0f, EZAnimation.EASING_TYPE.BounceInOut, null, null);
+		Utils.RotateBy (gameObject, Vector3.forward * 40 * (lastRotatedLeft ? 1 : -1), 4f, 0f, EZAnimation.EASING_TYPE.BounceInOut, null, null);
 		lastRotatedLeft = !lastRotatedLeft;
 		yield return new WaitForSeconds(0.1f);
 		AudioController.instance.PlaySound (SoundEnum.RobotMove, gameObject, 0.5f);

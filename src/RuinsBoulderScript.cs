@@ -102,7 +102,7 @@ public class RuinsBoulderScript : MonoBehaviour {
 			
 			// The move uses localPosition while point 0 is placed with position, so the points
 			// should have no parent offset.
-			TeltaRel.MoveTo(boulder, boulderPos[i].localPosition, boulderMoveTimes[i]);
+			Utils.MoveTo(boulder, boulderPos[i].localPosition, boulderMoveTimes[i]);
 			yield return new WaitForSeconds(boulderMoveTimes[i]);
 		}
 		

@@ -25,13 +25,13 @@ public class RuinsFadeScript : MonoBehaviour {
 			yield return new WaitForSeconds(fadehHoldTime);
 			
 			//Fade Out
-			TeltaRel.FadeTo(fadeObject, 0f, fadeOutTime);
+			Utils.FadeTo(fadeObject, 0f, fadeOutTime);
 			
 			//Stay Faded Out
 			yield return new WaitForSeconds(fadehHoldTime);
 			
 			//Fade In
-			TeltaRel.FadeTo(fadeObject, 1f, fadeInTime);
+			Utils.FadeTo(fadeObject, 1f, fadeInTime);
 		}
 	}
 }

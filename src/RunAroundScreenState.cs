@@ -141,7 +141,7 @@ public class RunAroundScreenState : BossActionState
 					moveRight = false;
 				}
 
-				TeltaRel.RotateTo(ownerBossScript.body.gameObject, new Vector3 (0, 0, 0), 0.05f);
+				Utils.RotateTo(ownerBossScript.body.gameObject, new Vector3 (0, 0, 0), 0.05f);
 
 				particleSystem = (GameObject)GameObject.Instantiate((GameObject)Resources.Load("Prefabs/ParticleSystems/SmokePS"));
 				if (particleSystem != null)

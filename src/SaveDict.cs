@@ -15,7 +15,7 @@ public class SaveDict : Dictionary<string, object>
     {
         T newValue;
         object debugGetValue;
-        if (!this.TryGetValue(key, out debugGetValue) || !TeltaRel.TryConvert<T>(debugGetValue, out newValue))
+        if (!this.TryGetValue(key, out debugGetValue) || !Utils.TryConvert<T>(debugGetValue, out newValue))
         {
             newValue = valueIfNotFound; //using the given default
         }
@@ -32,7 +32,7 @@ public class SaveDict : Dictionary<string, object>
         object debugGetValue;
 
         if ((!this.TryGetValue(key, out debugGetValue) ||
-             !TeltaRel.TryConvert<T>(debugGetValue, out newValue) ||
+             !Utils.TryConvert<T>(debugGetValue, out newValue) ||
              debugGetValue == null))
         {
             newValue = new T();

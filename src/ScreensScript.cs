@@ -23,12 +23,12 @@ public class ScreensScript : MonoBehaviour
         {
             // Whole-number Random.Range excludes its top, so each wait is 15 to 29 seconds.
             yield return new WaitForSeconds(UnityEngine.Random.Range(15, 30));
-            TeltaRel.FadeTo(screen1.gameObject, 0f, 1f);
-            TeltaRel.FadeTo(screen2.gameObject, 1f, 1f);
+            Utils.FadeTo(screen1.gameObject, 0f, 1f);
+            Utils.FadeTo(screen2.gameObject, 1f, 1f);
 
             yield return new WaitForSeconds(UnityEngine.Random.Range(15, 30));
-            TeltaRel.FadeTo(screen1.gameObject, 1f, 1f);
-            TeltaRel.FadeTo(screen2.gameObject, 0f, 1f);
+            Utils.FadeTo(screen1.gameObject, 1f, 1f);
+            Utils.FadeTo(screen2.gameObject, 0f, 1f);
         }
     }
 }

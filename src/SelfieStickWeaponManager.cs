@@ -75,7 +75,7 @@ public class SelfieStickWeaponManager : FPSWeaponManager
 		base.TouchAction(touchedObject, touchIndex, touchType, touchPosition);
 		if (touchType == TouchType.Began)
 		{
-			TeltaRel.ScaleTo(this.weaponSprite.gameObject, Vector3.one * 1.2f, 0.1f);
+			Utils.ScaleTo(this.weaponSprite.gameObject, Vector3.one * 1.2f, 0.1f);
 		}
 	}
 
@@ -99,12 +99,12 @@ public class SelfieStickWeaponManager : FPSWeaponManager
 	private IEnumerator AttackAtPosition(Vector3 position)
 	{
 		// Wind up to a fixed pose over 0.1 s, then strike 2.5 units below the target over 0.05 s.
-		TeltaRel.MoveTo(base.gameObject, this.startSmackPos, 0.1f);
-		TeltaRel.RotateTo(base.gameObject, Vector3.forward * 80f, 0.1f);
+		Utils.MoveTo(base.gameObject, this.startSmackPos, 0.1f);
+		Utils.RotateTo(base.gameObject, Vector3.forward * 80f, 0.1f);
 		yield return new WaitForSeconds(0.1f);
-		TeltaRel.MoveTo(base.gameObject, position + Vector3.down * 2.5f, 0.05f);
-		TeltaRel.RotateTo(base.gameObject, Vector3.zero, 0.05f);
-		TeltaRel.ScaleTo(this.weaponSprite.gameObject, Vector3.one * 0.9f, 0.05f);
+		Utils.MoveTo(base.gameObject, position + Vector3.down * 2.5f, 0.05f);
+		Utils.RotateTo(base.gameObject, Vector3.zero, 0.05f);
+		Utils.ScaleTo(this.weaponSprite.gameObject, Vector3.one * 0.9f, 0.05f);
 		yield return new WaitForSeconds(0.05f);
 		this.FireWeapon(this.muzzle.transform.position, true);
 		this.smackPS1.Emit(5);
@@ -115,7 +115,7 @@ public class SelfieStickWeaponManager : FPSWeaponManager
 			this.smackPS2.Emit(5);
 			base.StartCoroutine(this.TakePicture());
 		}
-		TeltaRel.ScaleTo(this.weaponSprite.gameObject, Vector3.one, 0.1f);
+		Utils.ScaleTo(this.weaponSprite.gameObject, Vector3.one, 0.1f);
 		// A new smack may be queued now, but isSmacking stays true for another 0.2 s.
 		this.isCancelable = true;
 		yield return new WaitForSeconds(0.2f);

@@ -59,7 +59,7 @@ public class SpeakerWeaponScript : WeaponScript
 				{
 					foreach (tk2dSprite EqSprite in EqSprites)
 					{
-						TeltaRel.ChangeSprite(EqSprite, EqSpriteNames[Random.Range(0, EqSpriteNames.Length)]);
+						Utils.ChangeSprite(EqSprite, EqSpriteNames[Random.Range(0, EqSpriteNames.Length)]);
 					}
 					// The boss is hit and an explosion runs once per particle system at each peak.
 					foreach (ParticleSystem speakerParticleSystem in speakerParticleSystems)

@@ -23,9 +23,9 @@ public class SpikeScript : MonoBehaviour
 			Vector3 moveBy = new Vector3(-this.moveX[rndSpike], 0f, 0f);
 			// The spike lunges left by its moveX over 0.5 s, then slides back over 1.5 s; each
 			// cycle lasts 3 s in total (0.5 + 0.05 + 2.45).
-			TeltaRel.MoveBy(this.spikes[rndSpike], moveBy, 0.5f, 0f, EZAnimation.EASING_TYPE.ElasticOut, null, null);
+			Utils.MoveBy(this.spikes[rndSpike], moveBy, 0.5f, 0f, EZAnimation.EASING_TYPE.ElasticOut, null, null);
 			yield return new WaitForSeconds(0.5f);
-			TeltaRel.MoveBy(this.spikes[rndSpike], -moveBy, 1.5f);
+			Utils.MoveBy(this.spikes[rndSpike], -moveBy, 1.5f);
 			yield return new WaitForSeconds(0.05f);
 			AudioController.instance.PlaySound(SoundEnum.Slice3, null, 1f);
 			yield return new WaitForSeconds(2.45f);

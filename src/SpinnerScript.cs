@@ -55,7 +55,7 @@ public class SpinnerScript : MonoBehaviour {
 	}
 	
 	private void RotateOutter(){
-		TeltaRel.RotateBy(outterSpinner, new Vector3(0, 0, outterDegree), outterTravelTime);
+		Utils.RotateBy(outterSpinner, new Vector3(0, 0, outterDegree), outterTravelTime);
 	}
 	
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition){

@@ -74,8 +74,8 @@ public class Stage14Bob : MonoBehaviour
 
 	void SwingDown()
 	{
-		TeltaRel.RotateTo(rightJoint, Vector3.forward * -45, swingDownTime, 0, EZAnimation.EASING_TYPE.QuadraticIn);
-		TeltaRel.RotateTo(leftJoint, Vector3.forward * 45, swingDownTime, 0, EZAnimation.EASING_TYPE.QuadraticIn);
+		Utils.RotateTo(rightJoint, Vector3.forward * -45, swingDownTime, 0, EZAnimation.EASING_TYPE.QuadraticIn);
+		Utils.RotateTo(leftJoint, Vector3.forward * 45, swingDownTime, 0, EZAnimation.EASING_TYPE.QuadraticIn);
 
 		Vector3 force = upPos.position - transform.position;
 		// The impulse stays in the 2D plane.
@@ -91,8 +91,8 @@ public class Stage14Bob : MonoBehaviour
 
 	void SwingUp()
 	{
-		TeltaRel.RotateTo(rightJoint, Vector3.forward * 45, swingDownTime * 2, 0, EZAnimation.EASING_TYPE.QuadraticIn);
-		TeltaRel.RotateTo(leftJoint, Vector3.forward * -45, swingDownTime * 2, 0, EZAnimation.EASING_TYPE.QuadraticIn);
+		Utils.RotateTo(rightJoint, Vector3.forward * 45, swingDownTime * 2, 0, EZAnimation.EASING_TYPE.QuadraticIn);
+		Utils.RotateTo(leftJoint, Vector3.forward * -45, swingDownTime * 2, 0, EZAnimation.EASING_TYPE.QuadraticIn);
 
 		Invoke("SwingDown", swingDownTime * 2 + 0.1f);
 	}

@@ -104,19 +104,19 @@ public class Stage23BiteScript : StageFeatureScript
             // isBiting makes CanDoAction false for the other mouth actions until the mouth
             // reopens.
             isBiting = true;
-            TeltaRel.MoveTo(topTeeth, topClosePos, closeTime);
-            TeltaRel.MoveTo(bottomTeeth, bottomClosePos, closeTime);
-            TeltaRel.MoveTo(leftMouth, leftClosePos, closeTime);
-            TeltaRel.MoveTo(rightMouth, rightClosePos, closeTime);
-            TeltaRel.FadeTo(darkBox, darkBoxAlpha, closeTime);
+            Utils.MoveTo(topTeeth, topClosePos, closeTime);
+            Utils.MoveTo(bottomTeeth, bottomClosePos, closeTime);
+            Utils.MoveTo(leftMouth, leftClosePos, closeTime);
+            Utils.MoveTo(rightMouth, rightClosePos, closeTime);
+            Utils.FadeTo(darkBox, darkBoxAlpha, closeTime);
             AudioController.instance.PlaySound(SoundEnum.soundChipEating);
             yield return new WaitForSeconds(closeTime);
             yield return new WaitForSeconds(closedTime);
-            TeltaRel.MoveTo(topTeeth, topOpenPos, openTime);
-            TeltaRel.MoveTo(bottomTeeth, bottomOpenPos, openTime);
-            TeltaRel.MoveTo(leftMouth, leftOpenPos, openTime);
-            TeltaRel.MoveTo(rightMouth, rightOpenPos, openTime);
-            TeltaRel.FadeTo(darkBox, 0f, openTime);
+            Utils.MoveTo(topTeeth, topOpenPos, openTime);
+            Utils.MoveTo(bottomTeeth, bottomOpenPos, openTime);
+            Utils.MoveTo(leftMouth, leftOpenPos, openTime);
+            Utils.MoveTo(rightMouth, rightOpenPos, openTime);
+            Utils.FadeTo(darkBox, 0f, openTime);
             yield return new WaitForSeconds(openTime);
             isBiting = false;
         }

@@ -88,9 +88,9 @@ public class Stage23DentistDrill : StageFeatureScript
             isDrilling = true;
             // Snaps to the start pose so each run begins from the same place.
             dentistGO.transform.position = dentistOutPosition.position;
-            TeltaRel.MoveTo(dentistGO, dentistInPosition.position, moveInDentistTime);
+            Utils.MoveTo(dentistGO, dentistInPosition.position, moveInDentistTime);
             yield return new WaitForSeconds(moveInDentistTime);
-            TeltaRel.MoveTo(drillGO, drillInPosition1.localPosition, moveInDrillTime);
+            Utils.MoveTo(drillGO, drillInPosition1.localPosition, moveInDrillTime);
             // The tip moves to the front halfway through the drill's approach, changing its depth
             // mid-move.
             yield return new WaitForSeconds(moveInDrillTime / 2);
@@ -108,21 +108,21 @@ public class Stage23DentistDrill : StageFeatureScript
             }
             // The drill keeps moving to its second pose during the hold, which reads as pushing
             // in.
-            TeltaRel.MoveTo(drillGO, drillInPosition2.localPosition, drillHoldTime);
+            Utils.MoveTo(drillGO, drillInPosition2.localPosition, drillHoldTime);
             yield return new WaitForSeconds(drillHoldTime);
             if (drillSource != null)
             {
                 drillSource.Stop();
             }
             drillTipPS.Stop();
-            TeltaRel.MoveTo(drillGO, drillOutPosition.localPosition, moveOutDrillTime);
+            Utils.MoveTo(drillGO, drillOutPosition.localPosition, moveOutDrillTime);
             yield return new WaitForSeconds(moveOutDrillTime / 2);
             // Reuses newPos from the approach, so the tip's x and y return to their earlier
             // values.
             newPos.z = drillTipBackZ;
             drillTipGO.transform.localPosition = newPos;
             yield return new WaitForSeconds(moveOutDrillTime / 2);
-            TeltaRel.MoveTo(dentistGO, dentistOutPosition.position, moveOutDentistTime);
+            Utils.MoveTo(dentistGO, dentistOutPosition.position, moveOutDentistTime);
             yield return new WaitForSeconds(moveOutDentistTime);
             isDrilling = false;
         }
@@ -135,10 +135,10 @@ public class Stage23DentistDrill : StageFeatureScript
             // Shares isDrilling so the plain visit also blocks other mouth actions.
             isDrilling = true;
             dentistGO.transform.position = dentistOutPosition2.position;
-            TeltaRel.MoveTo(dentistGO, dentistInPosition2.position, moveInDentistTime2);
+            Utils.MoveTo(dentistGO, dentistInPosition2.position, moveInDentistTime2);
             yield return new WaitForSeconds(moveInDentistTime2);
             yield return new WaitForSeconds(dentistHoldTime);
-            TeltaRel.MoveTo(dentistGO, dentistOutPosition2.position, moveOutDentistTime2);
+            Utils.MoveTo(dentistGO, dentistOutPosition2.position, moveOutDentistTime2);
             yield return new WaitForSeconds(moveOutDentistTime2);
             isDrilling = false;
         }

@@ -51,6 +51,6 @@ public class Stage23Light : MonoBehaviour
                 newPos = lightPos3.transform;
             }
         }
-        TeltaRel.MoveTo(gameObject, newPos.localPosition, 0.5f);
+        Utils.MoveTo(gameObject, newPos.localPosition, 0.5f);
     }
 }

@@ -38,8 +38,8 @@ public class Stage28BackBelt : MonoBehaviour
 		go.transform.parent = gameObject.transform;
 		go.transform.localPosition = startPos;
 		
-		TeltaRel.MoveTo(go, endPos, fullBeltTime);
-		TeltaRel.RotateTo(go, new Vector3(0,0, endRotation), fullBeltTime);
+		Utils.MoveTo(go, endPos, fullBeltTime);
+		Utils.RotateTo(go, new Vector3(0,0, endRotation), fullBeltTime);
 		AutoDestroyObject autoDestroy = go.AddComponent<AutoDestroyObject>();
 		// Each piece is destroyed when its move ends, so only about fullBeltTime / beltGapTime
 		// lines exist at once.
@@ -52,7 +52,7 @@ public class Stage28BackBelt : MonoBehaviour
 		go.transform.parent = gameObject.transform;
 		go.transform.localPosition = dollStartPos;
 		
-		TeltaRel.MoveTo(go, dollEndPos, fullBeltTime);
+		Utils.MoveTo(go, dollEndPos, fullBeltTime);
 		AutoDestroyObject autoDestroy = go.AddComponent<AutoDestroyObject>();
 		autoDestroy.destroyTime = fullBeltTime;
 	}

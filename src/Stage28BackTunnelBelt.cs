@@ -53,15 +53,15 @@ public class Stage28BackTunnelBelt : MonoBehaviour
 		tunnelOne.transform.localPosition = t1StartPos;
 		tunnelOne.transform.localScale = smallScale;
 		
-		TeltaRel.MoveTo(tunnelOne, t1EndPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticIn, null, null);
-		TeltaRel.ScaleTo(tunnelOne, Vector3.one, tunnelTime/2.0f);
+		Utils.MoveTo(tunnelOne, t1EndPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticIn, null, null);
+		Utils.ScaleTo(tunnelOne, Vector3.one, tunnelTime/2.0f);
 		
 		yield return new WaitForSeconds(tunnelTime/2.0f);
 		
 		while(true) {
 			
-			TeltaRel.MoveTo(tunnelOne, t1StartPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticOut, null, null);
-			TeltaRel.ScaleTo(tunnelOne, smallScale, tunnelTime/2.0f);
+			Utils.MoveTo(tunnelOne, t1StartPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticOut, null, null);
+			Utils.ScaleTo(tunnelOne, smallScale, tunnelTime/2.0f);
 			GameObject doll1 = (GameObject) Instantiate(doll, Vector3.zero, Quaternion.identity);
 			doll1.transform.parent = gameObject.transform;
 			doll1.transform.localPosition = t1DollStartPos;
@@ -70,19 +70,19 @@ public class Stage28BackTunnelBelt : MonoBehaviour
 			tunnelTwo.transform.localPosition = t2StartPos;
 			tunnelTwo.transform.localScale = smallScale;
 			
-			TeltaRel.MoveTo(tunnelTwo, t2EndPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
-			TeltaRel.ScaleTo(tunnelTwo, Vector3.one, tunnelTime/2.0f);
+			Utils.MoveTo(tunnelTwo, t2EndPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
+			Utils.ScaleTo(tunnelTwo, Vector3.one, tunnelTime/2.0f);
 			
 			//doll1 moving
 			yield return new WaitForSeconds(tunnelTime/8.0f);
-			TeltaRel.MoveBy(doll1, Vector3.left * 4.0f, dollTime);
+			Utils.MoveBy(doll1, Vector3.left * 4.0f, dollTime);
 			AutoDestroyObject autoDestroy = doll1.AddComponent<AutoDestroyObject>();
 			// The doll is destroyed when its 4 unit slide ends.
 			autoDestroy.destroyTime = dollTime;
 			yield return new WaitForSeconds(tunnelTime/8.0f * 3.0f);
 			
-			TeltaRel.MoveTo(tunnelTwo, t2StartPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticOut, null, null);
-			TeltaRel.ScaleTo(tunnelTwo, smallScale, tunnelTime/2.0f);
+			Utils.MoveTo(tunnelTwo, t2StartPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticOut, null, null);
+			Utils.ScaleTo(tunnelTwo, smallScale, tunnelTime/2.0f);
 			
 			GameObject doll2 = (GameObject) Instantiate(doll, Vector3.zero, Quaternion.identity);
 			doll2.transform.parent = gameObject.transform;
@@ -92,12 +92,12 @@ public class Stage28BackTunnelBelt : MonoBehaviour
 			tunnelOne.transform.localPosition = t1StartPos;
 			tunnelOne.transform.localScale = smallScale;
 			
-			TeltaRel.MoveTo(tunnelOne, t1EndPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticIn, null, null);
-			TeltaRel.ScaleTo(tunnelOne, Vector3.one, tunnelTime/2.0f);
+			Utils.MoveTo(tunnelOne, t1EndPos, tunnelTime/2.0f, 0, EZAnimation.EASING_TYPE.QuarticIn, null, null);
+			Utils.ScaleTo(tunnelOne, Vector3.one, tunnelTime/2.0f);
 			
 			//doll2 moving
 			yield return new WaitForSeconds(tunnelTime/8.0f);
-			TeltaRel.MoveBy(doll2, Vector3.left * 4.0f, dollTime);
+			Utils.MoveBy(doll2, Vector3.left * 4.0f, dollTime);
 			AutoDestroyObject autoDestroy2 = doll2.AddComponent<AutoDestroyObject>();
 			autoDestroy2.destroyTime = dollTime;
 			yield return new WaitForSeconds(tunnelTime/8.0f * 3.0f);

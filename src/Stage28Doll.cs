@@ -30,7 +30,7 @@ public class Stage28Doll : MonoBehaviour
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition) {
 		// Taps during the 1.3 second shake are ignored.
 		if (iTouchType == TouchType.Ended && !isShaking) {
-			TeltaRel.Shake(gameObject, 3 * Vector3.forward, 15, 1.3f, 0);
+			Utils.Shake(gameObject, 3 * Vector3.forward, 15, 1.3f, 0);
 			isShaking = true;
 			
 			// A doll drops at most one coin, with a half chance on each tap until it does.

@@ -66,8 +66,8 @@ public class Stage28RightBelt : MonoBehaviour
 		go.transform.parent = beltLine.transform.parent;
 		go.transform.localPosition = startPos;
 
-		TeltaRel.MoveTo(go, endPos, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
-		TeltaRel.ScaleTo(go, Vector3.one, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
+		Utils.MoveTo(go, endPos, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
+		Utils.ScaleTo(go, Vector3.one, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
 		AutoDestroyObject autoDestroy = go.AddComponent<AutoDestroyObject>();
 		autoDestroy.destroyTime = fullBeltTime;
 	}
@@ -81,15 +81,15 @@ public class Stage28RightBelt : MonoBehaviour
 		
 		// The upper bound of the int Random.Range is exclusive, and with Length - 1 the last
 		// BossID name is never chosen.
-		dolls[nextLWFDoll].SetSetBossSheet((BossID)TeltaRel.GetEnum(typeof(BossID), bosses[Random.Range(0,bosses.Length-1)]));
+		dolls[nextLWFDoll].SetSetBossSheet((BossID)Utils.GetEnum(typeof(BossID), bosses[Random.Range(0,bosses.Length-1)]));
 		dolls[nextLWFDoll].transform.localScale = Vector3.one * startScale;
 		dolls[nextLWFDoll].transform.localPosition = startDollPos;
 		dolls[nextLWFDoll].transform.localRotation = Quaternion.identity;
 		dolls[nextLWFDoll].GetComponent<Stage28Doll>().hasCoin = true;
 		
-		TeltaRel.FadeTo(factoryCover, 0, fadeTime);
-		TeltaRel.MoveTo(dolls[nextLWFDoll].gameObject, endDollPos, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
-		TeltaRel.ScaleTo(dolls[nextLWFDoll].gameObject, Vector3.one * endScale, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
+		Utils.FadeTo(factoryCover, 0, fadeTime);
+		Utils.MoveTo(dolls[nextLWFDoll].gameObject, endDollPos, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
+		Utils.ScaleTo(dolls[nextLWFDoll].gameObject, Vector3.one * endScale, fullBeltTime, 0, EZAnimation.EASING_TYPE.QuadraticIn, null, null);
 		
 		// The LWF dolls are reused in rotation and never instantiated. The pool should be large
 		// enough that a doll is not recycled while still moving.
@@ -108,7 +108,7 @@ public class Stage28RightBelt : MonoBehaviour
 			// Each segment gets its share of tubeTime by length. For example, segments of 1 and 3
 			// with a tubeTime of 4 take 1 and 3 seconds.
 			float deltaTime = tubeDistances[i-1] / totalTubeDistance * tubeTime;
-			TeltaRel.MoveTo(go, tubePoints[i].localPosition, deltaTime);
+			Utils.MoveTo(go, tubePoints[i].localPosition, deltaTime);
 			yield return new WaitForSeconds(deltaTime);
 		}
 		

@@ -47,7 +47,7 @@ public class StageModel : Singleton<StageModel>, ISavable
 
 	private void InitializeStageInfo()
 	{
-		this.allStageInfo = new Dictionary<StageID, StageInfo>(LanleTia.StageIDComparer);
+		this.allStageInfo = new Dictionary<StageID, StageInfo>(Comparers.StageIDComparer);
 		InfoDoc infoDoc = InfoDocs.GetInfoDoc("StageInfo");
 		foreach (InfoDocRow infoDocRow in infoDoc)
 		{

@@ -43,8 +43,8 @@ public class StageScript : MonoBehaviour
 		uILocationInfo2.Pos_OUT_IPAD = vector2;
 		uILocationInfo2.anchor = UILocationInfo.Anchor.CenterLeft;
 		uILocationInfo2.animDuration = 0f;
-		TeltaRel.MoveIn(this.leftWallGO);
-		TeltaRel.MoveIn(this.rightWallGO);
+		Utils.MoveIn(this.leftWallGO);
+		Utils.MoveIn(this.rightWallGO);
 		// Walls get their IDs and tag at runtime, so the prefab does not need them.
 		WallScript wallScript = this.leftWallGO.AddComponent<WallScript>();
 		wallScript.wallId = WallID.Left;

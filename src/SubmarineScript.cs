@@ -29,13 +29,13 @@ public class SubmarineScript : MonoBehaviour
 			{
 				// Flipped to face the direction of travel.
 				subSprite.FlipX = false;
-				TeltaRel.MoveTo(gameObject, LEFT_SIDE, 45f);
+				Utils.MoveTo(gameObject, LEFT_SIDE, 45f);
 				onRightSide = false;
 			}
 			else
 			{
 				subSprite.FlipX = true;
-				TeltaRel.MoveTo(gameObject, RIGHT_SIDE, 45f);
+				Utils.MoveTo(gameObject, RIGHT_SIDE, 45f);
 				onRightSide = true;
 			}
 

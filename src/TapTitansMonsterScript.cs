@@ -33,13 +33,13 @@ public class TapTitansMonsterScript : MonoBehaviour
 
         while (true)
         {
-            TeltaRel.RotateTo(monsterArm1, rotatePosition, 2f);
+            Utils.RotateTo(monsterArm1, rotatePosition, 2f);
             // The arms always turn opposite to each other.
-            TeltaRel.RotateTo(monsterArm2, -rotatePosition, 2f);
+            Utils.RotateTo(monsterArm2, -rotatePosition, 2f);
             yield return new WaitForSeconds(2f);
 
-            TeltaRel.RotateTo(monsterArm1, -rotatePosition, 2f);
-            TeltaRel.RotateTo(monsterArm2, rotatePosition, 2f);
+            Utils.RotateTo(monsterArm1, -rotatePosition, 2f);
+            Utils.RotateTo(monsterArm2, rotatePosition, 2f);
             yield return new WaitForSeconds(2f);
         }
     }
@@ -58,9 +58,9 @@ public class TapTitansMonsterScript : MonoBehaviour
     private IEnumerator SpitObject()
     {
         // Leans the head back for a second, snaps it forward in a tenth, and only then spits.
-        TeltaRel.RotateTo(monsterHead, HeadBackRotation, 1f);
+        Utils.RotateTo(monsterHead, HeadBackRotation, 1f);
         yield return new WaitForSeconds(1f);
-        TeltaRel.RotateTo(monsterHead, Vector3.zero, 0.1f);
+        Utils.RotateTo(monsterHead, Vector3.zero, 0.1f);
         yield return new WaitForSeconds(.1f);
 
         // About one spit in five is a coin.

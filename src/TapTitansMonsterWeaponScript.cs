@@ -15,7 +15,7 @@ public class TapTitansMonsterWeaponScript : WeaponScript
     public override void InitWeapon(int weaponLevel)
     {
         base.InitWeapon(weaponLevel);
-        TeltaRel.Scale(this.gameObject, startScale, endScale, 1f);
+        Utils.Scale(this.gameObject, startScale, endScale, 1f);
     }
 
     protected override bool AttackBoss(BodyPart bodyPart, Vector3 position)

@@ -73,7 +73,7 @@ public class TeleporterScript : MonoBehaviour
 	{
 		Vector3 scaleTo = Vector3.one;
 		scaleTo.y = beamMaxY;
-		TeltaRel.ScaleTo(beam, scaleTo, 0.1f);
+		Utils.ScaleTo(beam, scaleTo, 0.1f);
 
 		// This waits slightly longer than the 0.1 second scale tween, so teleporting only turns on
 		// once the beam is fully down.
@@ -96,7 +96,7 @@ public class TeleporterScript : MonoBehaviour
 		canTeleport = false;
 		beamScript.canTeleport = false;
 
-		TeltaRel.ScaleTo(beam, Vector3.one, 0.1f);
+		Utils.ScaleTo(beam, Vector3.one, 0.1f);
 
 		yield return new WaitForSeconds(0.1f);
 	}

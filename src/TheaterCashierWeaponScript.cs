@@ -33,7 +33,7 @@ public class TheaterCashierWeaponScript : WeaponScript
 
     public void ThrowWeapon()
     {
-        TeltaRel.Scale(this.gameObject, startScale, endScale, 1f);
+        Utils.Scale(this.gameObject, startScale, endScale, 1f);
         checkVelocity = true;
     }
 

@@ -33,7 +33,7 @@ public class ThwompWeaponScript : WeaponScript
             endPos.y = -3.8f;
         }
 
-        TeltaRel.MoveTo(gameObject, endPos, downTime, 0.0f, EZAnimation.EASING_TYPE.QuadraticIn);
+        Utils.MoveTo(gameObject, endPos, downTime, 0.0f, EZAnimation.EASING_TYPE.QuadraticIn);
 
 
         // The timings match the moves: impact at downTime, rising at downTime + stayTime,
@@ -55,7 +55,7 @@ public class ThwompWeaponScript : WeaponScript
 
     private void MoveUp()
     {
-        TeltaRel.MoveTo(gameObject, startPos, upTime, 0.0f, EZAnimation.EASING_TYPE.QuadraticIn);
+        Utils.MoveTo(gameObject, startPos, upTime, 0.0f, EZAnimation.EASING_TYPE.QuadraticIn);
         Invoke("Done", upTime);
     }
 

@@ -143,9 +143,9 @@ public class ToiletScript : StageFeatureScript {
 		doorCollider.enabled = iCanKnock;
 		
 		if (iCanKnock) {
-			TeltaRel.ChangeSprite(doorSign, "Stage4_ToiletDoorVac");
+			Utils.ChangeSprite(doorSign, "Stage4_ToiletDoorVac");
 		} else {
-			TeltaRel.ChangeSprite(doorSign, "Stage4_ToiletDoorOcc");
+			Utils.ChangeSprite(doorSign, "Stage4_ToiletDoorOcc");
 			totalTimeBetween = Random.Range(minTimeBetween, maxTimeBetween);
 			currentTimeBetween = totalTimeBetween;
 		}

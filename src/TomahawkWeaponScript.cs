@@ -65,7 +65,7 @@ public class TomahawkWeaponScript : ProjectileWeaponScript
         featherJointRB.gameObject.SetActive(false);
 
         weaponSprite.color = new Color(weaponSprite.color.r, weaponSprite.color.g, weaponSprite.color.b, 1f);
-        TeltaRel.ChangeSprite(featherSprite, alternateFeatherSprites[Random.Range(0, alternateFeatherSprites.Length)]); 
+        Utils.ChangeSprite(featherSprite, alternateFeatherSprites[Random.Range(0, alternateFeatherSprites.Length)]); 
         featherSprite.color = new Color(featherSprite.color.r, featherSprite.color.g, featherSprite.color.b, 1f);
         
         AudioController.instance.PlayWeaponSound(creationSound, transform.position, 1f);

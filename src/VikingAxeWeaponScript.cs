@@ -51,15 +51,15 @@ public class VikingAxeWeaponScript : HandAxeWeaponScript
             }
             else if(newBloodLevel == 1)
             {
-                TeltaRel.ChangeSprite(bloodImage, "VikingAxeBlood1");
+                Utils.ChangeSprite(bloodImage, "VikingAxeBlood1");
             }
             else if(newBloodLevel == 2)
             {
-                TeltaRel.ChangeSprite(bloodImage, "VikingAxeBlood2");
+                Utils.ChangeSprite(bloodImage, "VikingAxeBlood2");
             }
             else if(newBloodLevel == 3)
             {
-                TeltaRel.ChangeSprite(bloodImage, "VikingAxeBlood3");
+                Utils.ChangeSprite(bloodImage, "VikingAxeBlood3");
             }
 
             currentBloodLevel = newBloodLevel;

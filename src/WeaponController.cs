@@ -17,17 +17,17 @@ public class WeaponController : Singleton<WeaponController>, ISavable
 	/// Managers are created once per weapon and reused on later selections, so level and skin
 	/// changes are pushed to them through the handlers below.
 	/// </summary>
-	private Dictionary<WeaponID, WeaponManager> activeWeaponManagers = new Dictionary<WeaponID, WeaponManager>(LanleTia.WeaponIDComparer);
+	private Dictionary<WeaponID, WeaponManager> activeWeaponManagers = new Dictionary<WeaponID, WeaponManager>(Comparers.WeaponIDComparer);
 	
 	
 // Weapon GO clean up data
-	private Dictionary<GameObject, LinkedListNode<GameObject>> allMiscGOs = new Dictionary<GameObject, LinkedListNode<GameObject>>(MAX_MISC_GO_COUNT, LanleTia.GameObjectComparer);
+	private Dictionary<GameObject, LinkedListNode<GameObject>> allMiscGOs = new Dictionary<GameObject, LinkedListNode<GameObject>>(MAX_MISC_GO_COUNT, Comparers.GameObjectComparer);
 	private LinkedList<GameObject> allMiscGOsList = new LinkedList<GameObject>();
 
-	private Dictionary<GameObject, LinkedListNode<GameObject>> allPermanentWeapons = new Dictionary<GameObject, LinkedListNode<GameObject>>(MAX_PERMANENT_GO_COUNT, LanleTia.GameObjectComparer);
+	private Dictionary<GameObject, LinkedListNode<GameObject>> allPermanentWeapons = new Dictionary<GameObject, LinkedListNode<GameObject>>(MAX_PERMANENT_GO_COUNT, Comparers.GameObjectComparer);
 	private LinkedList<GameObject> allPermanentWeaponsList = new LinkedList<GameObject>();
 
-	private Dictionary<GameObject, LinkedListNode<GameObject>> allTemporaryWeapons = new Dictionary<GameObject, LinkedListNode<GameObject>>(MAX_TEMPORARY_GO_COUNT, LanleTia.GameObjectComparer);
+	private Dictionary<GameObject, LinkedListNode<GameObject>> allTemporaryWeapons = new Dictionary<GameObject, LinkedListNode<GameObject>>(MAX_TEMPORARY_GO_COUNT, Comparers.GameObjectComparer);
 	private LinkedList<GameObject> allTemporaryWeaponsList = new LinkedList<GameObject>();
 	
 	

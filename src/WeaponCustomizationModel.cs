@@ -21,8 +21,8 @@ public class WeaponCustomizationModel : Singleton<WeaponCustomizationModel>, ISa
 			return;
 		}
 		
-		allCustomizationInfo = new Dictionary<WeaponCustomizationID, WeaponCustomizationInfo>(LanleTia.WeaponCustomizationIDComparer);
-		customizationMenuOrder = new Dictionary<WeaponCustomizationCategory, List<WeaponCustomizationID>>(LanleTia.WeaponCustomizationCategoryComparer);
+		allCustomizationInfo = new Dictionary<WeaponCustomizationID, WeaponCustomizationInfo>(Comparers.WeaponCustomizationIDComparer);
+		customizationMenuOrder = new Dictionary<WeaponCustomizationCategory, List<WeaponCustomizationID>>(Comparers.WeaponCustomizationCategoryComparer);
 		
 		LoadCustomizationInfo();
 

@@ -54,7 +54,7 @@ public class WeaponCustomizationPanel : MonoBehaviour
 	/// One entry per customization across all four lists; a duplicate id across categories would
 	/// make Add throw during setup.
 	/// </summary>
-	private Dictionary< WeaponCustomizationID, WeaponCustomizationPanelListItem >	listIndex	= new Dictionary< WeaponCustomizationID, WeaponCustomizationPanelListItem >( LanleTia.WeaponCustomizationIDComparer );
+	private Dictionary< WeaponCustomizationID, WeaponCustomizationPanelListItem >	listIndex	= new Dictionary< WeaponCustomizationID, WeaponCustomizationPanelListItem >( Comparers.WeaponCustomizationIDComparer );
 
 	private WeaponCustomizationID		startingCustomizationID;
 

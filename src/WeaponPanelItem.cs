@@ -57,7 +57,7 @@ public class WeaponPanelItem : MonoBehaviour {
 		upgradedStar.SetActive(false);
 		assemblyTimerText.gameObject.SetActive(false);
 
-		TeltaRel.ChangeSprite(weaponIcon, "weaponIcon" + weapon.ToString());
+		Utils.ChangeSprite(weaponIcon, "weaponIcon" + weapon.ToString());
 
 		if (weaponLevel == WeaponLevel.Locked)
 		{

@@ -69,7 +69,7 @@ public class Wisp2Script : MonoBehaviour {
         }
 
 
-		TeltaRel.MoveTo(gameObject, newpos, 20, 0, EZAnimation.EASING_TYPE.Linear, null, StopDel);
+		Utils.MoveTo(gameObject, newpos, 20, 0, EZAnimation.EASING_TYPE.Linear, null, StopDel);
 	}
 
 	public void Touched(int iTouchIndex, TouchType iTouchType, Vector3 iPosition)
@@ -80,7 +80,7 @@ public class Wisp2Script : MonoBehaviour {
 			isExploding = true;
 			lwf.PlayAnimation("Explode", LWFAnimationClipType.PlayOnce, 0);
 			// Stops the movement so the explosion plays where the wisp was tapped.
-			TeltaRel.StopAnimation(gameObject);
+			Utils.StopAnimation(gameObject);
 		}
 	}
 

@@ -44,15 +44,15 @@ public class RulesTests
 	[Fact]
 	public void ParseRowJoinsQuotedCommasWithinTheFieldLimit()
 	{
-		string[] fields = TeltaRel.ParseRow("a,\"b,c,d\",,\"e\",f");
+		string[] fields = Utils.ParseRow("a,\"b,c,d\",,\"e\",f");
 		Assert.Equal(250, fields.Length);
 		Assert.Equal(new[] { "a", "b,c,d", "", "e", "f", null }, fields[..6]);
 		// A quoted field that begins with a comma leaves a lone quote piece, which opens the field.
-		Assert.Equal(new[] { "a", ", b", "c" }, TeltaRel.ParseRow("a,\", b\",c")[..3]);
+		Assert.Equal(new[] { "a", ", b", "c" }, Utils.ParseRow("a,\", b\",c")[..3]);
 
-		string[] full = TeltaRel.ParseRow("x" + new string(',', 249).Replace(",", ",x"));
+		string[] full = Utils.ParseRow("x" + new string(',', 249).Replace(",", ",x"));
 		Assert.Equal("x", full[249]);
-		Assert.Throws<IndexOutOfRangeException>(() => TeltaRel.ParseRow(new string(',', 250)));
+		Assert.Throws<IndexOutOfRangeException>(() => Utils.ParseRow(new string(',', 250)));
 	}
 
 	[Fact]

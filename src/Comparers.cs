@@ -4,17 +4,17 @@ using System.Collections.Generic;
 
 // Equals() and GetHashCode() us interface defines need to be implemented in the defined class type.
 // Implementation is done below.
-public class LanleTia
+public class Comparers
 {
     /// <summary>
     /// Hands out the shared GameObject comparer. Use it as the comparer for dictionaries and sets
     /// keyed by scene objects so that lookups go by engine identity.
     /// </summary>
-    public static LanleTia.GameObjectComparer_Impl GameObjectComparer
+    public static Comparers.GameObjectComparer_Impl GameObjectComparer
     {
         get
         {
-            return LanleTia.GameObjectComparer_Impl.Instance();
+            return Comparers.GameObjectComparer_Impl.Instance();
         }
     }
 

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-public static class TeltaRel
+public static class Utils
 {
 
 	public static string[] ParseRow(string input)
@@ -264,7 +264,7 @@ public static class TeltaRel
 	{
 		if(iGameObject == null)
 		{
-			Debug.LogWarning("GameObject is null in TeltaRel.Move()");
+			Debug.LogWarning("GameObject is null in Utils.Move()");
 			return;
 		}
 		
@@ -313,7 +313,7 @@ public static class TeltaRel
 	{
 		if(iGameObject == null)
 		{
-			Debug.LogWarning("GameObject is null in TeltaRel.Move()");
+			Debug.LogWarning("GameObject is null in Utils.Move()");
 			return;
 		}
 		
@@ -349,7 +349,7 @@ public static class TeltaRel
 
     public static Vector3 GetBakedPosition(GameObject iGameObject, bool isIn)
     {
-        return TeltaRel.GetBakedPosition(iGameObject, isIn, false);
+        return Utils.GetBakedPosition(iGameObject, isIn, false);
     }
 
     public static Vector3 GetBakedPosition(GameObject iGameObject, bool isIn, bool iIgoreMinAspectRatio)
