@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu, store and option screens (issue 12) through the play scene the start builds, its
+/// The menu, store and option screens through the play scene the start builds, its
 /// store list, panels and placeholders as they are: the menu's tabs, the bosses tab, weapon paint,
 /// blood colours, packs, social buttons, the bird game, the crown boss calendar, the fairy,
 /// feedback, the friends panel's rows and the start order of a relaunch.
