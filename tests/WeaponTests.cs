@@ -248,18 +248,9 @@ public class WeaponTests : IDisposable
 	[Fact]
 	public void AnAssemblyThatEndedWhileTheGameWasClosedFinishesOnTheNextLaunch()
 	{
-		BuildScene();
-		WeaponModel weapons = WeaponModel.instance;
-		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Gold, 2);
-		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Wood, 2);
-		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Hedge, 1);
-		PlayerModel.instance.AddGold(1000);
-		weapons.AssembleWeapon(WeaponID.SplatoonGun);
-		PlayerModel.instance.AddDiamond(7);
 		// Closed for longer than the assembly's 10 minutes: the game's clock is 11 minutes on.
-		SaveDict clock = new SaveDict();
-		clock.Add("timeOffset", TimeSpan.FromMinutes(11));
-		SecurityModel.instance.LoadSaveDict(clock);
+		StartTheSplatoonAssemblyAndMoveTheClock(TimeSpan.FromMinutes(11));
+		PlayerModel.instance.AddDiamond(7);
 		SaveModel.instance.Save(true);
 
 		List<string> errors = TestScene.ErrorsWhile(() =>
@@ -281,6 +272,20 @@ public class WeaponTests : IDisposable
 	[Fact]
 	public void SpeedingUpAnAssemblyInItsLastMinuteIsFreeAndGivesNoDiamonds()
 	{
+		StartTheSplatoonAssemblyAndMoveTheClock(TimeSpan.FromSeconds(570));
+
+		Tap(OpenWeaponCell(WeaponID.SplatoonGun));
+		EngineHost.Press(Find<AssemblyPanel>().speedupButton.gameObject);
+		Assert.Equal(0, (int)PlayerModel.instance.diamonds);
+		Assert.Equal(WeaponLevel.Unlocked, WeaponModel.instance.GetWeaponLevel(WeaponID.SplatoonGun));
+	}
+
+	/// <summary>
+	/// A new game with the SplatoonGun's parts and gold, its assembly started, and the game's clock
+	/// moved on by the given time.
+	/// </summary>
+	static void StartTheSplatoonAssemblyAndMoveTheClock(TimeSpan later)
+	{
 		BuildScene();
 		WeaponModel weapons = WeaponModel.instance;
 		weapons.UpdateWeaponPartCountByOffset(WeaponPartID.Gold, 2);
@@ -289,13 +294,8 @@ public class WeaponTests : IDisposable
 		PlayerModel.instance.AddGold(1000);
 		weapons.AssembleWeapon(WeaponID.SplatoonGun);
 		SaveDict clock = new SaveDict();
-		clock.Add("timeOffset", TimeSpan.FromSeconds(570));
+		clock.Add("timeOffset", later);
 		SecurityModel.instance.LoadSaveDict(clock);
-
-		Tap(OpenWeaponCell(WeaponID.SplatoonGun));
-		EngineHost.Press(Find<AssemblyPanel>().speedupButton.gameObject);
-		Assert.Equal(0, (int)PlayerModel.instance.diamonds);
-		Assert.Equal(WeaponLevel.Unlocked, weapons.GetWeaponLevel(WeaponID.SplatoonGun));
 	}
 
 	/// <summary>
