@@ -113,9 +113,9 @@ public class BossController : Singleton<BossController> {
                 // (2-2)%3 = Boss0 and the third gets Boss1. The choice is remembered per owner, so
                 // a respawn keeps the same sheet.
                 int position = (allBosses.Count - (allBosses.ContainsKey(AccountModel.instance.loginName) ? 2 : 1)) % 3;
-                string hw0BossPath = "LWFSprites/Boss" + position + "/";
-                iBossScript.ChangeAllTexturePathsTo(hw0BossPath);
-                ownerSheets[ownerPlayerID] = hw0BossPath;
+                string otherBossSheetPath = "LWFSprites/Boss" + position + "/";
+                iBossScript.ChangeAllTexturePathsTo(otherBossSheetPath);
+                ownerSheets[ownerPlayerID] = otherBossSheetPath;
             }
         }
 

@@ -1583,7 +1583,7 @@ public class BossScript : MonoBehaviour {
 		totalTime = (System.DateTime.Now - startTestTime).TotalSeconds;
 	
 		double coinPerSec = testCoinEarnt/totalTime;
-		double dmgPerSec = testAttackCount/totalTime;
+		double attacksPerSec = testAttackCount/totalTime;
 		
 		string coinCheck = color_green + "(Good)";
 		string timeCheck = color_green + "(Good)";
@@ -1640,10 +1640,9 @@ public class BossScript : MonoBehaviour {
 			logIfNotGood = true;
 		}
 		
-		// dmgPerSec here is really attacks per second. The suggestions assume 15 damage or coins
-		// per attack. Example: 200 HP / 15 at 2 attacks per second suggests about 6.7s.
-		double suggestedTimeToKillPlayer = (MAX_HP/ 15) / dmgPerSec;
-		double suggestedTimeToKillExpectPlayer = (suggestedCoin/ 15) / dmgPerSec;
+		// The suggestions assume 15 damage or coins per attack. Example: 200 HP / 15 at 2 attacks per second suggests about 6.7s.
+		double suggestedTimeToKillPlayer = (MAX_HP/ 15) / attacksPerSec;
+		double suggestedTimeToKillExpectPlayer = (suggestedCoin/ 15) / attacksPerSec;
 		
 		// The panel is shown only for kills under 60s, so long test rounds report nothing.
 		if(totalTime < 60) {

@@ -27,7 +27,7 @@ public class CoffinBoxScript : MonoBehaviour
 	
 	private float holdTime = 1.0f;
 	
-	private bool firstCanOpen = true;
+	private bool waitingToOpen = true;
 	
 	private void Start()
 	{
@@ -46,7 +46,7 @@ public class CoffinBoxScript : MonoBehaviour
 		{
 			currentTimeBetween -= Time.deltaTime;
 		}
-		else if(firstCanOpen)
+		else if(waitingToOpen)
 		{
 			if ( !Singleton<BossBattleController>.instance.isDoingBattleSequence)
 			{
@@ -88,7 +88,7 @@ public class CoffinBoxScript : MonoBehaviour
 	public void CanOpen(bool iCanOpen)
 	{
 		// Closing with false restarts the random wait before the coffin can open again.
-		firstCanOpen = !iCanOpen;
+		waitingToOpen = !iCanOpen;
 		
 		doorCollider.enabled = iCanOpen;
 		doorOpen.SetActive(false);

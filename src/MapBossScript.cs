@@ -17,7 +17,7 @@ public class MapBossScript : MonoBehaviour {
 	private Vector3 toPosition;
 	private bool isWalking;
     private bool isSpaceBoss = false;
-	private float walkTimer, walkTotalTime;
+	private float walkTimer, walkRate;
 	private float holdTimer;
 	private string animDirection = "";
 	private float minAnimTime = 4.0f, maxAnimTime = 10.0f;
@@ -36,9 +36,9 @@ public class MapBossScript : MonoBehaviour {
 		if(isWalking)
 		{
 			walkTimer += Time.deltaTime;
-			// walkTotalTime holds the inverse of the walk duration, so this ratio goes 0 to 1 over
+			// walkRate holds the inverse of the walk duration, so this ratio goes 0 to 1 over
 			// the walk.
-			float interpolationRatio = walkTimer * walkTotalTime;
+			float interpolationRatio = walkTimer * walkRate;
             transform.position = Vector3.Lerp(fromPosition, toPosition, interpolationRatio);
 
 			// Lerp clamps the ratio, so overshooting on the last frame still lands exactly on the
@@ -238,7 +238,7 @@ public class MapBossScript : MonoBehaviour {
 		walkTimer = 0.0f;
 		// Stores 1 / (distance * 1.5); e.g. points 2 units apart give 1/3, so the walk takes 3
 		// seconds. Two points at the same place divide by zero.
-		walkTotalTime = 1.0f / ((bossPosition.walkTo.transform.position - bossPosition.transform.position).magnitude * 1.5f);
+		walkRate = 1.0f / ((bossPosition.walkTo.transform.position - bossPosition.transform.position).magnitude * 1.5f);
 		fromPosition = bossPosition.transform.position;
 		toPosition = bossPosition.walkTo.transform.position;
 		// Keeps the depth of the target so the boss does not change draw depth while walking.

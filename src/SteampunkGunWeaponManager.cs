@@ -57,7 +57,7 @@ public class SteampunkGunWeaponManager : GunWeaponManager {
 		spinner1.enabled = false;
 		spinner2.enabled = false;
 		
-		StartCoroutine(WoggleToggles(reloadTime[weaponLevel]));
+		StartCoroutine(FlipTogglesDuringReload(reloadTime[weaponLevel]));
 		
 		base.ReloadWeapon();
 	}
@@ -66,28 +66,28 @@ public class SteampunkGunWeaponManager : GunWeaponManager {
 	/// The reload time is split into five equal steps; with 1 second each toggle flip comes 0.2
 	/// seconds apart.
 	/// </summary>
-	private IEnumerator WoggleToggles(float time) {
-		Vector3 floopo = new Vector3(-1, 1 ,1);
-		Vector3 spoopo = new Vector3(1, 1 ,1);
+	private IEnumerator FlipTogglesDuringReload(float time) {
+		Vector3 flippedScale = new Vector3(-1, 1 ,1);
+		Vector3 normalScale = new Vector3(1, 1 ,1);
 		
-		toggle1.scale = floopo;
-		toggle2.scale = spoopo;
-		
-		yield return new WaitForSeconds(time/5);
-		toggle1.scale = spoopo;
+		toggle1.scale = flippedScale;
+		toggle2.scale = normalScale;
 		
 		yield return new WaitForSeconds(time/5);
-		toggle2.scale = floopo;
+		toggle1.scale = normalScale;
 		
 		yield return new WaitForSeconds(time/5);
-		toggle2.scale = spoopo;
+		toggle2.scale = flippedScale;
 		
 		yield return new WaitForSeconds(time/5);
-		toggle1.scale = floopo;
+		toggle2.scale = normalScale;
 		
 		yield return new WaitForSeconds(time/5);
-		toggle1.scale = spoopo;
-		toggle2.scale = floopo;
+		toggle1.scale = flippedScale;
+		
+		yield return new WaitForSeconds(time/5);
+		toggle1.scale = normalScale;
+		toggle2.scale = flippedScale;
 
 		spinner1.enabled = true;
 		spinner2.enabled = true;
