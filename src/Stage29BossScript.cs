@@ -19,10 +19,6 @@ public class Stage29BossScript : MonoBehaviour
 		
 	}
 	
-	// Update is called once per frame
-	void Update () {
-	}
-	
 	// FixedUpdate is called once per physics step
 	void FixedUpdate () {
 		// This runs per physics step, so the total lift and pull on the head
