@@ -52,22 +52,18 @@ public class IAPPurchaseButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unity never calls a method named Destroy by itself, so these handlers stay subscribed unless
-    /// something calls it.
+    /// Unity never calls a method named Destroy by itself; OnDestroy calls it.
     /// </summary>
     void Destroy(){
         IAPModel.iAPLoadedDelegate -= SetIAPPrice;
-        Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
+        // The controller may already be gone during scene teardown or on quit.
+        if (Singleton<GameController>.instance != null){
+            Singleton<GameController>.instance.LanguageChangedDelegate -= UpdateLanguage;
+        }
     }
 
     void OnDestroy(){
-        // The controller may already be gone during scene teardown or on quit.
-        if (Singleton<GameController>.instance != null){
-            Destroy();
-        }
-        else {
-            IAPModel.iAPLoadedDelegate -= SetIAPPrice;
-        }
+        Destroy();
     }
 
 }
