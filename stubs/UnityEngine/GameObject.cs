@@ -174,13 +174,7 @@ namespace UnityEngine
 		{
 			List<T> result = new List<T>();
 			foreach (Transform t in EngineCore.Subtree(m_Transform, includeInactive))
-			{
-				foreach (Component c in t.m_GameObject.m_Components)
-				{
-					if (c is T)
-						result.Add((T)(object)c);
-				}
-			}
+				result.AddRange(t.m_GameObject.GetComponents<T>());
 			return result.ToArray();
 		}
 
