@@ -30,8 +30,8 @@ public class PencilWeaponScript : ProjectileWeaponScript {
 			if (bodypart != null && pencilManager != null) {
 				// During the 15 second display window the trail is kept; otherwise it is made
 				// fully transparent on impact.
-				createExplosion = pencilManager.removeTrail;
 				pencilManager.AddBodyPartHit(bodypart.bodyPartType, this);
+				createExplosion = pencilManager.removeTrail;
 				collidedWithBody = true;
 				collidedPart = bodypart.bodyPartType;
 			}

@@ -133,4 +133,28 @@ public class CollisionTests : IDisposable
 		EngineHost.Run(12);
 		Assert.Equal(new List<int> { 6 }, goldChanges);
 	}
+	/// <summary>
+	/// Pencils stuck in both hands and both feet complete the pencil objective: every trail, the last
+	/// pencil's too, is coloured.
+	/// </summary>
+	[Fact]
+	public void PencilsInAllFourLimbsColourTheirTrails()
+	{
+		BossScript boss = SpawnBeatenBoss();
+		TestScene.Model<WeaponController>().SelectWeapon(WeaponID.Pencil);
+		WeaponManager manager = TestScene.Model<WeaponController>().currentWeaponManager;
+		List<TrailRenderer> trails = new List<TrailRenderer>();
+		foreach (BodyPartType limb in new[] { BodyPartType.LeftHand, BodyPartType.RightHand, BodyPartType.LeftFoot, BodyPartType.RightFoot })
+		{
+			Vector3 at = boss.GetBodyPart(limb).transform.position;
+			WeaponScript pencil = manager.CreateWeapon(at + new Vector3(0f, 1.5f, 0f), Quaternion.identity);
+			pencil.GetComponent<Rigidbody>().velocity = new Vector3(0f, -30f, 0f);
+			trails.Add(pencil.GetComponent<TrailRenderer>());
+			EngineHost.Run(10);
+		}
+		foreach (TrailRenderer trail in trails)
+		{
+			Assert.NotEqual(0f, trail.material.GetColor("_TintColor").a);
+		}
+	}
 }
