@@ -48,6 +48,7 @@ public class AlertPanelScript : PanelScript
 
         if (bigCloseButton != null)
         {
+            bigCloseButton.OnClick += BigCloseButtonHandler;
         }
 
         Singleton<GameController>.instance.LanguageChangedDelegate += UpdateLanguage;

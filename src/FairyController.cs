@@ -193,6 +193,7 @@ public class FairyController : Singleton<FairyController> {
                 currentFairyAdPanelScript.pressButtonDestroyPanel = false;
                 currentFairyAdPanelScript.bigCloseButtonNeedToDestroyPanel = false;
                 currentFairyAdPanelScript.yesButtonDelegate += ConfirmedViewAd;
+                currentFairyAdPanelScript.closeButtonDelegate += CancelViewAd;
 
                 Singleton<AnalyticsModel>.instance.LogFairyVideoShown();
                 canCloseFairyPanel = false;

@@ -431,6 +431,28 @@ public class MapAndSocialTests : IDisposable
 		Assert.Empty(DroppedItem.allDroppedItems);
 	}
 
+	/// <summary>
+	/// A reward behind a video asks first; the player who declines closes the panel with its close
+	/// button once it may be cancelled, and the reward is dropped.
+	/// </summary>
+	[Fact]
+	public void Fairy_AVideoRewardsPanelClosesWithItsCloseButton()
+	{
+		ReturningPlayer(3);
+		EngineHost.Run(2);
+		TestScene.Model<FairyModel>().allFairyInfo[FairyBonusID.Coins] = new FairyBonusInfo(FairyBonusID.Coins, 0, 100, 1f, true);
+		int gold = TestScene.Model<PlayerModel>().gold;
+
+		TestScene.Model<FairyController>().ActivateRandomFairyPowerUp(Vector3.zero);
+		FairyVideoPanel panel = Find<FairyVideoPanel>();
+		EngineHost.RunSeconds(2f);
+		EngineHost.Press(panel.bigCloseButton.gameObject);
+		EngineHost.RunSeconds(1f);
+
+		Assert.Null(Find<FairyVideoPanel>());
+		Assert.Equal(gold, (int)TestScene.Model<PlayerModel>().gold);
+	}
+
 	#endregion
 
 	#region J36 player info, J40 Facebook
