@@ -244,8 +244,7 @@ public class SaveModel : Singleton<SaveModel>
 	public bool Load()
 	{
 		bool corruptFile = false;
-		// Null means only that the file does not exist; unreadable contents come back as a fresh
-		// SaveFile instead.
+		// Null means the file does not exist or its contents could not be read.
 		SaveFile saveFile = ReadSaveFile(GetSaveFileName());
 		if (saveFile == null)
 		{
@@ -360,13 +359,12 @@ public class SaveModel : Singleton<SaveModel>
 			var serializer = new fsSerializer();
 			fsData data = fsJsonParser.Parse(plainText);
 			var result = serializer.TryDeserialize(data, ref saveFile);
-			// Bad contents give an empty SaveFile rather than null, so Load does not fall back to
-			// backups in that case.
+			// Bad contents give null, as a missing file does, so Load falls back to the backups.
 			if ((result.Failed || result.HasWarnings))
 			{
 				Debug.LogError("FullSerializerSaveService: Deserialization failed: ");
 				Debug.LogError(result.FormattedMessages);
-				saveFile = new SaveFile();
+				saveFile = null;
 			}
 		}
 		return saveFile;

@@ -97,9 +97,12 @@ public class StartupTests
 		Assert.Equal(ServerVarsModel.startingCoin, (int)PlayerModel.instance.gold);
 	}
 
-	// J2: when the save file is lost, the newest backup the saves rotated in is restored.
-	[Fact]
-	public void SaveAndLoad_MissingSaveIsRestoredFromBackup()
+	// J2: when the save file is lost, or holds no save file, the newest backup the saves rotated in
+	// is restored.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void SaveAndLoad_MissingSaveIsRestoredFromBackup(bool unreadable)
 	{
 		TestScene.BuildPlayScene();
 		ForgetBackupAges();
@@ -110,6 +113,10 @@ public class StartupTests
 		PlayerModel.instance.AddGold(100);
 		SaveModel.instance.Save(true);
 		File.Delete(SaveFilePath());
+		if (unreadable)
+		{
+			File.WriteAllBytes(SaveFilePath(), CryptoController.instance.EncryptToBytes("[1]"));
+		}
 
 		Relaunch();
 		Assert.True(File.Exists(SaveFilePath()));
