@@ -46,6 +46,7 @@ public class LWFSprite : LWFObject
     /// </summary>
     protected static Dictionary<string, Dictionary<string, LWFAnimationInfo>> allAnimations = new Dictionary<string, Dictionary<string, LWFAnimationInfo>>();
     protected static HashSet<string> allLoadedFlags = new HashSet<string>();
+    protected static HashSet<string> additionalColorFlags = new HashSet<string>();
     protected string lastClip = "None";
 
     protected Dictionary<int, Vector3> trackedItemPositions;
@@ -298,10 +299,14 @@ public class LWFSprite : LWFObject
         {
             return;
         }
-        // Flags already parsed by another sprite are reused, so this method leaves a second
-        // sprite's useAdditionalColor untouched.
+        // Flags already parsed by another sprite are reused; their additional-colours marker
+        // still switches on this sprite's useAdditionalColor.
         if (allLoadedFlags.Contains(animationFlags))
         {
+            if (additionalColorFlags.Contains(animationFlags))
+            {
+                useAdditionalColor = true;
+            }
             return;
         }
 
@@ -340,6 +345,7 @@ public class LWFSprite : LWFObject
                 // This marker row only switches on additional colours and defines no clip, but it
                 // still needs two numeric fields to parse.
                 useAdditionalColor = true;
+                additionalColorFlags.Add(animationFlags);
                 continue;
             }
 

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules many jobs rest on: the data sheets, the row parser, the singleton registry, the save
-/// value round trip and the save encryption.
+/// The rules many jobs rest on: the data sheets, the row parser, the animation flags, the singleton
+/// registry, the save value round trip and the save encryption.
 /// </summary>
 public class RulesTests
 {
@@ -53,6 +53,27 @@ public class RulesTests
 		string[] full = Utils.ParseRow("x" + new string(',', 249).Replace(",", ",x"));
 		Assert.Equal("x", full[249]);
 		Assert.Throws<IndexOutOfRangeException>(() => Utils.ParseRow(new string(',', 250)));
+	}
+
+	[Fact]
+	public void AnimationFlagsAreParsedOnceAndTheirColourMarkerReachesEverySprite()
+	{
+		TestScene.Reset();
+		EngineHost.RegisterAsset("Test/ColourFlags", new TextAsset("ADDITIONALCOLORS,0,0\nIdle,1,10\n"));
+		LWFSprite first = null;
+		LWFSprite second = null;
+		EngineHost.Build(() =>
+		{
+			first = new GameObject("First").AddComponent<LWFSprite>();
+			second = new GameObject("Second").AddComponent<LWFSprite>();
+		});
+		first.animationFlagsPath = "Test/ColourFlags";
+		second.animationFlagsPath = "Test/ColourFlags";
+
+		first.LoadAnimationInfo();
+		second.LoadAnimationInfo();
+		Assert.True(first.useAdditionalColor);
+		Assert.True(second.useAdditionalColor);
 	}
 
 	[Fact]
