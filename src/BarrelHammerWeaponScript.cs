@@ -45,6 +45,9 @@ public class BarrelHammerWeaponScript : MeleeWeaponScript {
             // until drag ends.
             if(currentChargingTime <= 0f) {
                 charging = false;
+                // The hit counter restarts with each spin, so the second hit effect is only
+                // reached within one spin.
+                numHits = 0;
                 CameraController.instance.ShakeCamera(camShakeMag, camShakeDuration);
 
                 InvokeRepeating("PlaySwingSound", 0f, 0.5f);
@@ -104,15 +107,11 @@ public class BarrelHammerWeaponScript : MeleeWeaponScript {
         }
     }
 
-    /// <summary>
-    /// Also resets the hit counter, so the second hit effect is only reached within one spin.
-    /// </summary>
     public void StopShake() {
         isShaking = false;
         weaponImage.transform.position -= currentShakeVector;
         currentShakeVector = Vector3.zero;
         shakeIntensity = 0f;
-        numHits = 0;
     }
 
     protected override bool AttackBoss(BodyPart bodyPart, Vector3 position) {
