@@ -82,8 +82,10 @@ public class ChainsawWeaponScript : HeldWeaponScript {
 		}
 	}
 
-	private void Update()
+	protected override void Update()
 	{
+		base.Update();
+
         if (hitCoolDown > 0)
             hitCoolDown -= Time.deltaTime;
 	}
