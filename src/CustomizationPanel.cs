@@ -45,9 +45,9 @@ public class CustomizationPanel : MonoBehaviour
 	if (iCategory == BossCustomizationCategory.Nose)
 	{
 		BossCustomizationInfo cusInfo = Singleton<BossCustomizationModel>.instance.GetCustomizationInfo(BossCustomizationCategory.Nose, iCustomization);
+		UpdateCurrentID();
 		currentNose = (NoseID)iCustomization;
 		currentFB = cusInfo.faceBlemishID;
-		UpdateCurrentID();
 		bc.SwitchNoseCustomization(headSkin.GetComponentInChildren<MeshRenderer>(), iCustomization, (int)currentFB, currentSkin);
 	}
 	else
