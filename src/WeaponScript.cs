@@ -747,12 +747,12 @@ public class WeaponScript : MonoBehaviour {
 			return;
 		}
 
+		ResetAlternateImage();
+
 		// If this is true, the alternate image only shows when the weapon is upgraded once.
 		if (alternateImageUpgradedOnly && weaponLevel == 0) {
 			return;
 		}
-
-		ResetAlternateImage();
 
 		float randomValue = UnityEngine.Random.value;
 		for (int i = 0; i < alternateImagePercentage.Length; i++) {
