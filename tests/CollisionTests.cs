@@ -133,6 +133,7 @@ public class CollisionTests : IDisposable
 		EngineHost.Run(12);
 		Assert.Equal(new List<int> { 6 }, goldChanges);
 	}
+
 	/// <summary>
 	/// Pencils stuck in both hands and both feet complete the pencil objective: every trail, the last
 	/// pencil's too, is coloured.
